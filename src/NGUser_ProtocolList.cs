@@ -1,0 +1,273 @@
+using UnityEngine;
+using PACKET_64 = System.Int64;
+
+/************************************************
+ * Intra Shard Communication (I.S.C)
+ ************************************************/
+enum SYSTEM_PROTOCOLLIST
+{
+    /// <summary>
+    /// Must stay equal to SYSTEM below, which repeats these ids as a public enum. NG_HEARTBEAT_ACK
+    /// follows as 60001.
+    /// </summary>
+    NG_HEARTBEAT_REQ = 60000,
+    NG_HEARTBEAT_ACK,
+}
+
+/// <summary>
+/// Public copy of SYSTEM_PROTOCOLLIST, value for value.
+/// </summary>
+public enum SYSTEM
+{
+    NG_HEARTBEAT_REQ = 60000,
+    NG_HEARTBEAT_ACK,
+}
+
+enum NGUSER_GAMESERVER_UDP_PROTOCOL
+{
+    /// <summary>
+    /// Mirrored by UDP_ID. The ids run 1000 to 1006, above the game-server ids (1 to 55) and below
+    /// chat (2000).
+    /// </summary>
+    NG_UDPENTER_REQ = 1000,
+    NG_UDPENTER_ACK,
+    NG_UDPBROADCAST_REQ,
+    NG_UDPBROADCAST_NOTICE,
+    NG_UDPUNICAST_REQ,
+    NG_UDPUNICAST_NOTICE,
+    NG_UDPHOLEPUNCHING_UNOTICE,
+};
+
+/// <summary>
+/// Public copy of NGUSER_GAMESERVER_UDP_PROTOCOL. Keep the order identical in both, because every
+/// value after 1000 comes from its position.
+/// </summary>
+public enum UDP_ID
+{
+    NG_UDPENTER_REQ = 1000,
+    NG_UDPENTER_ACK,
+    NG_UDPBROADCAST_REQ,
+    NG_UDPBROADCAST_NOTICE,
+    NG_UDPUNICAST_REQ,
+    NG_UDPUNICAST_NOTICE,
+    NG_UDPHOLEPUNCHING_UNOTICE,
+};
+
+/************************************************
+ * NG User
+ ************************************************/
+enum NGUSER_CHATSERVER_PROTOCOL
+{
+    /// <summary>
+    /// BEGIN and ENTER_REQ share 2000. END (2009) is one past the last id, so BEGIN &lt;= id &lt;
+    /// END covers 2000 to 2008.
+    /// </summary>
+    NG_CHAT_PROTOCOL_BEGIN = 2000,
+	NG_CHAT_ENTER_REQ = 2000,
+    NG_CHAT_ENTER_ACK = 2001,
+    NG_CHAT_NEXT_SERVER_ACK = 2002,	
+    NG_CHAT_MSG_REQ = 2003,
+    NG_CHAT_MSG_ACK = 2004,
+    NG_CHAT_WHISPER_REQ = 2005,
+    NG_CHAT_WHISPER_ACK = 2006,
+    NG_CHAT_WHISPER_SUCCESS_ACK = 2007,
+    NG_CHAT_HEARTBEAT_REQ = 2008,
+    NG_CHAT_PROTOCOL_END = 2009,
+};
+
+enum NGUSER_GAMESERVER_PROTOCOL
+{
+    /// <summary>
+    /// All later members are implicit, so the ids run 1 to 55 by position. Inserting a member
+    /// anywhere shifts every following id; for example, NG_PLAY_MOVE_REQ is 26 and
+    /// NG_PLAY_VOICE_ON_OFF_NOTICE is 55.
+    /// </summary>
+    NG_ENTER_REQ = 1,
+    NG_ENTER_ACK,
+    NG_CHAR_INFO_REQ,
+    NG_ENTER_NOTICE,
+    NG_EXIT_REQ,
+    NG_EXIT_NOTICE,
+    NG_HOST_NOTICE,
+    NG_USERLIST_REQ,
+    NG_USERLIST_NOTICE,
+    NG_GAMESTART_REQ,
+    NG_GAMESTART_NOTICE,
+    NG_GAMEEND_REQ,
+    NG_GAMEEND_NOTICE,
+    NG_CHAT_REQ,
+    NG_CHAT_NOTICE,
+    NG_GAMELOAD_COMPLETE_REQ,
+    NG_GAMELOAD_COMPLETE_NOTICE,
+    NG_PLAY_START_NOTICE,
+
+    NG_ROUND_START_NOTICE,
+    NG_ROUND_END_REQ,
+    NG_ROUND_END_NOTICE,
+    
+    NG_BROADCAST_REQ,
+    NG_BROADCAST_NOTICE,
+    NG_UNICAST_REQ,
+    NG_UNICAST_NOTICE,
+
+    NG_PLAY_MOVE_REQ,
+    NG_PLAY_MOVE_NOTICE,
+    NG_PLAY_DAMAGE_REQ,
+    NG_PLAY_DAMAGE_NOTICE,
+    NG_PLAY_DEATH_NOTICE,
+    NG_PLAY_RESPAWN_NOTICE,
+    NG_PLAY_SKILL_REQ,
+    NG_PLAY_SKILL_NOTICE,
+    NG_PLAY_MULTIDAMAGE_REQ,
+    NG_PLAY_MULTIDAMAGE_NOTICE,
+
+    NG_PLAY_REVIVAL_REQ,
+    NG_PLAY_REVIVAL_ACK,
+    NG_PLAY_GET_ITEM_REQ,
+    NG_PLAY_GET_ITEM_ACK,
+    NG_PLAY_GET_ITEM_NOTICE,
+    NG_PLAY_SPAWN_ITEM_REQ,
+    NG_PLAY_SPAWN_ITEM_NOTICE,
+    NG_PLAY_DESTROY_OBJECT_REQ,
+    NG_PLAY_DESTROY_OBJECT_NOTICE,
+    NG_PLAY_HP_RECOVER_REQ,
+    NG_PLAY_HP_RECOVER_ACK,
+    NG_PLAY_LATENCY_REQ,
+    NG_PLAY_LATENCY_ACK,
+
+    NG_PLAY_REMAIN_TIME_NOTICE,
+
+    NG_ALIVE_CHECK_REQ,
+    NG_ALIVE_CHECK_ACK,
+    NG_ALIVE_CHECK_EXCEPT_REQ,
+    NG_ALIVE_CHECK_EXCEPT_ACK,
+
+    NG_PLAY_VOICE_ON_OFF_REQ,
+    NG_PLAY_VOICE_ON_OFF_NOTICE,
+};
+
+enum NGUSER_LOBBYSERVER_PROTOCOL
+{
+	/// <summary>
+	/// BEGIN is an alias of NG_SEARCHGAME_REQ at 40000. Every id here is explicit, so source order
+	/// does not set the values.
+	/// </summary>
+	NG_LOBBY_PROTOCOL_BEGIN = 40000,
+    NG_SEARCHGAME_REQ = 40000,
+
+	_NG_SEARCHGAME_ACK = 40001,
+	NG_CONNECT_REQ = 40002,
+	NG_CONNECT_ACK = 40003,
+	NG_SEARCHGAME_PVP_REQ = 40004,
+	NG_SEARCHGAME_PVP_ACK = 40005,
+	NG_ITEM_GET_ANNOUNCEMENT_REQ = 40006,
+	NG_ITEM_GET_ANNOUNCEMENT_ACK = 40007,
+	NG_ANNOUNCEMENT_NOTICE = 40008,
+	NG_SEARCHGAME_CANCEL_REQ = 40009,
+	NG_FRIEND_LIST_REQ = 40010,
+	NG_FRIEND_ONLINE_ACK = 40011,
+	NG_FRIEND_OFFONLINE_ACK = 40012,
+	NG_FRIEND_ADD_REQ = 40013,
+	NG_FRIEND_DEL_REQ = 40014,
+    NG_PARTY_INVITE_REQ = 40015,
+    NG_PARTY_INVITE_ACK = 40016,
+    NG_PARTY_RESPONSE_REQ = 40017,
+    NG_PARTY_RESPONSE_ACK = 40018,  // iif fail
+    NG_PARTY_ENTER_SUCCESS_ACK = 40019,  // iif success
+    NG_PARTY_RESPONSE_FAIL_ACK = 40020,
+    NG_PARTY_MEMBER_LIST_NOTICE = 40021,
+    NG_PARTY_LEAVE_REQ = 40022,
+    NG_PARTY_LEAVE_NOTICE = 40023,
+    NG_PARTY_READY_BATTLE_REQ = 40024,
+    NG_PARTY_READY_BATTLE_NOTICE = 40025,
+    NG_PARTY_START_BATTLE_REQ = 40026,
+    NG_PARTY_START_BATTLE_ACK = 40027,
+    NG_PARTY_START_BATTLE_NOTICE = 40028,
+    NG_PARTY_EQUIP_CHANGE_REQ = 40029,
+    NG_PARTY_EQUIP_CHANGE_NOTICE = 40030,
+    NG_PARTY_MAP_CHANGE_REQ = 40031,
+    NG_PARTY_MAP_CHANGE_NOTICE = 40032,
+    NG_PARTY_HOST_NOTICE = 40033,
+    NG_PARTY_AGAIN_REQ = 40034,
+    NG_CLAN_UPDATE_REQ = 40035,
+    NG_CLAN_UPDATE_NOTICE = 40036,
+    NG_CLAN_ONLINE_LIST_ACK = 40037,
+    NG_PARTY_DUMMY_MOVE_REQ = 40038,
+    NG_PARTY_DUMMY_MOVE_NOTICE = 40039,
+    /// <summary>
+    /// The values 40040 to 40043 are not assigned in this enum.
+    /// </summary>
+    NG_PARTY_DUMMY_ROTATION_ANIMATION_REQ = 40044,
+    NG_PARTY_DUMMY_ROTATION_ANIMATION_NOTICE = 40045,
+    NG_PARTY_VOICE_ON_OFF_REQ = 40046,
+    NG_PARTY_VOICE_ON_OFF_NOTICE = 40047,
+};
+
+public enum SEARCHGAME_RESULT
+{
+    SR_SUCCESS = 0,
+    SR_REGISTER_MATCHING,
+    SR_FAIL,
+    SR_NOT_HOST,
+    SR_INVALID_MEMBER,
+    SR_INVALID_PARAMETER,
+    SR_CONDITION,
+    SR_STAMINA,
+    SR_LEVEL,
+    SR_RANK,
+    SR_TIME,
+    SR_INVALID_LOBBYMANAGER,
+    SR_INVALID_USER,
+    SR_NOT_FOUND_GAMESVR,
+};
+
+/// <summary>
+/// The first four names and values match SEARCHGAME_RESULT. Value 4 is SR_MEMBER_LESS here but
+/// SR_INVALID_MEMBER there, so convert between the two by name only.
+/// </summary>
+public enum SEARCHROOM_RESULT
+{
+    SR_SUCCESS = 0,
+    SR_REGISTER_MATCHING,
+    SR_FAIL,
+    SR_NOT_HOST,
+    SR_MEMBER_LESS,
+};
+
+public enum PARTY_INVITE_RESULT
+{
+    PIR_SUCCESS = 0,
+    PIR_REFUSE,
+    PIR_NO_FRIEND,
+    PIR_OFFLINE,
+    PIR_PARTY_USER,
+    PIR_FULL,
+    PIR_INVALID_USER,
+    PIR_SERVER,
+    PIR_INVALID_PARTY,
+
+    /// <summary>
+    /// The values 9 and 10 are unused. The UNABLE group starts at 11 and runs to 15.
+    /// </summary>
+    PIR_UNABLE = 11,
+    PIR_UNABLE_AFK,
+    PIR_UNABLE_NOT_QUALIFICATION,
+    PIR_UNABLE_READY_TO_PLAY,
+    PIR_UNABLE_LOGIN,
+};
+
+public enum PARTY_BATTLE_START_RESULT
+{
+    PBSR_SUCCESS = 0,
+    PBSR_NOT_HOST,
+    PBSR_NOT_ALL_READY,
+    PBSR_INVALID_MAP,
+    PBSR_INVALID_PARTY,
+};
+
+public enum STATE_GAMEROOM
+{
+    STATE_GAMEROOM_SLEEP = 0,
+    STATE_GAMEROOM_BOOTING,
+    STATE_GAMEROOM_RUNING,
+};

@@ -1,0 +1,13 @@
+using UnityEngine;
+using Assets.Scripts.Cores;
+using Assets.Scripts.Utility;
+using Assets.Scripts.Control.String;
+
+/// <summary>
+/// Passive-bonus row with a text and a number label only.
+/// </summary>
+public class VipPassiveItem : MonoBehaviour
+{
+    public UILabel uiText;
+    public UILabel uiNum;
+}
