@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Assets.Scripts.Utility;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.GameTable;
-using Assets.Scripts.LowNet.PhotonNetwork;
 
 /// <summary>
 /// Update prompt: shows the confirm box first, then the progress gauge, and cycles tip images

@@ -8,7 +8,6 @@ using Assets.Scripts.Cores.Sounds;
 
 using Assets.Scripts.InGame.Effect;
 using Assets.Scripts.InGame.Sounds;
-using JALVOLIA;
 using Random = UnityEngine.Random;
 
 public class GameEffect : Presenter

@@ -1,7 +1,6 @@
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Interfaces;
 using Assets.Scripts.Cores.Managers;
-using Com.ForbiddenByte.OSA.Core;
 using System;
 using System.Collections;
 using System.Collections.Generic;

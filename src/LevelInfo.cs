@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Photon;
 
 [System.Serializable]
 public class LevelInfo : GameActor {

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using WebProcessor;
 
 using CodeStage.AntiCheat.ObscuredTypes;
-using DG.Tweening;
 
 
 public class MissionData

@@ -5,7 +5,6 @@ using Assets.Scripts.Quest;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Data;
 using UnityEngine;
-using Photon;
 using GameLib.Item;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Assets.Scripts.CharacterUI.NickNameLabel;

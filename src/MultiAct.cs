@@ -3,7 +3,6 @@ using Assets.Scripts.Cores;
 using Assets.Scripts.Network;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
-using PlayFab.ClientModels;
 using UnityEngine;
 
 public class MultiAct : LobbyPage

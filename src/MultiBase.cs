@@ -2,7 +2,6 @@ using Assets.Scripts.Cores;
 using Assets.Scripts.Network;
 using Assets.Scripts.Utility;
 using Assets.Scripts.User;
-using PlayFab.ClientModels;
 using UnityEngine;
 
 public abstract class MultiBase : LobbyPage

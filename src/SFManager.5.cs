@@ -13,7 +13,6 @@ using Assets.Scripts.User;
 using Connection;
 using JsonFx.Json;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
-using DJ.Json.Lib;
 
 public partial class SFManager : Presenter,IInitializer 
 {

@@ -26,7 +26,6 @@ using Assets.Scripts.Cores.Loader.Resource;
 using Assets.Scripts.Cores.Util;
 using Assets.Scripts.Cores.Extractor;
 
-using Assets.SimpleAndroidNotifications;
 using LotusClient;
 
 using Assets.Scripts.Global.Data;

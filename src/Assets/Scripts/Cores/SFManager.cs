@@ -6,7 +6,6 @@ using Assets.Scripts.Clan;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Tacticsoft;
 
 namespace Assets.Scripts.Cores
 {

@@ -7,7 +7,6 @@ namespace Assets.Scripts.GameNetwork {
 	using Utility;
 	using Cores;
 	using Cores.Networks;
-	using Core;
 	using User;
 	using UnityEngine;
 

@@ -1,4 +1,3 @@
-using MiniJSON;
 using UnityEngine;
 namespace Assets.Scripts.Quest
 {

@@ -1,4 +1,3 @@
-using MiniJSON;
 namespace Assets.Scripts.User
 {
 	/// <summary>

@@ -1,8 +1,6 @@
-using Photon;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using PelvaVio;
 using UnityEngine;
 using Assets.Scripts.Clan;
 using Assets.Scripts.Cores;

@@ -4,7 +4,6 @@ using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Commands;
 
 using CodeStage.AntiCheat.Detectors;
-using CodeStage.AntiCheat.Common;
 
 namespace Assets.Scripts.Cores.Plugins
 {

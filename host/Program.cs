@@ -1,0 +1,92 @@
+// The host: plays Unity's part. It builds the objects each scene file would hold, runs frames at a
+// fixed step and reads typed commands that stand for a player's input.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    private const float FrameTime = 1f / 30f;
+
+    public static void Main(string[] args)
+    {
+        SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
+        SceneManager.LoadScene("Begin");
+        PlayerLoop.RunFrame(FrameTime);
+        Report();
+
+        string line;
+        while (!PlayerLoop.QuitRequested && (line = System.Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                continue;
+            try
+            {
+                Run(words);
+            }
+            catch (Exception e)
+            {
+                System.Console.WriteLine("error: " + e.Message);
+            }
+        }
+    }
+
+    private static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "frames":
+                PlayerLoop.RunFrames(int.Parse(words[1]), FrameTime);
+                Report();
+                break;
+            case "call":
+                // call <Component type> <method>: what a button wired to that handler would do
+                Component target = Find(words[1]);
+                target.GetType().GetMethod(words[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Invoke(target, null);
+                PlayerLoop.RunFrame(FrameTime);
+                Report();
+                break;
+            case "show":
+                Show(Find(words[1]));
+                break;
+            case "quit":
+                PlayerLoop.Reset();
+                Environment.Exit(0);
+                break;
+            default:
+                System.Console.WriteLine("commands: frames N | call Component Method | show Component | quit");
+                break;
+        }
+    }
+
+    private static Component Find(string typeName)
+    {
+        Component found = UnityEngine.Object.FindObjectsOfType<Component>()
+            .FirstOrDefault(c => c.GetType().Name == typeName || c.gameObject.name == typeName);
+        if (found == null)
+            throw new ArgumentException("nothing called " + typeName + " in the scene");
+        return found;
+    }
+
+    private static void Show(Component component)
+    {
+        foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            object value = field.GetValue(component);
+            if (value is string || value is ValueType)
+                System.Console.WriteLine("  " + field.Name + " = " + value);
+        }
+    }
+
+    private static void Report()
+    {
+        Assets.Scripts.Cores.Scenes.ScenePresenter presenter = Assets.Scripts.Cores.Core.ScenePresenter;
+        System.Console.WriteLine("frame " + Time.frameCount + ", scene " + SceneManager.GetActiveScene().name
+            + ", scene presenter " + (presenter != null ? presenter.GetType().Name : "none")
+            + ", process " + (Assets.Scripts.Cores.Core.Process.Enable ? "enabled" : "locked"));
+    }
+}

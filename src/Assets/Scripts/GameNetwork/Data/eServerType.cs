@@ -1,0 +1,8 @@
+namespace Assets.Scripts.GameNetwork.Data
+{
+	public enum eServerType
+	{
+		LobbyServer,
+		GameServer,
+	}
+}

@@ -1,0 +1,27 @@
+// Stand-in for CodeStage Anti-Cheat Toolkit's InjectionDetector (third-party plug-in).
+using System;
+
+namespace CodeStage.AntiCheat.Detectors
+{
+    /// <summary>
+    /// Watches for injected foreign assemblies. It keeps the callback while running and never calls it.
+    /// </summary>
+    public class InjectionDetector
+    {
+        private static Action _detectionCallback;
+
+        public static bool isRunning { get; private set; }
+
+        public static void StartDetection(Action callback)
+        {
+            _detectionCallback = callback;
+            isRunning = true;
+        }
+
+        public static void StopDetection()
+        {
+            _detectionCallback = null;
+            isRunning = false;
+        }
+    }
+}
