@@ -2,7 +2,6 @@ using Assets.Scripts.Cores.Resources;
 using Assets.Scripts.Cores.Sounds;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class AnimationSound : SoundPresenter
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.UI.Popup;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Resources;
 using Assets.Scripts.GameNetwork;

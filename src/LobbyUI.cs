@@ -160,9 +160,13 @@ public class LobbyUI : MonoBehaviour
     private LobbyPage GetPage(ELobbyPage page)
     {
         LobbyPage found;
-        if (page == ELobbyPage.None || _pages.TryGetValue(page, out found))
+        if (page == ELobbyPage.None)
         {
-            return page == ELobbyPage.None ? null : found;
+            return null;
+        }
+        if (_pages.TryGetValue(page, out found))
+        {
+            return found;
         }
         GameObject go = new GameObject(page.ToString());
         go.transform.SetParent(transform, false);

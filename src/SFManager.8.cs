@@ -33,9 +33,9 @@ public partial class SFManager : Presenter, IInitializer
         // characters.
         var weaponType = itemcode.Substring(0, 2);
         var factoryindex = int.Parse(itemcode.Substring(2));
-        var wdata = Presenter.Get<GameFactory>().GetFactoryItem<dfWeaponInfo>(factoryindex);
+        var wdata = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfWeaponInfo>(factoryindex);
         var items = new List<dfGunRecordInfo>();
-        Presenter.Get<GameFactory>().GetFactoryItems(ref items);
+        Core.Presenter.Get<GameFactory>().GetFactoryItems(ref items);
 
         // Enum.Parse throws if the prefix does not name a WeaponEnumType member.
         WeaponEnumType gunRecordType = (WeaponEnumType)Enum.Parse(typeof(WeaponEnumType), weaponType);
@@ -247,7 +247,7 @@ public class AttendanceItem : MonoBehaviour
 
         uiDate.text = info.attendance_count.ToString();
 
-        dfItemInfo item = Presenter.Get<GameFactory>().GetItemInfo(info.give_itemcode);
+        dfItemInfo item = Core.Presenter.Get<GameFactory>().GetItemInfo(info.give_itemcode);
         // If the reward item is unknown, the cell keeps only its date and is left without an
         // image, a count, or a finished state.
         if (item == null) { return; }
@@ -292,7 +292,7 @@ public class AttendanceItem : MonoBehaviour
 
                 // Only the latest attended day can still be pending. Every earlier attended day is
                 // shown as finished.
-                if (Presenter.Get<SFManager>().iLastAttendanceContinueDate == info.attendance_count)
+                if (Core.Presenter.Get<SFManager>().iLastAttendanceContinueDate == info.attendance_count)
                 {
                     // 'N' marks a reward not yet received. Any other value means it was already
                     // received, so the cell is shown as finished.
@@ -302,7 +302,7 @@ public class AttendanceItem : MonoBehaviour
                         // is requested.
                         if (!PopAttendanceContinue.instance.bInsidePeriod) { return; }
 
-                        if (!Presenter.Get<SFManager>().bAttendanceContinueFirst)
+                        if (!Core.Presenter.Get<SFManager>().bAttendanceContinueFirst)
                             Finish();
                         else
                         {
@@ -327,7 +327,7 @@ public class AttendanceItem : MonoBehaviour
             }
             else // 일일출석
             {
-                if (Presenter.Get<SFManager>().iLastAttendanceDate == info.attendance_count)
+                if (Core.Presenter.Get<SFManager>().iLastAttendanceDate == info.attendance_count)
                 {
                     if (info.end_f == 'N')
                     {
@@ -343,7 +343,7 @@ public class AttendanceItem : MonoBehaviour
 
                         // When it is not the first showing, the pending reward is marked finished
                         // with no effect and no request.
-                        if (!Presenter.Get<SFManager>().bAttendanceFirst)
+                        if (!Core.Presenter.Get<SFManager>().bAttendanceFirst)
                             Finish();
                         else
                         {
@@ -395,12 +395,12 @@ public class AttendanceItem : MonoBehaviour
 
     void RequestReward()
     {
-        Presenter.Get<SFManager>().GetAttendanceReward();
+        Core.Presenter.Get<SFManager>().GetAttendanceReward();
     }
 
     void RequestContinueReward()
     {
-        Presenter.Get<SFManager>().GetAttendanceContinueReward();
+        Core.Presenter.Get<SFManager>().GetAttendanceContinueReward();
     }
 
     /// <summary>
@@ -481,12 +481,12 @@ public class CharacterItem : MonoBehaviour
         // GetLobbyPlayer is not null-checked here, so a serial number with no lobby player throws.
         var playerCode = SFManager.GetFactoryIndexFromItemCode(player.GetCharacterItemCode());
 
-        var chaData = Presenter.Get<GameFactory>().GetFactoryItem<dfCharacterInfo>(playerCode);
+        var chaData = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfCharacterInfo>(playerCode);
 
         var exp = player.PlayerEXP;
         EXPType expType = chaData.eExpType;
 
-        var level = Presenter.Get<SFManager>().GetLevelFromExp(expType, exp);
+        var level = Core.Presenter.Get<SFManager>().GetLevelFromExp(expType, exp);
 
         if (uiName != null)
         {

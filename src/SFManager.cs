@@ -33,7 +33,6 @@ using CoreDiag;
 using CoreDiag.Log;
 
 using JsonFx.Json;
-using UnityEngine.EventSystems;
 
 using Assets.Scripts.Lobby.BannerInfo;
 using Assets.Scripts.Lobby.Mode;

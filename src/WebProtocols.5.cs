@@ -31,7 +31,6 @@ using Assets.Scripts.Quest;
 
 public partial class WebProtocols : Presenter, IInitializer
 {
-    private WebProcessor _processor;
 
     #region 우편
 

@@ -10,6 +10,8 @@ using Assets.Scripts.Quest;
 
 public partial class WebProtocols : Presenter, IInitializer {
 
+    public delegate void OnProtocolComplete(bool success);
+
     /// <summary>
     /// Maximum number of attempts handed to the processor for a single request.
     /// </summary>

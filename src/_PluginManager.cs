@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Networking;
 
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.PlayerDatas;

@@ -4,7 +4,6 @@ using JsonFx.Json;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.UI;
 using System.Runtime.InteropServices;
 using Assets.Scripts.Cores.Interfaces;
 

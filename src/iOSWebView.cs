@@ -2,7 +2,6 @@ using Assets.Scripts.Cores.Managers;
 using JsonFx.Json;
 
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Every method is an empty body, so on iOS no web view is ever shown and the load callback is

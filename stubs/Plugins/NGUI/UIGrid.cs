@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class UIGrid : UIWidgetContainer
 {
-    public delegate void OnReposition();
-
     public enum Arrangement
     {
         Horizontal,
@@ -18,7 +16,6 @@ public class UIGrid : UIWidgetContainer
     public float cellHeight = 200f;
     public bool hideInactive = true;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
-    public OnReposition onReposition;
 
     // Set to lay the children out again in the next Update.
     public bool repositionNow;
@@ -74,14 +71,10 @@ public class UIGrid : UIWidgetContainer
                 : new Vector3(cellWidth * line, -cellHeight * column, z);
             maxColumn = Mathf.Max(maxColumn, column);
             maxLine = Mathf.Max(maxLine, line);
-            if (maxPerLine > 0 && ++column >= maxPerLine)
+            if (++column >= maxPerLine && maxPerLine > 0)
             {
                 column = 0;
                 ++line;
-            }
-            else if (maxPerLine <= 0)
-            {
-                ++column;
             }
         }
         if (pivot != UIWidget.Pivot.TopLeft)
@@ -96,10 +89,6 @@ public class UIGrid : UIWidgetContainer
                 Vector3 pos = child.localPosition;
                 child.localPosition = new Vector3(pos.x - dx, pos.y - dy, pos.z);
             }
-        }
-        if (onReposition != null)
-        {
-            onReposition();
         }
     }
 }

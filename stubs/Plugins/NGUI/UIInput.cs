@@ -8,7 +8,6 @@ public class UIInput : MonoBehaviour
     public static UIInput selection;
 
     public UILabel label;
-    public int characterLimit;
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -21,10 +20,6 @@ public class UIInput : MonoBehaviour
         set
         {
             string text = value ?? "";
-            if (characterLimit > 0 && text.Length > characterLimit)
-            {
-                text = text.Substring(0, characterLimit);
-            }
             if (_value == text)
             {
                 return;

@@ -6,7 +6,6 @@ public class UIPopupList : UIWidgetContainer
     public static UIPopupList current;
 
     public List<string> items = new List<string>();
-    public List<object> itemData = new List<object>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     private string _selectedItem;
@@ -30,29 +29,13 @@ public class UIPopupList : UIWidgetContainer
         }
     }
 
-    public object data
-    {
-        get
-        {
-            int index = items.IndexOf(_selectedItem);
-            return index >= 0 && index < itemData.Count ? itemData[index] : null;
-        }
-    }
-
     public void AddItem(string text)
     {
-        AddItem(text, null);
-    }
-
-    public void AddItem(string text, object data)
-    {
         items.Add(text);
-        itemData.Add(data);
     }
 
     public void Clear()
     {
         items.Clear();
-        itemData.Clear();
     }
 }

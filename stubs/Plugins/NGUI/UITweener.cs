@@ -24,12 +24,6 @@ public abstract class UITweener : MonoBehaviour
     private bool _started;
     private float _startTime;
 
-    public float tweenFactor
-    {
-        get { return _factor; }
-        set { _factor = Mathf.Clamp01(value); }
-    }
-
     protected virtual void Update()
     {
         float time = ignoreTimeScale ? Time.unscaledTime : Time.time;

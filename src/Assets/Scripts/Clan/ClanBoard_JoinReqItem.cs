@@ -1,7 +1,5 @@
 using Assets.Scripts.Utility;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 
 namespace Assets.Scripts.Clan
 { 

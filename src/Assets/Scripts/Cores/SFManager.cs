@@ -6,9 +6,13 @@ using Assets.Scripts.Clan;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Scripts.Cores;
+using Interfaces = Assets.Scripts.Cores.Interfaces;
+using Quest = Assets.Scripts.Quest;
+using User = Assets.Scripts.User;
+using Utility = Assets.Scripts.Utility;
+using Apps = Assets.Scripts.Cores.Apps;
 
-namespace Assets.Scripts.Cores
-{
     public partial class SFManager : Presenter, Interfaces.IInitializer
     {
         #region Use Inven Item
@@ -841,4 +845,3 @@ namespace Assets.Scripts.Cores
             onComplete(isSuccess);
         }
     }
-}

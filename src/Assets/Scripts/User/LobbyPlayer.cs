@@ -260,7 +260,7 @@ namespace Assets.Scripts.User
             }
         }
 
-        public global::Assets.Scripts.User.CharacterInven CharacterInvenData
+        public CharacterInven CharacterInvenData
         {
             get
             {

@@ -31,7 +31,7 @@ namespace Assets.Scripts.User
             this.Report.Init();
         }
 
-        public global::Assets.Scripts.User.CharacterInven CharInven { get; set; }
+        public CharacterInven CharInven { get; set; }
 
         public string clanMark { get; set; }
 
@@ -41,9 +41,9 @@ namespace Assets.Scripts.User
 
         public global::Assets.Scripts.User.ActorArmor[] EquippedArmor { get; set; }
 
-        public global::Assets.Scripts.User.CartridgeInven[] EquippedCartridge { get; set; }
+        public CartridgeInven[] EquippedCartridge { get; set; }
 
-        public global::Assets.Scripts.User.WeaponInven[] EquippedWeapon { get; set; }
+        public WeaponInven[] EquippedWeapon { get; set; }
 
         public int GameResultRanking { get; set; }
 
