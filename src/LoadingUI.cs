@@ -1,11 +1,8 @@
 using UnityEngine;
 using System;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.GameTable;
-using Assets.Scripts.LowNet.PhotonNetwork;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
-using Assets.Scripts.Units.Control;
 
 /// <summary>
 /// Match loading screen; it outlives the scene change and removes the lobby UI when created.

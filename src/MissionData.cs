@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using WebProcessor;
+using static WebProcessor;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDB;
-using InGameInfos;
 
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Apps;

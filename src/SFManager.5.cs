@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Network.PacketDefine;
 using Assets.Scripts.Utility;
 using Assets.Scripts.Cores.Interfaces;
 using UnityEngine;
@@ -10,7 +9,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Network;
 using Assets.Scripts.User;
-using Connection;
 using JsonFx.Json;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 

@@ -4,13 +4,9 @@ using System.Collections.Generic;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Apps;
 using Assets.Scripts.Cores.Interfaces;
-using Assets.Scripts.Item;
-using Assets.Scripts.Login;
 using Assets.Scripts.Quest;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
-using GachaTable;
-using ItemTable;
 using UnityEngine;
 
 public partial class SFManager : Presenter, IInitializer

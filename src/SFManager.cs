@@ -7,36 +7,19 @@ using System.IO;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Managers;
 using Assets.Scripts.Cores.Interfaces;
-using Assets.Scripts.Cores.UIModels;
-using Assets.Scripts.Lobby;
-using LotusTable;
-using Assets.Scripts.Lobby.Mode.ModesItemBrowse;
 
-using Assets.Scripts.Lobby.MissionV2;
-using Assets.Scripts.Lobby.Mode.ModesGachaItemTable;
 
 using UnityEngine.SceneManagement;
 
-using Assets.Scripts.Lobby.PvPLadderRanking;
 
 using Assets.Scripts.Cores.Loader;
 
 using Assets.Scripts.Cores.Net;
-using Assets.Scripts.Cores.Loader.Resource;
-using Assets.Scripts.Cores.Util;
-using Assets.Scripts.Cores.Extractor;
 
-using LotusClient;
 
-using Assets.Scripts.Global.Data;
-using CoreDiag;
-using CoreDiag.Log;
 
 using JsonFx.Json;
 
-using Assets.Scripts.Lobby.BannerInfo;
-using Assets.Scripts.Lobby.Mode;
-using Assets.Scripts.Lobby.ModePopupList;
 
 public partial class SFManager : Assets.Scripts.Cores.Presenter, IInitializer
 {

@@ -20,6 +20,12 @@ public class WebProcessor : Presenter
 {
     public static float _WEB_REQUEST_TIME_OUT = 20f;
 
+    // Used as the number of tries for a request.
+    public enum REQUEST_TYPE
+    {
+        REQUEST_TYPE_SIGN = 3,
+    }
+
     public struct RecvStatus
     {
         public eProtocol protocol;

@@ -1025,5 +1025,224 @@ public partial class WebProtocols : Presenter, IInitializer
 
     #endregion
 
+    /// <summary>
+    /// Replaces the user's event mission progress with the server's rows.
+    /// </summary>
+    public IEnumerator GetEventMissionInfo(long usn, OnProtocolComplete onComplete)
+    {
+        bool isSuccess = false;
 
+        List<string> paramList = new List<string>();
+        paramList.Add(((int)eProtocol.PROTOCOL_EVENT_MISSION_INFO).ToString());
+        paramList.Add(usn.ToString());
+
+        yield return StartCoroutine(OnSend_Packet(eProtocol.PROTOCOL_EVENT_MISSION_INFO, paramList, false,
+            delegate (bool bSuccess)
+            {
+                isSuccess = bSuccess;
+                if (isSuccess)
+                {
+                    var list = Core.Singleton.Get<GameRegistry>().User.eventMissiondata;
+                    list.Clear();
+
+                    for (int i = 0; i < _processor.RecvInfo.result.GetIndexLength(); i++)
+                    {
+                        if (!_processor.RecvInfo.result.ContainsKey("event_idx", i))
+                            continue;
+
+                        var data = new EventMissionData();
+                        data.SetData(_processor.RecvInfo.result, i);
+                        list.Add(data);
+                    }
+                }
+            }));
+
+        onComplete(isSuccess);
+    }
+
+    public IEnumerator SaveEventMission(long usn, int event_idx, int mission_idx, int value, OnProtocolComplete onComplete)
+    {
+        bool isSuccess = false;
+
+        List<string> paramList = new List<string>();
+        paramList.Add(((int)eProtocol.PROTOCOL_EVENT_MISSION_SAVE).ToString());
+        paramList.Add(usn.ToString());
+        paramList.Add(event_idx.ToString());
+        paramList.Add(mission_idx.ToString());
+        paramList.Add(value.ToString());
+
+        yield return StartCoroutine(OnSend_Packet(eProtocol.PROTOCOL_EVENT_MISSION_SAVE, paramList, false,
+            delegate (bool bSuccess) { isSuccess = bSuccess; }));
+
+        onComplete(isSuccess);
+    }
+
+    /// <summary>
+    /// Marks the mission as rewarded locally once the server has given the reward.
+    /// </summary>
+    public IEnumerator RewardEventMission(long usn, int event_idx, int mission_idx, OnProtocolComplete onComplete)
+    {
+        bool isSuccess = false;
+
+        List<string> paramList = new List<string>();
+        paramList.Add(((int)eProtocol.PROTOCOL_EVENT_MISSION_REWARD).ToString());
+        paramList.Add(usn.ToString());
+        paramList.Add(event_idx.ToString());
+        paramList.Add(mission_idx.ToString());
+
+        yield return StartCoroutine(OnSend_Packet(eProtocol.PROTOCOL_EVENT_MISSION_REWARD, paramList, false,
+            delegate (bool bSuccess)
+            {
+                isSuccess = bSuccess;
+                if (isSuccess)
+                {
+                    foreach (var data in Core.Singleton.Get<GameRegistry>().User.eventMissiondata)
+                    {
+                        if (data.event_idx == event_idx && data.mission_idx == mission_idx)
+                            data.give_item_f = true;
+                    }
+                }
+            }));
+
+        onComplete(isSuccess);
+    }
+
+    /// <summary>
+    /// Replaces the user's gun mission progress with the server's rows.
+    /// </summary>
+    public IEnumerator GetGunMissionInfo(long usn, OnProtocolComplete onComplete)
+    {
+        bool isSuccess = false;
+
+        List<string> paramList = new List<string>();
+        paramList.Add(((int)eProtocol.PROTOCOL_GUNMISSION_INFO).ToString());
+        paramList.Add(usn.ToString());
+
+        yield return StartCoroutine(OnSend_Packet(eProtocol.PROTOCOL_GUNMISSION_INFO, paramList, false,
+            delegate (bool bSuccess)
+            {
+                isSuccess = bSuccess;
+                if (isSuccess)
+                {
+                    var list = Core.Singleton.Get<GameRegistry>().User.gunMissionData;
+                    list.Clear();
+
+                    // The processor answers this protocol without a request, leaving rows without data.
+                    for (int i = 0; i < _processor.RecvInfo.result.GetIndexLength(); i++)
+                    {
+                        if (!_processor.RecvInfo.result.ContainsKey("related_index", i))
+                            continue;
+
+                        var data = new GunMissionData();
+                        data.SetData(_processor.RecvInfo.result, i);
+                        list.Add(data);
+                    }
+                }
+            }));
+
+        onComplete(isSuccess);
+    }
+
+    public IEnumerator SaveGunMission(long usn, int related_index, int mission_num, int count, OnProtocolComplete onComplete)
+    {
+        bool isSuccess = false;
+
+        List<string> paramList = new List<string>();
+        paramList.Add(((int)eProtocol.PROTOCOL_GUNMISSION_SAVE).ToString());
+        paramList.Add(usn.ToString());
+        paramList.Add(related_index.ToString());
+        paramList.Add(mission_num.ToString());
+        paramList.Add(count.ToString());
+
+        yield return StartCoroutine(OnSend_Packet(eProtocol.PROTOCOL_GUNMISSION_SAVE, paramList, false,
+            delegate (bool bSuccess) { isSuccess = bSuccess; }));
+
+        onComplete(isSuccess);
+    }
+
+    public IEnumerator RewardGunMission(long usn, int related_index, int mission_num, Action<bool, RewardGunMissionData[]> onComplete)
+    {
+        bool isSuccess = false;
+        List<RewardGunMissionData> rewardData = new List<RewardGunMissionData>();
+
+        List<string> paramList = new List<string>();
+        paramList.Add(((int)eProtocol.PROTOCOL_GUNMISSION_REWARD).ToString());
+        paramList.Add(usn.ToString());
+        paramList.Add(related_index.ToString());
+        paramList.Add(mission_num.ToString());
+
+        yield return StartCoroutine(OnSend_Packet(eProtocol.PROTOCOL_GUNMISSION_REWARD, paramList, false,
+            delegate (bool bSuccess)
+            {
+                isSuccess = bSuccess;
+                if (isSuccess)
+                {
+                    for (int i = 0; i < _processor.RecvInfo.result.GetIndexLength(); i++)
+                    {
+                        var data = new RewardGunMissionData();
+                        data.SetData(_processor.RecvInfo.result, i);
+                        rewardData.Add(data);
+                    }
+                }
+            }));
+
+        onComplete(isSuccess, rewardData.ToArray());
+    }
+
+    /// <summary>
+    /// Replaces the user's per-weapon records with the server's rows.
+    /// </summary>
+    public IEnumerator GetGunRecordInfo(long usn, OnProtocolComplete onComplete)
+    {
+        bool isSuccess = false;
+
+        List<string> paramList = new List<string>();
+        paramList.Add(((int)eProtocol.PROTOCOL_GUNRECORD_INFO).ToString());
+        paramList.Add(usn.ToString());
+
+        yield return StartCoroutine(OnSend_Packet(eProtocol.PROTOCOL_GUNRECORD_INFO, paramList, false,
+            delegate (bool bSuccess)
+            {
+                isSuccess = bSuccess;
+                if (isSuccess)
+                {
+                    var list = Core.Singleton.Get<GameRegistry>().User.gunRecordInfo;
+                    list.Clear();
+
+                    // The processor answers this protocol without a request, leaving rows without data.
+                    for (int i = 0; i < _processor.RecvInfo.result.GetIndexLength(); i++)
+                    {
+                        if (!_processor.RecvInfo.result.ContainsKey("title_info", i))
+                            continue;
+
+                        var data = new GunRecordInfo();
+                        data.SetData(_processor.RecvInfo.result, i);
+                        list.Add(data);
+                    }
+                }
+            }));
+
+        onComplete(isSuccess);
+    }
+
+    public IEnumerator SaveGunRecord(long usn, string title_info, int win, int lose, int kill, int death, int assist, int headshot, OnProtocolComplete onComplete)
+    {
+        bool isSuccess = false;
+
+        List<string> paramList = new List<string>();
+        paramList.Add(((int)eProtocol.PROTOCOL_GUNRECORD_SAVE).ToString());
+        paramList.Add(usn.ToString());
+        paramList.Add(title_info);
+        paramList.Add(win.ToString());
+        paramList.Add(lose.ToString());
+        paramList.Add(kill.ToString());
+        paramList.Add(death.ToString());
+        paramList.Add(assist.ToString());
+        paramList.Add(headshot.ToString());
+
+        yield return StartCoroutine(OnSend_Packet(eProtocol.PROTOCOL_GUNRECORD_SAVE, paramList, false,
+            delegate (bool bSuccess) { isSuccess = bSuccess; }));
+
+        onComplete(isSuccess);
+    }
 }

@@ -1,6 +1,5 @@
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Interfaces;
-using Assets.Scripts.Pattern;
 using Assets.Scripts.User;
 using System;
 using System.Collections;

@@ -1,9 +1,10 @@
 /// <summary>
-/// Unknown is 0 and is the default. Count is 18, one past DemModeBombTracer.
+/// Unknown (also None) is 0 and is the default. Count is 18, one past DemModeBombTracer.
 /// </summary>
 public enum eUIWndType
 {
 	Unknown,
+	None = Unknown,
 	HpBar,
 	SimpleInfo,
 	Score,

@@ -1,0 +1,8 @@
+namespace ActorStateDefine
+{
+	public enum ESkill
+	{
+		None,
+		FlameThrower
+	}
+}

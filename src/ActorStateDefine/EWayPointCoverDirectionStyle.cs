@@ -1,0 +1,9 @@
+namespace ActorStateDefine
+{
+	public enum EWayPointCoverDirectionStyle
+	{
+		Center,
+		Left,
+		Right
+	}
+}

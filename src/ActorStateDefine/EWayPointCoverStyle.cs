@@ -1,0 +1,8 @@
+namespace ActorStateDefine
+{
+	public enum EWayPointCoverStyle
+	{
+		stand,
+		sit
+	}
+}

@@ -1,0 +1,11 @@
+namespace ActorStateDefine
+{
+	public enum EWayPointLinkDir
+	{
+		None,
+		Forward,
+		BackWard,
+		Left,
+		Right
+	}
+}

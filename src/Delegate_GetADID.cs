@@ -1,0 +1,1 @@
+public delegate void Delegate_GetADID(bool bSuccess, string adid);

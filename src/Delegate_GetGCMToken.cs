@@ -1,0 +1,1 @@
+public delegate void Delegate_GetGCMToken(bool bSuccess, stGetGCMToken tokenInfo);

@@ -1,0 +1,1 @@
+public delegate void Delegate_IAB_Initialize(bool bSuccess, string message);

@@ -1,0 +1,21 @@
+public enum EAbilityType
+{
+	None,
+	Health,
+	Armor,
+	Damage,
+	Critical,
+	CriticalDagmageRatio,
+	CriResist,
+	DamageReduceRatio,
+	ElementResist,
+	ElementalDamageProb,
+	FinalDamageRatio,
+	FireRate,
+	ItemDamagePower,
+	MagazineAdd,
+	PiercingRatio,
+	ReloadSpeedReduce,
+	SkillCoolTimeReduce,
+	Speed
+}

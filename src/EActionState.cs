@@ -1,0 +1,9 @@
+public enum EActionState
+{
+	None,
+	Idle,
+	Fire,
+	Reload,
+	ChangeWeapon,
+	Interaction
+}

@@ -1,0 +1,22 @@
+public enum EActorEvent
+{
+	GameStart,
+	GameEnd,
+	Activate,
+	DeActivate,
+	Dead,
+	Respawn,
+	Destroy,
+	HealthChanged,
+	MoveTo,
+	Arrived,
+	ActionControl,
+	AIWayPointGroup,
+	AI_Pause,
+	AI_Resume,
+	CoverNodeWarp,
+	IndigatorClear,
+	PauseRemainTime,
+	ResumeRemainTime,
+	Rush_Mercenary
+}

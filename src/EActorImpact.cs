@@ -1,0 +1,5 @@
+public enum EActorImpact
+{
+	None,
+	Metal
+}

@@ -1,0 +1,7 @@
+public enum EActorSpawnLocationPolicy
+{
+	TargetTransform,
+	Random,
+	Attach,
+	Carry
+}

@@ -1,0 +1,9 @@
+public enum EAimType
+{
+	Default,
+	Rifle,
+	Sniper,
+	Rocket,
+	Reload,
+	Interaction
+}

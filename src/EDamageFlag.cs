@@ -1,0 +1,7 @@
+[System.Flags]
+public enum EDamageFlag : byte
+{
+	None = 0,
+	Critical = 1,
+	WeakPoint = 2
+}

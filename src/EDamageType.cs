@@ -1,0 +1,11 @@
+public enum EDamageType
+{
+	_ATTACK_DEFAULT,
+	Bullet,
+	MeleeImpact,
+	Grenade,
+	Rocket,
+	ObjectExplosion,
+	Radiant,
+	_ATTACK_SKILL
+}

@@ -1,0 +1,8 @@
+public enum EElementalType
+{
+	NONE,
+	FIRE,
+	ICE,
+	ELEC,
+	POISON
+}

@@ -1,0 +1,7 @@
+public enum EExpType
+{
+	None,
+	User,
+	Character1,
+	Gun1Grade
+}

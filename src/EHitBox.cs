@@ -1,0 +1,9 @@
+public enum EHitBox
+{
+	Head,
+	Body,
+	Arm,
+	Leg,
+	NonHumanoid,
+	None
+}

@@ -1,0 +1,5 @@
+public enum EHitBoxSpecialEventType
+{
+	None,
+	DamageReflect
+}

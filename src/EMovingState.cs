@@ -1,0 +1,9 @@
+public enum EMovingState
+{
+	None,
+	Idle,
+	MoveWayPoint,
+	CoverMove,
+	MoveToLocation,
+	Dead
+}

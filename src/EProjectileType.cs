@@ -1,0 +1,12 @@
+public enum EProjectileType
+{
+	UnLockType,
+	LockType,
+	ScrewType,
+	ScrewTypeFree,
+	ScrewTypeCanon,
+	Grenade,
+	Canon,
+	Bomb,
+	Bot_Missile
+}

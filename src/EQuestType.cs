@@ -1,0 +1,6 @@
+public enum EQuestType
+{
+	None,
+	Daily,
+	Weekly,
+}

@@ -1,0 +1,6 @@
+public enum EReferenceMoveStateType
+{
+	StepMove,
+	MultyMove,
+	Ambush
+}

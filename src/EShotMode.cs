@@ -1,0 +1,6 @@
+public enum EShotMode
+{
+	SingleShot,
+	Burst,
+	FullAuto
+}

@@ -1,0 +1,5 @@
+public enum ESkillUpdateResult
+{
+	Working,
+	Complete
+}

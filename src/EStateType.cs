@@ -1,0 +1,6 @@
+public enum EStateType
+{
+	NONE,
+	Const,
+	Percent
+}

@@ -1,0 +1,8 @@
+public enum EViewCondition
+{
+	None,
+	level,
+	UserLev,
+	chapter,
+	Coop,
+}

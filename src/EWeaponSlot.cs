@@ -1,0 +1,6 @@
+public enum EWeaponSlot
+{
+	None,
+	Primary,
+	Secondary
+}

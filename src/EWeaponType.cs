@@ -1,0 +1,9 @@
+public enum EWeaponType
+{
+	Assault,
+	Sniper,
+	Rocket,
+	Shotgun,
+	Machinegun,
+	None
+}

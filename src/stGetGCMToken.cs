@@ -1,0 +1,4 @@
+public class stGetGCMToken
+{
+    public string strGcmToken = string.Empty;
+}
