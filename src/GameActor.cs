@@ -10,6 +10,7 @@ using Assets.Scripts.Cores.Sounds;
 using Assets.Scripts.Scenes;
 using Assets.Scripts.Utility;
 using Assets.Scripts.GameNetwork;
+using Assets.Scripts.User;
 
 
 [GameActorUsage(ActorPlacable.NotPlacable)]

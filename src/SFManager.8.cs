@@ -484,7 +484,7 @@ public class CharacterItem : MonoBehaviour
         var chaData = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfCharacterInfo>(playerCode);
 
         var exp = player.PlayerEXP;
-        EXPType expType = chaData.eExpType;
+        EExpType expType = chaData.eExpType;
 
         var level = Core.Presenter.Get<SFManager>().GetLevelFromExp(expType, exp);
 

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Assets.Scripts.Cores;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 

@@ -299,9 +299,9 @@ public class TeamInfo
 				return;
 			}
 		}
-		KillResult killResult = new KillResult();
-		killResult.factoryIndex = factoryIndex;
-		killResult.killCount = 1;
-		this.killResult.Add(killResult);
+		KillResult result = new KillResult();
+		result.factoryIndex = factoryIndex;
+		result.killCount = 1;
+		killResult.Add(result);
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.InGame.Mode;
 using Assets.Scripts.Utility;
 
 /// <summary>

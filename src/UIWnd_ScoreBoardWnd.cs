@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Cores;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 

@@ -213,7 +213,7 @@ namespace Assets.Scripts.GameNetwork {
 					CharacterHuman assistCharacter = Core.Singleton.Get< GameRegistry >().MyCharacter as CharacterHuman;
 					if(null != assistCharacter) {
 						assistCharacter.assist++;
-						GameUI.instance.KillMarkActivate(EDamageType.Bullet, EHitBox.None, 0);
+						GameUI.instance.KillMarkActivate(EDamageType.Bullet, EHitBox.None, 0, false, false, true);
 						assistCharacter.gunSkillManager.IncreaseGunSkillGage(GunSkillManager.GageType.Assist);
 						assistCharacter.OnSendP2P_Assist_PVP(assistCharacter.assist);
 						if (!Util.IsGameEngineDev())

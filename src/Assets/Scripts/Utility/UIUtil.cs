@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Assets.Scripts.Clan;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.DataTable;
 using Assets.Scripts.Cores.Resources;
 using Assets.Scripts.Cores.Sounds;
 using Assets.Scripts.User;

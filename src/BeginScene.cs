@@ -1,0 +1,185 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Assets.Scripts.Cores;
+using Assets.Scripts.Cores.Scenes;
+using Assets.Scripts.Utility;
+
+/// <summary>
+/// Controller of the Begin scene: intro, terms, SDK set-up and sign-in, version and server
+/// addresses, login, the player's lobby data, then the first scene transition.
+/// </summary>
+public class BeginScene : ScenePresenter
+{
+    // Set by the login when the account is waiting for its withdrawal.
+    public bool isWaitingDropOut;
+
+    private bool _introDone;
+    private bool _termsAgreed;
+    private bool _noticeClosed;
+
+    public override void Initialize()
+    {
+        Core.Presenter.Get<PluginManager>().CheckSettingFile();
+        StartCoroutine(_Boot());
+    }
+
+    public override void Release()
+    {
+        StopAllCoroutines();
+    }
+
+    public void OnComplete_PlayIntro()
+    {
+        _introDone = true;
+    }
+
+    public void OnClick_Agree_433_Terms_Button()
+    {
+        Core.Presenter.Get<PluginManager>().CompleteCheckTerms();
+        _termsAgreed = true;
+    }
+
+    public void OnClick_Close_433_Notice_UI()
+    {
+        _noticeClosed = true;
+    }
+
+    /// <summary>
+    /// Removes the boot's own objects before the game restarts from the Begin scene.
+    /// </summary>
+    public void DestoryObjs()
+    {
+        StopAllCoroutines();
+        Destroy(gameObject);
+    }
+
+    private IEnumerator _Boot()
+    {
+        Intro intro = FindObjectOfType<Intro>();
+        if (intro != null)
+        {
+            intro.PlayIntro_Movie();
+            while (!_introDone)
+                yield return null;
+        }
+
+        Pop_Terms terms = FindObjectOfType<Pop_Terms>();
+        if (!ClientFileManager.Data.completeCheckTerms && terms != null)
+        {
+            terms.EnterPopUp();
+            while (!_termsAgreed)
+                yield return null;
+        }
+
+        yield return StartCoroutine(_SignIn());
+
+        UI_BeforeLoadBundle beforeLoad = Core.Presenter.Get<UI_BeforeLoadBundle>();
+        beforeLoad.Start_LoadWaitUI(Util.GetStringLanguageTable(10045), false);
+
+        WebProtocols protocols = Core.Presenter.Get<WebProtocols>();
+        bool success = false;
+
+        yield return StartCoroutine(protocols.CheckVersion(bSuccess => success = bSuccess));
+        if (!success)
+        {
+            _Fail();
+            yield break;
+        }
+
+        yield return StartCoroutine(protocols.GetGameServerIPInfo(bSuccess => success = bSuccess));
+        if (!success)
+        {
+            _Fail();
+            yield break;
+        }
+
+        yield return StartCoroutine(protocols.LoginRequest_NEW(bSuccess => success = bSuccess));
+        if (success && isWaitingDropOut)
+        {
+            // The player comes back, so the pending withdrawal is cancelled and the login repeated.
+            yield return StartCoroutine(Core.Presenter.Get<SFManager>().Cancel_DropOut(bSuccess => success = bSuccess));
+            isWaitingDropOut = false;
+            if (success)
+                yield return StartCoroutine(protocols.LoginRequest_NEW(bSuccess => success = bSuccess));
+        }
+        if (!success)
+        {
+            _Fail();
+            yield break;
+        }
+
+        Pop_NoticeBoard notice = FindObjectOfType<Pop_NoticeBoard>();
+        if (notice != null)
+        {
+            notice.EnterPopUp(Core.Presenter.Get<Assets.Scripts.Cores.Resources.ResourceManager>().GetVersionServerURL() + "notice.aspx", true);
+            while (!_noticeClosed)
+                yield return null;
+        }
+
+        SFManager sfManager = Core.Presenter.Get<SFManager>();
+        yield return StartCoroutine(sfManager.RefreshLobbyData(bSuccess => success = bSuccess));
+        if (!success)
+        {
+            _Fail();
+            yield break;
+        }
+
+        beforeLoad.End_LoadWaitUI();
+        Core.Presenter.Get<PluginManager>().GameStarted();
+
+        sfManager.IsNeedTutorial = !Util.IsAllTutorialCompleted();
+        Core.PushCommand(new TransitionSceneCommand(sfManager.IsNeedTutorial ? "Tutorial" : "Lobby"));
+    }
+
+    /// <summary>
+    /// Signs in with the platform used last time; a guest account when there is none or it fails.
+    /// </summary>
+    private IEnumerator _SignIn()
+    {
+        PluginManager plugin = Core.Presenter.Get<PluginManager>();
+        eLoginType loginType = (eLoginType)ClientFileManager.Data.lastLoginType;
+
+        if (loginType == eLoginType.TYPE_GOOGLE || loginType == eLoginType.TYPE_FACEBOOK)
+        {
+            bool initDone = false;
+            bool initSuccess = false;
+            SDK_Initializer initializer = gameObject.GetComponent<SDK_Initializer>() ?? gameObject.AddComponent<SDK_Initializer>();
+            StartCoroutine(initializer.Start_SDK_Initializer(new List<eLoginType> { loginType }, (bSuccess, message) =>
+            {
+                initSuccess = bSuccess;
+                initDone = true;
+            }));
+            while (!initDone)
+                yield return null;
+
+            bool loginDone = false;
+            bool loginSuccess = false;
+            if (initSuccess)
+            {
+                plugin.Request_PlatformLogin(loginType, (type, bSuccess, message) =>
+                {
+                    loginSuccess = bSuccess;
+                    loginDone = true;
+                });
+                while (!loginDone)
+                    yield return null;
+            }
+
+            if (!loginSuccess)
+                loginType = eLoginType.TYPE_GUEST;
+        }
+        else
+        {
+            loginType = eLoginType.TYPE_GUEST;
+        }
+
+        plugin.SetAccountInfo(loginType);
+        plugin.SetLastLoginType(loginType);
+    }
+
+    private void _Fail()
+    {
+        Core.Presenter.Get<UI_BeforeLoadBundle>().Popup_Restart(Util.GetStringLanguageTable(10000));
+    }
+}

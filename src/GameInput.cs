@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// The input slots a controller fills for its character, one per EInputCommand. Player controls and
+/// AI controllers set them; the character reads and clears them.
+/// </summary>
+public class GameInput : MonoBehaviour
+{
+	public const int CommandCount = 12;
+
+	public InputValue[] Inputs;
+	public bool bClearActionButton;
+	// Helper inputs belong to AI-driven characters and are never fed by touch controls.
+	public bool bHelperInput;
+	public float fInputSensitivity = 1.0f;
+
+	private void Awake()
+	{
+		Inputs = new InputValue[CommandCount];
+		for (int i = 0; i < Inputs.Length; ++i)
+			Inputs[i] = new InputValue();
+	}
+
+	public bool GetButton(EInputCommand command)
+	{
+		int index = (int)command;
+		return index >= 0 && index < Inputs.Length && Inputs[index].bOn;
+	}
+
+	public void SetButton(EInputCommand command, bool bOn)
+	{
+		int index = (int)command;
+		if (index >= 0 && index < Inputs.Length)
+			Inputs[index].bOn = bOn;
+	}
+
+	public void SetInputSensitivity(float sensitivity)
+	{
+		fInputSensitivity = sensitivity;
+	}
+
+	private void LateUpdate()
+	{
+		if (!bClearActionButton)
+			return;
+		foreach (InputValue input in Inputs)
+			input.bOn = false;
+	}
+}

@@ -1,0 +1,6 @@
+public enum MARKET_TYPE_CODE
+{
+	NONE,
+	GOOGLE_STORE,
+	APPLE_STORE,
+}

@@ -1,0 +1,6 @@
+public enum Market_Code
+{
+	None,
+	Android,
+	iOS,
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// The single button of a message popup: pressing it closes the popup it sits on.
+/// </summary>
+public class Pop_OneButton : MonoBehaviour
+{
+    public void OnClickButton()
+    {
+        ClosePopup();
+    }
+
+    public void ClosePopup()
+    {
+        PopUpEnum popup = GetComponentInParent<PopUpEnum>();
+        if (popup != null && GlobalUI.instance != null)
+        {
+            GlobalUI.instance.PopUpClose(popup.pop);
+        }
+    }
+}

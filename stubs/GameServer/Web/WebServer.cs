@@ -1,0 +1,376 @@
+// Stands in for the game's web server: version.aspx (version, server address, key number) and
+// USER/udata.aspx?u1=<protocol>&u2=... answering JSON {"result":..,"rows":[..]} the way the client's
+// WebProcessor parses it, encrypted with the key number it handed out, from a small state per user.
+// It answers requests for any host, so the client's fixed address reaches it through http_proxy.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+
+namespace GameServer.Web
+{
+    public sealed class WebServer : IDisposable
+    {
+        // The client's key list (WebProcessor.Keys); key_no n selects entry n - 1.
+        static readonly string[] Keys =
+        {
+            "ENCRYPTION_KEY_PLACEHOLDER_01", "ENCRYPTION_KEY_PLACEHOLDER_02", "ENCRYPTION_KEY_PLACEHOLDER_03",
+            "ENCRYPTION_KEY_PLACEHOLDER_04", "ENCRYPTION_KEY_PLACEHOLDER_05", "ENCRYPTION_KEY_PLACEHOLDER_06",
+            "ENCRYPTION_KEY_PLACEHOLDER_07", "ENCRYPTION_KEY_PLACEHOLDER_08", "ENCRYPTION_KEY_PLACEHOLDER_09",
+            "ENCRYPTION_KEY_PLACEHOLDER_10",
+        };
+
+        readonly TcpListener _listener;
+        readonly CancellationTokenSource _stop = new CancellationTokenSource();
+        readonly Dictionary<string, WebUser> _accounts = new Dictionary<string, WebUser>();
+        readonly Dictionary<long, WebUser> _users = new Dictionary<long, WebUser>();
+        readonly object _lock = new object();
+        long _nextUsn = 100001;
+
+        public WebServer(int port = 0)
+        {
+            _listener = new TcpListener(IPAddress.Loopback, port);
+        }
+
+        public int Port { get; private set; }
+        public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
+
+        // Key number handed out by version.aspx (1..10).
+        public int KeyNo { get; set; } = 3;
+        // The bundle version the server expects (PluginManager.BundleVersion_Code), sent as season_no.
+        public int ClientVersion { get; set; } = 106;
+        public int SeasonNo { get; set; } = 1;
+        // Tutorial index of a new account: 0 sends it to the tutorial, 99999 straight to the lobby.
+        public int NewUserTutorialIndex { get; set; }
+        // Lobby/game TCP server address given out by version.aspx?u1=99.
+        public string PvpIp { get; set; } = "127.0.0.1";
+        public int PvpPort { get; set; }
+        // Accounts whose login is refused (tests of the error path).
+        public HashSet<string> RefusedAccounts { get; } = new HashSet<string>();
+
+        public void Start()
+        {
+            _listener.Start();
+            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+            Task.Run(_AcceptLoop);
+        }
+
+        public void Dispose()
+        {
+            _stop.Cancel();
+            _listener.Stop();
+        }
+
+        public WebUser FindUser(long usn)
+        {
+            lock (_lock)
+            {
+                WebUser user;
+                return _users.TryGetValue(usn, out user) ? user : null;
+            }
+        }
+
+        async Task _AcceptLoop()
+        {
+            while (!_stop.IsCancellationRequested)
+            {
+                TcpClient client;
+                try
+                {
+                    client = await _listener.AcceptTcpClientAsync(_stop.Token);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                _ = Task.Run(() => _Serve(client));
+            }
+        }
+
+        void _Serve(TcpClient client)
+        {
+            using (client)
+            using (NetworkStream stream = client.GetStream())
+            {
+                try
+                {
+                    string target = _ReadRequest(stream);
+                    if (target == null)
+                    {
+                        return;
+                    }
+                    byte[] body = Encoding.UTF8.GetBytes(Answer(target));
+                    string head = "HTTP/1.1 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " +
+                        body.Length + "\r\nConnection: close\r\n\r\n";
+                    stream.Write(Encoding.ASCII.GetBytes(head));
+                    stream.Write(body);
+                }
+                catch (IOException)
+                {
+                }
+            }
+        }
+
+        // Reads the request head and body; returns the request target (absolute or origin form).
+        static string _ReadRequest(NetworkStream stream)
+        {
+            var head = new List<byte>();
+            int b;
+            while ((b = stream.ReadByte()) >= 0)
+            {
+                head.Add((byte)b);
+                int n = head.Count;
+                if (n >= 4 && head[n - 4] == '\r' && head[n - 3] == '\n' && head[n - 2] == '\r' && head[n - 1] == '\n')
+                {
+                    break;
+                }
+            }
+            string[] lines = Encoding.ASCII.GetString(head.ToArray()).Split("\r\n");
+            string[] request = lines[0].Split(' ');
+            if (request.Length < 2)
+            {
+                return null;
+            }
+            string length = lines.FirstOrDefault(l => l.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase));
+            int remaining = length == null ? 0 : int.Parse(length.Substring(15).Trim());
+            var buffer = new byte[4096];
+            while (remaining > 0)
+            {
+                int read = stream.Read(buffer, 0, Math.Min(buffer.Length, remaining));
+                if (read <= 0)
+                {
+                    break;
+                }
+                remaining -= read;
+            }
+            return request[1];
+        }
+
+        /// <summary>
+        /// The answer text for a request target such as "http://version.example/version.aspx?u1=0&u2=1"
+        /// or "/USER/udata.aspx?&lt;encrypted u1=..&amp;u2=..&gt;".
+        /// </summary>
+        public string Answer(string target)
+        {
+            int scheme = target.IndexOf("://", StringComparison.Ordinal);
+            string path = scheme >= 0 ? target.Substring(target.IndexOf('/', scheme + 3)) : target;
+            int q = path.IndexOf('?');
+            string query = q >= 0 ? Uri.UnescapeDataString(path.Substring(q + 1)) : string.Empty;
+            path = (q >= 0 ? path.Substring(0, q) : path).ToLowerInvariant();
+
+            if (path.EndsWith("/version.aspx"))
+            {
+                List<string> args = _Args(query);
+                return JsonConvert.SerializeObject(_Version(args));
+            }
+            if (path.EndsWith("/udata.aspx"))
+            {
+                bool encrypted = !query.StartsWith("u1=", StringComparison.Ordinal);
+                string key = Keys[KeyNo - 1];
+                List<string> args = _Args(encrypted ? Decrypt(query, key) : query);
+                string json;
+                lock (_lock)
+                {
+                    json = JsonConvert.SerializeObject(_Protocol(args));
+                }
+                return encrypted ? Encrypt(json, key) : json;
+            }
+            return "<html><body>" + path + "</body></html>";
+        }
+
+        static List<string> _Args(string query)
+        {
+            var args = new List<string>();
+            foreach (string pair in query.Split('&'))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq > 1 && pair[0] == 'u' && int.TryParse(pair.Substring(1, eq - 1), out int n))
+                {
+                    while (args.Count < n)
+                    {
+                        args.Add(string.Empty);
+                    }
+                    args[n - 1] = pair.Substring(eq + 1);
+                }
+            }
+            return args;
+        }
+
+        static object _Ok(params Dictionary<string, object>[] rows)
+        {
+            return new Dictionary<string, object> { { "result", 1 }, { "rows", rows.Length == 0 ? new[] { new Dictionary<string, object>() } : rows } };
+        }
+
+        static object _Error(int code)
+        {
+            return new Dictionary<string, object> { { "result", code }, { "rows", new[] { new Dictionary<string, object>() } } };
+        }
+
+        object _Version(List<string> args)
+        {
+            if (args.Count > 0 && args[0] == "99")
+            {
+                return _Ok(new Dictionary<string, object> { { "pvp_ip", PvpIp }, { "pvp_port", PvpPort } });
+            }
+            return _Ok(new Dictionary<string, object>
+            {
+                { "server_url", "127.0.0.1:" + Port },
+                { "key_no", KeyNo },
+                { "session_check_time", 300 },
+                { "version_no", "1" },
+                { "item_version_no", "1" },
+                { "season_no", ClientVersion },
+            });
+        }
+
+        // Error codes as the client's eErrorCode numbers them.
+        const int ErrNoData = -98;
+
+        object _Protocol(List<string> args)
+        {
+            int protocol = args.Count > 0 && int.TryParse(args[0], out int p) ? p : -1;
+            WebUser user = null;
+            if (args.Count > 1 && long.TryParse(args[1], out long usn))
+            {
+                _users.TryGetValue(usn, out user);
+            }
+
+            switch (protocol)
+            {
+                case 15:  // PROTOCOL_LOGIN: type, account, language
+                case 138: // PROTOCOL_LOGIN_NEW: type, account, os, market, "kr", language, platform, zone id, offset
+                    return _Login(args);
+                case 40: // PROTOCOL_GET_SEASON_INFO
+                    return _Ok(new Dictionary<string, object>
+                    {
+                        { "season_no", SeasonNo },
+                        { "end_date", DateTime.Now.AddDays(30).ToString("yyyyMMddHHmmss") },
+                    });
+            }
+
+            if (user == null)
+            {
+                return _Error(ErrNoData);
+            }
+
+            switch (protocol)
+            {
+                case 2: // PROTOCOL_USERINFO: usn, season
+                    return _Ok(user.UserRow());
+                case 3: // PROTOCOL_CHARACTERINFO
+                    return _Ok(user.Characters.Select(c => c.Row(user)).ToArray());
+                case 4: // PROTOCOL_WEAPONINFO
+                    return _Ok(user.Weapons.Select(w => w.Row(user)).ToArray());
+                case 5: // PROTOCOL_INVENTORY
+                    return _Ok(user.Items.Select(i => i.Row(user)).ToArray());
+                case 16: // PROTOCOL_NICKNAME: usn, nick
+                case 87: // PROTOCOL_CHANGE_NICKNAME
+                    string nick = args.Count > 2 ? args[2] : string.Empty;
+                    if (nick.Length == 0 || _users.Values.Any(u => u != user && u.Nick == nick))
+                    {
+                        return _Error(ErrDuplicateNickname);
+                    }
+                    user.Nick = nick;
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "nick", nick } });
+                case 29: // PROTOCOL_STARCOUNTINFO
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "star_count", user.StarCount }, { "act_no", 1 } });
+                case 47: // PROTOCOL_GET_PVP_INFO
+                    return _Ok(new Dictionary<string, object>
+                    {
+                        { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", 1000 }, { "star_point_pvp", 0 },
+                        { "win", 0 }, { "lose", 0 }, { "win_still", 0 }, { "up_pvp_level", 0 },
+                    });
+                case 49: // PROTOCOL_SAVE_TUTORIALINDEX: usn, index
+                    user.TutorialIndex = int.Parse(args[2]);
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
+                case 50: // PROTOCOL_GET_ACTPLAY_INFO
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "act_no", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
+                case 44: // PROTOCOL_LOAD_MISSION_INFO
+                    return _Ok(user.Missions.Select(m => new Dictionary<string, object>
+                    {
+                        { "usn", user.Usn }, { "mission_no", m.Key }, { "clear_count", m.Value }, { "give_item_f", "N" },
+                    }).ToArray());
+                case 45: // PROTOCOL_SAVE_MISSION_RESULT: usn, "no:count,..."
+                    foreach (string part in args[2].Split(',', StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        string[] kv = part.Split(':');
+                        if (kv.Length == 2 && int.TryParse(kv[0], out int no) && int.TryParse(kv[1], out int count))
+                        {
+                            user.Missions[no] = count;
+                        }
+                    }
+                    return _Ok();
+            }
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
+        }
+
+        const int ErrDuplicateNickname = -61;
+
+        object _Login(List<string> args)
+        {
+            string account = args.Count > 2 ? args[2] : string.Empty;
+            if (account.Length == 0 || RefusedAccounts.Contains(account))
+            {
+                return _Error(ErrNoData);
+            }
+            WebUser user;
+            if (!_accounts.TryGetValue(account, out user))
+            {
+                user = new WebUser(_nextUsn++, account, args[1], NewUserTutorialIndex);
+                _accounts[account] = user;
+                _users[user.Usn] = user;
+            }
+            user.Token = Guid.NewGuid().ToString("N");
+            return _Ok(new Dictionary<string, object>
+            {
+                { "usn", user.Usn },
+                { "user_token", user.Token },
+                { "ustatus", "N" },
+                { "login_type", user.LoginType },
+                { "nick", user.Nick },
+                { "tx_idx", user.Usn.ToString() },
+                { "push_alarm", 1 },
+                { "create_date", user.Created.ToString("yyyyMMddHHmmss") },
+            });
+        }
+
+        // AES-256 as the client's CryptoAES256: CBC, PKCS7, key SHA-256 of the key text, IV its first
+        // 16 bytes, Base64 with '-' and '_' for '+' and '/'.
+        public static string Encrypt(string plain, string key)
+        {
+            using (Aes aes = _Aes(key))
+            {
+                byte[] data = Encoding.UTF8.GetBytes(plain);
+                byte[] cipher = aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length);
+                return Convert.ToBase64String(cipher).Replace('+', '-').Replace('/', '_');
+            }
+        }
+
+        public static string Decrypt(string cipherText, string key)
+        {
+            using (Aes aes = _Aes(key))
+            {
+                byte[] cipher = Convert.FromBase64String(cipherText.Trim().Replace(' ', '+').Replace('-', '+').Replace('_', '/'));
+                return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(cipher, 0, cipher.Length));
+            }
+        }
+
+        static Aes _Aes(string key)
+        {
+            byte[] keyBytes = SHA256.HashData(Encoding.UTF8.GetBytes(key));
+            Aes aes = Aes.Create();
+            aes.Key = keyBytes;
+            aes.IV = keyBytes.Take(16).ToArray();
+            aes.Mode = CipherMode.CBC;
+            aes.Padding = PaddingMode.PKCS7;
+            return aes;
+        }
+    }
+}
