@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using Protocol;
 
 /// <summary>
 /// Drives the Android purchase flow through AndroidPlugin: buy, reload the pending inventory,

@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// A lobby list: each Add copies the row prefab (itemPrefab) under this grid and hands the row its
-/// data. Without a prefab the row is a blank object that gets the row script it needs.
+/// A lobby list: AddItem puts a copy of the row prefab (itemPrefab) under this grid, or a blank row
+/// where there is no prefab.
 /// </summary>
-public partial class LobbyGrid : MonoBehaviour
+public class LobbyGrid : MonoBehaviour
 {
     public GameObject itemPrefab;
 
@@ -22,17 +22,5 @@ public partial class LobbyGrid : MonoBehaviour
         {
             Destroy(transform.GetChild(i).gameObject);
         }
-    }
-
-    private T AddRow<T>() where T : MonoBehaviour
-    {
-        GameObject row = AddItem();
-        T script = row.GetComponent<T>();
-        if (script == null)
-        {
-            script = row.AddComponent<T>();
-            GlobalUI.AddBlankWidgets(script);
-        }
-        return script;
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Utility;
+using Protocol;
 
 /// <summary>
 /// Panel for one store item. It shows one event mark, either the normal or the discount price

@@ -6,6 +6,7 @@ using Assets.Scripts.Network;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using UnityEngine;
+using Protocol;
 
 [Serializable]
 public class stMarketEventStyle

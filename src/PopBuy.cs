@@ -9,6 +9,7 @@ using Assets.Scripts.Cores.Actors.Components.AI;
 using Assets.Scripts.Cores.Actors.Components.Stats;
 using Assets.Scripts.Cores.Apps;
 using Assets.Scripts.Utility;
+using Protocol;
 
 /// <summary>
 /// Confirmation pop-up for one shop item. Paid items go through the store for their platform;

@@ -1,5 +1,6 @@
 using Assets.Scripts.Cores;
 using Assets.Scripts.Utility;
+using Protocol;
 
 /// <summary>
 /// Purchase confirmation for a gacha item. It checks funds, then sends the single or multi buy

@@ -8,6 +8,7 @@ using System.Text;
 using Utility_Util = Assets.Scripts.Utility.Util;
 using Utility_LobbyUI = Assets.Scripts.Utility.UIUtil;
 using UnityEngine;
+using Protocol;
 
 /// <summary>
 /// Monthly gem package pop-up: buys the package, claims its daily reward and the free reward, and

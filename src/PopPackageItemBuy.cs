@@ -2,6 +2,7 @@ using Assets.Scripts.Cores;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Protocol;
 using Utility_Util = Assets.Scripts.Utility.Util;
 
 /// <summary>

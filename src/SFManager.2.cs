@@ -7,6 +7,7 @@ using Assets.Scripts.Cores.Apps;
 using Assets.Scripts.Cores.Interfaces;
 using Assets.Scripts.Quest;
 using Assets.Scripts.Utility;
+using Protocol;
 using User = Assets.Scripts.User;
 
 public partial class SFManager : Presenter, IInitializer

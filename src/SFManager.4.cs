@@ -6,6 +6,7 @@ using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Interfaces;
 using Assets.Scripts.Utility;
 using UnityEngine;
+using Protocol;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 

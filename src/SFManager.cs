@@ -19,6 +19,7 @@ using Assets.Scripts.Cores.Net;
 
 
 using JsonFx.Json;
+using Protocol;
 
 
 public partial class SFManager : Assets.Scripts.Cores.Presenter, IInitializer

@@ -3,6 +3,7 @@ using System;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Utility;
 using Assets.Scripts.User;
+using Protocol;
 
 /// <summary>
 /// Dispatch slot row: an active dispatch with its timer, an empty slot to start one, or a slot to

@@ -2,6 +2,7 @@ using UnityEngine;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Utility;
 using Assets.Scripts.Control.String;
+using Protocol;
 
 /// <summary>
 /// Pooled shop-list entry. Draw looks up the offer by the pool's data index and fills it in.

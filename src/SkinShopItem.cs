@@ -2,6 +2,7 @@ using UnityEngine;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Utility;
 using Assets.Scripts.Control.String;
+using Protocol;
 
 /// <summary>
 /// Shop entry for character skins, with an "owned" badge that Update keeps checking until it

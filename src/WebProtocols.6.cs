@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Protocol;
 
 public partial class WebProtocols : Presenter, IInitializer
 {

@@ -50,7 +50,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspectorAttribute : Attribute
     {
     }

@@ -12,49 +12,76 @@ namespace Assets.Scripts.User
 	/// </summary>
 	public class EventMissionMng
 	{
-		private List<stEventMissionInfo> _processing = new List<stEventMissionInfo>();
-		private Dictionary<stEventMissionInfo, int> _nowParam = new Dictionary<stEventMissionInfo, int>();
+		/// <summary>
+		/// The missions of each event, by event number, in mission order.
+		/// </summary>
+		public Dictionary<int, List<stEvtQuestSlot>> eventInfo = new Dictionary<int, List<stEvtQuestSlot>>();
+
+		private List<stEvtQuestSlot> _processing = new List<stEvtQuestSlot>();
+		private Dictionary<stEvtQuestSlot, int> _nowParam = new Dictionary<stEvtQuestSlot, int>();
 
 		/// <summary>
-		/// The mission in progress that last gained progress.
+		/// Groups the dfQuestEvent rows by event.
 		/// </summary>
-		public stEventMissionInfo eventInfo { get; private set; }
-
 		public void Init()
 		{
+			eventInfo.Clear();
 			_processing.Clear();
 			_nowParam.Clear();
-			eventInfo = null;
+
+			foreach (dfQuestEvent row in Core.Presenter.Get<GameFactory>().GetFactoryItems<dfQuestEvent>())
+			{
+				if (!eventInfo.ContainsKey(row.iEventNum))
+				{
+					eventInfo.Add(row.iEventNum, new List<stEvtQuestSlot>());
+				}
+
+				eventInfo[row.iEventNum].Add(new stEvtQuestSlot(row));
+			}
+
+			foreach (List<stEvtQuestSlot> slots in eventInfo.Values)
+			{
+				slots.Sort((a, b) => a.factoryitem.iMissionNum.CompareTo(b.factoryitem.iMissionNum));
+			}
 		}
 
 		/// <summary>
-		/// Takes the user's loaded event missions that are running today and not yet rewarded.
+		/// Attaches the user's loaded event missions to their slots; those running today and not
+		/// yet rewarded are in progress.
 		/// </summary>
 		public void SettingEventMission()
 		{
-			Init();
+			_processing.Clear();
+			_nowParam.Clear();
+
+			foreach (List<stEvtQuestSlot> slots in eventInfo.Values)
+			{
+				foreach (stEvtQuestSlot slot in slots)
+				{
+					slot.info = null;
+				}
+			}
 
 			DateTime now = DateTime.Now;
 			foreach (stEventMissionInfo info in Core.Singleton.Get<GameRegistry>().User.EventMission)
 			{
-				dfQuestEvent row = FindRow(info.event_no, info.mission_no);
-				if (row == null || info.give_item_f)
+				stEvtQuestSlot slot = FindSlot(info.event_no, info.mission_no);
+				if (slot == null)
 				{
 					continue;
 				}
+
+				slot.info = info;
 
 				DateTime start, end;
-				if (DateTime.TryParse(row.strStartDate, out start) && now < start)
+				if (info.give_item_f
+					|| (DateTime.TryParse(slot.factoryitem.strStartDate, out start) && now < start)
+					|| (DateTime.TryParse(slot.factoryitem.strEndDate, out end) && now > end))
 				{
 					continue;
 				}
 
-				if (DateTime.TryParse(row.strEndDate, out end) && now > end)
-				{
-					continue;
-				}
-
-				_processing.Add(info);
+				_processing.Add(slot);
 			}
 		}
 
@@ -64,9 +91,9 @@ namespace Assets.Scripts.User
 		/// </summary>
 		public void SaveNowParam(eEQParam param, ENewCondition condition, int value, int count)
 		{
-			foreach (stEventMissionInfo info in _processing)
+			foreach (stEvtQuestSlot slot in _processing)
 			{
-				dfQuestEvent row = FindRow(info.event_no, info.mission_no);
+				dfQuestEvent row = slot.factoryitem;
 				if (row.ClearCondition != condition && row.eCondition != condition)
 				{
 					continue;
@@ -78,9 +105,8 @@ namespace Assets.Scripts.User
 				}
 
 				int now;
-				_nowParam.TryGetValue(info, out now);
-				_nowParam[info] = now + count;
-				eventInfo = info;
+				_nowParam.TryGetValue(slot, out now);
+				_nowParam[slot] = now + count;
 			}
 		}
 
@@ -97,18 +123,20 @@ namespace Assets.Scripts.User
 		private IEnumerator _UpdateProcessingMission(SFManager sfManager, Action<bool> onComplete, bool save)
 		{
 			bool allSaved = true;
-			List<KeyValuePair<stEventMissionInfo, int>> pending = new List<KeyValuePair<stEventMissionInfo, int>>(_nowParam);
+			List<KeyValuePair<stEvtQuestSlot, int>> pending = new List<KeyValuePair<stEvtQuestSlot, int>>(_nowParam);
 			_nowParam.Clear();
 
 			if (save)
 			{
-				foreach (KeyValuePair<stEventMissionInfo, int> item in pending)
+				foreach (KeyValuePair<stEvtQuestSlot, int> item in pending)
 				{
+					stEventMissionInfo info = item.Key.info;
+					int added = CheckEventToProgress(info.event_no, info.mission_no, item.Value);
 					bool saved = false;
-					yield return sfManager.StartCoroutine(sfManager.Save_Event_Mission(item.Key.event_no, item.Key.mission_no, item.Value, (bSuccess) => { saved = bSuccess; }));
+					yield return sfManager.StartCoroutine(sfManager.Save_Event_Mission(info.event_no, info.mission_no, item.Value, (bSuccess) => { saved = bSuccess; }));
 					if (saved)
 					{
-						item.Key.clear_value += CheckEventToProgress(item.Key.event_no, item.Key.mission_no, item.Value);
+						info.clear_value += added;
 					}
 
 					allSaved &= saved;
@@ -127,19 +155,14 @@ namespace Assets.Scripts.User
 		/// </summary>
 		public int CheckEventToProgress(int event_no, int mission_no, int clear_value)
 		{
-			stEventMissionInfo info = _processing.Find(x => x.event_no == event_no && x.mission_no == mission_no);
-			if (info == null)
+			stEvtQuestSlot slot = _processing.Find(x => x.info.event_no == event_no && x.info.mission_no == mission_no);
+			if (slot == null)
 			{
 				return -1;
 			}
 
-			int left = FindRow(event_no, mission_no).ClearCount - info.clear_value;
-			if (left <= 0)
-			{
-				return -1;
-			}
-
-			return Math.Min(clear_value, left);
+			int left = slot.factoryitem.ClearCount - slot.info.clear_value;
+			return left <= 0 ? -1 : Math.Min(clear_value, left);
 		}
 
 		/// <summary>
@@ -147,23 +170,16 @@ namespace Assets.Scripts.User
 		/// </summary>
 		public void CheckCompletePop()
 		{
-			if (_processing.Exists(x => x.clear_value >= FindRow(x.event_no, x.mission_no).ClearCount))
+			if (_processing.Exists(x => x.info.clear_value >= x.factoryitem.ClearCount))
 			{
 				GlobalUI.instance.PopUpClick(EPopUpMenu.POP_EventMission);
 			}
 		}
 
-		private static dfQuestEvent FindRow(int event_no, int mission_no)
+		private stEvtQuestSlot FindSlot(int event_no, int mission_no)
 		{
-			foreach (dfQuestEvent row in Core.Presenter.Get<GameFactory>().GetFactoryItems<dfQuestEvent>())
-			{
-				if (row.iEventNum == event_no && row.iMissionNum == mission_no)
-				{
-					return row;
-				}
-			}
-
-			return null;
+			List<stEvtQuestSlot> slots;
+			return eventInfo.TryGetValue(event_no, out slots) ? slots.Find(x => x.factoryitem.iMissionNum == mission_no) : null;
 		}
 	}
 }

@@ -21,6 +21,7 @@ using Assets.Scripts.Network;
 using Assets.Scripts.Network.Api;
 using Assets.Scripts.User;
 using Assets.Scripts.UI;
+using Protocol;
 
 namespace Assets.Scripts.Utility
 {
