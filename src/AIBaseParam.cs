@@ -85,6 +85,7 @@ public enum CLAN_UPDATE_TYPE
 	/// Jumps to 100, leaving 13 to 99 unused.
 	/// </summary>
 	CUT_CLANMARK_CHANGED = 100,
+	ALL,
 }
 
 public enum COMMAND_MOVETYPE

@@ -256,7 +256,7 @@ public class ActorSpawner : GameActor
 				tempEvent.eEventID = EActorEvent.AIWayPointGroup;
 				tempEvent.actorVar1 = info.waypointGroup;
 				tempEvent.actorVar2 = info.spawnMovingRoute;
-				SendActorEvent(tempEvent, gameActor);
+				SendActorEvent(tempEvent, gameActor, false);
 				gameCharacter.iFactoryIndex = info.ifactoryIndex;
 				break;
 			}
@@ -265,7 +265,7 @@ public class ActorSpawner : GameActor
 				tempEvent.eEventID = EActorEvent.AIWayPointGroup;
 				tempEvent.actorVar1 = info.waypointGroup;
 				tempEvent.actorVar2 = info.spawnMovingRoute;
-				SendActorEvent(tempEvent, gameActor);
+				SendActorEvent(tempEvent, gameActor, false);
 				gameCharacter.iFactoryIndex = info.ifactoryIndex;
 				break;
 			}

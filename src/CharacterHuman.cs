@@ -8,7 +8,7 @@ using Assets.Scripts.Cores.Networks;
 using Assets.Scripts.GameNetwork;
 using Assets.Scripts.InGame.Mode;
 using Assets.Scripts.Scenes;
-using Assets.Scripts.UI.Dynamic;
+using Assets.Scripts.Sound;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -4238,7 +4238,7 @@ public class CharacterHuman : GameCharacter
         _EnterActionState(EActionState.Idle);
     }
 
-    public void SetNewPlayerStartInformation(bool bSend) //handling playerstart 
+    public void SetNewPlayerStartInformation(bool bSend = false) //handling playerstart 
     {
         if (plrStart == null)
         {

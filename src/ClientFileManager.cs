@@ -1,5 +1,4 @@
 using Assets.Scripts.Cores.Interfaces;
-using Assets.Scripts.Cores.Managers;
 using JsonFx.Json;
 using System;
 using System.IO;

@@ -1,6 +1,5 @@
 using Assets.Scripts.Cores.Resources;
 using Assets.Scripts.Cores.Sounds;
-using Assets.Scripts.Scenes.Intro;
 using UnityEngine;
 
 [System.Serializable]

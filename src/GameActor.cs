@@ -435,7 +435,7 @@ public class GameActor : MonoBehaviour, iActorEventHandleInterface
 		return baseposition; // neither
 	}
 
-	public Vector3 GroundLocation(string checkbonename, float radius)
+	public Vector3 GroundLocation(string checkbonename, float radius = 0.0f)
 	{
 		if (checkbonename == string.Empty) return GroundLocation(radius);
 
@@ -1108,7 +1108,7 @@ public class GameActor : MonoBehaviour, iActorEventHandleInterface
 
 	}
 
-	public void SendActorEvent(ActorEvent eventObject, GameActor targetActor, bool bBroadCast, bool bLocalOnly = false)
+	public void SendActorEvent(ActorEvent eventObject, GameActor targetActor, bool bBroadCast = false, bool bLocalOnly = false)
 	{
 		if (eventObject == null)
 			return;

@@ -8,12 +8,13 @@ using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Resources;
 using Assets.Scripts.Cores.Networks;
 using Assets.Scripts.GameNetwork;
-using Assets.Scripts.Tasks;
 using Assets.Scripts.Utility;
 using Assets.Scripts.InGame.Mode;
 using Assets.Scripts.Scenes;
 using Assets.Scripts.User;
 using JsonFx.Json;
+using Assets.Scripts.Quest;
+using Assets.Scripts.Sound;
 
 [GameActorUsage(ActorPlacable.NotPlacable)]
 [RequireComponent(typeof(CharacterController), typeof(InventoryManager))]
@@ -1622,7 +1623,7 @@ public class GameCharacter : GameActor
     /// 상태 바꾸기;  네트워크 액터들에게 메시지 전파 처리는 여기서 함
     /// </summary>
     /// <param name="eNewstate"></param>
-    public void ChangeMoving(EMovingState eNewstate, NetStateParam param)
+    public void ChangeMoving(EMovingState eNewstate, NetStateParam param = null)
     {
         // Local, training and offline play switch state directly. Repeating the current state is
         // ignored, except MoveWayPoint, so a new waypoint can replace the old one.
@@ -2091,7 +2092,7 @@ public class GameCharacter : GameActor
     /// <param name="vHitPosition">타격 위치</param>
     /// <param name="vHitNormal">타격 방향(노멀)</param>
     /// <param name="bIgnoreStats">반호 설정 무시 유무</param>
-    public bool ExecuteAttackGameCharacter(GameActor target, DamageInfoStruct damageinfo, Vector3 vHitPosition, Vector3 vHitNormal, EHitBox ehitbox, HitBox hitboxcomp, string bonename, bool bIgnoreStats)
+    public bool ExecuteAttackGameCharacter(GameActor target, DamageInfoStruct damageinfo, Vector3 vHitPosition, Vector3 vHitNormal, EHitBox ehitbox, HitBox hitboxcomp, string bonename, bool bIgnoreStats = false)
     {
         if (IsDead())
         {

@@ -13,6 +13,7 @@ public enum eMatchType
     AIMatch = 3,           // Bot 사용, 보통 vs 보통, 80% 확률로 유저의 전력의 30% 이하 AI출현.(또는 유저에게 똑같은 AI을 보여주지 않으려면 200번중 12번은 AI가 나옴)
 
     Count,
+    Single,
 }
 
 [System.Serializable]
@@ -32,7 +33,9 @@ public enum eModeType
     DeathMatch = 2,
     Demolition = 3,
     Sniper = 4,
-    Count
+    Count,
+    Single,
+    Result,
 }
 
 /// <summary>
@@ -106,6 +109,7 @@ public enum eLoginType
     TYPE_GUEST      = 6,    // 원어카운트 로그인.
     TYPE_GAMECENTER = 7,    // 게임센터 로그인. 
     TYPE_COUNT,             // 총 갯수.
+    NONE,
 }
 
 public enum ePlatform
@@ -168,6 +172,7 @@ public enum eMarketEventStyle
     Count,
 
     None,
+    Normal,
 }
 
 public enum 	eMarketCode

@@ -10,7 +10,6 @@ using Assets.Scripts.InGame.Sounds;
 using Assets.Scripts.User;
 
 using Assets.Scripts.GameNetwork;
-using GameData;
 
 [GameActorUsage(ActorPlacable.NotPlacable)]
 public class GameInfo : GameActor 

@@ -7,12 +7,7 @@ using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using Assets.Scripts.Cores.Networks;
 using Assets.Scripts.GameNetwork;
-using Assets.Scripts.GameLogics;
-using Assets.Scripts.Cores.SoundNotifies;
-using Assets.Scripts.Database;
-using Assets.Scripts.Definitions;
 using Assets.Scripts.Scenes;
-using Enc;
 
 /// <summary>
 /// Triggers are placed actors that fan one ActorEvent out to the configured receivers each time

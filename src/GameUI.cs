@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Scenes;
 using Assets.Scripts.Cores;
+using Assets.Scripts.Sound;
 using Assets.Scripts.Utility;
 using Assets.Scripts.User;
 using Assets.Scripts.InGame.Mode;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.InGame;
 using Assets.Scripts.Utility;
-using Assets.Scripts.InGame.Weapon;
 
 public class InventoryActor : WeaponBase
 {

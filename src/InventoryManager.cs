@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Cores;
-using Assets.Scripts.InGame.Skill;
 using Assets.Scripts.Scenes;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Cores;
-using Assets.Scripts.Network.Server;
 using Assets.Scripts.User;
 using UnityEngine;
 

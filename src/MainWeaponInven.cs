@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Registry;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using UnityEngine;

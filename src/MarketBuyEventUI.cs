@@ -29,6 +29,7 @@ public class MarketBuyEventUI : MonoBehaviour
     {
         timer,
         day,
+        date,
     }
 
     [SerializeField]

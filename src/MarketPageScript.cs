@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Registry;
 using Assets.Scripts.Network;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;

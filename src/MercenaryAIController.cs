@@ -1,9 +1,6 @@
 using Assets.Scripts.Cores;
-using Assets.Scripts.Game.Services;
-using Assets.Scripts.Game.UI.System.PopUp;
-using Assets.Scripts.IO;
-using Assets.Scripts.Resource;
 using Assets.Scripts.Utility;
+using User = Assets.Scripts.User;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Cores;
-using Assets.Scripts.Model.Game;
 using Assets.Scripts.Utility;
 using UnityEngine;
 using Assets.Scripts.User;

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System;
 using Assets.Scripts.Quest;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Data;
 using UnityEngine;
-using GameLib.Item;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Assets.Scripts.CharacterUI.NickNameLabel;
 
 [Serializable]
 public class Mission_BaseManager : UnityEngine.MonoBehaviour

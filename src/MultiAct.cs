@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Debug;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Network;
 using Assets.Scripts.User;

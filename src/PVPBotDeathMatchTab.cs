@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Utility;
-using Assets.Scripts.UI.Control;
-using Assets.Scripts.Utility.Analytics;
 
 /// <summary>
 /// Bot deathmatch panel. It cycles through match type, difficulty and map, and updates the game
@@ -15,6 +13,7 @@ public class PVPBotDeathMatchTab : MonoBehaviour
     {
         Individual = 0,
         Team,
+        Single = Individual,
     }
     public enum eDifficulty
     {

@@ -4,10 +4,6 @@ using JsonFx.Json;
 
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Interfaces;
-using Assets.Scripts.UI.Panel;
-using Assets.Scripts.UI.Scenes;
-using Assets.Scripts.Widgets.Threads;
-using Assets.Scripts.Widgets.Tweens;
 
 
 public class PluginUtils

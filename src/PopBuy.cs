@@ -1,12 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Net;
-using Assets.Scripts.Cores.Events;
-using Assets.Scripts.Cores.Actors.States;
-using Assets.Scripts.Cores.Actors;
-using Assets.Scripts.Cores.Actors.Components;
-using Assets.Scripts.Cores.Actors.Components.AI;
-using Assets.Scripts.Cores.Actors.Components.Stats;
 using Assets.Scripts.Cores.Apps;
 using Assets.Scripts.Utility;
 using Protocol;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Cores;
 using Assets.Scripts.Network;
 using Assets.Scripts.User;
-using Assets.Scripts.UI._2DUI;
 using Assets.Scripts.Utility;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;

@@ -1,12 +1,10 @@
 using Assets.Scripts.Cores.Apps;
 using Assets.Scripts.Clan;
-using ClanMark;
 using JsonFx.Json;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Temp.Helpers;
 using Assets.Scripts.Utility;
 
 /// <summary>

@@ -2,14 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.GameStates;
-using Assets.Scripts.PacketNmspForSend;
-using Assets.Scripts.PacketNmspForSend.MainServer;
-using Assets.Scripts.Repositories.Parser;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using JsonFx.Json;
 using UnityEngine;
+using Assets.Scripts.Quest;
 
 /// <summary>
 /// Mailbox popup: sorts mail into category tabs, shows one page of createcount rows at a time and

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Assets.Scripts.Cores;
+using Assets.Scripts.Sound;
 using Assets.Scripts.Utility;
 using Assets.Scripts.User;
 

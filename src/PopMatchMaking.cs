@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using Assets.Scripts.Cores;
+using Assets.Scripts.Sound;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using Assets.Scripts.GameNetwork;

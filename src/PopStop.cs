@@ -1,4 +1,3 @@
-using Assets.Scripts.Common;
 using UnityEngine;
 using Assets.Scripts.Cores;
 using Assets.Scripts.User;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Cores;
-using Assets.Scripts.Evaluations.Datas;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using System;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Resources;
-using Assets.Scripts.InGame.Weapon;
 using Assets.Scripts.Utility;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Assets.Scripts.User;

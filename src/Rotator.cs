@@ -57,6 +57,16 @@ public struct Rotator
 		Roll = Normalize(Roll + rollDelta);
 	}
 
+	/// <summary>
+	/// Turns toward the direction by at most maxDegrees.
+	/// </summary>
+	public void RotateToward(Vector3 direction, float maxDegrees)
+	{
+		if (direction.sqrMagnitude < Vector3.kEpsilon)
+			return;
+		FromQuaternion(Quaternion.RotateTowards(toQuaterion, Quaternion.LookRotation(direction, Vector3.up), maxDegrees));
+	}
+
 	public float Angle(Rotator other)
 	{
 		return Quaternion.Angle(toQuaterion, other.toQuaterion);

@@ -13,6 +13,7 @@ using Assets.Scripts.Utility;
 using Assets.Scripts.User;
 
 using CodeStage.AntiCheat.ObscuredTypes;
+using Assets.Scripts.Quest;
 
 public partial class SFManager : Presenter, IInitializer
 {

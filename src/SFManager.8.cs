@@ -1,15 +1,13 @@
 using Assets.Scripts.Cores;
+using Assets.Scripts.Sound;
 using Assets.Scripts.Cores.Interfaces;
-using Assets.Scripts.FlatBuffer;
 using Assets.Scripts.Net;
 using Assets.Scripts.Quest;
-using Assets.Scripts.SF;
-using Assets.Scripts.Ui;
 using Assets.Scripts.User;
+using User = Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using ExitGames.Client.Photon;
 using JsonFx.Json;
-using Networks.Cores;
 using System;
 using System.Collections;
 using System.Collections.Generic;

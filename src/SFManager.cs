@@ -5,16 +5,13 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Managers;
 using Assets.Scripts.Cores.Interfaces;
 
 
 using UnityEngine.SceneManagement;
 
 
-using Assets.Scripts.Cores.Loader;
 
-using Assets.Scripts.Cores.Net;
 
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Utility;
-using Assets.Scripts.Control.String;
 using Protocol;
 
 /// <summary>

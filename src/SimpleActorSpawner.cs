@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Cores;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
-using Assets.Scripts.GameLogics;
-using Assets.Scripts.Database;
+using Assets.Scripts.Scenes;
 using UnityEngine.AI;
 
 /// <summary>

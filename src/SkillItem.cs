@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Utility;
-using Assets.Scripts.Control.String;
 
 /// <summary>
 /// One row in the skill tab. Selecting a row toggles the skill in the parent tab's equip slots;

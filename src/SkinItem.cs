@@ -1,7 +1,6 @@
 using Assets.Scripts.Cores;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
-using Assets.Scripts.Control.String;
 using UnityEngine;
 
 /// <summary>

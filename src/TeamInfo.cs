@@ -43,6 +43,7 @@ public class TeamInfo
 	public TeamInfo(int teamid)
 	{
 		iTeamID = teamid;
+		actorPlayers = new List<GameActor>();
 		actorTeamMember = new List<GameActor>();
 		actorMonsters = new List<GameActor>();
 		enemies = new List<GameActor>();

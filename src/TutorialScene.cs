@@ -3,7 +3,6 @@ using Assets.Scripts.Cores.Commands;
 using Assets.Scripts.Cores.Scenes;
 using Assets.Scripts.Scenes;
 using Assets.Scripts.UI;
-using Assets.Scripts.UI.LobbyUI.UserInterface;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using System;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Utility;
-using Assets.Scripts.Control.String;
 
 /// <summary>
 /// Passive-bonus row with a text and a number label only.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.User;
-using Assets.Scripts.Cores.GameTable;
 using Assets.Scripts.Utility;
-using Assets.Scripts.LowNet.PhotonNetwork;
 using Assets.Scripts.Cores;
 
 /// <summary>

@@ -32,7 +32,8 @@ public class Weapon : InventoryActor
 		Projectile,
 		Radiation,	// flamethrower
 		Slash,		//radius Slash
-		Circle
+		Circle,
+		Raycast = InstantHit
 	}
 
 	public EFireType    eFireType;

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using Assets.Scripts.Cores;
-using Assets.Scripts.End.Grade;
+using Assets.Scripts.Sound;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using UnityEngine;
+using Assets.Scripts.Quest;
 
 /// <summary>
 /// Lets the player feed enhancement items to the equipped weapon. Option[0] shows the current stats

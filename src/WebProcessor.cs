@@ -9,8 +9,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Apps;
-using Assets.Scripts.Cores.Pool;
-using Assets.Scripts.LobbyData;
 
 
 /**

@@ -9,7 +9,7 @@ using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using UnityEngine;
 
-public partial class WebProtocols : Presenter, Interfaces.IInitializer
+public partial class WebProtocols : Presenter, Assets.Scripts.Cores.Interfaces.IInitializer
 {
     /// <summary>
     /// 아이템 획득 이력 가져오기

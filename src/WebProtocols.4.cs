@@ -9,11 +9,6 @@ using Hashtable = System.Collections.Hashtable;
 
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Interfaces;
-using Assets.Scripts.GUI.Loading;
-using Assets.Scripts.GUI.Lobby;
-using Assets.Scripts.Event;
-using Assets.Scripts.Character;
-using Assets.Scripts.Turret;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 

@@ -6,26 +6,13 @@ using UnityEngine;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Interfaces;
 
-using Assets.Scripts.Session;
 
 using Assets.Scripts.User;
-using Assets.Scripts.Movie;
-using Assets.Scripts.Cores.Option;
-using Assets.Scripts.Cores.Resource;
 
-using Assets.Scripts.Cores.UI.Popup;
-using Assets.Scripts.Friend;
-using Assets.Scripts.Release;
 
 using JsonFx;
 using JsonFx.Json;
-using Assets.Scripts.Cores.Log;
 
-using Assets.Scripts.Cores.Audio;
-using Assets.Scripts.Chat;
-using Assets.Scripts.Event;
-using Assets.Scripts.Grade;
-using Assets.Scripts.DataServer;
 using Assets.Scripts.Utility;
 using Assets.Scripts.Quest;
 

@@ -2,11 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Packets;
-using Assets.Scripts.Common.Types.Packets;
-using Assets.Scripts.Common.Types.Packets.Base;
 using Assets.Scripts.Cores.Interfaces;
-using Assets.Scripts.Cores.Extensions;
 using Assets.Scripts.Cores;
 
 public partial class WebProtocols : Presenter, IInitializer

@@ -8,12 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.PlayerDatas;
 using Assets.Scripts.Cores.Resources;
-using Assets.Scripts.Widgets.Threads;
-using Assets.Scripts.Widgets.Timers;
-using Assets.Scripts.UI.Scenes;
-using Assets.Scripts.UI.Panel;
 using Assets.Scripts.Utility;
 
 #pragma warning disable CS0618

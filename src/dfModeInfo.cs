@@ -13,4 +13,10 @@ public class dfModeInfo : dfFactoryItemBase
 	public ERespawnType respawnType;
 	public float[] ammoIncreaseRate = new float[] { };
 	public int[] loadingTipDescIndex = new int[] { };
+	public int maxUser;
+
+	/// <summary>
+	/// Seconds the match lasts, set from the game server's answer when a match is found.
+	/// </summary>
+	public float GamePlayTime;
 }

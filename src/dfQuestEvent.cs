@@ -1,4 +1,5 @@
 using System;
+using Assets.Scripts.Quest;
 
 /// <summary>
 /// Quest row for event tables; adds event number, mission number and start/end date strings on top

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Utility;
+using Assets.Scripts.Quest;
 
 /// <summary>
 /// Base for quest rows; every virtual returns an empty or zero default so a row type only overrides

@@ -1,5 +1,6 @@
 using System;
 using Assets.Scripts.Utility;
+using Assets.Scripts.Quest;
 
 /// <summary>
 /// Quest row for daily, weekly and challenge tables; adds accrue type, next-quest chaining, VIP

@@ -4,11 +4,9 @@ using System.Diagnostics.CodeAnalysis;
 
 
 using Assets.Scripts.Cores.Resources;
-using Assets.Scripts.Cores.Contexts;
 using Assets.Scripts.Cores;
 using Assets.Scripts.InGame;
 using Assets.Scripts.Cores.Activities;
-using Assets.Scripts.Services.Packaging;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Statuses;
 
 
 [Serializable]

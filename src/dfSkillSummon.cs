@@ -2,11 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Statuses;
 using Assets.Scripts.Scenes;
-using Assets.Scripts.ETC;
-using Assets.Scripts.Attackments;
-using Assets.Scripts.Services.GameServices;
 using Assets.Scripts.Utility;
 using CodeStage.AntiCheat.ObscuredTypes;
 

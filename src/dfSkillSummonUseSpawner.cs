@@ -1,11 +1,7 @@
 using UnityEngine;
 using System;
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Statuses;
 using Assets.Scripts.Scenes;
-using Assets.Scripts.ETC;
-using Assets.Scripts.Attackments;
-using Assets.Scripts.Services.GameServices;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 [Serializable]

@@ -13,6 +13,10 @@ public enum eErrorCode : short
     
     // 클라이언트 고유 에러
     ERR_CLEAR_USER_TOKEN    = -2,   // 서버에 저장된 usertoken 삭제(정상과 비정상 모두 발생시킴)
+    ERR_DATA                    = -3,
+    ERR_UI_CONTROL              = -4,
+    ErrMessageMsg               = -5,
+    CommonUserNetLogic          = -6,
     ERR_1ST_USEITEM             = -31,  // 첫번째 아이템을 선택해 주세요.
     ERR_2nd_USEITEM             = -32,  // 두번째 아이템을 선택해 주세요.
     ERR_3rd_USEITEM             = -33,  // 세번째 아이템을 선택해 주세요.
@@ -113,6 +117,7 @@ public enum eErrorCode : short
     ERR_CLAN_OVER_SHOP_REFRESH_COUNT    = -727,     // 빅 상점 새로고침 일일 횟수 초과
     ERR_CLAN_LACK_CLANCOIN              = -728,     // 클랜코인 부족 함
     ERR_CLAN_OVER_SHOP_BUY_COUNT        = -729,     // 빅 상점구매 일일 횟수 초과
+    ERR_CLAN_CANT_MISMATCH_AUTH         = -730,
 
     // Dispatch
     ERR_DISPATCH_USING_CHARACTER        = -802,     // 이미 출동하였습니다.(출진 중인 캐릭터)
@@ -304,6 +309,11 @@ public enum jalvoLiaMode
     AI_Team_DeathMatch_Mode,               // AI 팀 데스매치
 
     Count,
+
+    // The AI modes under the names Util's offline and bot deathmatch checks use.
+    LocalAgainstBot_Demolition = Normal_Individual_AI_Mode,
+    LocalAgainstBot_DeathMatch = AI_Individual_DeathMatch_Mode,
+    LocalAgainstBot_Sniper = AI_Team_DeathMatch_Mode,
 }
 
 // 로컬푸시의 ids
@@ -317,4 +327,6 @@ public enum eLocalPushIDs
     Dispatch_3,
 
     Max,
+
+    SENDTROOP_FACTORY_1 = 20001,
 }

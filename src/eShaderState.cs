@@ -8,5 +8,6 @@ public enum eShaderState
 	Debuff,
 	BodyArmor,
 	Penetrate,
-	None
+	None,
+	Clocking = Cloacking
 }

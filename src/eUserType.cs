@@ -4,5 +4,6 @@
 public enum eUserType
 {
 	MyUser,
-	FriendUser
+	FriendUser,
+	Self = MyUser
 }

@@ -1,5 +1,4 @@
 using Assets.Scripts.Cores;
-using Assets.Scripts.Cores.Managers;
 using JsonFx.Json;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Interfaces;
-using Assets.Scripts.Cores.Managers;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Cores.Managers;
 using JsonFx.Json;
 
 using UnityEngine;

@@ -1,7 +1,6 @@
 namespace Assets.Scripts.Clan
 {
 	using Assets.Scripts.Cores;
-	using Assets.Scripts.Databases;
 	using Assets.Scripts.User;
 	using Assets.Scripts.Utility;
 

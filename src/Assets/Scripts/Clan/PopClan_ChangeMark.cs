@@ -4,8 +4,6 @@ using Assets.Scripts.GameNetwork;
 using Assets.Scripts.UI;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
-using ClanMark;
-using GameLog;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Cores;
-using Assets.Scripts.Eternity.Table;
 using Assets.Scripts.Utility;
 using System;
 using System.Collections;

@@ -4,6 +4,7 @@ using UnityEngine;
 
 using Assets.Scripts.Cores;
 using CodeStage.AntiCheat.ObscuredTypes;
+using Assets.Scripts.Quest;
 
 namespace Assets.Scripts.Clan
 {

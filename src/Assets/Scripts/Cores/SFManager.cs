@@ -1,12 +1,10 @@
 using Assets.Scripts.User;
-using Assets.Scripts.User.Guild;
-using Assets.Scripts.Market;
-using Assets.Scripts.UI.Control;
 using Assets.Scripts.Clan;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Cores;
+using Assets.Scripts.Quest;
 using Interfaces = Assets.Scripts.Cores.Interfaces;
 using Quest = Assets.Scripts.Quest;
 using User = Assets.Scripts.User;

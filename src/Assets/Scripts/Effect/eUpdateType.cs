@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
-using MaskingInteractions;
-using Assets.Scripts.World;
-using Assets.Scripts.BSystem;
 using Assets.Scripts.Utility;
 using Assets.Scripts.Factory.FactoryItems;
-using Assets.Scripts.Cores.Apps.Saves;
 using Assets.Scripts.InGame.Effect;
 namespace Assets.Scripts.Effect
 {

@@ -2,7 +2,6 @@ namespace Assets.Scripts.GameNetwork {
 	using Scenes;
 	using InGame;
 	using User;
-	using GameDatas;
 	using Quest;
 	using Utility;
 	using Cores;

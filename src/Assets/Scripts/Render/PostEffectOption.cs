@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Assets.Scripts.Cores.Apps.Option;
+using Assets.Scripts.Cores.Apps;
 namespace Assets.Scripts.Render
 {
 	/// <summary>
@@ -18,6 +18,6 @@ namespace Assets.Scripts.Render
 		/// <summary>
 		/// 포스트 이펙트를 on / off 하기 위한 품질
 		/// </summary>
-		public eGraphicQuality quality;
+		public Option.eGraphicQuality quality;
 	}
 }

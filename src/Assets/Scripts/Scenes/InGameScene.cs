@@ -6,6 +6,7 @@ namespace Assets.Scripts.Scenes
     using Assets.Scripts.Cores.Networks;
     using Assets.Scripts.Cores.Scenes;
     using Assets.Scripts.Cores.Sounds;
+    using Assets.Scripts.Sound;
     using Assets.Scripts.GameNetwork;
     using Assets.Scripts.InGame;
     using Assets.Scripts.InGame.Mode;

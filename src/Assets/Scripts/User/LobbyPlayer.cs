@@ -1,9 +1,7 @@
 namespace Assets.Scripts.User
 {
     using Assets.Scripts.Cores;
-    using Assets.Scripts.Cores.Net;
     using Assets.Scripts.Cores.Resources;
-    using Assets.Scripts.InGame.Frame;
     using Assets.Scripts.Utility;
     using CodeStage.AntiCheat.ObscuredTypes;
     using System.Collections.Generic;

@@ -13,6 +13,7 @@ namespace Assets.Scripts.User
 		Mercenary2,
 		AI_Player,
 		SlotCount,
-		DisableSlot
+		DisableSlot,
+		None
 	}
 }

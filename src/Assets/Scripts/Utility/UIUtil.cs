@@ -420,7 +420,7 @@ namespace Assets.Scripts.Utility
         /// only when none exists, so repeated calls reuse one instance. Any exception is swallowed,
         /// so a failed load leaves no loading screen and gives no error.
         /// </summary>
-        public static void ShowLoadingUI(bool bShow)
+        public static void ShowLoadingUI(bool bShow = true)
         {
             try
             {

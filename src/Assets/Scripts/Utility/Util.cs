@@ -8,17 +8,14 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Text;
 
-using Defines;
-using Medal;
 
 using Assets.Scripts.Clan;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Resources;
 using Assets.Scripts.Scenes;
-using Assets.Scripts.Controller.Item.Process;
+using Assets.Scripts.Sound;
 using Assets.Scripts.InGame.Mode;
 using Assets.Scripts.Network;
-using Assets.Scripts.Network.Api;
 using Assets.Scripts.User;
 using Assets.Scripts.UI;
 using Protocol;

@@ -457,7 +457,7 @@ namespace Assets.Scripts.Cores.Resources
             }
 		}
 
-        public void RegistGameObjectPool(string contentsName, GameObject go, Transform parent, int allocInitCount = 8, int allocBlockCount = 1)
+        public void RegistGameObjectPool(string contentsName, GameObject go, Transform parent = null, int allocInitCount = 8, int allocBlockCount = 1)
         {
             _poolManager.RegistGameObjectPool(contentsName, go, parent, allocInitCount, allocBlockCount);
         }

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using MaskingInteractions;
-using Assets.Scripts.World;
-using Assets.Scripts.BSystem;
 using Assets.Scripts.Utility;
 namespace Assets.Scripts.Factory.FactoryItems
 {

@@ -4,9 +4,6 @@ using System;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Resources;
 using Assets.Scripts.Cores.Sounds;
-using Assets.Scripts.Cores.Tables;
-using Assets.Scripts.Incore.Attributes;
-using Assets.Scripts.Cores.UI.Presenters.Hud;
 
 namespace Assets.Scripts.InGame.Sounds
 {

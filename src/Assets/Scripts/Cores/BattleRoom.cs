@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Assets.Scripts.Cores
+{
+	using Assets.Scripts.User;
+
+	/// <summary>
+	/// The match being played: its map, the players in their seats and which of them hosts.
+	/// Multiplayer rooms are filled from the server's user list; single play builds the local player
+	/// and bots from the lobby's selected character and its equipment.
+	/// </summary>
+	public class BattleRoom
+	{
+		// Bots of local matches play the bot character.
+		private const string BotCharacterCode = "CZ00099";
+
+		public dfBattleInfo DFBattleInfo;
+		public int AverageLevel;
+		public int AverageRank;
+		public uint HostID;
+		public List<Player> Players = new List<Player>();
+
+		public Player CreatePlayerMulti(uint netID, string nickName, bool bHost, byte teamID, byte seatIndex, byte level, int averageRank, int averageLevel, string guildName, string guildMark, int totalRank)
+		{
+			Player player = _CreatePlayer(new EquipData(), netID, nickName, teamID, seatIndex, level, guildName, guildMark);
+			player.IsAI = false;
+			player.SlotType = Core.Singleton.Get<GameRegistry>().IsLocal(netID) ? UserSlotType.Master : UserSlotType.AI_Player;
+			player.EloRanking = totalRank;
+			if (bHost)
+				SetHost(netID);
+			return player;
+		}
+
+		public Player CreateDummyPlayerSingle(uint netID, string nickName, bool bAI, byte teamID, byte seatIndex, byte level, int averageRank, int averageLevel, string guildName, string guildMark)
+		{
+			GameRegistry registry = Core.Singleton.Get<GameRegistry>();
+			User user = registry.User;
+			LobbyPlayer lobbyPlayer = registry.GetLobbyPlayer(user.lSelectedCharacterISN);
+			Player player = _CreatePlayer(lobbyPlayer.EquipData.Clone(), netID, nickName, teamID, seatIndex, level, guildName, guildMark);
+			player.IsAI = bAI;
+			player.SlotType = bAI ? UserSlotType.AI_Player : UserSlotType.Master;
+			player.CharInven = new CharacterInven();
+			player.CharInven.itemcode = bAI ? BotCharacterCode : lobbyPlayer.CharacterInvenData.itemcode;
+			player.CharInven.level = level;
+			player.EquippedWeapon = lobbyPlayer.GetEquippedWeapon(user);
+			player.EquippedCartridge = lobbyPlayer.GetEquippedCartridge(user);
+			AverageLevel = averageLevel;
+			AverageRank = averageRank;
+			if (!bAI)
+				SetHost(netID);
+			return player;
+		}
+
+		private Player _CreatePlayer(EquipData equipData, uint netID, string nickName, byte teamID, byte seatIndex, byte level, string guildName, string guildMark)
+		{
+			Players.RemoveAll(p => p.NetID == netID);
+			Player player = new Player(equipData);
+			player.NetID = netID;
+			player.NickName = nickName;
+			player.TeamID = teamID;
+			player.SeatIndex = seatIndex;
+			player.SeatInfo = new BattleSeat(seatIndex);
+			player.Level = level;
+			player.clanName = guildName;
+			player.clanMark = guildMark;
+			player.IsHost = netID == HostID;
+			Players.Add(player);
+			return player;
+		}
+
+		public void SetHost(uint hostNetID)
+		{
+			HostID = hostNetID;
+			Core.Singleton.Get<GameRegistry>().HostID = hostNetID;
+			foreach (Player player in Players)
+				player.IsHost = player.NetID == hostNetID;
+		}
+
+		public Player GetPlayer(uint netID)
+		{
+			return Players.Find(p => p.NetID == netID);
+		}
+
+		// Team -1 means every team; bSpawnedOnly leaves out players whose character is not in the match.
+		public Player[] GetPlayers(int teamID, bool bSpawnedOnly)
+		{
+			return Players.Where(p => (teamID < 0 || p.TeamID == teamID) && (!bSpawnedOnly || p.GameCharacter != null)).ToArray();
+		}
+
+		public void SortPlayerByKDA()
+		{
+			Players = Players.OrderByDescending(_KDAValue).ToList();
+		}
+
+		// Kills first, then deaths, then assists, packed the way the result ranking reads them.
+		private static double _KDAValue(Player player)
+		{
+			CharacterHuman character = player.GameCharacter as CharacterHuman;
+			if (character == null)
+				return -1.0;
+			return character.kill * 10000000.0 + character.death * 10000.0 + character.assist;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+public enum EHotTimeType
+{
+	None,
+	ALL,
+	PVEMode,
+	ActPlayEvent,
+	COOPMode,
+	PVPMode,
+	SpecialMode,
+	ItemBuff,
+	EventBuff,
+}

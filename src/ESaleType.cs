@@ -1,0 +1,8 @@
+/// <summary>
+/// What the sale popup sells.
+/// </summary>
+public enum ESaleType
+{
+	None,
+	Weapon,
+}

@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Cores;
+using Assets.Scripts.User;
+using UnityEngine;
+
+/// <summary>
+/// The friend page (ELobbyPage.MainFriend): one tab per friend list (friends, requests received,
+/// requests sent...). Opening a tab loads its list from the server; each row shows a friend's
+/// nickname, level and whether they are online, online friends first. The page also hosts the
+/// item tooltip of the invite missions on it.
+/// </summary>
+public class Main_Friend : LobbyPage
+{
+	public static Main_Friend Instance;
+
+	public LobbyGrid friendGrid;
+	public UILabel uiFriendCount;
+	public GameObject objTooltip;
+	public UILabel uiTooltipName;
+	public UILabel uiTooltipDesc;
+
+	[HideInInspector]
+	public FriendTab nowTab = FriendTab.None;
+
+	void Awake()
+	{
+		if (Instance == null)
+		{
+			Instance = this;
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (Instance == this)
+		{
+			Instance = null;
+		}
+	}
+
+	public override void EnterPage(int gateWay)
+	{
+		base.EnterPage();
+		LobbyUI.instance.isFriendPage = true;
+		SelectTab(FriendTab.AllFriendList);
+	}
+
+	public override void ClosePage()
+	{
+		base.ClosePage();
+		LobbyUI.instance.isFriendPage = false;
+		nowTab = FriendTab.None;
+		objTooltip.SetActive(false);
+	}
+
+	/// <summary>
+	/// Tab buttons pass the FriendTab value.
+	/// </summary>
+	public void OnClick_Tab(int tab)
+	{
+		SelectTab((FriendTab)tab);
+	}
+
+	public void SelectTab(FriendTab tab)
+	{
+		nowTab = tab;
+		SFManager sf = Core.Presenter.Get<SFManager>();
+		sf.StartCoroutine(sf.FriendList(tab, bSuccess =>
+		{
+			if (nowTab == tab)
+			{
+				UpdateOnlineFriend();
+			}
+		}));
+	}
+
+	public void UpdateOnlineFriend()
+	{
+		Core.Presenter.Get<SFManager>().UpdateOnlineFriend();
+		UpdatePage();
+	}
+
+	public override void UpdatePage()
+	{
+		List<stFriendInfo> list;
+		if (nowTab == FriendTab.None || !Core.Singleton.Get<GameRegistry>().User.friendData.TryGetValue(nowTab, out list))
+		{
+			list = new List<stFriendInfo>();
+		}
+		friendGrid.DeleteAllChild();
+		friendGrid.transform.DetachChildren();
+		foreach (stFriendInfo friend in list.OrderByDescending(f => f.isOnline).ThenByDescending(f => f.level).ThenBy(f => f.nick))
+		{
+			UILabel label = friendGrid.AddItem().GetComponentInChildren<UILabel>(true);
+			if (label != null)
+			{
+				label.text = friend.nick + " Lv." + friend.level + (friend.isOnline ? " (online)" : string.Empty);
+			}
+		}
+		UIGrid grid = friendGrid.GetComponent<UIGrid>();
+		if (grid != null)
+		{
+			grid.Reposition();
+		}
+		uiFriendCount.text = list.Count.ToString();
+	}
+
+	public void ToolTip(dfItemInfo info, Vector2 pos, bool press)
+	{
+		if (info != null)
+		{
+			uiTooltipName.text = info.strRepresentName;
+			uiTooltipDesc.text = info.strDescription;
+		}
+		objTooltip.transform.localPosition = pos;
+		objTooltip.SetActive(press);
+	}
+}
