@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the computer-driven controllers: ticks its character while not paused or waiting,
-/// keeps the target the AI chose, walks paths handed to it and uses the character's skills on the
-/// target once AISkillStart switched them on. Spawners fill in how it moves and whom it prefers.
+/// looks for a target in sight (preferring tags by targetPriorities, then nearness) unless it has
+/// one, walks paths handed to it and uses the character's skills on the target once AISkillStart
+/// switched them on. Spawners fill in how it moves and whom it prefers.
 /// </summary>
 public class AIController : Controller
 {
@@ -31,7 +32,10 @@ public class AIController : Controller
 	// The character whose summon skill made this one.
 	public GameCharacter summonCalledCharacter;
 
+	private const float ScanInterval = 0.5f;
+
 	private bool _bStarted;
+	private float _scanTime;
 	private bool _bSkillUse;
 	private float _waitRemain;
 	private Vector3[] _path;
@@ -84,6 +88,25 @@ public class AIController : Controller
 			StartMoveByPath = false;
 	}
 
+	public override void OnActorEvent(ActorEvent actorEvent)
+	{
+		base.OnActorEvent(actorEvent);
+		if (actorEvent == null)
+			return;
+		if (actorEvent.eEventID == EActorEvent.AI_Pause)
+			Pause = true;
+		else if (actorEvent.eEventID == EActorEvent.AI_Resume)
+			Pause = false;
+		else if (actorEvent.eEventID == EActorEvent.AIWayPointGroup)
+		{
+			// A spawner hands over the group to keep to and the route to walk in.
+			currentWayPointGroup = actorEvent.actorVar1 as AIWayPointGroup;
+			AIWayPointGroup route = actorEvent.actorVar2 as AIWayPointGroup;
+			if (bSpawnMovingRoute && route != null)
+				MoveViaPath(System.Array.ConvertAll(route.WayPointTransforms, tr => tr.position));
+		}
+	}
+
 	public virtual void OnNotifyEnemyChanged(GameActor newEnemy)
 	{
 		targetEnemy = newEnemy;
@@ -110,10 +133,49 @@ public class AIController : Controller
 
 	public virtual void OnUpdate(float timeDelta)
 	{
+		_scanTime -= timeDelta;
+		if (_scanTime <= 0f && !bScanEnemyPause && (targetEnemy == null || targetEnemy.IsDead()))
+		{
+			_scanTime = ScanInterval;
+			OnNotifyEnemyChanged(FindTarget());
+		}
 		if (bCarried && carryTr != null && controlledCharacter != null)
 			controlledCharacter.transform.position = carryTr.position;
 		if (_bSkillUse)
 			UpdateSkillUse();
+	}
+
+	protected GameActor FindTarget()
+	{
+		if (controlledCharacter.teamInfo == null)
+			return null;
+		GameActor best = null;
+		float bestScore = 0f;
+		foreach (GameActor enemy in controlledCharacter.teamInfo.enemies)
+		{
+			if (enemy == null || enemy.IsDead() || !enemy.gameObject.activeInHierarchy)
+				continue;
+			Vector3 toEnemy = enemy.position - controlledCharacter.position;
+			if (toEnemy.magnitude > SightRange || Vector3.Angle(controlledCharacter.forward, toEnemy) > SightAngle)
+				continue;
+			float score = TagPriority(enemy) / Mathf.Max(toEnemy.magnitude, 1f);
+			if (score > bestScore)
+			{
+				bestScore = score;
+				best = enemy;
+			}
+		}
+		return best;
+	}
+
+	private float TagPriority(GameActor actor)
+	{
+		foreach (TargetPriority priority in targetPriorities)
+		{
+			if (priority != null && actor.compareObjectTag(priority.strTag))
+				return priority.fPriority;
+		}
+		return 1f;
 	}
 
 	private void UpdateSkillUse()

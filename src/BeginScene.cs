@@ -20,6 +20,11 @@ public class BeginScene : ScenePresenter
 
     public override void Initialize()
     {
+        // The web chain on the persistent root, each part finding the one it calls.
+        Core.Presenter.Get<WebProtocols>().Initialize();
+        Core.Presenter.Get<SFManager>().Initialize();
+        Core.Presenter.Get<PluginManager>().Initialize();
+
         Core.Presenter.Get<PluginManager>().CheckSettingFile();
         StartCoroutine(_Boot());
     }

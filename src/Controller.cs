@@ -18,7 +18,7 @@ public class Controller : MonoBehaviour
 	public bool bExitSkillOccur;
 	// Set while a skill turns the bot's body by itself.
 	public bool bObjectRotateInBot;
-	public bool bLaserScope;
+	// Set while a skill wants the AI to stop looking for targets.
 	public bool bScanEnemyPause;
 
 	public virtual void Possess(GameCharacter character)
@@ -61,12 +61,6 @@ public class Controller : MonoBehaviour
 
 	public virtual void OnActorEvent(ActorEvent actorEvent)
 	{
-		if (actorEvent == null)
-			return;
-		if (actorEvent.eEventID == EActorEvent.AI_Pause)
-			Pause = true;
-		else if (actorEvent.eEventID == EActorEvent.AI_Resume)
-			Pause = false;
 	}
 
 	public virtual void OnArrived()
@@ -97,12 +91,6 @@ public class Controller : MonoBehaviour
 	{
 		switch (info)
 		{
-			case SkillStartInformation.LaserScopeOn:
-				bLaserScope = true;
-				break;
-			case SkillStartInformation.LaserScopeOff:
-				bLaserScope = false;
-				break;
 			case SkillStartInformation.Idle:
 			case SkillStartInformation.GuardIdle:
 				bIdle = true;

@@ -61,4 +61,6 @@ public enum EPopUpMenu
     PopClan_PopupReward,
     PopClan_RankInfo,
     PopClan_RankingRewardInfo,
+    POP_ModeOpen,
+    POP_MatchMaking,
 }

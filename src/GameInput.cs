@@ -19,6 +19,9 @@ public class GameInput : MonoBehaviour
 		Inputs = new InputValue[CommandCount];
 		for (int i = 0; i < Inputs.Length; ++i)
 			Inputs[i] = new InputValue();
+		// Fire and weapon change go through the character's action state machine.
+		Inputs[(int)EInputCommand.Fire1].strFsmCommand = "Check_Fire";
+		Inputs[(int)EInputCommand.ChangeWeapon].strFsmCommand = "Check_ChangeWeapon";
 	}
 
 	public bool GetButton(EInputCommand command)

@@ -25,6 +25,8 @@ public class GlobalUI : MonoBehaviour
         { EPopUpMenu.POP_WeaponBatchDisassemble, "PopWeaponBatchProcess" },
         { EPopUpMenu.POP_RewardSendTroop, "POP_SendTroopsMain" },
         { EPopUpMenu.PopClan_Change_Mark, "Assets.Scripts.Clan.PopClan_ChangeMark" },
+        { EPopUpMenu.POP_review, "PopReview" },
+        { EPopUpMenu.POP_GachaResultTen, "PopGacha" },
     };
 
     private readonly Dictionary<EPopUpMenu, PopUpPage> _popups = new Dictionary<EPopUpMenu, PopUpPage>();
@@ -90,10 +92,17 @@ public class GlobalUI : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A null callback opens the popup as the plain form does.
+    /// </summary>
     public void PopUpClick(EPopUpMenu menu, PopUpPage.ProcessAction func)
     {
         PopUpPage page = Show(menu);
-        if (page != null)
+        if (page != null && func == null)
+        {
+            page.EnterPopUp();
+        }
+        else if (page != null)
         {
             page.EnterPopUp(func);
         }
@@ -115,6 +124,19 @@ public class GlobalUI : MonoBehaviour
         if (page != null)
         {
             page.EnterPopUp(func, msg);
+        }
+    }
+
+    /// <summary>
+    /// Opens a popup with data of its own (a RewardStepInfo for the reward step popup). Typed as
+    /// object so that a null second argument still picks the ProcessAction form.
+    /// </summary>
+    public void PopUpClick(EPopUpMenu menu, object data)
+    {
+        PopUpPage page = Show(menu);
+        if (page != null)
+        {
+            page.EnterPopUp(data);
         }
     }
 
@@ -254,8 +276,9 @@ public class GlobalUI : MonoBehaviour
 
     /// <summary>
     /// Gives a script made without a prefab what the prefab would hold: each widget or object field
-    /// that is still empty gets a blank child of its type, and each serializable helper class
-    /// (ControlHelper) gets an instance whose fields are filled the same way.
+    /// that is still empty gets a blank child of its type (a game sub-widget with its own fields
+    /// filled the same way), and each serializable helper class (ControlHelper) gets an instance
+    /// whose fields are filled the same way.
     /// </summary>
     internal static void AddBlankWidgets(MonoBehaviour script)
     {
@@ -284,7 +307,12 @@ public class GlobalUI : MonoBehaviour
                 }
                 else if (IsWidget(fieldType))
                 {
-                    field.SetValue(target, MakeChild(field.Name, parent).AddComponent(fieldType));
+                    Component widget = MakeChild(field.Name, parent).AddComponent(fieldType);
+                    field.SetValue(target, widget);
+                    if (depth < 2 && fieldType.Assembly == typeof(GlobalUI).Assembly)
+                    {
+                        FillFields(widget, widget.transform, depth + 1);
+                    }
                 }
                 else if (depth < 2 && typeof(ControlHelper).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && fieldType.GetConstructor(Type.EmptyTypes) != null)
                 {
@@ -298,10 +326,12 @@ public class GlobalUI : MonoBehaviour
         }
     }
 
-    // NGUI widgets and stand-in components, not the game's own scripts.
+    // NGUI widgets, stand-in components and the game's own sub-widgets (rows, tabs, lists), but
+    // not pages, popups or presenters, which the scene holds once.
     private static bool IsWidget(Type type)
     {
-        return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly != typeof(GlobalUI).Assembly;
+        return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(PopUpPage).IsAssignableFrom(type)
+            && !typeof(LobbyPage).IsAssignableFrom(type) && !typeof(Assets.Scripts.Cores.Presenter).IsAssignableFrom(type);
     }
 
     private static GameObject MakeChild(string name, Transform parent)

@@ -4,7 +4,7 @@ using UnityEngine;
 /// A lobby list: AddItem puts a copy of the row prefab (itemPrefab) under this grid, or a blank row
 /// where there is no prefab.
 /// </summary>
-public class LobbyGrid : MonoBehaviour
+public partial class LobbyGrid : MonoBehaviour
 {
     public GameObject itemPrefab;
 

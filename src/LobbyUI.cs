@@ -9,7 +9,7 @@ using UnityEngine;
 /// LobbyPage where the page has no script of its own). Queued page changes take effect on the next
 /// frame, so a button handler finishes on the page it started on.
 /// </summary>
-public class LobbyUI : MonoBehaviour
+public partial class LobbyUI : MonoBehaviour
 {
     public static LobbyUI instance;
 
@@ -63,6 +63,8 @@ public class LobbyUI : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // A lobby made without its prefab gets blank top bar widgets.
+        GlobalUI.AddBlankWidgets(this);
         UiRoot = GetComponentInChildren<UIRoot>(true);
         foreach (LobbyPage page in GetComponentsInChildren<LobbyPage>(true))
         {
@@ -87,6 +89,7 @@ public class LobbyUI : MonoBehaviour
 
     void Update()
     {
+        UpdateChatHeartbeat();
         if (_hasQueuedPage)
         {
             _hasQueuedPage = false;
@@ -119,6 +122,7 @@ public class LobbyUI : MonoBehaviour
             _prevPage = _currentPage;
         }
         _currentPage = page;
+        OnPageChanged(page);
         if (target != null)
         {
             target.EnterPage(gateWay);
@@ -156,6 +160,11 @@ public class LobbyUI : MonoBehaviour
             current.UpdatePage();
         }
     }
+
+    // The lobby's session side (LobbyUI.2.cs) keeps the lobby server alive and records the page.
+    partial void UpdateChatHeartbeat();
+
+    partial void OnPageChanged(ELobbyPage page);
 
     private LobbyPage GetPage(ELobbyPage page)
     {

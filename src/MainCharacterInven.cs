@@ -1,4 +1,5 @@
 using Assets.Scripts.Cores;
+using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;

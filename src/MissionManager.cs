@@ -5,7 +5,6 @@ using System;
 using System.Text;
 using Assets.Scripts.Quest;
 using Assets.Scripts.Utility;
-using ResourceLoader = Assets.Scripts.Cores.ResourceLoader;
 using Assets.Scripts.Cores;
 using Assets.Scripts.SF;
 using Assets.Scripts.User;

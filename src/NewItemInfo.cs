@@ -9,7 +9,7 @@ public class NewItemInfo
 	public int use_cnt;
 	public int cgrade;
 
-	public void SetData(WebProcessor.JSResult result, int index)
+	public void SetData(WebProcessor.JSResult result, int index = 0)
 	{
 		isn = result.GetValue<long>("isn", index);
 		itemCode = result.GetValue("itemcode", index);

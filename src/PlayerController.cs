@@ -1,11 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// The local player's controller: every frame it hands the commands pressed on the character's
-/// input (touch buttons, or whatever set them) to the character, then releases them.
+/// The local player's controller. Every frame it turns the held touch controls into the
+/// character's input (fire, the move button of a direction, fast back, the bomb button, a drag
+/// for turning) and hands every pressed command to the character, and the reload button's
+/// command with them. Commands set on the input by other code are handed on the same way; the
+/// input clears itself after the frame.
 /// </summary>
 public class PlayerController : Controller
 {
+	// Reload has no input slot; the button sends its command straight to the character.
+	private readonly InputValue _reloadCommand = new InputValue { bOn = true, strFsmCommand = "Check_Reload" };
+	private int _dragFingerId = -1;
+	private Vector2 _dragLastPosition;
+
 	// The enemy under the player's aim, as far as the current weapon reaches.
 	public override GameActor GetTargetEnemy()
 	{
@@ -25,14 +33,67 @@ public class PlayerController : Controller
 		GameInput input = controlledCharacter.GameInput;
 		if (input == null || input.Inputs == null)
 			return;
+		if (GameUI.instance != null && GameUI.instance.controller != null)
+			ReadControls(GameUI.instance.controller, input);
+		ReadDrag(input);
 		for (int i = 0; i < input.Inputs.Length; ++i)
 		{
-			if (!input.Inputs[i].bOn)
-				continue;
-			controlledCharacter.OnInput((EInputCommand)i, input.Inputs[i]);
-			// Fire stays held while the button is down; the rest are one-shot commands.
-			if (i != (int)EInputCommand.Fire1 && i != (int)EInputCommand.Interaction)
-				input.Inputs[i].bOn = false;
+			if (input.Inputs[i].bOn)
+				controlledCharacter.OnInput((EInputCommand)i, input.Inputs[i]);
 		}
+	}
+
+	private static bool IsPressed(Component control)
+	{
+		if (control == null || !control.gameObject.activeInHierarchy)
+			return false;
+		ActionButton button = control.GetComponent<ActionButton>();
+		return button != null && button.bPress;
+	}
+
+	private void ReadControls(ControlType controls, GameInput input)
+	{
+		if (IsPressed(controls.btnFire))
+			input.SetButton(EInputCommand.Fire1, true);
+		if (controls.btnMove != null)
+		{
+			// The button's index is the direction code: 0 forward, 1 left, 2 right, 3 back.
+			for (int i = 0; i < controls.btnMove.Length; ++i)
+			{
+				if (controls.btnMove[i] == null || !controls.btnMove[i].isEnabled || !IsPressed(controls.btnMove[i]))
+					continue;
+				input.Inputs[(int)EInputCommand.Move].bOn = true;
+				input.Inputs[(int)EInputCommand.Move].iValue = i;
+				break;
+			}
+		}
+		if (controls.objFastBack != null && IsPressed(controls.objFastBack.transform))
+			input.SetButton(EInputCommand.FastBackRotation, true);
+		if ((controls.objBombInstall != null && IsPressed(controls.objBombInstall.transform)) || (controls.objBombDefuse != null && IsPressed(controls.objBombDefuse.transform)))
+			input.SetButton(EInputCommand.Interaction, true);
+		if (controls.objReload != null && IsPressed(controls.objReload.transform))
+			controlledCharacter.OnInput(EInputCommand.None, _reloadCommand);
+	}
+
+	// A finger that is not on a button turns the character by how far it moved this frame.
+	private void ReadDrag(GameInput input)
+	{
+		for (int i = 0; i < Input.touchCount; ++i)
+		{
+			Touch touch = Input.GetTouch(i);
+			if (GameUI.instance != null && GameUI.instance.CheckID(touch.fingerId))
+				continue;
+			Vector2 delta = touch.fingerId == _dragFingerId ? touch.position - _dragLastPosition : Vector2.zero;
+			_dragFingerId = touch.fingerId;
+			_dragLastPosition = touch.position;
+			if (delta != Vector2.zero)
+			{
+				InputValue axis = input.Inputs[(int)EInputCommand.AxisRotation];
+				axis.bOn = true;
+				axis.vAxis = delta * input.fInputSensitivity;
+			}
+			return;
+		}
+		_dragFingerId = -1;
 	}
 }

@@ -287,7 +287,7 @@ public class PopCharacterDetailView : PopUpPage
         var shopInfo = Core.Presenter.Get<SFManager>().GetShopInfo(factoryindex);
         // The fields info, count and factoryindex are kept for BuyBtnClick. The local info below
         // hides the field for the rest of this method.
-        info = shopInfo;
+        this.info = shopInfo;
         count = shopInfo.iItemCount;
 
         for (int i = 0; i < objMoneyIcon.Length; i++)

@@ -82,7 +82,7 @@ public class PopGacha : PopUpPage
 				this.MultiData[i].uiImage.spriteName = itemInfo.itemimage;
 				this.MultiData[i].uiCount.text = Core.Presenter.Get<SFManager>().GetGachaItemInfo(i).use_cnt.ToString();
 				this.MultiData[i].uiGrade.spriteName = itemInfo.itemgradecolor;
-				Core.Presenter.Get<SFManager>().BroadCastGettingItem(itemInfo.itemcode, (float)itemInfo.upgrade_level, 1);
+				Core.Presenter.Get<SFManager>().BroadCastGettingItem(itemInfo.itemcode, (int)itemInfo.upgrade_level, 1);
 			}
 		}
 		else
@@ -92,7 +92,7 @@ public class PopGacha : PopUpPage
 			this.SingleData.uiImage.spriteName = itemInfo2.itemimage;
 			this.SingleData.uiCount.text = Core.Presenter.Get<SFManager>().GetGachaItemInfo(0).use_cnt.ToString();
 			this.SingleData.uiGrade.spriteName = itemInfo2.itemgradecolor;
-			Core.Presenter.Get<SFManager>().BroadCastGettingItem(itemInfo2.itemcode, (float)itemInfo2.upgrade_level, 1);
+			Core.Presenter.Get<SFManager>().BroadCastGettingItem(itemInfo2.itemcode, (int)itemInfo2.upgrade_level, 1);
 		}
 		this.SetRetryBtn();
 	}

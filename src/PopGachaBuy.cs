@@ -99,7 +99,7 @@ public class PopGachaBuy : PopUpPage
 	{
 		// "1" means the player has enough funds. With any other result this popup closes and a
 		// shortage prompt is shown, except for type 3, which gets no prompt.
-		string text = UIUtil.CheckUserCash(this.sellType, this.price, false);
+		string text = UIUtil.CheckUserCash(this.sellType, this.price);
 		if (text != "1")
 		{
 			GlobalUI.instance.PopUpClose(EPopUpMenu.POP_None);

@@ -165,9 +165,9 @@ public class PopGachaResultOne : PopUpPage
 				// also passed to the effect and the broadcast.
 				num = (int)Core.Presenter.Get<SFManager>().GetWeaponSpec(Core.Presenter.Get<SFManager>().GetGachaItemInfo(0).isn, 0).weaponGunStar;
 				this.SingleData.uiGrade.spriteName = UIUtil.GetWeaponGradeColorString(num);
-				this.FX.SetInterrupt(0, itemInfo.itemcode, true, (float)num);
+				this.FX.SetInterrupt(0, itemInfo.itemcode, true, num);
 			}
-			Core.Presenter.Get<SFManager>().BroadCastGettingItem(itemInfo.itemcode, (float)num, 1);
+			Core.Presenter.Get<SFManager>().BroadCastGettingItem(itemInfo.itemcode, num, 1);
 		}
 		else
 		{
@@ -185,7 +185,7 @@ public class PopGachaResultOne : PopUpPage
 			dfCartridgeTableInfo cartridgeTableInfo = Core.Presenter.Get<SFManager>().GetCartridgeTableInfo(cartridgeFromIsn.cset_no, cartridgeFromIsn.cgrade, cartridgeFromIsn.clevel);
 			if (cartridgeTableInfo != null)
 			{
-				Core.Presenter.Get<SFManager>().BroadCastGettingItem(cartridgeTableInfo.Itemcode, (float)cartridgeFromIsn.cgrade, 1);
+				Core.Presenter.Get<SFManager>().BroadCastGettingItem(cartridgeTableInfo.Itemcode, (int)cartridgeFromIsn.cgrade, 1);
 			}
 		}
 		this.FX.Play();

@@ -45,6 +45,14 @@ public class PopUpPage : MonoBehaviour
         Open();
     }
 
+    /// <summary>
+    /// A popup opened with data of its own type (GlobalUI.PopUpClick with an object).
+    /// </summary>
+    public virtual void EnterPopUp(object data)
+    {
+        Open();
+    }
+
     public virtual void ClosePopUp()
     {
         bPopUpOpen = false;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Sound;
+using Assets.Scripts.Utility;
 
 //아이템 획득 팝업
 public class Pop_SingleGetWnd : PopUpPage

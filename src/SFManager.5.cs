@@ -121,7 +121,7 @@ public partial class SFManager : Presenter,IInitializer
             return weaponSpec;
         }
 
-        dfItemInfo info = Get<GameFactory>().GetItemInfo(itemCode);
+        dfItemInfo info = Core.Presenter.Get<GameFactory>().GetItemInfo(itemCode);
         if(info == null)
         {
             return weaponSpec;
@@ -339,7 +339,7 @@ public partial class SFManager : Presenter,IInitializer
 
         // When the skill is missing, the sheet returns with every stat filled but the skill fields
         // left empty.
-        dfSkillInfo skill = Get<GameFactory>().GetFactoryItem<dfSkillInfo>(weapon.gunSkillInfo.skillFactoryIndex);
+        dfSkillInfo skill = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfSkillInfo>(weapon.gunSkillInfo.skillFactoryIndex);
 
         if (skill == null)
         {
@@ -374,7 +374,7 @@ public partial class SFManager : Presenter,IInitializer
 
         string itemCode = user.GetWeaponItemCodeFromIsn(isn);
         dfWeaponInfo weapon = ItemCodeToFactoryItem<dfWeaponInfo>(itemCode);
-        dfItemInfo info = Get<GameFactory>().GetItemInfo(itemCode);
+        dfItemInfo info = Core.Presenter.Get<GameFactory>().GetItemInfo(itemCode);
         if (info == null || weapon == null)
         {
             return weaponSpec;
@@ -451,7 +451,7 @@ public partial class SFManager : Presenter,IInitializer
             weaponSpec.weaponGunStar = 1;
         }
         
-        dfSkillInfo skill = Get<GameFactory>().GetFactoryItem<dfSkillInfo>(weapon.gunSkillInfo.skillFactoryIndex);
+        dfSkillInfo skill = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfSkillInfo>(weapon.gunSkillInfo.skillFactoryIndex);
 
         if (skill == null)
         {
@@ -476,13 +476,13 @@ public partial class SFManager : Presenter,IInitializer
         WeaponSpec weaponSpec = new WeaponSpec();
         
         dfWeaponInfo weapon = ItemCodeToFactoryItem<dfWeaponInfo>(itemcode);
-        dfItemInfo info = Get<GameFactory>().GetItemInfo(itemcode);
+        dfItemInfo info = Core.Presenter.Get<GameFactory>().GetItemInfo(itemcode);
 
         // The first two characters of the code are a prefix and the rest must parse as an int shop
         // id. Convert.ToInt32 throws if they don't.
         string itemid = itemcode.Remove(0,2);
         int intitemid = Convert.ToInt32(itemid);
-        dfShopInfo shopinfo = Presenter.Get<SFManager>().GetShopInfo(intitemid);
+        dfShopInfo shopinfo = Core.Presenter.Get<SFManager>().GetShopInfo(intitemid);
         if (shopinfo != null)
         {
             weaponSpec.weaponGunStar = shopinfo.iGunStar;
@@ -523,7 +523,7 @@ public partial class SFManager : Presenter,IInitializer
         weaponSpec.weaponMaxLevel = maxLevel.ToString();
         weaponSpec.weaponMaxDamage = weapon.GetDamageinfo(maxLevel).fAbsoluteDamage_s.ToString();
 
-        dfSkillInfo skill = Get<GameFactory>().GetFactoryItem<dfSkillInfo>(weapon.gunSkillInfo.skillFactoryIndex);
+        dfSkillInfo skill = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfSkillInfo>(weapon.gunSkillInfo.skillFactoryIndex);
 
         if (skill == null)
         {
@@ -549,11 +549,11 @@ public partial class SFManager : Presenter,IInitializer
         WeaponSpec weaponSpec = new WeaponSpec();
 
         dfWeaponInfo weapon = ItemCodeToFactoryItem<dfWeaponInfo>(itemcode);
-        dfItemInfo info = Get<GameFactory>().GetItemInfo(itemcode);
+        dfItemInfo info = Core.Presenter.Get<GameFactory>().GetItemInfo(itemcode);
 
         string itemid = itemcode.Remove(0, 2);
         int intitemid = Convert.ToInt32(itemid);
-        dfShopInfo shopinfo = Presenter.Get<SFManager>().GetShopInfo(intitemid);
+        dfShopInfo shopinfo = Core.Presenter.Get<SFManager>().GetShopInfo(intitemid);
         
         if (shopinfo != null)
         {
@@ -614,7 +614,7 @@ public partial class SFManager : Presenter,IInitializer
         weaponSpec.weaponMaxLevel = maxLevel.ToString();
         weaponSpec.weaponMaxDamage = weapon.GetDamageinfo(maxLevel).fAbsoluteDamage_s.ToString();
 
-        dfSkillInfo skill = Get<GameFactory>().GetFactoryItem<dfSkillInfo>(weapon.gunSkillInfo.skillFactoryIndex);
+        dfSkillInfo skill = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfSkillInfo>(weapon.gunSkillInfo.skillFactoryIndex);
 
         if (skill == null)
         {
@@ -643,7 +643,7 @@ public partial class SFManager : Presenter,IInitializer
         if(ws.itemcode == null)
             return 0;
 
-        dfItemInfo item = Get<GameFactory>().GetItemInfo(ws.itemcode);
+        dfItemInfo item = Core.Presenter.Get<GameFactory>().GetItemInfo(ws.itemcode);
 
         int level = Convert.ToInt32(ws.weaponLevel);
 
@@ -694,7 +694,7 @@ public partial class SFManager : Presenter,IInitializer
         if(ws.itemcode == null)
             return 0;
         
-        dfItemInfo item = Get<GameFactory>().GetItemInfo(ws.itemcode);
+        dfItemInfo item = Core.Presenter.Get<GameFactory>().GetItemInfo(ws.itemcode);
      
         int level = Convert.ToInt32(ws.weaponLevel);
 
@@ -732,7 +732,7 @@ public partial class SFManager : Presenter,IInitializer
     public float GetShopWeaponAttPoint(string itemcode,int level)
     {
         float point = 0;
-        dfItemInfo item = Get<GameFactory>().GetItemInfo(itemcode);
+        dfItemInfo item = Core.Presenter.Get<GameFactory>().GetItemInfo(itemcode);
 
         float weaponrate = 1.0f;
         switch (item.buy_limit)
@@ -776,7 +776,7 @@ public partial class SFManager : Presenter,IInitializer
     {
         List<dfWeaponEvolutionData> evolutiondatas = new List<dfWeaponEvolutionData>();
 
-        Get<GameFactory>().GetFactoryItems<dfWeaponEvolutionData>(ref evolutiondatas);
+        Core.Presenter.Get<GameFactory>().GetFactoryItems<dfWeaponEvolutionData>(ref evolutiondatas);
 
         for(int i = 0; i < evolutiondatas.Count;i++)
         {
@@ -796,7 +796,7 @@ public partial class SFManager : Presenter,IInitializer
     {
         List<dfWeaponExtractionData> extractiondatas = new List<dfWeaponExtractionData>();
 
-        Get<GameFactory>().GetFactoryItems<dfWeaponExtractionData>(ref extractiondatas);
+        Core.Presenter.Get<GameFactory>().GetFactoryItems<dfWeaponExtractionData>(ref extractiondatas);
 
         for(int i = 0; i < extractiondatas.Count;i++)
         {
@@ -816,7 +816,7 @@ public partial class SFManager : Presenter,IInitializer
     {
         List<dfWeaponDisassembleData> infos = new List<dfWeaponDisassembleData>();
 
-        Get<GameFactory>().GetFactoryItems<dfWeaponDisassembleData>(ref infos);
+        Core.Presenter.Get<GameFactory>().GetFactoryItems<dfWeaponDisassembleData>(ref infos);
 
 
         for(int i = 0; i < infos.Count;i++)

@@ -739,7 +739,7 @@ public partial class SFManager : Presenter, IInitializer
             // other check.
             var pitem = promotionlist[promotionIndexList[idx]];
 
-            var storeInfo = GetStoreInfo(pitem.itemid);
+            var storeInfo = GetStoreInfo(pitem.itemid, 1);
 
             if (storeInfo == null) {
                 continue;

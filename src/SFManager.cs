@@ -6,6 +6,7 @@ using System.Text;
 using System.IO;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Interfaces;
+using Assets.Scripts.User;
 
 
 using UnityEngine.SceneManagement;

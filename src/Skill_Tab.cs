@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Cores;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
-using UnityEngine;
 
 /// <summary>
 /// The item skills a player takes into a match: a list of the skill items (SkillItem rows) and the

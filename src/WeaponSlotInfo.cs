@@ -1,4 +1,3 @@
-using UnityEngine;
 using Assets.Scripts.Cores;
 using Assets.Scripts.User;
 

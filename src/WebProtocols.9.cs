@@ -57,7 +57,7 @@ public partial class WebProtocols : Presenter, IInitializer
         }
         else
         {
-            SFManager _instance = Get<SFManager>();
+            SFManager _instance = Core.Presenter.Get<SFManager>();
             // The flag is set on every successful response, even when the result has zero rows.
             _instance.bAttendanceContinueFirst = true;
             // Each index of the result is one row. Rows are passed to SetAttendanceContinueInfo in
@@ -239,7 +239,7 @@ public partial class WebProtocols : Presenter, IInitializer
         }
         else
         {
-            SFManager _instance = Get<SFManager>();
+            SFManager _instance = Core.Presenter.Get<SFManager>();
 
             // The promotion list is cleared only after a successful response. On failure, the
             // previous list stays in place.
@@ -418,7 +418,7 @@ public partial class WebProtocols : Presenter, IInitializer
         }
         else
         {
-            SFManager _instance = Get<SFManager>();
+            SFManager _instance = Core.Presenter.Get<SFManager>();
             // Earlier gacha results are cleared only on success, so a failed pull leaves the last
             // shown results intact.
             _instance.ClearGachaItemInfo();
@@ -612,7 +612,7 @@ public partial class WebProtocols : Presenter, IInitializer
     {
         // The shared cartridge list is cleared here, before the private coroutine appends to it.
         // Calling the private method on its own would add to whatever rows are already there.
-        Get<SFManager>().AllUserCartridgeList.Clear();
+        Core.Presenter.Get<SFManager>().AllUserCartridgeList.Clear();
 
         bool isSuccess = false;
 
@@ -674,7 +674,7 @@ public partial class WebProtocols : Presenter, IInitializer
             {
                 CartridgeInven item = new CartridgeInven();
                 item.SetData(_processor.RecvInfo.result, i);
-                Get<SFManager>().AllUserCartridgeList.Add(item);
+                Core.Presenter.Get<SFManager>().AllUserCartridgeList.Add(item);
             }
         }
         _processor.EndRequest();

@@ -5,7 +5,7 @@ using UnityEngine;
 /// The web-view popups (terms, events, notices, exit) over the UI: each one pushes itself when it
 /// opens and pops itself when it closes, so the top of the stack is the one showing.
 /// </summary>
-public class WebViewPopupStack : MonoBehaviour
+public partial class WebViewPopupStack : MonoBehaviour
 {
     private readonly Stack<EPopWebView> _stack = new Stack<EPopWebView>();
 

@@ -541,7 +541,7 @@ public class PluginManager : Presenter, Assets.Scripts.Cores.Interfaces.IInitial
 	/// Any exception raised inside the callback is swallowed. When that happens, the callback is
 	/// not cleared.
 	/// </summary>
-	public void iOS_PurchaseResult(bool bSuccess, int errorCode, string errorMessage, string tID, string TransactionIdentifier, string ProductIdentifier, string Receipt)
+	public void iOS_PurchaseResult(bool bSuccess, int errorCode, string errorMessage, string tID = "", string TransactionIdentifier = "", string ProductIdentifier = "", string Receipt = "")
 	{
 		try
 		{
@@ -752,7 +752,7 @@ public class PluginManager : Presenter, Assets.Scripts.Cores.Interfaces.IInitial
 	public delegate void OnComplete_Bool(bool bSuccess);
 	public delegate void OnComplete_String(string value);
 
-	public delegate void OnComplete_Init_iOS_Purchase(bool bSuccess, int errorCode, string errorMessage);
+	public delegate void OnComplete_Init_iOS_Purchase(bool bSuccess, int errorCode = 0, string errorMessage = "");
 	OnComplete_Init_iOS_Purchase iOS_InitPurchaseCallback = null;
 
 	public delegate void OnComplete_iOS_Purchase(bool bSuccess, int errorCode, string errorMessage, string tID, string TransactionIdentifier, string ProductIdentifier, string Receipt);

@@ -18,6 +18,7 @@ public class dfExpTableInfo : dfFactoryItemBase
 	public class ExpData_s
 	{
 		public ObscuredInt exp;
+		public ObscuredInt level;
 	}
 
 	public ExpData[] Table = new ExpData[] { };
@@ -32,6 +33,7 @@ public class dfExpTableInfo : dfFactoryItemBase
 		{
 			Table_s[i] = new ExpData_s();
 			Table_s[i].exp = Table[i].exp;
+			Table_s[i].level = i + 1;
 		}
 	}
 }

@@ -178,11 +178,12 @@ public enum eMissionManager
 public enum eMissionLayer
 {
     /// <summary>
-    /// Bits 0 to 4 give 1, 2, 4, 8 and 16; no manager has IGNORE_LAYER, so only ALL takes it.
-    /// ALL is int.MaxValue, which sets bits 0 to 30, so masking with it keeps every layer.
+    /// Bits 0, 2, 3 and 4 give 1, 4, 8 and 16; bit 1 (value 2) is unused. ALL is int.MaxValue,
+    /// which sets bits 0 to 30, so masking with it keeps every layer. IGNORE_LAYER reaches every
+    /// manager but the gun missions', which count a match per weapon after it ends.
     /// </summary>
     NormalMission = (1 << 0),
-    IGNORE_LAYER = (1 << 1),
+    IGNORE_LAYER = ALL & ~GunMission,
     EventMission = (1 << 2),
     GunMission = (1 << 3),
     OldEventMission = (1 << 4),

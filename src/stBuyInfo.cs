@@ -6,11 +6,11 @@ public class stBuyInfo
 	public string itemName;
 	public int iItemIndex;
 	public int iItemCount;
-	public int iSellPrice;
+	public float iSellPrice;
 	public string strProductID;
 	public int marketCode;
 
-	public stBuyInfo(string _itemName, int _itemIndex, int _itemCount, int _sellPrice, string _productID, int _marketCode)
+	public stBuyInfo(string _itemName, int _itemIndex, int _itemCount, float _sellPrice, string _productID, int _marketCode)
 	{
 		itemName = _itemName;
 		iItemIndex = _itemIndex;

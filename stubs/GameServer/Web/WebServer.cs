@@ -16,7 +16,7 @@ using Newtonsoft.Json;
 
 namespace GameServer.Web
 {
-    public sealed class WebServer : IDisposable
+    public sealed partial class WebServer : IDisposable
     {
         // The client's key list (WebProcessor.Keys); key_no n selects entry n - 1.
         static readonly string[] Keys =
@@ -174,7 +174,8 @@ namespace GameServer.Web
             {
                 bool encrypted = !query.StartsWith("u1=", StringComparison.Ordinal);
                 string key = Keys[KeyNo - 1];
-                List<string> args = _Args(encrypted ? Decrypt(query, key) : query);
+                // The values inside the encrypted text are still URL-escaped (nicknames, receipts).
+                List<string> args = encrypted ? _Args(Decrypt(query, key)).ConvertAll(Uri.UnescapeDataString) : _Args(query);
                 string json;
                 lock (_lock)
                 {
@@ -247,6 +248,10 @@ namespace GameServer.Web
                 case 15:  // PROTOCOL_LOGIN: type, account, language
                 case 138: // PROTOCOL_LOGIN_NEW: type, account, os, market, "kr", language, platform, zone id, offset
                     return _Login(args);
+                case 321: // PROTOCOL_EVENT_MISSION_LIST
+                    return _EventMissionList();
+                case 93: // PROTOCOL_GET_STORELIST: view type
+                    return _StoreList();
                 case 40: // PROTOCOL_GET_SEASON_INFO
                     return _Ok(new Dictionary<string, object>
                     {
@@ -280,7 +285,7 @@ namespace GameServer.Web
                     user.Nick = nick;
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "nick", nick } });
                 case 29: // PROTOCOL_STARCOUNTINFO
-                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "star_count", user.StarCount }, { "act_no", 1 } });
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "game_type", 1 }, { "clear_rate", user.StarCount } });
                 case 47: // PROTOCOL_GET_PVP_INFO
                     return _Ok(new Dictionary<string, object>
                     {
@@ -291,22 +296,49 @@ namespace GameServer.Web
                     user.TutorialIndex = int.Parse(args[2]);
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
                 case 50: // PROTOCOL_GET_ACTPLAY_INFO
-                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "act_no", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "play_type", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
+                case 6: // PROTOCOL_BUYITEM: usn, item id, count
+                    return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
+                case 123: // PROTOCOL_GET_DAILY_BUY_INFO
+                    return _DailyBuyInfo(user);
+                case 35: // PROTOCOL_READ_MAIL_LIST: usn, view flag
+                    return _ReadMailList(user);
+                case 36: // PROTOCOL_SEND_MAIL: receiver usn, sender usn, ...
+                    return _SendMail(user, args);
+                case 53: // PROTOCOL_GET_MAIL_RESULT: usn, mail seq
+                    return _GetMailResult(user, long.Parse(args[2]));
+                case 322: // PROTOCOL_EVENT_MISSION_INFO
+                    return _EventMissionInfo(user);
+                case 323: // PROTOCOL_EVENT_MISSION_SAVE: usn, event, mission, count
+                    return _SaveEventMission(user, int.Parse(args[2]), int.Parse(args[3]), int.Parse(args[4]));
+                case 324: // PROTOCOL_EVENT_MISSION_REWARD: usn, event, mission
+                    return _RewardEventMission(user, int.Parse(args[2]), int.Parse(args[3]));
+                case 331: // PROTOCOL_GUNMISSION_INFO
+                    return _GunMissionInfo(user);
+                case 332: // PROTOCOL_GUNMISSION_SAVE: usn, record row, mission, count
+                    return _SaveGunMission(user, int.Parse(args[2]), int.Parse(args[3]), int.Parse(args[4]));
+                case 333: // PROTOCOL_GUNMISSION_REWARD: usn, record row, mission
+                    return _RewardGunMission(user, int.Parse(args[2]), int.Parse(args[3]));
+                case 301: // PROTOCOL_SENDTROOP_GETLIST
+                    return _TroopList(user);
+                case 302: // PROTOCOL_SENDTROOP_SETINFO
+                    return _SendTroop(user, args);
+                case 303: // PROTOCOL_SENDTROOP_REWARD
+                    return _RewardTroop(user, args);
+                case 42: // PROTOCOL_ATTENDANCE_INFO
+                    return _AttendanceInfo(user.Attendance);
+                case 43: // PROTOCOL_ATTENDANCE_REWARD: usn, user level, day
+                    return _AttendanceReward(user, user.Attendance, int.Parse(args[3]));
+                case 114: // PROTOCOL_ATTENDANCE_CONTINUE_INFO: usn, event
+                    return _AttendanceInfo(user.AttendanceContinue);
+                case 115: // PROTOCOL_ATTENDANCE_CONTINUE_REWARD: usn, event, user level, day
+                    return _AttendanceReward(user, user.AttendanceContinue, int.Parse(args[4]));
                 case 44: // PROTOCOL_LOAD_MISSION_INFO
-                    return _Ok(user.Missions.Select(m => new Dictionary<string, object>
-                    {
-                        { "usn", user.Usn }, { "mission_no", m.Key }, { "clear_count", m.Value }, { "give_item_f", "N" },
-                    }).ToArray());
-                case 45: // PROTOCOL_SAVE_MISSION_RESULT: usn, "no:count,..."
-                    foreach (string part in args[2].Split(',', StringSplitOptions.RemoveEmptyEntries))
-                    {
-                        string[] kv = part.Split(':');
-                        if (kv.Length == 2 && int.TryParse(kv[0], out int no) && int.TryParse(kv[1], out int count))
-                        {
-                            user.Missions[no] = count;
-                        }
-                    }
-                    return _Ok();
+                    return _LoadMissions(user);
+                case 45: // PROTOCOL_SAVE_MISSION_RESULT: usn, "condition,count,..."
+                    return _SaveMissions(user, args[2]);
+                case 46: // PROTOCOL_REWARD_MISSION: usn, mission number
+                    return _RewardMission(user, int.Parse(args[2]));
             }
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
         }

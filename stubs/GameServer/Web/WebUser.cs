@@ -21,6 +21,8 @@ namespace GameServer.Web
             Weapons.Add(new Owned(++_nextIsn, "AR00501", 1));
             Weapons.Add(new Owned(++_nextIsn, "AS01101", 1));
             Items.Add(new Owned(++_nextIsn, "FP05501", 3));
+            // A welcome mail with two Gold Boxes.
+            AddMail("FP05501", 2);
         }
 
         public long Usn { get; }
@@ -39,6 +41,53 @@ namespace GameServer.Web
         public List<Owned> Weapons { get; } = new List<Owned>();
         public List<Owned> Items { get; } = new List<Owned>();
         public Dictionary<int, int> Missions { get; } = new Dictionary<int, int>();
+        public HashSet<int> RewardedMissions { get; } = new HashSet<int>();
+        // Event mission progress and the rewarded ones, by event * 100 + mission (protocols 321-324).
+        public Dictionary<int, int> EventMissions { get; } = new Dictionary<int, int>();
+        public HashSet<int> RewardedEventMissions { get; } = new HashSet<int>();
+        // Weapon-record mission progress and the rewarded ones, by record row * 100 + mission (331-333).
+        public Dictionary<int, int> GunMissions { get; } = new Dictionary<int, int>();
+        public HashSet<int> RewardedGunMissions { get; } = new HashSet<int>();
+        // The daily attendance calendar (42-43) and the consecutive-attendance event's (114-115).
+        public WebCalendar Attendance { get; } = new WebCalendar();
+        public WebCalendar AttendanceContinue { get; } = new WebCalendar();
+        public List<WebMail> Mails { get; } = new List<WebMail>();
+        // Dispatch slots (protocols 301-303), by slot number 0-2.
+        public WebTroop[] Troops { get; } = { new WebTroop(), new WebTroop(), new WebTroop() };
+        // Items bought per shop item id (protocol 123).
+        public Dictionary<int, int> Bought { get; } = new Dictionary<int, int>();
+
+        // Gives count of an item code: weapons (A...) and characters (C...) one entry each, other
+        // items added to their stack. Returns the (last) entry.
+        public Owned Grant(string itemCode, int count)
+        {
+            if (itemCode.StartsWith("A") || itemCode.StartsWith("C"))
+            {
+                List<Owned> list = itemCode.StartsWith("A") ? Weapons : Characters;
+                Owned owned = null;
+                for (int i = 0; i < count; i++)
+                {
+                    owned = new Owned(++_nextIsn, itemCode, 1);
+                    list.Add(owned);
+                }
+                return owned;
+            }
+            Owned item = Items.Find(i => i.ItemCode == itemCode);
+            if (item == null)
+            {
+                item = new Owned(++_nextIsn, itemCode, 0);
+                Items.Add(item);
+            }
+            item.Count += count;
+            return item;
+        }
+
+        public WebMail AddMail(string itemCode, int count)
+        {
+            var mail = new WebMail(++_nextIsn, itemCode, count, DateTime.Now);
+            Mails.Add(mail);
+            return mail;
+        }
 
         public Dictionary<string, object> UserRow()
         {
@@ -47,7 +96,7 @@ namespace GameServer.Web
                 { "usn", Usn }, { "nick", Nick }, { "gold", Gold }, { "cash", Cash }, { "jewel", Jewel },
                 { "exp", Exp }, { "level", 1 }, { "tutorial_idx", TutorialIndex }, { "c_isn", Characters[0].Isn },
                 { "star_point_pvp", 0 }, { "elo_point", 1000 }, { "gun_star", 0 }, { "current_stage_id", 0 },
-                { "db_time", DateTime.Now.ToString("yyyyMMddHHmmss") },
+                { "db_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") },
             };
         }
 
@@ -70,7 +119,7 @@ namespace GameServer.Web
             {
                 return new Dictionary<string, object>
                 {
-                    { "usn", owner.Usn }, { "isn", Isn }, { "itemcode", ItemCode }, { "count", Count },
+                    { "usn", owner.Usn }, { "isn", Isn }, { "itemcode", ItemCode }, { "use_cnt", Count },
                     { "level", Level }, { "exp", Exp }, { "c_level", Level }, { "cexp", Exp }, { "cgrade", 1 },
                 };
             }

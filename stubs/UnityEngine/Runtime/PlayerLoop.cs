@@ -78,6 +78,10 @@ namespace UnityEngine
             return new GameObject(name, true);
         }
 
+        // Called with each placeholder prefab that Resources.Load makes, so that the host can give it
+        // the scripts the real prefab holds.
+        public static Action<string, GameObject> PrefabMade;
+
         // What Resources.Load(path) returns from now on, e.g. a prefab made with CreatePrefab and given its scripts.
         public static void RegisterResource(string path, Object asset)
         {

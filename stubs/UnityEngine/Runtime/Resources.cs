@@ -98,7 +98,12 @@ namespace UnityEngine
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(Object) || type == typeof(GameObject))
             {
-                return PlayerLoop.CreatePrefab(name);
+                GameObject prefab = PlayerLoop.CreatePrefab(name);
+                if (PlayerLoop.PrefabMade != null)
+                {
+                    PlayerLoop.PrefabMade(path, prefab);
+                }
+                return prefab;
             }
             if (typeof(Component).IsAssignableFrom(type))
             {

@@ -3,7 +3,6 @@ using System.Collections;
 using Assets.Scripts.Cores;
 using Assets.Scripts;
 using Assets.Scripts.GameNetwork;
-using Assets.Scripts.Cores.Models;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
 

@@ -7,8 +7,8 @@ namespace Assets.Scripts.Cores
 
 	/// <summary>
 	/// The match being played: its map, the players in their seats and which of them hosts.
-	/// Multiplayer rooms are filled from the server's user list; single play builds the local player
-	/// and bots from the lobby's selected character and its equipment.
+	/// Multiplayer rooms are filled from the server's user list; local play builds the local
+	/// player and bots from the lobby's selected character and its equipment.
 	/// </summary>
 	public class BattleRoom
 	{
@@ -20,6 +20,17 @@ namespace Assets.Scripts.Cores
 		public int AverageRank;
 		public uint HostID;
 		public List<Player> Players = new List<Player>();
+
+		// A room starts with the local player, seated first on team 0, so that matches nobody
+		// else joins (training, tutorial) have their player; the players a room is then filled
+		// with replace it by net id.
+		public BattleRoom()
+		{
+			GameRegistry registry = Core.Singleton.Get<GameRegistry>();
+			LobbyPlayer master = registry.GetLobbyPlayer(UserSlotType.Master);
+			if (registry.User != null && master != null)
+				CreateDummyPlayerSingle(master.NetID, master.NickName, false, 0, 1, (byte)registry.User.Level, 0, 0, string.Empty, string.Empty);
+		}
 
 		public Player CreatePlayerMulti(uint netID, string nickName, bool bHost, byte teamID, byte seatIndex, byte level, int averageRank, int averageLevel, string guildName, string guildMark, int totalRank)
 		{
@@ -36,7 +47,7 @@ namespace Assets.Scripts.Cores
 		{
 			GameRegistry registry = Core.Singleton.Get<GameRegistry>();
 			User user = registry.User;
-			LobbyPlayer lobbyPlayer = registry.GetLobbyPlayer(user.lSelectedCharacterISN);
+			LobbyPlayer lobbyPlayer = registry.GetLobbyPlayer(user.lSelectedCharacterISN) ?? registry.GetLobbyPlayer(UserSlotType.Master);
 			Player player = _CreatePlayer(lobbyPlayer.EquipData.Clone(), netID, nickName, teamID, seatIndex, level, guildName, guildMark);
 			player.IsAI = bAI;
 			player.SlotType = bAI ? UserSlotType.AI_Player : UserSlotType.Master;
@@ -60,7 +71,11 @@ namespace Assets.Scripts.Cores
 			player.NickName = nickName;
 			player.TeamID = teamID;
 			player.SeatIndex = seatIndex;
-			player.SeatInfo = new BattleSeat(seatIndex);
+			// Local matches may seat two players alike; each still gets its own block of actor IDs.
+			int idSeat = seatIndex;
+			while (Players.Exists(p => p.SeatInfo.SeatIndex == idSeat))
+				++idSeat;
+			player.SeatInfo = new BattleSeat(idSeat);
 			player.Level = level;
 			player.clanName = guildName;
 			player.clanMark = guildMark;
@@ -90,11 +105,11 @@ namespace Assets.Scripts.Cores
 
 		public void SortPlayerByKDA()
 		{
-			Players = Players.OrderByDescending(_KDAValue).ToList();
+			Players = Players.OrderByDescending(KDAValue).ToList();
 		}
 
 		// Kills first, then deaths, then assists, packed the way the result ranking reads them.
-		private static double _KDAValue(Player player)
+		private static double KDAValue(Player player)
 		{
 			CharacterHuman character = player.GameCharacter as CharacterHuman;
 			if (character == null)

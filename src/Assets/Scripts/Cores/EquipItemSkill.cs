@@ -17,9 +17,9 @@ namespace Assets.Scripts.Cores
 		public long skill_isn_01;
 		public long skill_isn_02;
 		public long skill_isn_03;
-		public int skill_count_01;
-		public int skill_count_02;
-		public int skill_count_03;
+		public uint skill_count_01;
+		public uint skill_count_02;
+		public uint skill_count_03;
 
 		public void SetData(WebProcessor.JSResult result, int index)
 		{
@@ -46,7 +46,7 @@ namespace Assets.Scripts.Cores
 
 		public int GetSkillCount(int slot)
 		{
-			return slot == 0 ? skill_count_01 : slot == 1 ? skill_count_02 : skill_count_03;
+			return (int)(slot == 0 ? skill_count_01 : slot == 1 ? skill_count_02 : skill_count_03);
 		}
 
 		/// <summary>
@@ -54,9 +54,9 @@ namespace Assets.Scripts.Cores
 		/// </summary>
 		public void CalcSkillItemCount(User.User user, dfModeInfo modeInfo = null, bool forDev = false)
 		{
-			skill_count_01 = CountOf(user, skill_isn_01);
-			skill_count_02 = CountOf(user, skill_isn_02);
-			skill_count_03 = CountOf(user, skill_isn_03);
+			skill_count_01 = (uint)CountOf(user, skill_isn_01);
+			skill_count_02 = (uint)CountOf(user, skill_isn_02);
+			skill_count_03 = (uint)CountOf(user, skill_isn_03);
 		}
 
 		public EquipItemSkill Clone()

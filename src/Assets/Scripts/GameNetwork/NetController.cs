@@ -1,6 +1,7 @@
 namespace Assets.Scripts.GameNetwork {
 	using Scenes;
 	using InGame;
+	using InGame.Mode;
 	using User;
 	using Quest;
 	using Utility;

@@ -33,6 +33,18 @@ namespace Assets.Scripts.User
 			get { return (endTime - Core.Singleton.Get<GameRegistry>().nowTime).TotalMinutes; }
 		}
 
+		/// <summary>
+		/// Empties the slot: no map, character or weapon.
+		/// </summary>
+		public void Init(int slot)
+		{
+			slotNum = slot;
+			mapNum = 0;
+			c_isn = 0;
+			g_isn = 0;
+			endTime = DateTime.MinValue;
+		}
+
 		public void SetItem(WebProcessor.JSResult result, int index)
 		{
 			slotNum = result.GetValue<int>("slot_no", index);

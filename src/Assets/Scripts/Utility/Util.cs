@@ -46,7 +46,7 @@ namespace Assets.Scripts.Utility
 		FAILED_Not_SeasonTime = 1 << 30,
 	}
 	
-    public class Util
+    public static class Util
     {
         private static System.Diagnostics.Stopwatch _stopwatch = new System.Diagnostics.Stopwatch();
         private static bool isLogwrite_loadtime = true;
@@ -528,7 +528,7 @@ namespace Assets.Scripts.Utility
         {
             return Core.Singleton.Get<GameRegistry>().User.is_admin;
         }
-        public static void InitRadioBtnControl(UIToggle[] tg, int index, bool else_close = false)
+        public static void InitRadioBtnControl(UIToggle[] tg, int index = 0, bool else_close = false)
         {
             // index must be within tg. All toggles are cleared with optionCanBeNone on, because
             // NGUI won't leave a group with none selected; then it is switched off again before
@@ -586,7 +586,7 @@ namespace Assets.Scripts.Utility
             return true;
         }
 
-        public static int GetFactoryIndexFromItemCode(string itemCode)
+        public static int GetFactoryIndexFromItemCode(this string itemCode)
         {
 			// Returns 0 for missing or short codes and -1 for a non-numeric tail. The first two
 			// characters are a type prefix, and "AB123" gives 123.
@@ -609,7 +609,7 @@ namespace Assets.Scripts.Utility
             return -1;
         }
 
-        public static T ItemCodeToFactoryItem<T>(string itemCode)
+        public static T ItemCodeToFactoryItem<T>(this string itemCode)
         {
             int index = GetFactoryIndexFromItemCode(itemCode);
             
@@ -896,9 +896,9 @@ namespace Assets.Scripts.Utility
                 Assets.Scripts.User.User user = Core.Singleton.Get<GameRegistry>().User;
                 LobbyPlayer selectedPlayer = Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(user.lSelectedCharacterISN);
                 memberInfo.charItemCode = selectedPlayer.GetCharacterItemCode();
-                memberInfo.exp = (uint)user.UserEXP;
+                memberInfo.exp = (uint)(int)user.UserEXP;
                 memberInfo.level = user.Level;
-                memberInfo.elo_point = (uint)user.EloPointPVP;
+                memberInfo.elo_point = (uint)(int)user.EloPointPVP;
                 memberInfo.elo_ranking = (uint)PopPvPUserInfo.PvP_MyInfo.EloRankingPVP;
                 memberInfo.gunItemCode = myLobbyPlayer.GetEquippedWeaponItemCode(EUIWeaponSlot.SlotA);
                 long weaponISN = myLobbyPlayer.GetEquippedWeaponISN(EUIWeaponSlot.SlotA);
@@ -1323,7 +1323,7 @@ namespace Assets.Scripts.Utility
 		}
 		#endregion Expiry Item
 		
-		public static string NowRemainDate(System.DateTime st, System.DateTime ed, int viewNumber, int viewType)
+		public static string NowRemainDate(System.DateTime st, System.DateTime ed, int viewNumber = 2, int viewType = 1)
 		{
 			// An end time at or before the start time shows the expired text instead of a zero
 			// time.

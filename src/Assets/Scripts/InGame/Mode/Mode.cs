@@ -134,22 +134,13 @@ namespace Assets.Scripts.InGame.Mode
 		}
 
 		/// <summary>
-		/// The result when the clock runs out: the team score in team play, the kill ranking in
-		/// individual play.
+		/// The result when the clock runs out: whether the local player killed more than anybody else.
 		/// </summary>
 		protected virtual eResult DecideTimeOverResult()
 		{
 			GameRegistry registry = Core.Singleton.Get<GameRegistry>();
 			Player me = registry.MyPlayer;
-			if (me == null)
-				return eResult.Draw;
-			if (Util.IsTeamPlay() && Info != null)
-			{
-				int mine = Info.teamInfos[me.TeamID].TeamScore;
-				int theirs = Info.teamInfos[me.TeamID == 0 ? 1 : 0].TeamScore;
-				return mine > theirs ? eResult.Win : (mine < theirs ? eResult.Lose : eResult.Draw);
-			}
-			CharacterHuman myCharacter = me.GameCharacter as CharacterHuman;
+			CharacterHuman myCharacter = me != null ? me.GameCharacter as CharacterHuman : null;
 			if (myCharacter == null || registry.BattleRoom == null)
 				return eResult.Draw;
 			int best = registry.BattleRoom.Players.Where(p => p != me && p.GameCharacter is CharacterHuman).Select(p => (int)((CharacterHuman)p.GameCharacter).kill).DefaultIfEmpty(0).Max();
@@ -201,6 +192,7 @@ namespace Assets.Scripts.InGame.Mode
 			IsGameEnd = true;
 			if (Time != null)
 				Time.Stop();
+			SpectatingHelper.Stop();
 			InGameScene scene = Scene;
 			if (scene != null)
 				scene.EndBattle(bGamePause, bTimeOver, bAllDeath);

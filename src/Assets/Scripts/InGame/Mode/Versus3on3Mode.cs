@@ -1,3 +1,6 @@
+using Assets.Scripts.Cores;
+using Assets.Scripts.User;
+
 namespace Assets.Scripts.InGame.Mode
 {
 	/// <summary>
@@ -11,6 +14,16 @@ namespace Assets.Scripts.InGame.Mode
 			base.Initialize();
 			if (GameUI.instance != null && Info != null)
 				GameUI.instance.UIWnd_SetScore(Info.teamInfos[0].TeamScore, Info.teamInfos[1].TeamScore);
+		}
+
+		protected override eResult DecideTimeOverResult()
+		{
+			Player me = Core.Singleton.Get<GameRegistry>().MyPlayer;
+			if (me == null || Info == null)
+				return eResult.Draw;
+			int mine = Info.teamInfos[me.TeamID].TeamScore;
+			int theirs = Info.teamInfos[me.TeamID == 0 ? 1 : 0].TeamScore;
+			return mine > theirs ? eResult.Win : (mine < theirs ? eResult.Lose : eResult.Draw);
 		}
 	}
 }

@@ -1,0 +1,52 @@
+using Assets.Scripts.Cores;
+using UnityEngine;
+
+/// <summary>
+/// The event mission popup: the event missions now running, one row each with its name and
+/// progress. A cleared mission's row claims its reward when clicked; the mission manager redraws
+/// the popup when its data changes.
+/// </summary>
+public class POP_EventMission : PopUpPage
+{
+	public LobbyGrid missionGrid;
+
+	public override void EnterPopUp()
+	{
+		base.EnterPopUp();
+		Refresh();
+	}
+
+	public void Refresh()
+	{
+		Mission_BaseManager manager = MissionCore.instance.Get(eMissionManager.EventMission);
+		missionGrid.DeleteAllChild();
+		missionGrid.transform.DetachChildren();
+		foreach (int key in manager.nowList)
+		{
+			MissionData data = manager.GetMissionData(key);
+			dfQuestFactoryItemBase info = manager.GetMissionFactoryItem(key);
+			if (data == null || info == null)
+			{
+				continue;
+			}
+			GameObject row = missionGrid.AddItem();
+			UILabel label = row.GetComponentInChildren<UILabel>(true);
+			if (label != null)
+			{
+				label.text = info.QuestName + " " + Mathf.Min(data.clear_count, info.ClearCount) + "/" + info.ClearCount;
+			}
+			UIButton button = row.GetComponentInChildren<UIButton>(true);
+			if (button != null)
+			{
+				int missionKey = key;
+				button.isEnabled = data.clear_f && !data.give_item_f;
+				EventDelegate.Set(button.onClick, () => StartCoroutine(manager.Reward(missionKey)));
+			}
+		}
+		UIGrid grid = missionGrid.GetComponent<UIGrid>();
+		if (grid != null)
+		{
+			grid.Reposition();
+		}
+	}
+}

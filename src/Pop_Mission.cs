@@ -1,0 +1,70 @@
+using Assets.Scripts.Cores;
+using UnityEngine;
+
+/// <summary>
+/// The mission popup: the missions now running, one row each with its name and progress. A cleared
+/// mission's row claims its reward when clicked; the mission manager redraws the popup when its
+/// data changes.
+/// </summary>
+public class Pop_Mission : PopUpPage
+{
+	public static Pop_Mission instance;
+
+	public LobbyGrid missionGrid;
+
+	void Awake()
+	{
+		if (instance == null)
+		{
+			instance = this;
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+		{
+			instance = null;
+		}
+	}
+
+	public override void EnterPopUp()
+	{
+		base.EnterPopUp();
+		UpdatePage();
+	}
+
+	public void UpdatePage()
+	{
+		Mission_BaseManager manager = MissionCore.instance.Get(eMissionManager.Mission);
+		missionGrid.DeleteAllChild();
+		missionGrid.transform.DetachChildren();
+		foreach (int key in manager.nowList)
+		{
+			MissionData data = manager.GetMissionData(key);
+			dfQuestFactoryItemBase info = manager.GetMissionFactoryItem(key);
+			if (data == null || info == null)
+			{
+				continue;
+			}
+			GameObject row = missionGrid.AddItem();
+			UILabel label = row.GetComponentInChildren<UILabel>(true);
+			if (label != null)
+			{
+				label.text = info.QuestName + " " + Mathf.Min(data.clear_count, info.ClearCount) + "/" + info.ClearCount;
+			}
+			UIButton button = row.GetComponentInChildren<UIButton>(true);
+			if (button != null)
+			{
+				int missionKey = key;
+				button.isEnabled = data.clear_f && !data.give_item_f;
+				EventDelegate.Set(button.onClick, () => StartCoroutine(manager.Reward(missionKey)));
+			}
+		}
+		UIGrid grid = missionGrid.GetComponent<UIGrid>();
+		if (grid != null)
+		{
+			grid.Reposition();
+		}
+	}
+}
