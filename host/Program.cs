@@ -12,6 +12,15 @@ public static class Program
 
     public static void Main(string[] args)
     {
+        // The game's servers run on this machine; the game's own web address reaches the web
+        // server stand-in through the proxy setting, which it answers for any host.
+        using GameServer.LobbyServer lobby = new GameServer.LobbyServer();
+        using GameServer.Web.WebServer web = new GameServer.Web.WebServer();
+        lobby.Start();
+        web.PvpPort = lobby.Port;
+        web.Start();
+        Environment.SetEnvironmentVariable("http_proxy", web.Url);
+
         SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
         SceneManager.LoadScene("Begin");
         PlayerLoop.RunFrame(FrameTime);
@@ -39,7 +48,7 @@ public static class Program
         switch (words[0])
         {
             case "frames":
-                PlayerLoop.RunFrames(int.Parse(words[1]), FrameTime);
+                RunFrames(int.Parse(words[1]));
                 Report();
                 break;
             case "call":
@@ -47,7 +56,7 @@ public static class Program
                 Component target = Find(words[1]);
                 target.GetType().GetMethod(words[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .Invoke(target, null);
-                PlayerLoop.RunFrame(FrameTime);
+                RunFrames(1);
                 Report();
                 break;
             case "show":
@@ -60,6 +69,22 @@ public static class Program
             default:
                 System.Console.WriteLine("commands: frames N | call Component Method | show Component | quit");
                 break;
+        }
+    }
+
+    /// <summary>
+    /// Runs frames at the fixed step, as fast as the clock allows, so that replies from the
+    /// servers arrive in game time as they would on a device.
+    /// </summary>
+    private static void RunFrames(int count)
+    {
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 1; i <= count && !PlayerLoop.QuitRequested; i++)
+        {
+            PlayerLoop.RunFrame(FrameTime);
+            int ahead = (int)(i * FrameTime * 1000 - clock.ElapsedMilliseconds);
+            if (ahead > 0)
+                System.Threading.Thread.Sleep(ahead);
         }
     }
 

@@ -131,7 +131,6 @@ public class BeginScene : ScenePresenter
         }
 
         beforeLoad.End_LoadWaitUI();
-        Core.Presenter.Get<PluginManager>().GameStarted();
 
         sfManager.IsNeedTutorial = !Util.IsAllTutorialCompleted();
         Core.PushCommand(new TransitionSceneCommand(sfManager.IsNeedTutorial ? "Tutorial" : "Lobby"));

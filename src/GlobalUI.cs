@@ -280,7 +280,7 @@ public class GlobalUI : MonoBehaviour
     /// filled the same way), and each serializable helper class (ControlHelper) gets an instance
     /// whose fields are filled the same way.
     /// </summary>
-    internal static void AddBlankWidgets(MonoBehaviour script)
+    public static void AddBlankWidgets(MonoBehaviour script)
     {
         FillFields(script, script.transform, 0);
     }

@@ -13,7 +13,7 @@ public class PVPBotDeathMatchTab : MonoBehaviour
     {
         Individual = 0,
         Team,
-        Single = Individual,
+        Single,
     }
     public enum eDifficulty
     {

@@ -156,6 +156,10 @@ namespace UnityEngine
             if (component is MonoBehaviour behaviour)
             {
                 s_behaviours.Add(behaviour);
+                if (!Cloner.Building && behaviour.gameObject.IsAsset)
+                {
+                    Placeholders.Fill(behaviour, behaviour.transform, 0);
+                }
                 if (!Cloner.Building && behaviour.gameObject.IsLive)
                 {
                     AwakeAndEnable(behaviour);
