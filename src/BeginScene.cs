@@ -124,6 +124,11 @@ public class BeginScene : ScenePresenter
 
         SFManager sfManager = Core.Presenter.Get<SFManager>();
         yield return StartCoroutine(sfManager.RefreshLobbyData(bSuccess => success = bSuccess));
+        if (success)
+        {
+            // The equipped sets make the player's character and mercenaries (the lobby players).
+            yield return StartCoroutine(sfManager.GetEquipInfo(bSuccess => success = bSuccess));
+        }
         if (!success)
         {
             _Fail();

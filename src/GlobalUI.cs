@@ -32,6 +32,7 @@ public class GlobalUI : MonoBehaviour
     private readonly Dictionary<EPopUpMenu, PopUpPage> _popups = new Dictionary<EPopUpMenu, PopUpPage>();
     private readonly List<PopUpPage> _openPopups = new List<PopUpPage>();
     private readonly List<EPopUpMenu> _madePopups = new List<EPopUpMenu>();
+    private readonly List<PopUpPage> _closing = new List<PopUpPage>();
 
     public PopUpPage currentPopUpPage
     {
@@ -156,17 +157,20 @@ public class GlobalUI : MonoBehaviour
         }
         if (page != null && page.IsShow())
         {
-            _openPopups.Remove(page);
-            page.ClosePopUp();
+            Close(page);
         }
     }
 
+    /// <summary>
+    /// Closes every open popup; one that stays open on ClosePopUp (going back a step inside
+    /// itself) is hidden all the same.
+    /// </summary>
     public void AllClosePopup()
     {
         for (PopUpPage page = currentPopUpPage; page != null; page = currentPopUpPage)
         {
-            _openPopups.Remove(page);
-            page.ClosePopUp();
+            Close(page);
+            Hide(page);
         }
     }
 
@@ -201,6 +205,29 @@ public class GlobalUI : MonoBehaviour
             _popups.Remove(menu);
         }
         _madePopups.Clear();
+    }
+
+    /// <summary>
+    /// Runs the popup's ClosePopUp. Many popups close themselves by asking GlobalUI to close their
+    /// menu from inside ClosePopUp; that inner request only hides them.
+    /// </summary>
+    private void Close(PopUpPage page)
+    {
+        if (_closing.Contains(page))
+        {
+            Hide(page);
+            return;
+        }
+        _closing.Add(page);
+        page.ClosePopUp();
+        _closing.Remove(page);
+    }
+
+    private void Hide(PopUpPage page)
+    {
+        _openPopups.Remove(page);
+        page.bPopUpOpen = false;
+        page.gameObject.SetActive(false);
     }
 
     public PopUpPage FindPopup(EPopUpMenu menu)
@@ -278,7 +305,8 @@ public class GlobalUI : MonoBehaviour
     /// Gives a script made without a prefab what the prefab would hold: each widget or object field
     /// that is still empty gets a blank child of its type (a game sub-widget with its own fields
     /// filled the same way), and each serializable helper class (ControlHelper) gets an instance
-    /// whose fields are filled the same way.
+    /// whose fields are filled the same way. As Unity's serializer does, an empty array or list
+    /// stands for a missing one and other serializable classes of the game get an instance.
     /// </summary>
     public static void AddBlankWidgets(MonoBehaviour script)
     {
@@ -321,6 +349,21 @@ public class GlobalUI : MonoBehaviour
                     ((ControlHelper)helper).mainGO = helperGO;
                     FillFields(helper, helperGO.transform, depth + 1);
                     field.SetValue(target, helper);
+                }
+                else if (fieldType.IsArray)
+                {
+                    field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
+                }
+                else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    field.SetValue(target, Activator.CreateInstance(fieldType));
+                }
+                else if (depth < 2 && fieldType.IsClass && fieldType.Assembly == typeof(GlobalUI).Assembly && fieldType.IsSerializable
+                    && !typeof(Delegate).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && fieldType.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    object data = Activator.CreateInstance(fieldType);
+                    FillFields(data, parent, depth + 1);
+                    field.SetValue(target, data);
                 }
             }
         }

@@ -12,8 +12,8 @@ using Xunit;
 /// </summary>
 public class BootTests : IDisposable
 {
-    private static readonly LobbyServer Lobby = new LobbyServer();
-    private static readonly WebServer Web = new WebServer();
+    internal static readonly LobbyServer Lobby = new LobbyServer();
+    internal static readonly WebServer Web = new WebServer();
 
     static BootTests()
     {
@@ -45,7 +45,7 @@ public class BootTests : IDisposable
         }
     }
 
-    private static void StartGame()
+    internal static void StartGame()
     {
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
         UnityEngine.SceneManagement.SceneManager.LoadScene("Begin");

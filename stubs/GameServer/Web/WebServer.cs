@@ -339,6 +339,10 @@ namespace GameServer.Web
                     return _SaveMissions(user, args[2]);
                 case 46: // PROTOCOL_REWARD_MISSION: usn, mission number
                     return _RewardMission(user, int.Parse(args[2]));
+                case 17: // PROTOCOL_EQUIPINFO
+                    return _EquipInfo(user);
+                case 18: // PROTOCOL_SAVE_EQUIP: usn, slot, ...
+                    return _SaveEquip(user, args);
             }
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
         }

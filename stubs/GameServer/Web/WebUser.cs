@@ -56,6 +56,8 @@ namespace GameServer.Web
         public WebTroop[] Troops { get; } = { new WebTroop(), new WebTroop(), new WebTroop() };
         // Items bought per shop item id (protocol 123).
         public Dictionary<int, int> Bought { get; } = new Dictionary<int, int>();
+        // Equipped sets by slot (0 the player's character, 1-2 the mercenaries), as rows of protocol 17.
+        public Dictionary<int, Dictionary<string, object>> Equips { get; } = new Dictionary<int, Dictionary<string, object>>();
 
         // Gives count of an item code: weapons (A...) and characters (C...) one entry each, other
         // items added to their stack. Returns the (last) entry.

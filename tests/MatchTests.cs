@@ -1,0 +1,43 @@
+using System;
+using Assets.Scripts.Cores;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests : IDisposable
+{
+    public MatchTests()
+    {
+        Dispose();
+    }
+
+    public void Dispose()
+    {
+        PlayerLoop.Reset();
+        Core.Destroy();
+    }
+
+    [Fact]
+    public void ExploreMatch()
+    {
+        var w = new System.IO.StreamWriter("/tmp/mx/log.txt") { AutoFlush = true };
+        var old = System.Console.Out;
+        System.Console.SetOut(w);
+        BootTests.Web.NewUserTutorialIndex = 99999;
+        try
+        {
+            BootTests.StartGame();
+            BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene, 40);
+            for (int i = 0; i < 30; i++) PlayerLoop.RunFrame(1f / 30f);
+            System.Console.WriteLine("=== START TRAINING");
+            LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, 0); PlayerLoop.RunFrame(1f/30f); MultiPvP.instance.TrainingBtn();
+            for (int i = 0; i < 300; i++) { PlayerLoop.RunFrame(1f / 30f); System.Threading.Thread.Sleep(1); }
+            System.Console.WriteLine("=== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " presenter " + Core.ScenePresenter);
+        }
+        finally
+        {
+            BootTests.Web.NewUserTutorialIndex = 0;
+            System.Console.SetOut(old);
+            w.Close();
+        }
+    }
+}
