@@ -57,6 +57,7 @@ public static class Scenes
         root.AddComponent<MissionCore>();
         root.AddComponent<MissionManager>();
         root.AddComponent<GlobalUI>();
+        Popups.Build(root.transform);
         GameObject sound = new GameObject("SoundManager");
         sound.transform.parent = root.transform;
         sound.AddComponent<SoundManager>();

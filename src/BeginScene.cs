@@ -129,6 +129,11 @@ public class BeginScene : ScenePresenter
             // The equipped sets make the player's character and mercenaries (the lobby players).
             yield return StartCoroutine(sfManager.GetEquipInfo(bSuccess => success = bSuccess));
         }
+        if (success)
+        {
+            // Today's attendance calendar, which the lobby shows on entering.
+            yield return StartCoroutine(protocols.GetAttendanceInfo(Core.Singleton.Get<GameRegistry>().User.USN, bSuccess => success = bSuccess));
+        }
         if (!success)
         {
             _Fail();

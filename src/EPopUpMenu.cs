@@ -63,4 +63,5 @@ public enum EPopUpMenu
     PopClan_RankingRewardInfo,
     POP_ModeOpen,
     POP_MatchMaking,
+    POP_Mission,
 }

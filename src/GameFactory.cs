@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Assets.Scripts.Cores;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -16,6 +19,8 @@ public class GameFactory : Presenter
 	public const string FACTORY_PATH = "Factory/";
 	public const string TABLE_LIST = "Tables";
 	public const string CLASS_KEY = "class";
+	// Unity's serializer goes no deeper into nested serializable classes.
+	private const int MAX_SERIALIZE_DEPTH = 10;
 
 	private readonly List<dfFactoryBase> _tables = new List<dfFactoryBase>();
 	private readonly Dictionary<Type, dfFactoryBase> _tablesByType = new Dictionary<Type, dfFactoryBase>();
@@ -222,6 +227,7 @@ public class GameFactory : Presenter
 			try
 			{
 				dfFactoryItemBase item = (dfFactoryItemBase)row.ToObject(rowType, serializer);
+				_FillSerialized(item, 0);
 				item.netPackageID = new NetPackageUIDType(table.FactoryType, item.iFactoryIndex);
 				table.Add(item);
 			}
@@ -230,6 +236,79 @@ public class GameFactory : Presenter
 				Debug.LogError("GameFactory: " + fileName + " row " + row["iFactoryIndex"] + ": " + e.Message);
 			}
 		}
+	}
+
+	/// <summary>
+	/// Gives the serialized fields the file leaves out what Unity's loading gives them: empty
+	/// strings, arrays and lists, and new instances of serializable classes, filled the same way.
+	/// </summary>
+	private static void _FillSerialized(object target, int depth)
+	{
+		if (depth > MAX_SERIALIZE_DEPTH)
+			return;
+
+		for (Type t = target.GetType(); t != typeof(UnityEngine.Object) && t != typeof(object); t = t.BaseType)
+		{
+			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (field.IsInitOnly || field.IsNotSerialized || (!field.IsPublic && !field.IsDefined(typeof(SerializeFieldAttribute), false)))
+					continue;
+
+				object value = field.GetValue(target);
+				if (value == null)
+				{
+					value = _NewSerialized(field.FieldType);
+					field.SetValue(target, value);
+				}
+				_FillContents(value, depth + 1);
+			}
+		}
+	}
+
+	private static void _FillContents(object value, int depth)
+	{
+		if (value == null)
+			return;
+
+		Type type = value.GetType();
+		Type elementType = type.IsArray && type.GetArrayRank() == 1 ? type.GetElementType()
+			: type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+		if (elementType == null)
+		{
+			if (_IsSerializableClass(type))
+				_FillSerialized(value, depth);
+			return;
+		}
+
+		IList list = (IList)value;
+		for (int i = 0; i < list.Count; i++)
+		{
+			if (list[i] == null)
+				list[i] = _NewSerialized(elementType);
+			_FillContents(list[i], depth);
+		}
+	}
+
+	private static object _NewSerialized(Type type)
+	{
+		if (type == typeof(string))
+			return string.Empty;
+		if (type.IsArray && type.GetArrayRank() == 1)
+			return Array.CreateInstance(type.GetElementType(), 0);
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			return Activator.CreateInstance(type);
+		if (!_IsSerializableClass(type))
+			return null;
+		return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+			? Activator.CreateInstance(type, true)
+			: RuntimeHelpers.GetUninitializedObject(type);
+	}
+
+	private static bool _IsSerializableClass(Type type)
+	{
+		return type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false)
+			&& !typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+			&& (type.Namespace == null || !type.Namespace.StartsWith("System"));
 	}
 
 	private static Type _FindRowType(string name, Type baseType)

@@ -22,8 +22,7 @@ public class LoadingUI : MonoBehaviour
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
-        // Requires LobbyUI.instance to exist when this object is created.
-        Destroy(LobbyUI.instance.gameObject);
+        Destroy(LobbyUI.instance?.gameObject);
     }
 
     public void SetShow()

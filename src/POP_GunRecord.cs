@@ -30,18 +30,12 @@ public class POP_GunRecord : PopUpPage
 				continue;
 			}
 			GameObject row = missionGrid.AddItem();
-			UILabel label = row.GetComponentInChildren<UILabel>(true);
-			if (label != null)
-			{
-				label.text = info.QuestName + " " + Mathf.Min(data.clear_count, info.ClearCount) + "/" + info.ClearCount;
-			}
-			UIButton button = row.GetComponentInChildren<UIButton>(true);
-			if (button != null)
-			{
-				int missionKey = key;
-				button.isEnabled = data.clear_f && !data.give_item_f;
-				EventDelegate.Set(button.onClick, () => StartCoroutine(manager.Reward(missionKey)));
-			}
+			UILabel label = row.GetComponentInChildren<UILabel>(true) ?? row.AddComponent<UILabel>();
+			label.text = info.QuestName + " " + Mathf.Min(data.clear_count, info.ClearCount) + "/" + info.ClearCount;
+			UIButton button = row.GetComponentInChildren<UIButton>(true) ?? row.AddComponent<UIButton>();
+			int missionKey = key;
+			button.isEnabled = data.clear_f && !data.give_item_f;
+			EventDelegate.Set(button.onClick, () => manager.StartCoroutine(manager.Reward(missionKey)));
 		}
 		UIGrid grid = missionGrid.GetComponent<UIGrid>();
 		if (grid != null)

@@ -42,24 +42,18 @@ public class Pop_Mission : PopUpPage
 		foreach (int key in manager.nowList)
 		{
 			MissionData data = manager.GetMissionData(key);
-			dfQuestFactoryItemBase info = manager.GetMissionFactoryItem(key);
-			if (data == null || info == null)
+			dfQuestFactoryItemBase info = data == null ? null : manager.GetMissionFactoryItem(data.mission_Key);
+			if (info == null)
 			{
 				continue;
 			}
 			GameObject row = missionGrid.AddItem();
-			UILabel label = row.GetComponentInChildren<UILabel>(true);
-			if (label != null)
-			{
-				label.text = info.QuestName + " " + Mathf.Min(data.clear_count, info.ClearCount) + "/" + info.ClearCount;
-			}
-			UIButton button = row.GetComponentInChildren<UIButton>(true);
-			if (button != null)
-			{
-				int missionKey = key;
-				button.isEnabled = data.clear_f && !data.give_item_f;
-				EventDelegate.Set(button.onClick, () => StartCoroutine(manager.Reward(missionKey)));
-			}
+			UILabel label = row.GetComponentInChildren<UILabel>(true) ?? row.AddComponent<UILabel>();
+			label.text = info.QuestName + " " + Mathf.Min(data.clear_count, info.ClearCount) + "/" + info.ClearCount;
+			UIButton button = row.GetComponentInChildren<UIButton>(true) ?? row.AddComponent<UIButton>();
+			int missionKey = data.mission_Key;
+			button.isEnabled = data.clear_f && !data.give_item_f;
+			EventDelegate.Set(button.onClick, () => manager.StartCoroutine(manager.Reward(missionKey)));
 		}
 		UIGrid grid = missionGrid.GetComponent<UIGrid>();
 		if (grid != null)

@@ -43,7 +43,9 @@ public class LobbyJobTests : IDisposable
         BootTests.StartGame();
         BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby);
         User user = Core.Singleton.Get<GameRegistry>().User;
-        server = BootTests.Web.FindUser(user.USN);
+        WebUser account = server = BootTests.Web.FindUser(user.USN);
+        // Entering the lobby claims the day's attendance (one Gold Box), which clears daily mission 6.
+        BootTests.RunUntil(() => account.Missions.ContainsKey(6) && user.missiondata.Exists(m => m.mission_Key == 6 && m.clear_f));
         return user;
     }
 
@@ -78,7 +80,31 @@ public class LobbyJobTests : IDisposable
         GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
         Assert.Equal(500, (int)user.GOLD);
-        Assert.Equal(4, server.Items.Find(i => i.ItemCode == "FP05501").Count);
+        Assert.Equal(5, server.Items.Find(i => i.ItemCode == "FP05501").Count);
+    }
+
+    [Fact]
+    public void TheLobbyClaimsTodaysAttendanceWhichCountsTheDailyMissionToItsGoal()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        Assert.Equal(1, server.Attendance.Claimed);
+        Assert.Equal(4, server.Items.Find(i => i.ItemCode == WebServer.AttendanceRewardCode).Count);
+        Assert.Equal(1, server.Missions[6]);
+    }
+
+    [Fact]
+    public void AClaimedMissionRewardReachesThePlayersItems()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        GlobalUI.instance.AllClosePopup();
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Mission);
+        UIButton claim = Array.Find(GlobalUI.instance.FindPopup(EPopUpMenu.POP_Mission).GetComponentsInChildren<UIButton>(true), b => b.isEnabled);
+        EventDelegate.Execute(claim.onClick);
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_SingleGetWnd) && !Sf.GetComponent<MissionProc_Normal>().isRewarding);
+        Assert.Contains(6, server.RewardedMissions);
+        Assert.Equal(5, (int)user.GetItemFromIsn(server.Items.Find(i => i.ItemCode == "FP05501").Isn).use_cnt);
     }
 
     private static dfShopInfo Util_FindShop(string itemCode)

@@ -31,6 +31,9 @@ public class MatchTests : IDisposable
             System.Console.WriteLine("=== START TRAINING");
             LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, 0); PlayerLoop.RunFrame(1f/30f); MultiPvP.instance.TrainingBtn();
             for (int i = 0; i < 300; i++) { PlayerLoop.RunFrame(1f / 30f); System.Threading.Thread.Sleep(1); }
+            var reg = Core.Singleton.Get<GameRegistry>();
+            var lig = UnityEngine.Object.FindObjectOfType<LoadingInGame>();
+            System.Console.WriteLine("=== process " + Core.Process.Enable + " myplayer " + reg.MyPlayer + " mychar " + reg.MyCharacter + " loading " + (lig == null ? "gone" : typeof(LoadingInGame).GetField("_state", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(lig).ToString()) + " mode " + ((Assets.Scripts.Scenes.InGameScene)Core.ScenePresenter).GameMode);
             System.Console.WriteLine("=== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " presenter " + Core.ScenePresenter);
         }
         finally

@@ -339,6 +339,10 @@ namespace GameServer.Web
                     return _SaveMissions(user, args[2]);
                 case 46: // PROTOCOL_REWARD_MISSION: usn, mission number
                     return _RewardMission(user, int.Parse(args[2]));
+                case 73: // PROTOCOL_REQUEST_DROP_OUT: the account waits for its withdrawal
+                case 74: // PROTOCOL_CANCEL_DROP_OUT
+                    user.DropOut = protocol == 73;
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
                 case 17: // PROTOCOL_EQUIPINFO
                     return _EquipInfo(user);
                 case 18: // PROTOCOL_SAVE_EQUIP: usn, slot, ...
@@ -368,7 +372,7 @@ namespace GameServer.Web
             {
                 { "usn", user.Usn },
                 { "user_token", user.Token },
-                { "ustatus", "N" },
+                { "ustatus", user.DropOut ? "U" : "N" },
                 { "login_type", user.LoginType },
                 { "nick", user.Nick },
                 { "tx_idx", user.Usn.ToString() },

@@ -32,6 +32,8 @@ namespace GameServer.Web
         public string Token { get; set; }
         public string Nick { get; set; } = string.Empty;
         public int TutorialIndex { get; set; }
+        // Withdrawal requested (protocol 73) and not cancelled: the login answers ustatus "U".
+        public bool DropOut { get; set; }
         public int Gold { get; set; } = 1000;
         public int Cash { get; set; }
         public int Jewel { get; set; } = 10;

@@ -24,7 +24,10 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
             {
-                return original.CloneAsset();
+                // Unity copies an asset's serialized fields deeply, as it does a component's.
+                Object asset = original.CloneAsset();
+                CopyFields(original, asset, original.GetType(), new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance), 0);
+                return asset;
             }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root;
