@@ -1,5 +1,5 @@
-// The host's part of the popup prefabs that GlobalUI holds: the widgets whose number the prefab
-// decides (tabs, grids, buttons), which a blank popup cannot guess.
+// The host's part of the popup and page prefabs: the widgets whose number or place the prefab
+// decides (tabs, grids, buttons, children found by path), which a blank popup or page cannot guess.
 using UnityEngine;
 
 public static class Popups
@@ -13,6 +13,51 @@ public static class Popups
         BuildMatchMaking(globalUI);
         BuildRewardWindow(globalUI);
         BuildAttendance(globalUI);
+        BuildMail(globalUI);
+        BuildSendTroops(globalUI);
+    }
+
+    // The dispatch popup: its main and entry pages and the chosen-or-not states of the weapon and
+    // the character.
+    private static void BuildSendTroops(Transform globalUI)
+    {
+        POP_SendTroopsMain troops = Popup<POP_SendTroopsMain>(EPopUpMenu.POP_SendTroopsMain, globalUI);
+        troops.page = new[] { Child("Main", troops.transform), Child("Entry", troops.transform) };
+        troops.weaponState = new[] { Child("WeaponOn", troops.transform), Child("WeaponOff", troops.transform) };
+        troops.characterState = new[] { Child("CharacterOn", troops.transform), Child("CharacterOff", troops.transform) };
+        troops.mainScrollview = Pages.ScrollList<SendTroopItem>("SlotList", troops.page[0].transform, row =>
+        {
+            row.btGroup = new UIButton[4];
+            for (int i = 0; i < row.btGroup.Length; i++)
+                row.btGroup[i] = Child("Button" + i, row.transform).AddComponent<UIButton>();
+        });
+        troops.entryScrollview = Pages.ScrollList<SendTroopMapItem>("MapList", troops.page[1].transform);
+        GlobalUI.AddBlankWidgets(troops);
+    }
+
+    // The mailbox: a tab for each mail type (the locker first) and a grid of mail rows.
+    private static void BuildMail(Transform globalUI)
+    {
+        PopMail mail = Popup<PopMail>(EPopUpMenu.POP_Mail, globalUI);
+        for (int i = 0; i < 3; i++)
+        {
+            tMailCategoryInfo category = new tMailCategoryInfo((PopMail.EMailType)i);
+            GameObject tab = Child("Tab" + i, mail.transform);
+            category.bt_toggle = tab.AddComponent<UIToggle>();
+            category.bt_toggle.startsActive = i == 0;
+            category.s_newmark = Child("New", tab.transform).AddComponent<UISprite>();
+            category.l_count = Child("Count", tab.transform).AddComponent<UILabel>();
+            mail.categorys.Add(category);
+        }
+        GameObject row = Child("MailItem", mail.transform);
+        row.SetActive(false);
+        GlobalUI.AddBlankWidgets(row.AddComponent<MailItem>());
+        GameObject scroll = Child("Scroll", mail.transform);
+        mail.createMail = new CreateMail { scrollview = scroll.AddComponent<UIScrollView>() };
+        mail.createMail.lobbygrid = Child("Grid", scroll.transform).AddComponent<LobbyGrid>();
+        mail.createMail.lobbygrid.gameObject.AddComponent<UIGrid>();
+        mail.createMail.lobbygrid.itemPrefab = row;
+        GlobalUI.AddBlankWidgets(mail);
     }
 
     // The reward window: its two layouts (one reward, a list of rewards) of reward slots, and
@@ -73,6 +118,35 @@ public static class Popups
         PopMatchMaking matchMaking = Popup<PopMatchMaking>(EPopUpMenu.POP_MatchMaking, globalUI);
         matchMaking.uiCancel_btn = new[] { Child("Cancel_Bt", matchMaking.transform).AddComponent<UIButton>() };
         GlobalUI.AddBlankWidgets(matchMaking);
+    }
+
+    /// <summary>
+    /// The lobby UI prefab holds the party page, whose widget groups find their widgets by path.
+    /// </summary>
+    public static void GivePrefab(string path, GameObject prefab)
+    {
+        if (prefab.name != "LobbyUI")
+            return;
+        GameObject go = Child(ELobbyPage.MultiPVP_Party.ToString(), prefab.transform);
+        go.SetActive(false);
+        MultiPvP_Party party = go.AddComponent<MultiPvP_Party>();
+        party.uiScrollView.mainGO.AddComponent<UIScrollView>();
+        GameObject grid = Child("Grid", party.uiScrollView.mainGO.transform);
+        grid.AddComponent<UIGrid>();
+        grid.AddComponent<LobbyGrid>();
+        Child("Chat Area", party.uiChatting.mainGO.transform).AddComponent<UITextList>();
+        Child("Chat Input", party.uiChatting.mainGO.transform).AddComponent<UIInput>();
+        Transform bottom = Child("Bottom", party.uiBasicInfo.mainGO.transform).transform;
+        Transform start = Child("GameStart_Bt", bottom).transform;
+        Transform ready = Child("GameReady_Bt", bottom).transform;
+        foreach (string state in new[] { "On", "Off" })
+        {
+            Child(state, start);
+            Child(state, ready);
+        }
+        Child("Ready", ready);
+        Child("SkillSetting_Bt", bottom).AddComponent<UIButton>();
+        Child("Inven_Bt", bottom).AddComponent<UIButton>();
     }
 
     private static T Popup<T>(EPopUpMenu menu, Transform globalUI) where T : PopUpPage

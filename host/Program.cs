@@ -29,7 +29,7 @@ public static class Program
         string line;
         while (!PlayerLoop.QuitRequested && (line = System.Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 continue;
             try
@@ -52,10 +52,13 @@ public static class Program
                 Report();
                 break;
             case "call":
-                // call <Component type> <method>: what a button wired to that handler would do
+                // call <Component type> <method> [value]: what a button wired to that handler would do,
+                // the value standing for the one the button passes (e.g. which popup button)
                 Component target = Find(words[1]);
-                target.GetType().GetMethod(words[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Invoke(target, null);
+                int count = words.Length > 3 ? 1 : 0;
+                MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .First(m => m.Name == words[2] && m.GetParameters().Length == count);
+                method.Invoke(target, count == 0 ? null : new[] { Convert.ChangeType(words[3], method.GetParameters()[0].ParameterType) });
                 RunFrames(1);
                 Report();
                 break;
@@ -67,7 +70,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                System.Console.WriteLine("commands: frames N | call Component Method | show Component | quit");
+                System.Console.WriteLine("commands: frames N | call Component Method [value] | show Component | quit");
                 break;
         }
     }
@@ -90,8 +93,8 @@ public static class Program
 
     private static Component Find(string typeName)
     {
-        Component found = UnityEngine.Object.FindObjectsOfType<Component>()
-            .FirstOrDefault(c => c.GetType().Name == typeName || c.gameObject.name == typeName);
+        Component[] all = UnityEngine.Object.FindObjectsOfType<Component>();
+        Component found = all.FirstOrDefault(c => c.GetType().Name == typeName) ?? all.FirstOrDefault(c => c.gameObject.name == typeName);
         if (found == null)
             throw new ArgumentException("nothing called " + typeName + " in the scene");
         return found;
@@ -99,11 +102,11 @@ public static class Program
 
     private static void Show(Component component)
     {
-        foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
         {
             object value = field.GetValue(component);
-            if (value is string || value is ValueType)
-                System.Console.WriteLine("  " + field.Name + " = " + value);
+            if ((value is string || value is ValueType) && field.DeclaringType.Assembly != typeof(Component).Assembly)
+                System.Console.WriteLine("  " + field.Name.Replace(">k__BackingField", "").TrimStart('<') + " = " + value);
         }
     }
 
@@ -113,5 +116,14 @@ public static class Program
         System.Console.WriteLine("frame " + Time.frameCount + ", scene " + SceneManager.GetActiveScene().name
             + ", scene presenter " + (presenter != null ? presenter.GetType().Name : "none")
             + ", process " + (Assets.Scripts.Cores.Core.Process.Enable ? "enabled" : "locked"));
+
+        // What the boot UI shows: the wait message and the system popups, the one on top last.
+        UI_BeforeLoadBundle beforeLoad = Assets.Scripts.Cores.Core.Presenter.Get<UI_BeforeLoadBundle>();
+        if (beforeLoad == null)
+            return;
+        if (beforeLoad.IsShowLoadWaitUI)
+            System.Console.WriteLine("  wait: " + beforeLoad.LoadWaitMessage);
+        foreach (UI_BeforeLoadBundle.SystemPopup popup in beforeLoad.Popups)
+            System.Console.WriteLine("  popup: " + popup.Message + " [" + string.Join("] [", popup.Buttons) + "]");
     }
 }

@@ -24,8 +24,13 @@ public static class Scenes
         }
         else if (scene == "Lobby")
         {
-            new GameObject("PostEffectOptionCheck").AddComponent<PostEffectOptionCheck>();
+            // The lobby camera carries the post effect and its option check.
+            GameObject camera = new GameObject("PostEffectOptionCheck");
+            camera.AddComponent<FxPro>();
+            camera.AddComponent<PostEffectOptionCheck>();
         }
+        if (scene != "Begin" && scene != "Tutorial" && scene != "Lobby")
+            Map.Build(scene);
     }
 
     /// <summary>
@@ -71,5 +76,12 @@ public static class Scenes
             .FirstOrDefault(t => t.Name == prefab.name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
         if (script != null)
             prefab.AddComponent(script);
+        if (script == typeof(LobbyUI))
+            Pages.Build(prefab.transform);
+        Map.GivePrefab(path, prefab);
+        Popups.GivePrefab(path, prefab);
+        // A sound prefab is an audio source with its clip.
+        if (path.StartsWith("Loads/Sounds/"))
+            prefab.AddComponent<AudioSource>().clip = AudioClip.Create(prefab.name, 44100, 1, 44100, false);
     }
 }

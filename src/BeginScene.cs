@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Cores;
+using Assets.Scripts.Cores.Resources;
 using Assets.Scripts.Cores.Scenes;
 using Assets.Scripts.Utility;
 
@@ -99,6 +100,8 @@ public class BeginScene : ScenePresenter
             yield break;
         }
 
+        yield return StartCoroutine(_PatchAssetBundles());
+
         yield return StartCoroutine(protocols.LoginRequest_NEW(bSuccess => success = bSuccess));
         if (success && isWaitingDropOut)
         {
@@ -117,7 +120,7 @@ public class BeginScene : ScenePresenter
         Pop_NoticeBoard notice = FindObjectOfType<Pop_NoticeBoard>();
         if (notice != null)
         {
-            notice.EnterPopUp(Core.Presenter.Get<Assets.Scripts.Cores.Resources.ResourceManager>().GetVersionServerURL() + "notice.aspx", true);
+            notice.EnterPopUp(Core.Presenter.Get<ResourceManager>().GetVersionServerURL() + "notice.aspx", true);
             while (!_noticeClosed)
                 yield return null;
         }
@@ -133,6 +136,11 @@ public class BeginScene : ScenePresenter
         {
             // Today's attendance calendar, which the lobby shows on entering.
             yield return StartCoroutine(protocols.GetAttendanceInfo(Core.Singleton.Get<GameRegistry>().User.USN, bSuccess => success = bSuccess));
+        }
+        if (success)
+        {
+            // The store's prices and offers, which the market and the buy popups read.
+            yield return StartCoroutine(sfManager.GetStoreList(0, bSuccess => success = bSuccess));
         }
         if (!success)
         {
@@ -158,7 +166,9 @@ public class BeginScene : ScenePresenter
         {
             bool initDone = false;
             bool initSuccess = false;
-            SDK_Initializer initializer = gameObject.GetComponent<SDK_Initializer>() ?? gameObject.AddComponent<SDK_Initializer>();
+            SDK_Initializer initializer = gameObject.GetComponent<SDK_Initializer>();
+            if (initializer == null)
+                initializer = gameObject.AddComponent<SDK_Initializer>();
             StartCoroutine(initializer.Start_SDK_Initializer(new List<eLoginType> { loginType }, (bSuccess, message) =>
             {
                 initSuccess = bSuccess;
@@ -190,6 +200,35 @@ public class BeginScene : ScenePresenter
 
         plugin.SetAccountInfo(loginType);
         plugin.SetLastLoginType(loginType);
+    }
+
+    /// <summary>
+    /// With asset bundles in use, reads the patch's control file and, when bundles are missing from
+    /// the cache, downloads them once the player has agreed on the download screen.
+    /// </summary>
+    private IEnumerator _PatchAssetBundles()
+    {
+        ResourceManager resourceManager = Core.Presenter.Get<ResourceManager>();
+        if (!resourceManager.UseAssetBundle)
+            yield break;
+
+        yield return StartCoroutine(resourceManager.Initialize());
+
+        DownloadUI download = DownloadUI.instance;
+        if (resourceManager.DownloadSize <= 0 || download == null)
+            yield break;
+
+        Core.Presenter.Get<UI_BeforeLoadBundle>().End_LoadWaitUI();
+        download.SetTotalSize(resourceManager.DownloadSize);
+        download.SetNewVersionState();
+        while (!download.bNewVersion)
+            yield return null;
+
+        download.SetDownloadState();
+        download.ShowImageTip();
+        yield return StartCoroutine(resourceManager.PatchAssetBundles(download));
+        download.gameObject.SetActive(false);
+        Core.Presenter.Get<UI_BeforeLoadBundle>().Start_LoadWaitUI(Util.GetStringLanguageTable(10045), false);
     }
 
     private void _Fail()

@@ -64,4 +64,5 @@ public enum EPopUpMenu
     POP_ModeOpen,
     POP_MatchMaking,
     POP_Mission,
+    POP_SendTroopsMain,
 }

@@ -23,7 +23,6 @@ public class GlobalUI : MonoBehaviour
         { EPopUpMenu.POP_SelectWeapon, "POP_WeaponSelect" },
         { EPopUpMenu.POP_WeaponDetailView, "PopWeaponChange" },
         { EPopUpMenu.POP_WeaponBatchDisassemble, "PopWeaponBatchProcess" },
-        { EPopUpMenu.POP_RewardSendTroop, "POP_SendTroopsMain" },
         { EPopUpMenu.PopClan_Change_Mark, "Assets.Scripts.Clan.PopClan_ChangeMark" },
         { EPopUpMenu.POP_review, "PopReview" },
         { EPopUpMenu.POP_GachaResultTen, "PopGacha" },

@@ -385,7 +385,7 @@ public partial class LobbyUI
     {
         if (MultiPvP_Party.instance != null)
         {
-            MultiPvP_Party.instance.uiChatting.textList.Add("[" + userName + "] " + message);
+            MultiPvP_Party.instance.OnRecv_Chat(userName, message);
         }
     }
 

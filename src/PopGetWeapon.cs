@@ -47,10 +47,10 @@ public class PopGetWeapon : PopUpPage
 	{
 		string itemCode = LobbyUI.instance.strNewItemcCode;
 		int gunStar = LobbyUI.instance.iNewWeaponGunStar;
-		WeaponSpec spec = Core.Presenter.Get<SFManager>().GetWeaponSpec(itemCode);
-		uiWeaponImage.spriteName = spec.weaponImage;
+		dfItemInfo info = Core.Presenter.Get<GameFactory>().GetItemInfo(itemCode);
+		uiWeaponImage.spriteName = info.spriteCode;
 		uiWeaponClass.spriteName = UIUtil.GetWeaponTypeIconName(itemCode);
-		uiWeaponName.text = spec.weaponName;
+		uiWeaponName.text = info.strRepresentName;
 		uiGrade.spriteName = UIUtil.GetWeaponGradeColorString(gunStar);
 		for (int i = 0; i < objStar.Length; ++i)
 		{

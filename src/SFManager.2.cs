@@ -215,6 +215,7 @@ public partial class SFManager : Presenter, IInitializer
             myResult.bSuccess = false;
             myResult.strMsg = "TID 요청 실패";
             UnityEngine.Debug.LogError(myResult.strMsg);
+            plugMgr.EndPurchase();
             onComplete_PurchaseItem(myResult);
             yield break;
         }

@@ -6,6 +6,7 @@ using Assets.Scripts.Cores.Interfaces;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Assets.Scripts.Network;
 using Assets.Scripts.User;
 using JsonFx.Json;
 using Hashtable = ExitGames.Client.Photon.Hashtable;

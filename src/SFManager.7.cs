@@ -333,7 +333,7 @@ public partial class SFManager : Presenter, IInitializer
 		rq_ApplyList.Add(id, new stRQ_ApplyUITextureInfo(id, applyTarget, onComplete));
 
 		// 최초 콜백을 바꾸지 않는 이상 _RequestTexture2D(...) 함수 내에서 호출되는 콜백은 없다.
-		_RequestTexture2D(new stRQ_TextureInfo(id, url, applyTarget.width, applyTarget.height, onComplete));
+		_RequestTexture2D(new stRQ_TextureInfo(id, url, applyTarget.width, applyTarget.height, _CompleteRequestTexture2D));
 	}
 
 	/// <summary>

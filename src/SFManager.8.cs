@@ -3,6 +3,7 @@ using Assets.Scripts.Sound;
 using Assets.Scripts.Cores.Interfaces;
 using Assets.Scripts.Net;
 using Assets.Scripts.Quest;
+using Assets.Scripts.SF;
 using Assets.Scripts.User;
 using User = Assets.Scripts.User;
 using Assets.Scripts.Utility;

@@ -51,6 +51,21 @@ public class Status
 	[NonSerialized] public ObscuredFloat SkillCoolTimeReduce_s;
 	[NonSerialized] public ObscuredInt[] DamageWeight_s = new ObscuredInt[3];
 
+	/// <summary>
+	/// Copies the plain values a row loaded into the obscured fields.
+	/// </summary>
+	public void SecureInit()
+	{
+		Health_s = Health; MaxHealth_s = MaxHealth; Speed_s = Speed; Armor_s = Armor; CriResist_s = CriResist;
+		DamageReduceRatio_s = DamageReduceRatio; ElementalResist_s = ElementalResist; Critical_s = Critical;
+		CriticalDagmageRatio_s = CriticalDagmageRatio; Piercing_s = Piercing; FinalDamageRatio_s = FinalDamageRatio;
+		ElementalDamageProb_s = ElementalDamageProb; FireRate_s = FireRate; ReloadSpeed_s = ReloadSpeed;
+		ReloadSpeedReduce_s = ReloadSpeedReduce; ItemDamagePower_s = ItemDamagePower; MagazineAdd_s = MagazineAdd;
+		DamageAdd_s = DamageAdd; SkillCoolTimeReduce_s = SkillCoolTimeReduce;
+		for (int i = 0; i < 3 && i < DamageWeight.Length; ++i)
+			DamageWeight_s[i] = DamageWeight[i];
+	}
+
 	public virtual void Clear()
 	{
 		Health_s = MaxHealth_s = Speed_s = DamageReduceRatio_s = ElementalResist_s = 0.0f;

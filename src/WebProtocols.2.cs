@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Cores.Interfaces;
 using Assets.Scripts.User;
+using Assets.Scripts.Network;
 using Assets.Scripts.Utility;
 using System;
 using System.Text;

@@ -324,6 +324,7 @@ public class PluginManager : Presenter, Assets.Scripts.Cores.Interfaces.IInitial
 	public void InitTimeZoneInfo()
 	{
 		timeZoneID = "Seoul";
+		timeZoneOffset = string.Empty;
 		TimeSpan timeZoneOffsetTimeSpan = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
 		if (timeZoneOffsetTimeSpan < TimeSpan.Zero)
 		{

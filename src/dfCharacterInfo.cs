@@ -42,6 +42,13 @@ public class dfCharacterInfo : dfFactoryItemBase, IActorSpawnInterface
 		return lvStatus[Mathf.Min(level, lvStatus.Length) - 1];
 	}
 
+	public override void SecureInit()
+	{
+		Status.SecureInit();
+		foreach (Status status in lvStatus)
+			status.SecureInit();
+	}
+
 	public override void OnLoad()
 	{
 		if (_prefab == null && !string.IsNullOrEmpty(objPrefabName) && !string.IsNullOrEmpty(objDirName))

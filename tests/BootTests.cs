@@ -1,6 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Text;
 using Assets.Scripts.Cores;
+using Assets.Scripts.User;
+using Assets.Scripts.Utility;
 using GameServer;
 using GameServer.Web;
 using UnityEngine;
@@ -8,12 +12,13 @@ using Xunit;
 
 /// <summary>
 /// The boot from the Begin scene, with the server stand-ins on this machine and the game's web
-/// address pointed at them, as the start command does.
+/// address pointed at them, as the start command does. Each test signs in as a guest of its own.
 /// </summary>
 public class BootTests : IDisposable
 {
     internal static readonly LobbyServer Lobby = new LobbyServer();
     internal static readonly WebServer Web = new WebServer();
+    private static readonly string GuestFile = Application.persistentDataPath + "/GuestAccountInfo";
 
     static BootTests()
     {
@@ -32,6 +37,10 @@ public class BootTests : IDisposable
     {
         PlayerLoop.Reset();
         Core.Destroy();
+        Web.NewUserTutorialIndex = 0;
+        Web.RefusedAccounts.Clear();
+        Web.Down = false;
+        File.Delete(GuestFile);
     }
 
     internal static void RunUntil(Func<bool> done, int seconds = 20)
@@ -51,9 +60,23 @@ public class BootTests : IDisposable
         UnityEngine.SceneManagement.SceneManager.LoadScene("Begin");
     }
 
+    // The id the guest sign-in reads, new for each test so that the web server makes a new account.
+    private static string NewGuest()
+    {
+        string account = Guid.NewGuid().ToString("N");
+        File.WriteAllBytes(GuestFile, Encoding.Unicode.GetBytes(account));
+        return account;
+    }
+
+    private static GameRegistry Registry
+    {
+        get { return Core.Singleton.Get<GameRegistry>(); }
+    }
+
     [Fact]
     public void BootSignsInLoadsTheLobbyDataAndLeavesTheBeginScene()
     {
+        NewGuest();
         StartGame();
         GameObject beginOnly = new GameObject("BeginOnly");
         RunUntil(() => Core.ScenePresenter != null);
@@ -61,11 +84,110 @@ public class BootTests : IDisposable
 
         RunUntil(() => Core.ScenePresenter is TutorialScene);
 
-        Assets.Scripts.User.User user = Core.Singleton.Get<GameRegistry>().User;
-        Assert.True(user.USN > 0);
-        Assert.NotEmpty(user.WeaponInvenData);
+        User user = Registry.User;
+        WebUser account = Web.FindUser(user.USN);
+        Assert.Equal(account.Gold, (long)user.GOLD);
+        Assert.Equal(account.Weapons.Count, user.WeaponInvenData.Count);
+        Assert.Equal(account.Characters[0].ItemCode, Registry.GetLobbyPlayer(UserSlotType.Master).GetCharacterItemCode());
         Assert.True(beginOnly == null);
         Assert.NotNull(GameObject.Find("GameEngine"));
         Assert.True(Core.Process.Enable);
+    }
+
+    [Fact]
+    public void VersionCheckGivesTheWebAndLobbyServerAddresses()
+    {
+        NewGuest();
+        StartGame();
+        RunUntil(() => Registry.User.USN > 0);
+
+        Assert.Equal("http://127.0.0.1:" + Web.Port + "/USER/udata.aspx?", Core.Presenter.Get<WebProcessor>().LobbyServerURL);
+        Assert.Equal("127.0.0.1", Core.Presenter.Get<SFManager>().GameServerInfo.pvp_ip);
+        Assert.Equal(Lobby.Port, Core.Presenter.Get<SFManager>().GameServerInfo.pvp_port);
+    }
+
+    [Fact]
+    public void LoginFillsTheUserFromTheAccount()
+    {
+        string guest = NewGuest();
+        StartGame();
+        RunUntil(() => Registry.User.USN > 0);
+
+        WebUser account = Web.FindUser(Registry.User.USN);
+        Assert.Equal(guest, account.Account);
+        Assert.Equal(account.Token, Registry.User.AuthKey);
+        Assert.Equal(eLoginType.TYPE_GUEST, Registry.User.LoginType);
+        // A restart sets the plug-ins up again; the login still sends one time zone offset.
+        Core.Presenter.Get<PluginManager>().InitTimeZoneInfo();
+        Assert.Matches(@"^[+-]?\d\d:\d\d$", PluginManager.timeZoneOffset);
+    }
+
+    [Fact]
+    public void RefusedLoginOrUnreachableServerEndsInTheRestartPopup()
+    {
+        Web.RefusedAccounts.Add(NewGuest());
+        StartGame();
+        RunUntil(() => Core.Presenter.Get<UI_BeforeLoadBundle>().Popups.Count > 0);
+        Assert.Equal(Util.GetStringLanguageTable(10000), Core.Presenter.Get<UI_BeforeLoadBundle>().Popups[0].Message);
+        Assert.IsType<BeginScene>(Core.ScenePresenter);
+
+        Dispose();
+        NewGuest();
+        Web.Down = true;
+        StartGame();
+        UI_BeforeLoadBundle ui = null;
+        RunUntil(() => (ui = Core.Presenter.Get<UI_BeforeLoadBundle>()).Popups.Exists(p => p.Message == Util.GetStringLanguageTable(10000)));
+        // With the server back, the popup's button restarts the game and the boot goes through.
+        Web.Down = false;
+        ui.ClickButton(0);
+        RunUntil(() => Core.ScenePresenter is TutorialScene);
+    }
+
+    [Fact]
+    public void NicknameFromThePopupIsSavedAndTheUserReloaded()
+    {
+        NewGuest();
+        Web.NewUserTutorialIndex = 99999;
+        StartGame();
+        RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby);
+        PopNickname popup = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/PopNickname")).GetComponent<PopNickname>();
+
+        popup.uiinput.value = "a";
+        popup.EnterInput();
+        Assert.Equal(Util.GetStringLanguageTable(137), ((PopMessage)GlobalUI.instance.currentPopUpPage).uiMsg.text);
+
+        string nick = "Nick" + Registry.User.USN % 10000;
+        popup.uiinput.value = nick;
+        popup.EnterInput();
+        RunUntil(() => popup.bUserInputted);
+        Assert.Equal(nick, Registry.User.NickName);
+        Assert.Equal(nick, Web.FindUser(Registry.User.USN).Nick);
+    }
+
+    [Fact]
+    public void TutorialSavesItsIndexEquipsItsSkillAndStartsTheTrainingMatch()
+    {
+        NewGuest();
+        StartGame();
+        RunUntil(() => Core.ScenePresenter is Assets.Scripts.Scenes.InGameScene);
+
+        Assert.Equal(99999, Web.FindUser(Registry.User.USN).TutorialIndex);
+        Assert.Equal((int)jalvoLiaMode.Training_Mode, Registry.ModeInfo.iFactoryIndex);
+        Assert.Equal("KZ200001", Registry.GetLobbyPlayer(UserSlotType.Master).EquipData.GetItemSkillData(0).skill_01);
+        Assert.Equal("Tutorial", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void LobbyEntryConnectsToTheLobbyServerAndShowsTheMainPage()
+    {
+        NewGuest();
+        Web.NewUserTutorialIndex = 99999;
+        LobbyScene.IsLobbyServerConnected = false;
+        StartGame();
+        RunUntil(() => LobbyScene.IsLobbyServerConnected && LobbyUI.instance != null && LobbyUI.instance.isInitLobby);
+
+        Assert.IsType<LobbyScene>(Core.ScenePresenter);
+        Assert.NotEqual(0u, Registry.GetLobbyPlayer(UserSlotType.Master).NetID);
+        Assert.Equal(ELobbyPage.MainLobby, LobbyUI.instance.GetCurrentPage());
     }
 }

@@ -71,7 +71,6 @@ public class LobbyJobTests : IDisposable
     {
         WebUser server;
         User user = EnterLobby(out server);
-        Assert.True(Await(done => Sf.GetStoreList(0, b => done(b))));
         dfShopInfo shop = Util_FindShop("FP05501");
         ShopItem row = new GameObject("ShopItem").AddComponent<ShopItem>();
         GlobalUI.AddBlankWidgets(row);
@@ -105,6 +104,123 @@ public class LobbyJobTests : IDisposable
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_SingleGetWnd) && !Sf.GetComponent<MissionProc_Normal>().isRewarding);
         Assert.Contains(6, server.RewardedMissions);
         Assert.Equal(5, (int)user.GetItemFromIsn(server.Items.Find(i => i.ItemCode == "FP05501").Isn).use_cnt);
+    }
+
+    [Fact]
+    public void AMailedWeaponIsClaimedOnceIntoTheInventory()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        WebMail mail = server.AddMail("AR00502", 1);
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Mail);
+        MailItem row = null;
+        BootTests.RunUntil(() => (row = PopMail.instance.GetComponentInChildren<MailItem>()) != null && row.uiItemCount.text == "x1");
+        row.OnClick_GetItem();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_SingleGetWnd) && !PopMail.instance.isdispatch);
+        WebUser.Owned weapon = server.Weapons.Find(w => w.ItemCode == "AR00502");
+        Assert.Equal(weapon.Isn, user.GetWeaponFromIsn(weapon.Isn).isn);
+        Assert.DoesNotContain(mail, server.Mails);
+        Assert.False(user.MailDatas.ContainsKey(mail.Seq));
+        Assert.False(Await(done => Sf.GetMailResult(mail.Seq, b => done(b))));
+    }
+
+    [Fact]
+    public void AGoldBoxFromTheMarketIsPaidAndOpened()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        // What the market's gold box button hands on.
+        Sf.SetBuyItemId(Util_FindShop("FP05501"), 5501, 1);
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_GachaBuy);
+        ((PopGachaBuy)GlobalUI.instance.FindPopup(EPopUpMenu.POP_GachaBuy)).BuyBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_GachaResultOne));
+        Assert.Equal(500, (int)user.GOLD);
+        Assert.Equal(2, user.ItemInvenData.Find(i => i.itemCode == "TK00031").use_cnt);
+    }
+
+    [Fact]
+    public void AWeaponLevelsUpWithMaterialsAndGold()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        server.Grant("TK00031", 2);
+        Assert.True(Await(done => Sf.GetInvenInfo(b => done(b))));
+        WeaponInven weapon = user.WeaponInvenData[0];
+        ItemInven material = user.ItemInvenData.Find(i => i.itemCode == "TK00031");
+        UpgradeInfoData data = new UpgradeInfoData
+        {
+            strMasterItemCode = weapon.itemcode, uMasterIsn = weapon.isn, strSubItemCode = material.itemCode,
+            uSubIsn = material.isn, iSubCount = 3, iSpendGold = 300,
+        };
+        Assert.False(Await(done => Sf.UpgradeWeapon(data, b => done(b))));
+        data.iSubCount = 2;
+        data.iSpendGold = 200;
+        Assert.True(Await(done => Sf.UpgradeWeapon(data, b => done(b))));
+        Assert.Equal(1000, user.GetWeaponExpFromIsn(weapon.isn));
+        Assert.Equal(800, (int)user.GOLD);
+        Assert.Null(user.ItemInvenData.Find(i => i.itemCode == "TK00031"));
+    }
+
+    [Fact]
+    public void ASpareWeaponSellsForGoldButAnEquippedOneIsKept()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        long spare = server.Grant("AR00501", 1).Isn;
+        Assert.True(Await(done => Sf.GetWeaponInfo(b => done(b))));
+        foreach (long isn in new[] { server.Weapons[0].Isn, spare })
+        {
+            WH_WeaponItem row = new GameObject("WeaponItem").AddComponent<WH_WeaponItem>();
+            GlobalUI.AddBlankWidgets(row);
+            row.SetItem(isn);
+            row.WeaponSaleBtnClick();
+            ((PopSale)GlobalUI.instance.FindPopup(EPopUpMenu.POP_Sale)).OnClick_Sale();
+            BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+            GlobalUI.instance.AllClosePopup();
+        }
+        Assert.Equal(server.Weapons[0].Isn, user.GetWeaponFromIsn(server.Weapons[0].Isn).isn);
+        Assert.Equal(0, user.GetWeaponFromIsn(spare).isn);
+        Assert.Equal(2000, (int)user.GOLD);
+    }
+
+    [Fact]
+    public void ChangingTheCharacterSkinSavesItAsWorn()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        long skin = server.Grant("CZ00002", 1).Isn;
+        Assert.True(Await(done => Sf.GetCharacterInfo(b => done(b))));
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainCharacterInven, 0);
+        SkinItem row = new GameObject("SkinItem").AddComponent<SkinItem>();
+        GlobalUI.AddBlankWidgets(row);
+        row.SetItem(skin);
+        row.ChangeSkinBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+        Assert.Equal(skin, (long)server.Equips[0]["c_isn"]);
+        Assert.Equal(skin, user.lSelectedCharacterISN);
+    }
+
+    [Fact]
+    public void ADispatchIsSentAndPassedForItsReward()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_SendTroopsMain);
+        BootTests.RunUntil(() => user.sendTroopData.Count == 3);
+        POP_SendTroopsMain troops = POP_SendTroopsMain.instance;
+        troops.Click_slot(0);
+        Assert.True(troops.SelectMap(0, 1));
+        troops.SelectCharacter(server.Characters[0].Isn);
+        troops.SelectWeapon(server.Weapons[1].Isn);
+        troops.Click_SendTroop();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+        Assert.Equal(1, server.Troops[0].Map);
+        GlobalUI.instance.PopUpClose();
+        troops.Click_Reward(0, true);
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_RewardSendTroop) && !troops.isProcess);
+        Assert.Equal(0, server.Troops[0].Map);
+        Assert.Equal(1, (int)user.JEWEL);
+        Assert.Equal(5, user.ItemInvenData.Find(i => i.itemCode == "FP05501").use_cnt);
     }
 
     private static dfShopInfo Util_FindShop(string itemCode)

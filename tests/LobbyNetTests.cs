@@ -1,13 +1,25 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
+using Assets.Scripts.Clan;
 using Assets.Scripts.Cores;
+using Assets.Scripts.Cores.Networks;
+using Assets.Scripts.GameNetwork.Data;
+using Assets.Scripts.Net;
+using Assets.Scripts.User;
+using GameServer.Web;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// The lobby server's jobs (chat, party, matchmaking, clan events) from a fresh guest account that
+/// the boot takes to the lobby; a second player is a plain client of the lobby server.
+/// </summary>
 public class LobbyNetTests : IDisposable
 {
     private static readonly string GuestFile = Application.persistentDataPath + "/GuestAccountInfo";
+    private static long _nextPeerUsn = 900000;
 
     public LobbyNetTests()
     {
@@ -19,24 +31,226 @@ public class LobbyNetTests : IDisposable
         PlayerLoop.Reset();
         Core.Destroy();
         BootTests.Web.NewUserTutorialIndex = 0;
+        BootTests.Web.Clans.Clear();
+        ClanUtil.myClan.Init();
         File.Delete(GuestFile);
     }
 
-    [Fact]
-    public void Scratch()
+    private static User EnterLobby()
     {
-        if (Environment.GetEnvironmentVariable("LN_SCRATCH") == null)
-            return;
         BootTests.Web.NewUserTutorialIndex = 99999;
         File.WriteAllBytes(GuestFile, Encoding.Unicode.GetBytes(Guid.NewGuid().ToString("N")));
         BootTests.StartGame();
-        BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby, 40);
-        BootTests.RunUntil(() => LobbyScene.IsLobbyServerConnected, 20);
+        BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby && LobbyScene.IsLobbyServerConnected);
+        return Core.Singleton.Get<GameRegistry>().User;
+    }
+
+    private static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            PlayerLoop.RunFrame(1f / 30f);
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
+    /// <summary>
+    /// Another player's client: the game's TCP session and packets, connected to the lobby server.
+    /// </summary>
+    private sealed class Peer : IDisposable
+    {
+        public readonly TCP Tcp = new TCP();
+        public readonly long Usn = ++_nextPeerUsn;
+
+        public Peer(uint clanId = 0)
+        {
+            Assert.True(Tcp.Connect(BootTests.Lobby.Address, (ushort)BootTests.Lobby.Port, eServerType.LobbyServer));
+            Send(eLobbyProtocol.CTL_CONNECT_REQ, p => { p.Write((ushort)1); p.Write("key"); p.Write(Usn); p.Write((byte)0); p.Write(clanId); p.Write(""); p.Write(""); });
+            Expect((ushort)eLobbyProtocol.CTL_CONNECT_ACK);
+        }
+
+        public string Nickname { get { return "User" + Usn; } }
+
+        public void Send(object protocol, Action<Packet> write)
+        {
+            write(Tcp.GetPacketForSend());
+            Tcp.SendPacket(Convert.ToUInt16(protocol));
+        }
+
+        // Runs the game's frames until this client gets the packet.
+        public Packet Expect(ushort commandId)
+        {
+            Packet found = null;
+            BootTests.RunUntil(() =>
+            {
+                Packet packet;
+                while (found == null && Tcp.RecvPacket(out packet))
+                    found = packet.CommandID == commandId ? packet : null;
+                return found != null;
+            }, 10);
+            return found;
+        }
+
+        public void Dispose()
+        {
+            Tcp.Disconnect();
+        }
+    }
+
+    [Fact]
+    public void ChatLineComesBackToTheSendersChat()
+    {
+        EnterLobby();
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Chat);
         PopChat chat = PopChat.instance;
         chat.uiInput.value = "hello all";
         chat.SendBtnClick();
-        BootTests.RunUntil(() => chat.objGrid[0].GetComponentsInChildren<ChatItem>().Length > 0, 5);
-        System.Console.WriteLine("LINE: " + chat.objGrid[0].GetComponentInChildren<ChatItem>().uiId.text + " / " + chat.objGrid[0].GetComponentInChildren<ChatItem>().uiText.text);
+        BootTests.RunUntil(() => chat.objGrid[(int)EChatType.All].GetComponentInChildren<ChatItem>() != null);
+        Assert.Equal("hello all", chat.objGrid[(int)EChatType.All].GetComponentInChildren<ChatItem>().uiText.text);
+        Assert.Equal(string.Empty, chat.uiInput.value);
+    }
+
+    [Fact]
+    public void WhisperReachesAnOnlinePlayerAndOneToAnOfflinePlayerIsReported()
+    {
+        EnterLobby();
+        using Peer peer = new Peer();
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Chat);
+        PopChat chat = PopChat.instance;
+        chat.SetWhisperUser(peer.Nickname);
+        chat.uiInput.value = "psst";
+        chat.SendBtnClick();
+        Packet whisper = peer.Expect((ushort)jalvoLiaProtocol.CHATWHISPER_ACT);
+        string from = null, text = null;
+        whisper.Read(ref from);
+        whisper.Read(ref text);
+        Assert.Equal("psst", text);
+        BootTests.RunUntil(() => chat.objGrid[(int)EChatType.Whisper].GetComponentInChildren<ChatItem>() != null);
+        Assert.EndsWith("psst", chat.objGrid[(int)EChatType.Whisper].GetComponentInChildren<ChatItem>().uiText.text);
+
+        Frames(40);
+        chat.SetWhisperUser("Nobody");
+        chat.uiInput.value = "anyone?";
+        chat.SendBtnClick();
+        UI_BeforeLoadBundle system = Core.Presenter.Get<UI_BeforeLoadBundle>();
+        BootTests.RunUntil(() => system.Popups.Exists(p => p.Message.StartsWith("Nobody")), 5);
+    }
+
+    [Fact]
+    public void SearchGameConnectsToTheGameServerAndItsStartNoticeLoadsTheMap()
+    {
+        EnterLobby();
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Team_DeathMatch_Mode);
+        MultiPvP.instance.OnClick_GameStart();
+        Assert.True(PopMatchMaking.instance.IsShow());
+        GameRegistry registry = Core.Singleton.Get<GameRegistry>();
+        BootTests.RunUntil(() => registry.BattleRoom != null && Net().TCP.ServerType == eServerType.GameServer);
+        string map = registry.BattleRoom.DFBattleInfo.strSceneName;
+        BootTests.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == map);
+        Assert.NotNull(registry.BattleRoom.GetPlayer(registry.GetLobbyPlayer(UserSlotType.Master).NetID));
+    }
+
+    [Fact]
+    public void CancelledSearchIsNeverMatched()
+    {
+        EnterLobby();
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Team_DeathMatch_Mode);
+        MultiPvP.instance.OnClick_GameStart();
+        PopMatchMaking.instance.OnClick_Close();
+        Assert.False(PopMatchMaking.instance.IsShow());
+        Frames((int)(BootTests.Lobby.MatchWait.TotalSeconds * 30) + 30);
+        Assert.Null(Core.Singleton.Get<GameRegistry>().BattleRoom);
+        Assert.Equal(eServerType.LobbyServer, Net().TCP.ServerType);
+    }
+
+    // The party page with this player as its master, as its button opens it.
+    private static PartyInviteInfo OpenPartyPage()
+    {
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Team_DeathMatch_Mode);
+        MultiPvP.instance.OnClick_PartyBtn();
+        BootTests.RunUntil(() => LobbyUI.instance.GetCurrentPage() == ELobbyPage.MultiPVP_Party);
+        return Core.Singleton.Get<GameRegistry>().PartyInviteInfo;
+    }
+
+    private static string InviteOutcome()
+    {
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Invite_Obtain));
+        string text = ((PopInviteObtain)GlobalUI.instance.FindPopup(EPopUpMenu.POP_Invite_Obtain)).uiMsg.text;
+        GlobalUI.instance.PopUpClose(EPopUpMenu.POP_Invite_Obtain);
+        return text;
+    }
+
+    [Fact]
+    public void PartyInviteReachesTheFriendAndTheirYesBringsThemIntoTheParty()
+    {
+        User user = EnterLobby();
+        using Peer friend = new Peer();
+        PartyInviteInfo party = OpenPartyPage();
+        Assets.Scripts.GameNetwork.NetUtil.OnSend_NG_PARTY_INVITE_REQ(4, 5, 0, 4, friend.Usn, friend.Nickname);
+
+        Packet invite = friend.Expect(40018);
+        uint partyId = 0;
+        long from = 0;
+        invite.Read(ref partyId);
+        invite.Read(ref from);
+        Assert.Equal((long)user.USN, from);
+        friend.Send(40017, p =>
+        {
+            p.Write((byte)NGUSER_PARTY_RESPONSE_CODE.PARTY_RESPONSE_YES); p.Write(partyId); p.Write(from); p.Write(user.NickName);
+            p.Write(friend.Usn); p.Write(friend.Nickname); p.Write("CZ00001"); p.Write(0u); p.Write(0u); p.Write(0u);
+            p.Write("AR00501"); p.Write((byte)1); p.Write((byte)0); p.Write((byte)0); p.Write(""); p.Write(""); p.Write(0u);
+        });
+
+        Assert.Contains(friend.Nickname, InviteOutcome());
+        BootTests.RunUntil(() => party.bInParty_onServer && party.GetPartyMember(friend.Usn) != null);
+        Assert.True(party.IsRoomMaster());
+    }
+
+    [Fact]
+    public void InvitesToAnOfflinePlayerOrIntoAFullPartyAreRefusedWithTheReason()
+    {
+        EnterLobby();
+        using Peer friend = new Peer();
+        OpenPartyPage();
+        Assets.Scripts.GameNetwork.NetUtil.OnSend_NG_PARTY_INVITE_REQ(4, 1, 0, 4, 1, "Offline");
+        Assert.Contains("not online", InviteOutcome());
+        Assets.Scripts.GameNetwork.NetUtil.OnSend_NG_PARTY_INVITE_REQ(4, 1, 0, 4, friend.Usn, friend.Nickname);
+        Assert.Contains("members", InviteOutcome());
+    }
+
+    [Fact]
+    public void AJoinTheMasterAcceptedReachesTheNewMemberWhoseClanPageAndClanChatFollow()
+    {
+        User user = EnterLobby();
+        using Peer master = new Peer(77);
+        WebClan clan = new WebClan { Id = 77, Name = "Wolves", Master = master.Nickname };
+        clan.Members.AddRange(new[] { master.Usn, (long)user.USN });
+        BootTests.Web.Clans.Add(clan);
+        master.Send(NGUSER_LOBBYSERVER_PROTOCOL_NG_CLAN_UPDATE_REQ, p =>
+        {
+            p.Write((long)user.USN); p.Write(user.NickName); p.Write((byte)CLAN_UPDATE_TYPE.CUT_JOIN); p.Write(77u); p.Write("Wolves"); p.Write(""); p.Write((byte)2);
+        });
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+        Assert.Contains("Wolves", PopMessage.instance.uiMsg.text);
+
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainClan, 0);
+        BootTests.RunUntil(() => ClanUtil.HasClan() && MainClan.instance.clanPage.gameObject.activeSelf);
+        Assert.Equal(77u, ClanUtil.myClan.clid);
+
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Chat);
+        PopChat.instance.SetSelectClanChatType();
+        PopChat.instance.uiInput.value = "hi clan";
+        PopChat.instance.SendBtnClick();
+        Packet line = master.Expect((ushort)jalvoLiaProtocol.CHAT_MSG_ACT);
+        byte type = 0;
+        line.Read(ref type);
+        Assert.Equal((byte)eCHATTING_TYPE.CLAN, type);
+    }
+
+    private const ushort NGUSER_LOBBYSERVER_PROTOCOL_NG_CLAN_UPDATE_REQ = 40035;
+
+    private static Assets.Scripts.GameNetwork.GameNet Net()
+    {
+        return Core.Singleton.Get<Assets.Scripts.GameNetwork.GameNet>();
     }
 }

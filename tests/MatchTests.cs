@@ -20,8 +20,8 @@ public class MatchTests : IDisposable
     public void ExploreMatch()
     {
         var w = new System.IO.StreamWriter("/tmp/mx/log.txt") { AutoFlush = true };
-        var old = System.Console.Out;
-        System.Console.SetOut(w);
+        var old = System.Console.Out; var olderr = System.Console.Error;
+        System.Console.SetOut(w); System.Console.SetError(w);
         BootTests.Web.NewUserTutorialIndex = 99999;
         try
         {
@@ -34,12 +34,18 @@ public class MatchTests : IDisposable
             var reg = Core.Singleton.Get<GameRegistry>();
             var lig = UnityEngine.Object.FindObjectOfType<LoadingInGame>();
             System.Console.WriteLine("=== process " + Core.Process.Enable + " myplayer " + reg.MyPlayer + " mychar " + reg.MyCharacter + " loading " + (lig == null ? "gone" : typeof(LoadingInGame).GetField("_state", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(lig).ToString()) + " mode " + ((Assets.Scripts.Scenes.InGameScene)Core.ScenePresenter).GameMode);
+            var gi = GameEngine.instance.currentGameinfo;
+            System.Console.WriteLine("=== pos " + reg.MyCharacter.position + " hp " + reg.MyCharacter.fHealth_s + " weapon " + reg.MyCharacter.currentWeapon + " cam " + gi.currentGameCamera + " started " + ((Assets.Scripts.Scenes.InGameScene)Core.ScenePresenter).GameMode.IsGameStart);
+            System.Console.WriteLine("=== EXIT");
+            GameUI.instance.PauseBtnClick();
+            GameUI.instance.OnClick_PopupMenuExit();
+            for (int i = 0; i < 200; i++) { PlayerLoop.RunFrame(1f / 30f); System.Threading.Thread.Sleep(1); }
             System.Console.WriteLine("=== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " presenter " + Core.ScenePresenter);
         }
         finally
         {
             BootTests.Web.NewUserTutorialIndex = 0;
-            System.Console.SetOut(old);
+            System.Console.SetOut(old); System.Console.SetError(olderr);
             w.Close();
         }
     }

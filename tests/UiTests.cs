@@ -16,33 +16,20 @@ public class UiTests : System.IDisposable
     }
 
     [Fact]
-    public void PopupsOpenOnTopAndCloseBackToThePreviousOne()
+    public void MessagePopupShowsItsTextOnTopAndClosesBackToThePreviousOne()
     {
-        // The scene holds GlobalUI with its popups as children, each tagged with its menu value.
-        GameObject root = new GameObject("GlobalUI");
-        root.SetActive(false);
-        foreach (EPopUpMenu menu in new[] { EPopUpMenu.POP_Message, EPopUpMenu.POP_Mail })
-        {
-            GameObject popup = new GameObject(menu.ToString());
-            popup.transform.parent = root.transform;
-            popup.AddComponent<PopUpPage>();
-            popup.AddComponent<PopUpEnum>().pop = menu;
-            popup.SetActive(false);
-        }
-        GlobalUI ui = root.AddComponent<GlobalUI>();
-        root.SetActive(true);
+        GlobalUI ui = new GameObject("GlobalUI").AddComponent<GlobalUI>();
         PlayerLoop.RunFrame(Frame);
 
-        ui.PopUpClick(EPopUpMenu.POP_Message, "first");
-        PopUpPage message = ui.currentPopUpPage;
-        Assert.NotNull(message);
+        ui.PopUpClick(EPopUpMenu.POP_Mail);
+        PopUpPage mail = ui.currentPopUpPage;
+        ui.PopUpClick(EPopUpMenu.POP_Message, "HiNNThere");
+        PopMessage message = Assert.IsType<PopMessage>(ui.currentPopUpPage);
+        Assert.Equal("Hi\nThere", message.uiMsg.text);
         Assert.True(ui.IsShow(EPopUpMenu.POP_Message));
 
-        ui.PopUpClick(EPopUpMenu.POP_Mail);
-        Assert.NotSame(message, ui.currentPopUpPage);
-
         ui.PopUpClose();
-        Assert.Same(message, ui.currentPopUpPage);
+        Assert.Same(mail, ui.currentPopUpPage);
         ui.AllClosePopup();
         Assert.Null(ui.currentPopUpPage);
         Assert.False(message.gameObject.activeSelf);

@@ -33,6 +33,7 @@ namespace GameServer
             ClanUpdateReq = 40035, ClanUpdateNotice = 40036, PartyVoiceReq = 40046, PartyVoiceNotice = 40047;
         const byte ResponseYes = 0, ResponseNotConnectUser = 4, ResponseFull = 6, StartNotReady = 1;
         const byte ChatParty = 3, ChatClan = 2;
+        const byte ClanJoin = 1, ClanLeave = 2, ClanKick = 7, ClanCreate = 11;
         const string InGameWhisper = "_INGAME_WHISPER_";
 
         readonly object _gate = new object();
@@ -336,8 +337,13 @@ namespace GameServer
             var r = new Message(ClanUpdateReq, body);
             long target = r.ReadLong();
             r.ReadString();
-            r.ReadByte();
+            byte type = r.ReadByte();
             uint clid = r.ReadUInt();
+            // The member a join, creation, leave or kick is about belongs to the clan from now on, or to none.
+            foreach (var x in _Online.Where(x => x.Usn == target))
+            {
+                x.Clid = type == ClanJoin || type == ClanCreate ? clid : type == ClanLeave || type == ClanKick ? 0 : x.Clid;
+            }
             var notice = new Message(ClanUpdateNotice).Bytes(body);
             foreach (var x in _Online.Where(x => x == c || x.Usn == target || (clid != 0 && x.Clid == clid)).ToList())
             {

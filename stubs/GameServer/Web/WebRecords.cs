@@ -251,6 +251,7 @@ namespace GameServer.Web
             new StoreRow("FP05508", 1, "C", 3300, "pack_weapon"),
             new StoreRow("RR05552", 1, "C", 1100, "jewel_pouch"),
             new StoreRow("FZ010001", 5, "G", 200, ""),
+            new StoreRow("FZ010001", 1, "J", 50, ""),
         };
 
         const int ErrLackGold = -55;
@@ -378,7 +379,7 @@ namespace GameServer.Web
         }
 
         // args: usn, slot, map, character isn, weapon isn, reward item id, pass flag. A finished
-        // dispatch (or one passed with "Y") gives one reward item and empties the slot.
+        // dispatch (or one passed with "Y", paid in jewels) gives one reward item and empties the slot.
         object _RewardTroop(WebUser user, List<string> args)
         {
             int slot = int.Parse(args[2]), itemId = int.Parse(args[6]);
@@ -388,6 +389,13 @@ namespace GameServer.Web
             {
                 return _Error(ErrNoData);
             }
+            // Passing costs 0.3 jewels a minute left, rounded up.
+            int pass = troop.End > DateTime.Now ? (int)Math.Ceiling((troop.End - DateTime.Now).TotalMinutes * 0.3) : 0;
+            if (user.Jewel < pass)
+            {
+                return _Error(ErrLackJewel);
+            }
+            user.Jewel -= pass;
             user.Troops[slot] = new WebTroop();
             user.Grant(itemCode, 1);
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "itemid", itemId }, { "give_count", 1 } });

@@ -54,6 +54,8 @@ namespace GameServer.Web
         public int PvpPort { get; set; }
         // Accounts whose login is refused (tests of the error path).
         public HashSet<string> RefusedAccounts { get; } = new HashSet<string>();
+        // While set, every connection is closed unanswered, as by a server that cannot be reached.
+        public bool Down { get; set; }
 
         public void Start()
         {
@@ -102,7 +104,7 @@ namespace GameServer.Web
                 try
                 {
                     string target = _ReadRequest(stream);
-                    if (target == null)
+                    if (target == null || Down)
                     {
                         return;
                     }
@@ -252,6 +254,8 @@ namespace GameServer.Web
                     return _EventMissionList();
                 case 93: // PROTOCOL_GET_STORELIST: view type
                     return _StoreList();
+                case 202: // PROTOCOL_CLAN_SEARCH_LIST: clan name, exact
+                    return _ClanSearch(args);
                 case 40: // PROTOCOL_GET_SEASON_INFO
                     return _Ok(new Dictionary<string, object>
                     {
@@ -267,6 +271,8 @@ namespace GameServer.Web
 
             switch (protocol)
             {
+                case 219: // PROTOCOL_CLAN_MYCLAN_NAME
+                    return _MyClanName(user);
                 case 2: // PROTOCOL_USERINFO: usn, season
                     return _Ok(user.UserRow());
                 case 3: // PROTOCOL_CHARACTERINFO
@@ -297,6 +303,8 @@ namespace GameServer.Web
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
                 case 50: // PROTOCOL_GET_ACTPLAY_INFO
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "play_type", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
+                case 105: // PROTOCOL_CREATE_GOOGLE_TID_NEW: usn, market, product, ...; the payload of the purchase
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tid", Guid.NewGuid().ToString("N") } });
                 case 6: // PROTOCOL_BUYITEM: usn, item id, count
                     return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
                 case 123: // PROTOCOL_GET_DAILY_BUY_INFO
@@ -339,6 +347,16 @@ namespace GameServer.Web
                     return _SaveMissions(user, args[2]);
                 case 46: // PROTOCOL_REWARD_MISSION: usn, mission number
                     return _RewardMission(user, int.Parse(args[2]));
+                case 11: // PROTOCOL_PULLOUT_ITEMMATERIAL: usn, area, box item id
+                    return _BuyBox(user, int.Parse(args[3]));
+                case 85: // PROTOCOL_MAIL_PULLOUT_GACHA: usn, area, box item id, count, mail seq
+                    return _OpenMailedBox(user, int.Parse(args[3]), long.Parse(args[5]));
+                case 19: // PROTOCOL_REINFORCE_WEAPON
+                    return _UpgradeWeapon(user, args);
+                case 86: // PROTOCOL_ITEM_SALE: usn, item code, isn
+                    return _SellItem(user, args[2], long.Parse(args[3]));
+                case 121: // PROTOCOL_SAVE_SKIN: usn, character isn
+                    return _SaveSkin(user, long.Parse(args[2]));
                 case 73: // PROTOCOL_REQUEST_DROP_OUT: the account waits for its withdrawal
                 case 74: // PROTOCOL_CANCEL_DROP_OUT
                     user.DropOut = protocol == 73;

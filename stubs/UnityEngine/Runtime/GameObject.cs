@@ -120,7 +120,7 @@ namespace UnityEngine
             }
             foreach (Type required in PlayerLoop.RequiredComponents(componentType))
             {
-                if (GetComponent(required) == null)
+                if (FindComponent(required) == null)
                 {
                     AddComponent(required);
                 }
@@ -133,6 +133,11 @@ namespace UnityEngine
         }
 
         public Component GetComponent(Type type)
+        {
+            return FindComponent(type) ?? PlaceholderLookups.MissingComponent(this, type);
+        }
+
+        internal Component FindComponent(Type type)
         {
             foreach (Component c in _components)
             {
@@ -153,7 +158,7 @@ namespace UnityEngine
                     return match;
                 }
             }
-            return default(T);
+            return PlaceholderLookups.MissingComponent(this, typeof(T)) is T made ? made : default(T);
         }
 
         public Component[] GetComponents(Type type)
@@ -185,6 +190,10 @@ namespace UnityEngine
         {
             List<Component> result = new List<Component>();
             CollectInChildren(typeof(T), includeInactive, result, true);
+            if (result.Count == 0 && PlaceholderLookups.MissingComponent(this, typeof(T)) is T made)
+            {
+                return made;
+            }
             return result.Count > 0 ? (T)(object)result[0] : default(T);
         }
 
@@ -211,7 +220,7 @@ namespace UnityEngine
             {
                 if (t._gameObject.activeInHierarchy)
                 {
-                    Component c = t._gameObject.GetComponent(type);
+                    Component c = t._gameObject.FindComponent(type);
                     if (c != null)
                     {
                         return c;

@@ -179,9 +179,13 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
+        // An array of the type asked for, as Unity gives, so that callers can cast it to T[].
         public static Object[] FindObjectsOfType(Type type)
         {
-            return PlayerLoop.FindObjects(type, false).ToArray();
+            List<Object> found = PlayerLoop.FindObjects(type, false);
+            Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(result);
+            return result;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

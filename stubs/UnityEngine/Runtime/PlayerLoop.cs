@@ -156,7 +156,7 @@ namespace UnityEngine
             if (component is MonoBehaviour behaviour)
             {
                 s_behaviours.Add(behaviour);
-                if (!Cloner.Building && behaviour.gameObject.IsAsset)
+                if (!Cloner.Building && !Placeholders.Filling && (behaviour.gameObject.IsAsset || PlaceholderLookups.Answering))
                 {
                     Placeholders.Fill(behaviour, behaviour.transform, 0);
                 }

@@ -103,12 +103,15 @@ namespace UnityEngine
                 {
                     PlayerLoop.PrefabMade(path, prefab);
                 }
+                PlaceholderLookups.MarkTree(prefab);
                 return prefab;
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
                 GameObject prefab = PlayerLoop.CreatePrefab(name);
-                return type == typeof(Transform) ? prefab.transform : type.IsAbstract ? null : prefab.AddComponent(type);
+                Component component = type == typeof(Transform) ? prefab.transform : type.IsAbstract ? null : prefab.AddComponent(type);
+                PlaceholderLookups.MarkTree(prefab);
+                return component;
             }
             try
             {

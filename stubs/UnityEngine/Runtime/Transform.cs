@@ -42,6 +42,9 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
+            while (index >= _children.Count && PlaceholderLookups.MissingChild(this, "Child" + _children.Count) != null)
+            {
+            }
             return _children[index];
         }
 
@@ -133,6 +136,10 @@ namespace UnityEngine
                         next = child;
                         break;
                     }
+                }
+                if (next == null)
+                {
+                    next = PlaceholderLookups.MissingChild(current, part);
                 }
                 if (next == null)
                 {

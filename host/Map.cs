@@ -1,0 +1,168 @@
+// The host's part of a map scene file and of the match's prefabs: what the level holds (the match
+// info, the level info, the team starts, the waypoints) and what a character, weapon or projectile
+// prefab carries.
+using System.Reflection;
+using Assets.Scripts.InGame.Effect;
+using UnityEngine;
+
+public static class Map
+{
+    private const int StartsPerTeam = 10;
+
+    /// <summary>
+    /// A map: starts for team 0 (every player of an individual match uses these, by seat) and
+    /// team 1, each leading to a waypoint, the waypoints linked in a ring, and the camera prefab.
+    /// </summary>
+    public static void Build(string scene)
+    {
+        GameObject camera = PlayerLoop.CreatePrefab("GameCamera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<GameCamera>();
+        GameInfo info = new GameObject("GameInfo").AddComponent<GameInfo>();
+        info.gameCameraPrefab = camera;
+
+        LevelInfo level = new GameObject("LevelInfo").AddComponent<LevelInfo>();
+        level.ActName = scene + " Act1";
+
+        int actorID = level.ActorIDStartIndex;
+        WayPoint[] ring = new WayPoint[StartsPerTeam * 2];
+        for (int team = 0; team < 2; team++)
+        {
+            for (int i = 0; i < StartsPerTeam; i++)
+            {
+                Vector3 position = new Vector3(i * 4f - 18f, 0f, team == 0 ? -20f : 20f);
+                PlayerStart start = new GameObject("PlayerStart" + team + "_" + i.ToString("00")).AddComponent<PlayerStart>();
+                start.transform.position = position;
+                start.transform.rotation = Quaternion.LookRotation(team == 0 ? Vector3.forward : Vector3.back);
+                start.iActorID = actorID++;
+                start.TeamID = team;
+
+                WayPoint point = new GameObject("WayPoint" + team + "_" + i).AddComponent<WayPoint>();
+                point.gameObject.tag = "WayPoint";
+                point.transform.position = position + start.transform.forward * 2f;
+                point.transform.rotation = start.transform.rotation;
+                point.iActorID = actorID++;
+                start.waypointToMove = point;
+                ring[team * StartsPerTeam + i] = point;
+            }
+        }
+        for (int i = 0; i < ring.Length; i++)
+        {
+            ring[i].LinkForward = new[] { ring[(i + 1) % ring.Length] };
+            ring[i].LinkBackWard = ring[(i + ring.Length - 1) % ring.Length];
+        }
+    }
+
+    /// <summary>
+    /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) a
+    /// character controller and hit boxes for head and body, weapons and projectiles their actor,
+    /// the hit effect and hit sound sets their lists.
+    /// </summary>
+    public static void GivePrefab(string path, GameObject prefab)
+    {
+        if (path.StartsWith("Loads/Characters/"))
+        {
+            CharacterController body = prefab.AddComponent<CharacterController>();
+            body.height = 1.8f;
+            body.center = new Vector3(0f, 0.9f, 0f);
+            prefab.AddComponent<NavMeshAgent>();
+            prefab.AddComponent<CharacterHuman>();
+            HitBox(prefab, "Bip01 Head", new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
+            HitBox(prefab, "Bip01 Spine", new Vector3(0f, 1.1f, 0f), new Vector3(0.5f, 0.7f, 0.3f));
+            HitBox(prefab, "Bip01 L Thigh", new Vector3(0f, 0.45f, 0f), new Vector3(0.4f, 0.9f, 0.3f));
+            Unfill(prefab);
+        }
+        else if (path.StartsWith("Loads/Weapons/"))
+        {
+            prefab.AddComponent<MeshRenderer>();
+            prefab.AddComponent<Weapon>();
+            Unfill(prefab);
+        }
+        else if (path.Contains("/Projectiles/"))
+        {
+            prefab.AddComponent<Projectile>();
+            Unfill(prefab);
+        }
+        else if (path.StartsWith("Loads/Sounds/SND_Ambience/SND_AMB_"))
+        {
+            prefab.AddComponent<AmbienceSound>();
+        }
+        else if (prefab.name == "GameUI")
+        {
+            GameUI ui = prefab.GetComponent<GameUI>();
+            ui.uiSkillSlot = new GameUI.SkillSlot[3];
+            for (int i = 0; i < ui.uiSkillSlot.Length; i++)
+                ui.uiSkillSlot[i] = SkillSlot(ui.transform, i);
+            ui.uiWeaponSlot = new[] { Widget<InGameWeaponSlot>("WeaponSlot0", prefab), Widget<InGameWeaponSlot>("WeaponSlot1", prefab) };
+            DynamicUI dynamic = Widget<DynamicUI>("DynamicUI", prefab);
+            dynamic.objAim = new GameObject[System.Enum.GetValues(typeof(EAimType)).Length];
+            for (int i = 0; i < dynamic.objAim.Length; i++)
+                dynamic.objAim[i] = Widget<UISprite>("Aim" + (EAimType)i, dynamic.gameObject).gameObject;
+            dynamic.objDamageText.AddComponent<DynamicText>();
+            GameObject killMark = ui.objKillMark;
+            Widget<UISprite>("Sprite", killMark);
+        }
+        else if (prefab.name == "FX_HitEffects")
+        {
+            prefab.AddComponent<HitEffect>();
+        }
+        else if (prefab.name == "SND_HitSounds")
+        {
+            // The hit sound set is internal to the game.
+            prefab.AddComponent(typeof(GameEffect).Assembly.GetType("Assets.Scripts.InGame.Sounds.HitSound"));
+        }
+    }
+
+    private static GameUI.SkillSlot SkillSlot(Transform ui, int index)
+    {
+        GameUI.SkillSlot slot = new GameUI.SkillSlot();
+        slot.objSlot = new GameObject("SkillSlot" + index);
+        slot.objSlot.transform.SetParent(ui, false);
+        slot.uiSkillImage = Widget<UISprite>("Icon", slot.objSlot);
+        slot.uiSkillCount = Widget<UISprite>("Count", slot.objSlot);
+        slot.uiSkillCountEx = Widget<UILabel>("CountEx", slot.objSlot);
+        slot.uiSkillBtn = Widget<UIButton>("Button", slot.objSlot);
+        slot.uiSkillCooltime = Widget<UISprite>("Cooltime", slot.objSlot);
+        return slot;
+    }
+
+    private static T Widget<T>(string name, GameObject parent) where T : Component
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child.AddComponent<T>();
+    }
+
+    private static void HitBox(GameObject prefab, string bone, Vector3 center, Vector3 size)
+    {
+        GameObject box = new GameObject(bone);
+        box.transform.SetParent(prefab.transform, false);
+        BoxCollider collider = box.AddComponent<BoxCollider>();
+        collider.center = center;
+        collider.size = size;
+        box.AddComponent<global::HitBox>();
+    }
+
+    /// <summary>
+    /// A real prefab leaves its references to other actors empty: the blank actors the
+    /// placeholder gave such fields go again.
+    /// </summary>
+    private static void Unfill(GameObject prefab)
+    {
+        foreach (MonoBehaviour script in prefab.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            for (System.Type type = script.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Component value = field.GetValue(script) as Component;
+                    if (value != null && value is GameActor && value.gameObject != prefab && value.transform.root == prefab.transform)
+                    {
+                        field.SetValue(script, null);
+                        Object.DestroyImmediate(value.gameObject);
+                    }
+                }
+            }
+        }
+    }
+}

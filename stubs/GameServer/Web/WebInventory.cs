@@ -1,0 +1,121 @@
+// Part of the web server stand-in: what the shop's random boxes give (11, 85), weapon level-up
+// (19), selling (86) and the worn character skin (121).
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer.Web
+{
+    public sealed partial class WebServer
+    {
+        // What each random box gives, as the shipped dfItemInfo boxes: item code and count.
+        public static readonly Dictionary<string, (string ItemCode, int Count)> BoxTable = new Dictionary<string, (string, int)>
+        {
+            { "FP05501", ("TK00031", 2) },
+            { "FP05502", ("AR00502", 1) },
+            { "FP05505", ("TK00031", 1) },
+        };
+
+        // The experience a level-up material gives, as the shipped dfItemInfo addexp.
+        static readonly Dictionary<string, int> MaterialExp = new Dictionary<string, int> { { "TK00031", 500 }, { "EW00032", 500 } };
+
+        // The gold an owned item sells for, as the shipped dfItemInfo gold_price.
+        static readonly Dictionary<string, int> SalePrice = new Dictionary<string, int>
+        {
+            { "AR00501", 1000 }, { "AS01101", 2500 }, { "TK00031", 100 }, { "EW00032", 100 },
+        };
+
+        // args: usn, area, box item id. The box is paid as the store sells it and opened at once.
+        object _BuyBox(WebUser user, int itemId)
+        {
+            StoreRow row = StoreTable.FirstOrDefault(r => ItemId(r.ItemCode) == itemId && r.SellType != "C");
+            if (row == null || !BoxTable.ContainsKey(row.ItemCode))
+            {
+                return _Error(ErrNoData);
+            }
+            if (row.SellType == "G" ? user.Gold < row.Price : user.Jewel < row.Price)
+            {
+                return _Error(row.SellType == "G" ? ErrLackGold : ErrLackJewel);
+            }
+            if (row.SellType == "G")
+            {
+                user.Gold -= row.Price;
+            }
+            else
+            {
+                user.Jewel -= row.Price;
+            }
+            return _Ok(_OpenBox(user, row.ItemCode));
+        }
+
+        // args: usn, area, box item id, count, mail seq. A mailed box is taken out and opened.
+        object _OpenMailedBox(WebUser user, int itemId, long seq)
+        {
+            WebMail mail = user.Mails.Find(m => m.Seq == seq);
+            if (mail == null || ItemId(mail.ItemCode) != itemId || !BoxTable.ContainsKey(mail.ItemCode))
+            {
+                return _Error(ErrNoData);
+            }
+            user.Mails.Remove(mail);
+            return _Ok(Enumerable.Range(0, mail.Count).Select(i => _OpenBox(user, mail.ItemCode)).ToArray());
+        }
+
+        Dictionary<string, object> _OpenBox(WebUser user, string boxCode)
+        {
+            (string itemCode, int count) = BoxTable[boxCode];
+            return _NewItemRow(user.Grant(itemCode, count), count);
+        }
+
+        // args: usn, weapon code, weapon isn, material code, material isn, material count, gold, skill.
+        object _UpgradeWeapon(WebUser user, List<string> args)
+        {
+            WebUser.Owned weapon = user.Weapons.Find(w => w.Isn == long.Parse(args[3]));
+            WebUser.Owned material = user.Items.Find(i => i.Isn == long.Parse(args[5]));
+            int count = int.Parse(args[6]), gold = int.Parse(args[7]);
+            int exp;
+            if (weapon == null || material == null || !MaterialExp.TryGetValue(material.ItemCode, out exp) || count <= 0
+                || material.Count < count)
+            {
+                return _Error(ErrNoData);
+            }
+            if (user.Gold < gold)
+            {
+                return _Error(ErrLackGold);
+            }
+            user.Gold -= gold;
+            material.Count -= count;
+            if (material.Count == 0)
+            {
+                user.Items.Remove(material);
+            }
+            weapon.Exp += exp * count;
+            return _Ok(weapon.Row(user));
+        }
+
+        // args: usn, item code, isn. A weapon in an equipped set is not sold.
+        object _SellItem(WebUser user, string itemCode, long isn)
+        {
+            List<WebUser.Owned> list = itemCode.StartsWith("A") ? user.Weapons : user.Items;
+            WebUser.Owned owned = list.Find(o => o.Isn == isn && o.ItemCode == itemCode);
+            int price;
+            if (owned == null || !SalePrice.TryGetValue(itemCode, out price)
+                || user.Equips.Values.Any(e => (long)e["a_isn"] == isn || (long)e["b_isn"] == isn))
+            {
+                return _Error(ErrNoData);
+            }
+            list.Remove(owned);
+            user.Gold += price * owned.Count;
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "gold", user.Gold } });
+        }
+
+        // args: usn, character isn. The character worn in the lobby and in matches.
+        object _SaveSkin(WebUser user, long isn)
+        {
+            if (!user.Characters.Any(c => c.Isn == isn))
+            {
+                return _Error(ErrNoData);
+            }
+            user.CharacterIsn = isn;
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "c_isn", isn } });
+        }
+    }
+}
