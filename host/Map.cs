@@ -37,7 +37,7 @@ public static class Map
                 start.iActorID = actorID++;
                 start.TeamID = team;
 
-                WayPoint point = new GameObject("WayPoint" + team + "_" + i).AddComponent<WayPoint>();
+                WayPoint point = new GameObject("CoverPoint" + team + "_" + i).AddComponent<CoverPoint>();
                 point.gameObject.tag = "WayPoint";
                 point.transform.position = position + start.transform.forward * 2f;
                 point.transform.rotation = start.transform.rotation;
@@ -65,6 +65,7 @@ public static class Map
             CharacterController body = prefab.AddComponent<CharacterController>();
             body.height = 1.8f;
             body.center = new Vector3(0f, 0.9f, 0f);
+            prefab.AddComponent<Animator>();
             prefab.AddComponent<NavMeshAgent>();
             prefab.AddComponent<CharacterHuman>();
             HitBox(prefab, "Bip01 Head", new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
@@ -98,8 +99,12 @@ public static class Map
             dynamic.objAim = new GameObject[System.Enum.GetValues(typeof(EAimType)).Length];
             for (int i = 0; i < dynamic.objAim.Length; i++)
                 dynamic.objAim[i] = Widget<UISprite>("Aim" + (EAimType)i, dynamic.gameObject).gameObject;
+            dynamic.objDamageText = PlayerLoop.CreatePrefab("DamageText");
             dynamic.objDamageText.AddComponent<DynamicText>();
+            ui.objCombo.AddComponent<ComboUI>();
             GameObject killMark = ui.objKillMark;
+            killMark.AddComponent<UISprite>();
+            killMark.AddComponent<TweenHelper>();
             Widget<UISprite>("Sprite", killMark);
         }
         else if (prefab.name == "FX_HitEffects")
@@ -136,6 +141,7 @@ public static class Map
     private static void HitBox(GameObject prefab, string bone, Vector3 center, Vector3 size)
     {
         GameObject box = new GameObject(bone);
+        box.layer = GameRayCheckLayer.CharacterHitBoxLayer;
         box.transform.SetParent(prefab.transform, false);
         BoxCollider collider = box.AddComponent<BoxCollider>();
         collider.center = center;

@@ -15,6 +15,47 @@ public static class Popups
         BuildAttendance(globalUI);
         BuildMail(globalUI);
         BuildSendTroops(globalUI);
+        BuildGachaResult(globalUI);
+        BuildCharacterSelect(globalUI);
+        BuildWeaponSelect(globalUI);
+    }
+
+    // The dispatch's character choice: a list of the character rows.
+    private static void BuildCharacterSelect(Transform globalUI)
+    {
+        POP_CharacterSelect select = Popup<POP_CharacterSelect>(EPopUpMenu.POP_SelectCharacter, globalUI);
+        select.uiScrollView = Pages.ScrollList<SkinItem>("CharacterList", select.transform);
+        GlobalUI.AddBlankWidgets(select);
+    }
+
+    // The weapon choice: a list of weapon rows and a tab for all weapons and each weapon type.
+    private static void BuildWeaponSelect(Transform globalUI)
+    {
+        POP_WeaponSelect select = Popup<POP_WeaponSelect>(EPopUpMenu.POP_SelectWeapon, globalUI);
+        select.objWeaponInvenScrollView = Pages.ScrollList<WH_WeaponItem>("WeaponList", select.transform);
+        select.uiWeaponInventoryToggle = new UIToggle[5];
+        for (int i = 0; i < select.uiWeaponInventoryToggle.Length; i++)
+            select.uiWeaponInventoryToggle[i] = Child("Tab" + i, select.transform).AddComponent<UIToggle>();
+        GlobalUI.AddBlankWidgets(select);
+    }
+
+    // The single draw's result: the item drawn and the money icons of the retry price (gold,
+    // jewel, cash, points).
+    private static void BuildGachaResult(Transform globalUI)
+    {
+        PopGachaResultOne result = Popup<PopGachaResultOne>(EPopUpMenu.POP_GachaResultOne, globalUI);
+        result.objMoneyIcon = new GameObject[4];
+        for (int i = 0; i < result.objMoneyIcon.Length; i++)
+            result.objMoneyIcon[i] = Child("Money" + i, result.transform);
+        Transform item = Child("Item", result.transform).transform;
+        result.SingleData = new PopGachaResultOne.GachaItem
+        {
+            uiImage = Child("Image", item).AddComponent<UISprite>(), uiName = Child("Name", item).AddComponent<UILabel>(),
+            uiCount = Child("Count", item).AddComponent<UILabel>(), uiLevel = Child("Level", item).AddComponent<UILabel>(),
+            uiGradeTxt = Child("GradeText", item).AddComponent<UILabel>(), uiGrade = Child("Grade", item).AddComponent<UISprite>(),
+            objCart = Child("Cartridge", item), objCount = Child("CountGroup", item),
+        };
+        GlobalUI.AddBlankWidgets(result);
     }
 
     // The dispatch popup: its main and entry pages and the chosen-or-not states of the weapon and
@@ -134,7 +175,9 @@ public static class Popups
         GameObject grid = Child("Grid", party.uiScrollView.mainGO.transform);
         grid.AddComponent<UIGrid>();
         grid.AddComponent<LobbyGrid>();
-        Child("Chat Area", party.uiChatting.mainGO.transform).AddComponent<UITextList>();
+        GameObject chatArea = Child("Chat Area", party.uiChatting.mainGO.transform);
+        chatArea.AddComponent<UITextList>();
+        Child("Label", chatArea.transform).AddComponent<UILabel>();
         Child("Chat Input", party.uiChatting.mainGO.transform).AddComponent<UIInput>();
         Transform bottom = Child("Bottom", party.uiBasicInfo.mainGO.transform).transform;
         Transform start = Child("GameStart_Bt", bottom).transform;

@@ -117,6 +117,13 @@ public static class Program
             + ", scene presenter " + (presenter != null ? presenter.GetType().Name : "none")
             + ", process " + (Assets.Scripts.Cores.Core.Process.Enable ? "enabled" : "locked"));
 
+        // The web pages open (the terms, the notices); they stay until their popup's button closes them.
+        foreach (UIWebView view in Resources.FindObjectsOfTypeAll<UIWebView>())
+        {
+            if (view.currentkey != null)
+                System.Console.WriteLine("  web page: " + view.name);
+        }
+
         // What the boot UI shows: the wait message and the system popups, the one on top last.
         UI_BeforeLoadBundle beforeLoad = Assets.Scripts.Cores.Core.Presenter.Get<UI_BeforeLoadBundle>();
         if (beforeLoad == null)

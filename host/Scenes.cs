@@ -21,6 +21,7 @@ public static class Scenes
             if (GameObject.Find("GameEngine") == null)
                 BuildRoot();
             new GameObject("Intro").AddComponent<Intro>();
+            BuildBootPopups();
         }
         else if (scene == "Lobby")
         {
@@ -61,13 +62,52 @@ public static class Scenes
         root.AddComponent<FacebookPlugin>();
         root.AddComponent<MissionCore>();
         root.AddComponent<MissionManager>();
-        root.AddComponent<GlobalUI>();
-        Popups.Build(root.transform);
+        // The popups' prefab: the popups the host does not build are found in it by name.
+        GlobalUI globalUI = UnityEngine.Object.Instantiate(Resources.Load<GlobalUI>("UI/GlobalUI"), root.transform);
+        Popups.Build(globalUI.transform);
         GameObject sound = new GameObject("SoundManager");
         sound.transform.parent = root.transform;
         sound.AddComponent<SoundManager>();
         root.AddComponent<Assets.Scripts.Cores.Scenes.SceneManager>();
         root.SetActive(true);
+    }
+
+    /// <summary>
+    /// The Begin scene's UI root and camera with the terms popup (its two web views, the content shown
+    /// once they have loaded, the consent toast whose fades report to Fn_Alpha) and the notice board.
+    /// </summary>
+    private static void BuildBootPopups()
+    {
+        GameObject ui = new GameObject("UI Root");
+        ui.AddComponent<UIRoot>();
+        GameObject camera = Child("Camera", ui.transform);
+        camera.AddComponent<Camera>();
+        camera.AddComponent<UICamera>();
+        Pop_Terms terms = Child("Pop_Terms", ui.transform).AddComponent<Pop_Terms>();
+        terms.ActiveObject = Child("Content", terms.transform);
+        terms.WebViews = new[] { WebView("Terms", terms.ActiveObject.transform), WebView("Privacy", terms.ActiveObject.transform) };
+        GameObject toast = Child("Pop_TermsPushPop", terms.transform);
+        toast.SetActive(false);
+        terms.push = toast.AddComponent<Pop_TermsPushPop>();
+        terms.push.Text = Child("Text", toast.transform).AddComponent<UILabel>();
+        terms.push.alpha = toast.AddComponent<TweenAlpha>();
+        terms.push.alpha.onFinished.Add(new EventDelegate(terms.push.Fn_Alpha));
+        Pop_NoticeBoard notice = Child("Pop_NoticeBoard", ui.transform).AddComponent<Pop_NoticeBoard>();
+        notice.webview = WebView("Notices", notice.transform);
+    }
+
+    private static UIWebView WebView(string name, Transform parent)
+    {
+        UIWebView view = Child(name, parent).AddComponent<UIWebView>();
+        view.widget = view.gameObject.AddComponent<UIWidget>();
+        return view;
+    }
+
+    private static GameObject Child(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
     }
 
     private static void GiveScript(string path, GameObject prefab)

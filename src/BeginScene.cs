@@ -120,6 +120,8 @@ public class BeginScene : ScenePresenter
         Pop_NoticeBoard notice = FindObjectOfType<Pop_NoticeBoard>();
         if (notice != null)
         {
+            // The notices show without the wait UI, which their closing brings back.
+            beforeLoad.End_LoadWaitUI();
             notice.EnterPopUp(Core.Presenter.Get<ResourceManager>().GetVersionServerURL() + "notice.aspx", true);
             while (!_noticeClosed)
                 yield return null;

@@ -31,6 +31,7 @@ public class GameEngine : MonoBehaviour
 		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
+		ProhibitWordFilter.LoadProhibitWordList_TextAsset();
 	}
 
 	private void OnDestroy()

@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Opens and closes the popups over every scene. Each popup is a child object tagged with PopUpEnum;
-/// one that the scene does not hold is made on first open as a child carrying its popup script.
+/// one not tagged is taken on first open from the child named after its menu, which is made,
+/// carrying its popup script, where there is none.
 /// Open popups form a stack: the last opened is the current one and PopUpClose() closes it.
 /// </summary>
 public class GlobalUI : MonoBehaviour
@@ -263,11 +264,12 @@ public class GlobalUI : MonoBehaviour
         {
             return null;
         }
-        GameObject go = new GameObject(menu.ToString());
+        Transform held = transform.Find(menu.ToString());
+        GameObject go = held != null ? held.gameObject : new GameObject(menu.ToString());
         go.SetActive(false);
         go.transform.SetParent(transform, false);
         go.AddComponent<PopUpEnum>().pop = menu;
-        PopUpPage page = (PopUpPage)go.AddComponent(script);
+        PopUpPage page = (PopUpPage)(go.GetComponent(script) ?? go.AddComponent(script));
         AddBlankWidgets(page);
         _popups[menu] = page;
         _madePopups.Add(menu);

@@ -873,6 +873,7 @@ public class LobbyScene : BaseScene {
         Net.TCP.SendPacket((ushort)eLobbyProtocol.CTL_CHATWHISPER_REQ);
 
         _isChatWhiperReq = true;
+        _ChatWhiperWaitAccumTime = 0;
         _whiperTargetUserName = targetUserName;
     }
 

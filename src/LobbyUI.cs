@@ -4,8 +4,8 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// The lobby's UI root and page router. Each ELobbyPage is a child page object; one that the lobby
-/// prefab does not hold is made on first visit as a child carrying its page script (a plain
+/// The lobby's UI root and page router. Each ELobbyPage is a child page object named after it,
+/// taken on first visit; a lobby without that child makes it, carrying its page script (a plain
 /// LobbyPage where the page has no script of its own). Queued page changes take effect on the next
 /// frame, so a button handler finishes on the page it started on.
 /// </summary>
@@ -177,10 +177,12 @@ public partial class LobbyUI : MonoBehaviour
         {
             return found;
         }
-        GameObject go = new GameObject(page.ToString());
+        Transform held = transform.Find(page.ToString());
+        GameObject go = held != null ? held.gameObject : new GameObject(page.ToString());
         go.transform.SetParent(transform, false);
         go.SetActive(false);
-        found = (LobbyPage)go.AddComponent(FindScript(page) ?? typeof(LobbyPage));
+        Type script = FindScript(page) ?? typeof(LobbyPage);
+        found = (LobbyPage)(go.GetComponent(script) ?? go.AddComponent(script));
         GlobalUI.AddBlankWidgets(found);
         _pages[page] = found;
         return found;

@@ -1,6 +1,6 @@
 public enum Market_Code
 {
 	None,
-	Android,
-	iOS,
+	Android = GLOBAL.MARKET.MARKET_CODE_ANDROID,
+	iOS = GLOBAL.MARKET.MARKET_CODE_IOS,
 }

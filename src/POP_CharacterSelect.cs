@@ -1,6 +1,6 @@
 /// <summary>
 /// Picks a character for a dispatch slot: the skin rows (SkinItem, click type 1) mark the selected
-/// one and hand a click to Select_Character.
+/// one and hand a click to Select_Character; OK sends it to the dispatch popup.
 /// </summary>
 public class POP_CharacterSelect : PopUpPage
 {
@@ -12,6 +12,17 @@ public class POP_CharacterSelect : PopUpPage
     {
         iSelectedSkinIsn = 0;
         base.EnterPopUp();
+    }
+
+    /// <summary>
+    /// The OK button: hands the selected character to the dispatch popup, which closes this one.
+    /// </summary>
+    public void OnClick_OK()
+    {
+        if (iSelectedSkinIsn != 0)
+        {
+            POP_SendTroopsMain.instance.SelectCharacter(iSelectedSkinIsn);
+        }
     }
 
     /// <summary>

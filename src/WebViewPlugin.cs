@@ -42,6 +42,7 @@ public class WebViewPlugin
     {
         // Expects "width,height" text, for example "1080,1920" gives 1080 and 1920. Text without a
         // comma, or with non-numeric parts, throws from the indexing or int.Parse.
+        if (webviewmng == null) return;
         string strSize = webviewmng.Call<string>("GetWndSize");
         string[] size = strSize.Split(',');
         _aridwidth = int.Parse(size[0]);

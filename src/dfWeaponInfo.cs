@@ -263,5 +263,9 @@ public class dfWeaponInfo : dfFactoryItemBase, IActorSpawnInterface
 		this.Status.AmmoInMagazine_s	= this.Status.AmmoInMagazine;
 		
 		this.DamageInfo.fAbsoluteDamage_s		= this.DamageInfo.fAbsoluteDamage;
+
+		// The level table rides inside the row here, so no other pass secures it.
+		if (upgradeInfo != null)
+			upgradeInfo.SecureInit();
 	}
 }

@@ -54,10 +54,32 @@ public class BootTests : IDisposable
         }
     }
 
-    internal static void StartGame()
+    /// <summary>
+    /// Loads the Begin scene; a player in it, unless the test plays that part, agrees to the terms
+    /// and closes the notices when their pages open.
+    /// </summary>
+    internal static void StartGame(bool player = true)
     {
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            Scenes.Build(scene.name);
+            if (scene.name == "Begin" && player)
+                new GameObject("Player").AddComponent<BootPlayer>();
+        };
         UnityEngine.SceneManagement.SceneManager.LoadScene("Begin");
+    }
+
+    private sealed class BootPlayer : MonoBehaviour
+    {
+        private void Update()
+        {
+            Pop_Terms terms = FindObjectOfType<Pop_Terms>();
+            if (terms != null && terms.WebViews[0].currentkey != null)
+                terms.ClickBtn();
+            Pop_NoticeBoard notice = FindObjectOfType<Pop_NoticeBoard>();
+            if (notice != null && notice.webview.currentkey != null)
+                notice.ClosePopUp();
+        }
     }
 
     // The id the guest sign-in reads, new for each test so that the web server makes a new account.
@@ -110,6 +132,9 @@ public class BootTests : IDisposable
     public void LoginFillsTheUserFromTheAccount()
     {
         string guest = NewGuest();
+        // Signed in with Google last time: on a device without it the boot falls back to the guest.
+        ClientFileManager.CreateClientFile();
+        ClientFileManager.setLastLoginType((int)eLoginType.TYPE_GOOGLE);
         StartGame();
         RunUntil(() => Registry.User.USN > 0);
 
@@ -117,6 +142,7 @@ public class BootTests : IDisposable
         Assert.Equal(guest, account.Account);
         Assert.Equal(account.Token, Registry.User.AuthKey);
         Assert.Equal(eLoginType.TYPE_GUEST, Registry.User.LoginType);
+        Assert.Equal((int)eLoginType.TYPE_GUEST, ClientFileManager.Data.lastLoginType);
         // A restart sets the plug-ins up again; the login still sends one time zone offset.
         Core.Presenter.Get<PluginManager>().InitTimeZoneInfo();
         Assert.Matches(@"^[+-]?\d\d:\d\d$", PluginManager.timeZoneOffset);
@@ -162,6 +188,35 @@ public class BootTests : IDisposable
         RunUntil(() => popup.bUserInputted);
         Assert.Equal(nick, Registry.User.NickName);
         Assert.Equal(nick, Web.FindUser(Registry.User.USN).Nick);
+    }
+
+    [Fact]
+    public void FirstBootWaitsAtTheTermsUntilAgreedAndALaterBootSkipsThem()
+    {
+        NewGuest();
+        ClientFileManager.DeleteSettingFile();
+        StartGame(false);
+        Pop_Terms terms = null;
+        RunUntil(() => (terms = UnityEngine.Object.FindObjectOfType<Pop_Terms>()) != null && terms.WebViews[0].currentkey != null);
+        RunUntil(() => Time.time > 5f);
+        Assert.Equal(0, Registry.User.USN);
+
+        terms.ClickBtn();
+        RunUntil(() => Registry.User.USN > 0);
+        Assert.True(ClientFileManager.Data.completeCheckTerms);
+        Pop_NoticeBoard notice = UnityEngine.Object.FindObjectOfType<Pop_NoticeBoard>();
+        RunUntil(() => notice.webview.currentkey != null);
+        UI_BeforeLoadBundle beforeLoad = Core.Presenter.Get<UI_BeforeLoadBundle>();
+        Assert.False(beforeLoad.IsShowLoadWaitUI);
+        notice.ClosePopUp();
+        Assert.True(beforeLoad.IsShowLoadWaitUI);
+        RunUntil(() => Core.ScenePresenter is TutorialScene);
+
+        Dispose();
+        NewGuest();
+        StartGame(false);
+        RunUntil(() => (notice = UnityEngine.Object.FindObjectOfType<Pop_NoticeBoard>()) != null && notice.webview.currentkey != null);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<Pop_Terms>().WebViews[0].currentkey);
     }
 
     [Fact]

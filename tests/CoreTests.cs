@@ -5,6 +5,18 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+internal static class TestRun
+{
+    // Each run keeps the game's saved files in a folder of its own, so that no earlier run's
+    // account or settings leak in.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Init()
+    {
+        System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH",
+            System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N")));
+    }
+}
+
 public class CoreTests : System.IDisposable
 {
     private const float Frame = 1f / 30f;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Assets.Scripts.Cores;
@@ -71,10 +72,9 @@ public class LobbyJobTests : IDisposable
     {
         WebUser server;
         User user = EnterLobby(out server);
-        dfShopInfo shop = Util_FindShop("FP05501");
         ShopItem row = new GameObject("ShopItem").AddComponent<ShopItem>();
         GlobalUI.AddBlankWidgets(row);
-        row.SetItem(shop);
+        row.SetItem(FindShop("FP05501"));
         row.ItemBtnClick();
         GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
@@ -86,7 +86,7 @@ public class LobbyJobTests : IDisposable
     public void TheLobbyClaimsTodaysAttendanceWhichCountsTheDailyMissionToItsGoal()
     {
         WebUser server;
-        User user = EnterLobby(out server);
+        EnterLobby(out server);
         Assert.Equal(1, server.Attendance.Claimed);
         Assert.Equal(4, server.Items.Find(i => i.ItemCode == WebServer.AttendanceRewardCode).Count);
         Assert.Equal(1, server.Missions[6]);
@@ -104,6 +104,23 @@ public class LobbyJobTests : IDisposable
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_SingleGetWnd) && !Sf.GetComponent<MissionProc_Normal>().isRewarding);
         Assert.Contains(6, server.RewardedMissions);
         Assert.Equal(5, (int)user.GetItemFromIsn(server.Items.Find(i => i.ItemCode == "FP05501").Isn).use_cnt);
+        bool? again = null;
+        Sf.StartCoroutine(Sf.RewardMission(user.USN, 6, (ok, data) => again = ok));
+        BootTests.RunUntil(() => again != null);
+        Assert.False(again.Value);
+    }
+
+    [Fact]
+    public void ReopenedAttendanceShowsTodayClaimedWithoutClaimingAgain()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        GlobalUI.instance.AllClosePopup();
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Attendance);
+        Frames(60);
+        Assert.Equal(1, server.Attendance.Claimed);
+        Assert.Equal(4, server.Items.Find(i => i.ItemCode == "FP05501").Count);
+        Assert.True(((PopAttendance)GlobalUI.instance.FindPopup(EPopUpMenu.POP_Attendance)).Items[0].objEnd.activeSelf);
     }
 
     [Fact]
@@ -125,12 +142,26 @@ public class LobbyJobTests : IDisposable
     }
 
     [Fact]
+    public void TheWelcomeGoldBoxesAreOpenedFromTheMailbox()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Mail);
+        BootTests.RunUntil(() => user.MailDatas.Count == 1);
+        PopMail.instance.EMailTypeSetGacha();
+        PopMail.instance.GetComponentInChildren<MailItem>().OnClick_GetItem();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_SingleGetWnd) && !PopMail.instance.isdispatch);
+        Assert.Empty(server.Mails);
+        Assert.Equal(4, server.Items.Find(i => i.ItemCode == "TK00031").Count);
+    }
+
+    [Fact]
     public void AGoldBoxFromTheMarketIsPaidAndOpened()
     {
         WebUser server;
         User user = EnterLobby(out server);
         // What the market's gold box button hands on.
-        Sf.SetBuyItemId(Util_FindShop("FP05501"), 5501, 1);
+        Sf.SetBuyItemId(FindShop("FP05501"), 5501, 1);
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_GachaBuy);
         ((PopGachaBuy)GlobalUI.instance.FindPopup(EPopUpMenu.POP_GachaBuy)).BuyBtnClick();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_GachaResultOne));
@@ -172,8 +203,8 @@ public class LobbyJobTests : IDisposable
         {
             WH_WeaponItem row = new GameObject("WeaponItem").AddComponent<WH_WeaponItem>();
             GlobalUI.AddBlankWidgets(row);
-            row.SetItem(isn);
-            row.WeaponSaleBtnClick();
+            row.SetItem(isn, 3);
+            row.WeaponClick();
             ((PopSale)GlobalUI.instance.FindPopup(EPopUpMenu.POP_Sale)).OnClick_Sale();
             BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
             GlobalUI.instance.AllClosePopup();
@@ -205,13 +236,22 @@ public class LobbyJobTests : IDisposable
     {
         WebUser server;
         User user = EnterLobby(out server);
+        long spare = server.Grant("AR00501", 1).Isn;
+        Assert.True(Await(done => Sf.GetWeaponInfo(b => done(b))));
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_SendTroopsMain);
         BootTests.RunUntil(() => user.sendTroopData.Count == 3);
         POP_SendTroopsMain troops = POP_SendTroopsMain.instance;
         troops.Click_slot(0);
         Assert.True(troops.SelectMap(0, 1));
-        troops.SelectCharacter(server.Characters[0].Isn);
-        troops.SelectWeapon(server.Weapons[1].Isn);
+        troops.Click_SelectCharacter();
+        POP_CharacterSelect characters = (POP_CharacterSelect)GlobalUI.instance.FindPopup(EPopUpMenu.POP_SelectCharacter);
+        characters.Select_Character(server.Characters[0].Isn);
+        characters.OnClick_OK();
+        troops.Click_SelectWeapon();
+        WH_WeaponItem weapon = new GameObject("WeaponItem").AddComponent<WH_WeaponItem>();
+        GlobalUI.AddBlankWidgets(weapon);
+        weapon.SetItem(spare, 4);
+        weapon.WeaponClick();
         troops.Click_SendTroop();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
         Assert.Equal(1, server.Troops[0].Map);
@@ -223,9 +263,59 @@ public class LobbyJobTests : IDisposable
         Assert.Equal(5, user.ItemInvenData.Find(i => i.itemCode == "FP05501").use_cnt);
     }
 
-    private static dfShopInfo Util_FindShop(string itemCode)
+    [Fact]
+    public void BuyingAWeaponCountsTheCollectMissionButGoldShortOfThePriceBuysNothing()
     {
-        System.Collections.Generic.List<dfShopInfo> list = new System.Collections.Generic.List<dfShopInfo>();
+        WebUser server;
+        User user = EnterLobby(out server);
+        foreach (string code in new[] { "AR00501", "AS01101" })
+        {
+            ShopItem row = new GameObject("ShopItem").AddComponent<ShopItem>();
+            GlobalUI.AddBlankWidgets(row);
+            row.SetItem(FindShop(code));
+            row.ItemBtnClick();
+            GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
+            BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message) || GlobalUI.instance.IsShow(EPopUpMenu.POP_MessageStep));
+            GlobalUI.instance.AllClosePopup();
+        }
+        BootTests.RunUntil(() => user.missiondata.Exists(m => m.mission_Key == 7 && m.clear_f) && server.Missions.ContainsKey(7));
+        Assert.Equal(0, (int)user.GOLD);
+        Assert.Equal(3, server.Weapons.Count);
+    }
+
+    [Fact]
+    public void PassingALongDispatchWithoutEnoughJewelsLeavesItRunning()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        server.Troops[0].Map = 3;
+        server.Troops[0].End = DateTime.Now.AddMinutes(120);
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_SendTroopsMain);
+        BootTests.RunUntil(() => user.sendTroopData.Count == 3 && user.sendTroopData[0].mapNum == 3);
+        POP_SendTroopsMain.instance.Click_Reward(0, true);
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message) && !POP_SendTroopsMain.instance.isProcess);
+        Assert.Equal(3, server.Troops[0].Map);
+        Assert.Equal(10, (int)user.JEWEL);
+    }
+
+    [Fact]
+    public void APaidProductIsNotGrantedWhenTheStoreLeavesItUnpaid()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        ShopItem row = new GameObject("ShopItem").AddComponent<ShopItem>();
+        GlobalUI.AddBlankWidgets(row);
+        row.SetItem(FindShop("FP05507"));
+        row.ItemBtnClick();
+        GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+        Assert.Null(server.Items.Find(i => i.ItemCode == "FP05507"));
+        Assert.Null(user.ItemInvenData.Find(i => i.itemCode == "FP05507"));
+    }
+
+    private static dfShopInfo FindShop(string itemCode)
+    {
+        List<dfShopInfo> list = new List<dfShopInfo>();
         Core.Presenter.Get<GameFactory>().GetFactoryItems<dfShopInfo>(ref list);
         return list.Find(s => s.strItemCode == itemCode);
     }

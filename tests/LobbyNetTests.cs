@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Text;
 using Assets.Scripts.Clan;
@@ -32,6 +31,7 @@ public class LobbyNetTests : IDisposable
         Core.Destroy();
         BootTests.Web.NewUserTutorialIndex = 0;
         BootTests.Web.Clans.Clear();
+        LobbyScene.IsWaitRecvPacket = false;
         ClanUtil.myClan.Init();
         File.Delete(GuestFile);
     }
@@ -137,6 +137,24 @@ public class LobbyNetTests : IDisposable
     }
 
     [Fact]
+    public void EachWhisperWaitsAFullSecondForItsAnswer()
+    {
+        EnterLobby();
+        using Peer peer = new Peer();
+        LobbyScene scene = (LobbyScene)Core.ScenePresenter;
+        for (int i = 0; i < 2; i++)
+        {
+            // The answer is read two thirds of a second after the whisper.
+            LobbyScene.IsWaitRecvPacket = true;
+            scene.RequestChatWhisper(peer.Nickname, "slow");
+            Frames(20);
+            LobbyScene.IsWaitRecvPacket = false;
+            Frames(3);
+        }
+        Assert.DoesNotContain(Core.Presenter.Get<UI_BeforeLoadBundle>().Popups, p => p.Message.StartsWith(peer.Nickname));
+    }
+
+    [Fact]
     public void SearchGameConnectsToTheGameServerAndItsStartNoticeLoadsTheMap()
     {
         EnterLobby();
@@ -180,30 +198,93 @@ public class LobbyNetTests : IDisposable
         return text;
     }
 
-    [Fact]
-    public void PartyInviteReachesTheFriendAndTheirYesBringsThemIntoTheParty()
+    // The party page's invite to the friend, answered yes by the friend's client.
+    private static PartyInviteInfo FormParty(User user, Peer friend)
     {
-        User user = EnterLobby();
-        using Peer friend = new Peer();
         PartyInviteInfo party = OpenPartyPage();
         Assets.Scripts.GameNetwork.NetUtil.OnSend_NG_PARTY_INVITE_REQ(4, 5, 0, 4, friend.Usn, friend.Nickname);
-
-        Packet invite = friend.Expect(40018);
+        Packet invite = friend.Expect((ushort)NGUSER_LOBBY.PartyResponseAck);
         uint partyId = 0;
         long from = 0;
         invite.Read(ref partyId);
         invite.Read(ref from);
         Assert.Equal((long)user.USN, from);
-        friend.Send(40017, p =>
+        friend.Send(NGUSER_LOBBY.PartyResponseReq, p =>
         {
             p.Write((byte)NGUSER_PARTY_RESPONSE_CODE.PARTY_RESPONSE_YES); p.Write(partyId); p.Write(from); p.Write(user.NickName);
             p.Write(friend.Usn); p.Write(friend.Nickname); p.Write("CZ00001"); p.Write(0u); p.Write(0u); p.Write(0u);
             p.Write("AR00501"); p.Write((byte)1); p.Write((byte)0); p.Write((byte)0); p.Write(""); p.Write(""); p.Write(0u);
         });
+        return party;
+    }
 
+    [Fact]
+    public void PartyInviteReachesTheFriendAndTheirYesBringsThemIntoTheParty()
+    {
+        User user = EnterLobby();
+        using Peer friend = new Peer();
+        PartyInviteInfo party = FormParty(user, friend);
         Assert.Contains(friend.Nickname, InviteOutcome());
         BootTests.RunUntil(() => party.bInParty_onServer && party.GetPartyMember(friend.Usn) != null);
         Assert.True(party.IsRoomMaster());
+        Assert.Contains(MultiPvP_Party.instance.GetComponentsInChildren<PartyItem>(), slot => slot.uiNickName.text == friend.Nickname);
+    }
+
+    [Fact]
+    public void AcceptingAFriendsInviteTakesThisPlayerToTheirPartyPage()
+    {
+        User user = EnterLobby();
+        using Peer master = new Peer();
+        Action invite = () => master.Send(NGUSER_LOBBY.PartyInviteReq, p =>
+        {
+            p.Write((byte)4); p.Write((byte)5); p.Write((byte)0); p.Write((ushort)jalvoLiaMode.Normal_Team_DeathMatch_Mode); p.Write((long)user.USN); p.Write(user.NickName);
+            p.Write(master.Usn); p.Write(master.Nickname); p.Write("CZ00001"); p.Write(0u); p.Write(0u); p.Write(0u);
+            p.Write("AR00501"); p.Write((byte)1); p.Write((byte)1); p.Write((byte)0); p.Write(""); p.Write(""); p.Write(0u);
+        });
+        // While the day's attendance popup is up, the game answers busy by itself.
+        Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.POP_Attendance));
+        invite();
+        byte answer = 0;
+        master.Expect(NGUSER_LOBBY.PartyInviteAck).Read(ref answer);
+        Assert.Equal((byte)NGUSER_PARTY_RESPONSE_CODE.PARTY_RESPONSE_FAILED_BUSY, answer);
+
+        GlobalUI.instance.AllClosePopup();
+        invite();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Invite_Check));
+        ((PopInviteCheck)GlobalUI.instance.FindPopup(EPopUpMenu.POP_Invite_Check)).OnClick_Accept();
+
+        PartyInviteInfo party = Core.Singleton.Get<GameRegistry>().PartyInviteInfo;
+        BootTests.RunUntil(() => LobbyUI.instance.GetCurrentPage() == ELobbyPage.MultiPVP_Party && party.partyMemberList.Count == 2);
+        Assert.True(party.IsRoomMaster(master.Usn));
+        Assert.Equal(jalvoLiaMode.Normal_Team_DeathMatch_Mode, (jalvoLiaMode)Core.Singleton.Get<GameRegistry>().ModeInfo.iFactoryIndex);
+    }
+
+    [Fact]
+    public void PartyStartWaitsUntilEveryMemberIsReadyThenTheWholePartyIsMatched()
+    {
+        User user = EnterLobby();
+        using Peer friend = new Peer();
+        PartyInviteInfo party = FormParty(user, friend);
+        BootTests.RunUntil(() => party.GetPartyMember(friend.Usn) != null);
+        InviteOutcome();
+        MultiPvP_Party.instance.uiChatting.chatInput.value = "ready up";
+        MultiPvP_Party.instance.OnClick_PartyChat();
+        friend.Expect((ushort)jalvoLiaProtocol.CHAT_MSG_ACT);
+        BootTests.RunUntil(() => MultiPvP_Party.instance.uiChatting.textList.textLabel.text.Contains("ready up"));
+        MultiPvP_Party.instance.OnClick_GameStart();
+        Assert.Contains(friend.Nickname, InviteOutcome());
+
+        friend.Send(NGUSER_LOBBY.PartyReadyReq, p => p.Write((byte)1));
+        BootTests.RunUntil(() => party.GetPartyMember(friend.Usn).IsReady());
+        MultiPvP_Party.instance.OnClick_GameStart();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_MatchMaking));
+        friend.Expect((ushort)eLobbyProtocol.PVP_START_ACK);
+    }
+
+    // Lobby ids the second player's client sends and reads that no enum of the game names publicly.
+    private static class NGUSER_LOBBY
+    {
+        public const ushort PartyInviteReq = 40015, PartyInviteAck = 40016, PartyResponseReq = 40017, PartyResponseAck = 40018, PartyReadyReq = 40024, ClanUpdateReq = 40035;
     }
 
     [Fact]
@@ -226,7 +307,7 @@ public class LobbyNetTests : IDisposable
         WebClan clan = new WebClan { Id = 77, Name = "Wolves", Master = master.Nickname };
         clan.Members.AddRange(new[] { master.Usn, (long)user.USN });
         BootTests.Web.Clans.Add(clan);
-        master.Send(NGUSER_LOBBYSERVER_PROTOCOL_NG_CLAN_UPDATE_REQ, p =>
+        master.Send(NGUSER_LOBBY.ClanUpdateReq, p =>
         {
             p.Write((long)user.USN); p.Write(user.NickName); p.Write((byte)CLAN_UPDATE_TYPE.CUT_JOIN); p.Write(77u); p.Write("Wolves"); p.Write(""); p.Write((byte)2);
         });
@@ -246,8 +327,6 @@ public class LobbyNetTests : IDisposable
         line.Read(ref type);
         Assert.Equal((byte)eCHATTING_TYPE.CLAN, type);
     }
-
-    private const ushort NGUSER_LOBBYSERVER_PROTOCOL_NG_CLAN_UPDATE_REQ = 40035;
 
     private static Assets.Scripts.GameNetwork.GameNet Net()
     {

@@ -1,10 +1,20 @@
 using System;
 using Assets.Scripts.Cores;
+using Assets.Scripts.InGame.Mode;
+using Assets.Scripts.Scenes;
+using Assets.Scripts.User;
+using Assets.Scripts.Utility;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// The offline matches started from the lobby's PvP page: the map the host builds, the players'
+/// characters, shots and kills, and the way back to the lobby.
+/// </summary>
 public class MatchTests : IDisposable
 {
+    private const float Frame = 1f / 30f;
+
     public MatchTests()
     {
         Dispose();
@@ -14,39 +24,128 @@ public class MatchTests : IDisposable
     {
         PlayerLoop.Reset();
         Core.Destroy();
+        BootTests.Web.NewUserTutorialIndex = 0;
+    }
+
+    private static GameRegistry Registry
+    {
+        get { return Core.Singleton.Get<GameRegistry>(); }
+    }
+
+    private static InGameScene Scene
+    {
+        get { return Core.ScenePresenter as InGameScene; }
+    }
+
+    // Signs in to the lobby and presses a match button of the PvP page; returns once the match runs.
+    private static void StartMatch(Action<MultiPvP> button)
+    {
+        BootTests.Web.NewUserTutorialIndex = 99999;
+        BootTests.StartGame();
+        BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby, 40);
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, 0);
+        PlayerLoop.RunFrame(Frame);
+        button(MultiPvP.instance);
+        BootTests.RunUntil(() => Scene != null && Scene.GameMode != null && Scene.GameMode.IsGameStart, 40);
+    }
+
+    private static Vector3 Bone(GameActor actor, string name)
+    {
+        return actor.transform.Find(name).GetComponent<Collider>().bounds.center;
     }
 
     [Fact]
-    public void ExploreMatch()
+    public void TrainingSpawnsThePlayerAtItsStartAndThePauseMenuExitLeadsBackToTheLobby()
     {
-        var w = new System.IO.StreamWriter("/tmp/mx/log.txt") { AutoFlush = true };
-        var old = System.Console.Out; var olderr = System.Console.Error;
-        System.Console.SetOut(w); System.Console.SetError(w);
-        BootTests.Web.NewUserTutorialIndex = 99999;
-        try
+        StartMatch(page => page.TrainingBtn());
+
+        Assert.IsType<TrainingMode>(Scene.GameMode);
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        Assert.Equal(1000f, (float)me.fHealth_s);
+        Assert.Same(me, me.currentWeapon.OwnerActor);
+        Assert.Same(me.transform, GameEngine.instance.currentGameinfo.currentGameCamera.trViewTarget);
+        // The start leads the player to its cover point.
+        BootTests.RunUntil(() => me.waypointCurrent != null);
+        Assert.Equal(me.waypointCurrent.position, me.position);
+
+        GameUI.instance.PauseBtnClick();
+        GameUI.instance.OnClick_PopupMenuExit();
+        BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene);
+        Assert.Null(Registry.BattleRoom);
+        Assert.Null(GameEngine.instance.currentGameinfo);
+    }
+
+    [Fact]
+    public void BotMatchSpawnsNineBotsThatGoToTheirCover()
+    {
+        StartMatch(page => page.Individual_AIBtn());
+
+        Assert.IsType<Versus1on1Mode>(Scene.GameMode);
+        Assert.Equal(10, Registry.BattleRoom.Players.Count);
+        foreach (Player bot in Registry.BattleRoom.Players.FindAll(p => p.IsAI))
         {
-            BootTests.StartGame();
-            BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene, 40);
-            for (int i = 0; i < 30; i++) PlayerLoop.RunFrame(1f / 30f);
-            System.Console.WriteLine("=== START TRAINING");
-            LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, 0); PlayerLoop.RunFrame(1f/30f); MultiPvP.instance.TrainingBtn();
-            for (int i = 0; i < 300; i++) { PlayerLoop.RunFrame(1f / 30f); System.Threading.Thread.Sleep(1); }
-            var reg = Core.Singleton.Get<GameRegistry>();
-            var lig = UnityEngine.Object.FindObjectOfType<LoadingInGame>();
-            System.Console.WriteLine("=== process " + Core.Process.Enable + " myplayer " + reg.MyPlayer + " mychar " + reg.MyCharacter + " loading " + (lig == null ? "gone" : typeof(LoadingInGame).GetField("_state", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(lig).ToString()) + " mode " + ((Assets.Scripts.Scenes.InGameScene)Core.ScenePresenter).GameMode);
-            var gi = GameEngine.instance.currentGameinfo;
-            System.Console.WriteLine("=== pos " + reg.MyCharacter.position + " hp " + reg.MyCharacter.fHealth_s + " weapon " + reg.MyCharacter.currentWeapon + " cam " + gi.currentGameCamera + " started " + ((Assets.Scripts.Scenes.InGameScene)Core.ScenePresenter).GameMode.IsGameStart);
-            System.Console.WriteLine("=== EXIT");
-            GameUI.instance.PauseBtnClick();
-            GameUI.instance.OnClick_PopupMenuExit();
-            for (int i = 0; i < 200; i++) { PlayerLoop.RunFrame(1f / 30f); System.Threading.Thread.Sleep(1); }
-            System.Console.WriteLine("=== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " presenter " + Core.ScenePresenter);
+            Assert.IsType<MercenaryAIController>(bot.GameCharacter.Controller);
+            Assert.Equal(160f, (float)bot.GameCharacter.fHealth_s);
         }
-        finally
-        {
-            BootTests.Web.NewUserTutorialIndex = 0;
-            System.Console.SetOut(old); System.Console.SetError(olderr);
-            w.Close();
-        }
+        BootTests.RunUntil(() => Registry.BattleRoom.Players.TrueForAll(p => p.GameCharacter.waypointCurrent != null));
+    }
+
+    [Fact]
+    public void ShotsHurtHeadsMoreThanBodiesAndAKilledBotCountsAndComesBack()
+    {
+        StartMatch(page => page.Individual_AIBtn());
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        // The first bot shares the player's seat and start; the last stands apart. Characters are
+        // not hurt before they reach their first cover.
+        CharacterHuman bot = (CharacterHuman)Registry.BattleRoom.Players.FindLast(p => p.IsAI).GameCharacter;
+        BootTests.RunUntil(() => bot.eMovingState == EMovingState.CoverMove);
+        Util.PauseAllAI();
+
+        float health = bot.fHealth_s;
+        Vector3 body = Bone(bot, "Bip01 Spine");
+        me.currentWeapon.InstantFire(body + bot.forward, body);
+        float bodyDamage = health - bot.fHealth_s;
+        Vector3 head = Bone(bot, "Bip01 Head");
+        me.currentWeapon.InstantFire(head + bot.forward, head);
+        float headDamage = health - bodyDamage - bot.fHealth_s;
+        Assert.True(bodyDamage > 0f);
+        Assert.Equal(2f * bodyDamage, headDamage, 3);
+
+        while (!bot.IsDead())
+            me.currentWeapon.InstantFire(head + bot.forward, head);
+        Assert.Equal(1, (int)me.kill);
+        BootTests.RunUntil(() => !bot.IsDead());
+        Assert.Equal(160f, (float)bot.fHealth_s);
+    }
+
+    [Fact]
+    public void GrenadeSplashHurtsNearerCharactersMoreAndSparesThoseOutOfRange()
+    {
+        StartMatch(page => page.Individual_AIBtn());
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        Player[] bots = Registry.BattleRoom.Players.FindAll(p => p.IsAI).ToArray();
+        BootTests.RunUntil(() => Array.TrueForAll(bots, p => p.GameCharacter.eMovingState == EMovingState.CoverMove));
+        Util.PauseAllAI();
+        // Bots 1, 2 and 8 stand 4 m apart on one row; the blast is 1 m from bot 1.
+        CharacterHuman near = (CharacterHuman)bots[1].GameCharacter;
+        CharacterHuman farther = (CharacterHuman)bots[2].GameCharacter;
+        CharacterHuman outside = (CharacterHuman)bots[8].GameCharacter;
+        Projectile grenade = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Loads/Skills/Projectiles/Proj_Round")).GetComponent<Projectile>();
+        PlayerLoop.RunFrame(Frame);
+        grenade.OwnerActor = me.currentWeapon;
+        grenade.SetTeam(me.teamInfo);
+        grenade.SetDamageInfo(me.currentWeapon.currentDamageInfo);
+        grenade.eProjectileType = EProjectileType.Grenade;
+        grenade.splashDamageEnable = true;
+        grenade.fRange = 5f;
+        grenade.splashDamageCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+
+        grenade.ProjectileDamage(near.position + new Vector3(1f, 1f, 0f), Vector3.up, null, false);
+
+        float nearDamage = 160f - near.fHealth_s;
+        float fartherDamage = 160f - farther.fHealth_s;
+        Assert.True(fartherDamage > 0f);
+        Assert.True(nearDamage > fartherDamage);
+        Assert.Equal(160f, (float)outside.fHealth_s);
     }
 }

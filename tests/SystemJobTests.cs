@@ -31,6 +31,7 @@ public class SystemJobTests : IDisposable
         BootTests.Web.Down = false;
         File.Delete(GuestFile);
         File.Delete(ConfigFile);
+        PlayerPrefs.DeleteAll();
     }
 
     private static User EnterLobby()
@@ -181,7 +182,7 @@ public class SystemJobTests : IDisposable
     }
 
     [Fact]
-    public void LobbyPlaysItsMusicAndTheSoundToggleMutesAndRestoresIt()
+    public void SceneMusicIsMutedByTheSoundToggleAndReplacedOnSceneChange()
     {
         EnterLobby();
         SoundManager sound = Core.Presenter.Get<SoundManager>();
@@ -197,6 +198,11 @@ public class SystemJobTests : IDisposable
         rm.ToggleEnableObject(ResourceManager.EToggleEnable.Sound);
         Assert.True(bgm.isPlaying);
         Assert.False(sound._EffectMute);
+
+        Core.PushCommand(new Assets.Scripts.Cores.Scenes.TransitionSceneCommand("Lobby"));
+        BootTests.RunUntil(() => sound.GetBGMSource() != null && sound.GetBGMSource() != bgm);
+        Assert.True(bgm == null);
+        Assert.True(sound.GetBGMSource().isPlaying);
     }
 
     [Fact]
@@ -234,6 +240,5 @@ public class SystemJobTests : IDisposable
         Assert.Equal(Option.eGraphicQuality.qLow, read.GraphicQuality);
         Assert.False(read.PushAlarm);
         Assert.False(read.Chatting);
-        PlayerPrefs.DeleteAll();
     }
 }

@@ -254,6 +254,8 @@ namespace GameServer.Web
             new StoreRow("FZ010001", 1, "J", 50, ""),
         };
 
+        // The client's code of the Android store (GLOBAL.MARKET.MARKET_CODE_ANDROID).
+        const int AndroidMarketCode = 12;
         const int ErrLackGold = -55;
         const int ErrLackJewel = -54;
 
@@ -305,7 +307,7 @@ namespace GameServer.Web
             return _Ok(StoreTable.Select(r => new Dictionary<string, object>
             {
                 { "itemid", ItemId(r.ItemCode) }, { "effect", r.Count }, { "price", r.Price }, { "selltype", r.SellType },
-                { "market_code", r.SellType == "C" ? 1 : 0 }, { "market_product_id", r.ProductId }, { "discount_rate", 0 },
+                { "market_code", r.SellType == "C" ? AndroidMarketCode : 0 }, { "market_product_id", r.ProductId }, { "discount_rate", 0 },
             }).ToArray());
         }
 

@@ -1,14 +1,15 @@
 // Stand-in runtime (not Unity API): what a placeholder prefab answers when the game looks into it.
 // The real prefab holds the children the game finds by path or index and the widgets it finds on
 // them; a placeholder (a prefab that Resources.Load makes blank, its copies and the children made
-// for them) makes such a child blank on first lookup, and on a blank child (one that holds nothing
-// of its own) a component looked up is there as a blank one of that type. Objects the host or the
-// game builds themselves keep Unity's answers.
+// for them) makes such a child blank on first lookup, and on a child made so a component looked up
+// is there as a blank one of that type. Objects the host or the game builds themselves keep
+// Unity's answers.
 using System;
 
 namespace UnityEngine
 {
-    // Carried by each object of a placeholder prefab; Instantiate copies it with the object.
+    // Carried by each object of a placeholder prefab; Instantiate copies it with the object. Blank
+    // marks a child made on lookup.
     internal sealed class PlaceholderMark : Component
     {
         internal bool _blank;
@@ -24,7 +25,7 @@ namespace UnityEngine
         {
             if (MarkOf(go) == null)
             {
-                go.AddComponent<PlaceholderMark>()._blank = go._components.Count == 1;
+                go.AddComponent<PlaceholderMark>();
             }
             foreach (Transform child in go.transform._children)
             {
@@ -45,7 +46,7 @@ namespace UnityEngine
             return child.transform;
         }
 
-        // The component that a blank child lacks, made blank; null for other objects and types.
+        // The component that a child made on lookup lacks, made blank; null for other objects and types.
         internal static Component MissingComponent(GameObject go, Type type)
         {
             PlaceholderMark mark = MarkOf(go);

@@ -39,6 +39,7 @@ namespace UnityEngine
                 CallOnBehaviours("Update");
                 Coroutines.Resume(false);
                 Invokes.Run();
+                NavMeshAgent.Step(deltaTime);
                 CallOnBehaviours("LateUpdate");
                 Coroutines.Resume(true);
                 RunPendingDestroys();

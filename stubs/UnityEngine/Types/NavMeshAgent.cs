@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.NavMeshAgent (Unity engine): keeps its path state; paths are straight lines and the agent does not move.
+// Stand-in for UnityEngine.NavMeshAgent (Unity engine): keeps its path state; paths are straight lines, along which
+// the frame loop moves each enabled agent at its speed.
 using UnityEngine.AI;
 
 namespace UnityEngine
@@ -58,6 +59,38 @@ namespace UnityEngine
             transform.position = newPosition;
             ResetPath();
             return true;
+        }
+
+        // Each frame after Update: every active, enabled agent with a path moves toward its destination
+        // and stops there, facing the way it goes when it turns its object.
+        internal static void Step(float deltaTime)
+        {
+            foreach (NavMeshAgent agent in Object.FindObjectsOfType<NavMeshAgent>())
+            {
+                agent.Move(deltaTime);
+            }
+        }
+
+        private void Move(float deltaTime)
+        {
+            if (!enabled || !hasPath || isStopped || deltaTime <= 0f)
+            {
+                return;
+            }
+            Vector3 toTarget = _destination - transform.position;
+            float distance = toTarget.magnitude;
+            if (distance <= Mathf.Max(stoppingDistance, speed * deltaTime))
+            {
+                transform.position = _destination - toTarget.normalized * Mathf.Min(stoppingDistance, distance);
+                ResetPath();
+                return;
+            }
+            velocity = toTarget / distance * speed;
+            transform.position += velocity * deltaTime;
+            if (updateRotation && (velocity.x != 0f || velocity.z != 0f))
+            {
+                transform.rotation = Quaternion.LookRotation(new Vector3(velocity.x, 0f, velocity.z));
+            }
         }
 
         public void ResetPath()
