@@ -1,6 +1,6 @@
 // The host's part of a map scene file and of the match's prefabs: what the level holds (the match
-// info, the level info, the team starts, the waypoints) and what a character, weapon or projectile
-// prefab carries.
+// info, the level info, the team starts, the waypoints) and what the character, weapon, projectile,
+// effect and match UI prefabs carry.
 using System.Reflection;
 using Assets.Scripts.InGame.Effect;
 using UnityEngine;
@@ -17,6 +17,7 @@ public static class Map
     {
         GameObject camera = PlayerLoop.CreatePrefab("GameCamera");
         camera.AddComponent<Camera>();
+        camera.AddComponent<AudioLowPassFilter>();
         camera.AddComponent<GameCamera>();
         GameInfo info = new GameObject("GameInfo").AddComponent<GameInfo>();
         info.gameCameraPrefab = camera;
@@ -54,9 +55,10 @@ public static class Map
     }
 
     /// <summary>
-    /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) a
-    /// character controller and hit boxes for head and body, weapons and projectiles their actor,
-    /// the hit effect and hit sound sets their lists.
+    /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
+    /// controller, animator, agent, body and hit boxes for head, body and leg; weapons and
+    /// projectiles their actor; a stage's ambience its script; the match UI its skill and weapon
+    /// slots, aims, damage text, combo and kill mark; the hit effect and hit sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
     {
@@ -67,7 +69,7 @@ public static class Map
             body.center = new Vector3(0f, 0.9f, 0f);
             prefab.AddComponent<Animator>();
             prefab.AddComponent<NavMeshAgent>();
-            prefab.AddComponent<CharacterHuman>();
+            prefab.AddComponent<CharacterHuman>().skinRenderer = new[] { Widget<SkinnedMeshRenderer>("Body", prefab) };
             HitBox(prefab, "Bip01 Head", new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
             HitBox(prefab, "Bip01 Spine", new Vector3(0f, 1.1f, 0f), new Vector3(0.5f, 0.7f, 0.3f));
             HitBox(prefab, "Bip01 L Thigh", new Vector3(0f, 0.45f, 0f), new Vector3(0.4f, 0.9f, 0.3f));

@@ -24,8 +24,8 @@ public class POP_GunRecord : PopUpPage
 		foreach (int key in manager.nowList)
 		{
 			MissionData data = manager.GetMissionData(key);
-			dfQuestFactoryItemBase info = manager.GetMissionFactoryItem(key);
-			if (data == null || info == null)
+			dfQuestFactoryItemBase info = data == null ? null : manager.GetMissionFactoryItem(data.mission_Key);
+			if (info == null)
 			{
 				continue;
 			}
@@ -33,7 +33,7 @@ public class POP_GunRecord : PopUpPage
 			UILabel label = row.GetComponentInChildren<UILabel>(true) ?? row.AddComponent<UILabel>();
 			label.text = info.QuestName + " " + Mathf.Min(data.clear_count, info.ClearCount) + "/" + info.ClearCount;
 			UIButton button = row.GetComponentInChildren<UIButton>(true) ?? row.AddComponent<UIButton>();
-			int missionKey = key;
+			int missionKey = data.mission_Key;
 			button.isEnabled = data.clear_f && !data.give_item_f;
 			EventDelegate.Set(button.onClick, () => manager.StartCoroutine(manager.Reward(missionKey)));
 		}

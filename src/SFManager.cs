@@ -137,7 +137,7 @@ public partial class SFManager : Assets.Scripts.Cores.Presenter, IInitializer
     #endregion
 
     #region [ Act Play Variable ] - ActPlay 공용변수
-    GamePlayID _playid;
+    GamePlayID _playid = new GamePlayID();
     public  GamePlayID GamePlayID { get { return _playid; } }
     public  GameServerIP GameServerInfo { get { return gameserverIP; } }
 

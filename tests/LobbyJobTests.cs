@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Assets.Scripts.Cores;
+using Assets.Scripts.Quest;
 using Assets.Scripts.User;
 using GameServer.Web;
 using UnityEngine;
@@ -121,6 +122,22 @@ public class LobbyJobTests : IDisposable
         Assert.Equal(1, server.Attendance.Claimed);
         Assert.Equal(4, server.Items.Find(i => i.ItemCode == "FP05501").Count);
         Assert.True(((PopAttendance)GlobalUI.instance.FindPopup(EPopUpMenu.POP_Attendance)).Items[0].objEnd.activeSelf);
+    }
+
+    [Fact]
+    public void MatchesPlayedCountTheEventMissionWhoseRewardIsMailedOnce()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        // The running events and the player's progress in them; nothing in the lobby loads them yet.
+        Assert.True(Await(done => Core.Presenter.Get<WebProtocols>().GetEventMissionList(b => done(b))));
+        Mission_BaseManager events = MissionCore.instance.Get(eMissionManager.EventMission);
+        Assert.True(Await(done => events.Refresh(false, done)));
+        MissionCore.instance.UpdateQuestInfo(new Quest_CountData(ENewCondition.IngamePlay, 5, eMissionLayer.ALL));
+        BootTests.RunUntil(() => server.EventMissions.ContainsKey(101) && server.EventMissions[101] == 5);
+        Assert.True(Await(done => events.Reward(101, done)));
+        Assert.False(Await(done => events.Reward(101, done)));
+        Assert.Single(server.Mails, m => m.ItemCode == "FP05501" && m.Count == 1);
     }
 
     [Fact]

@@ -148,4 +148,54 @@ public class MatchTests : IDisposable
         Assert.True(nearDamage > fartherDamage);
         Assert.Equal(160f, (float)outside.fHealth_s);
     }
+
+    [Fact]
+    public void ServerMatchEndsWhenItsClockRunsOutAndItsResultReachesTheWebServer()
+    {
+        BootTests.Lobby.GamePlayTime = 2;
+        try
+        {
+            StartMatch(page =>
+            {
+                Registry.SetGameMode(jalvoLiaMode.Normal_Individual_DeathMatch_Mode);
+                page.OnGameStart();
+            });
+        }
+        finally
+        {
+            BootTests.Lobby.GamePlayTime = 300;
+        }
+        GameServer.Web.WebUser account = BootTests.Web.FindUser(Registry.User.USN);
+        int gold = account.Gold;
+
+        // The clock's end asks the game server for the game end, whose result the web server records.
+        BootTests.RunUntil(() => account.SavedGames.Count == 1 && Core.Presenter.Get<SFManager>().InGameRewardData.exp > 0);
+        Assert.Equal(Registry.MyPlayer.CharInven.itemcode, account.SavedGames[0][0]);
+        Assert.Equal(gold + Core.Presenter.Get<SFManager>().InGameRewardData.gold, account.Gold);
+
+        GameUI.instance.ExitBtnClick();
+        BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene);
+    }
+
+    [Fact]
+    public void KilledPlayerWatchesItsKillerAndComesBackAfterFiveSeconds()
+    {
+        StartMatch(page => page.Individual_AIBtn());
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        CharacterHuman bot = (CharacterHuman)Registry.BattleRoom.Players.FindLast(p => p.IsAI).GameCharacter;
+        BootTests.RunUntil(() => bot.eMovingState == EMovingState.CoverMove && me.eMovingState == EMovingState.CoverMove);
+        Util.PauseAllAI();
+
+        Vector3 head = Bone(me, "Bip01 Head");
+        while (!me.IsDead())
+            bot.currentWeapon.InstantFire(head + me.forward, head);
+        Assert.Equal(1, (int)bot.kill);
+        Assert.Same(bot, SpectatingHelper.GetCameraTarget());
+
+        float deadAt = Time.time;
+        BootTests.RunUntil(() => !me.IsDead());
+        Assert.InRange(Time.time - deadAt, 4.9f, 5.5f);
+        Assert.Equal(500f, (float)me.fHealth_s);
+        Assert.False(SpectatingHelper.IsSpectating);
+    }
 }

@@ -361,12 +361,28 @@ namespace GameServer.Web
                 case 74: // PROTOCOL_CANCEL_DROP_OUT
                     user.DropOut = protocol == 73;
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
+                case 10: // PROTOCOL_SAVE_GAMERESULT: usn, character code and isn, weapon code and isn, play time, kills, assists, deaths, ...
+                    user.SavedGames.Add(args.Skip(2).ToArray());
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
+                case 14: // PROTOCOL_GAMERESULT: usn, play id, game type, auto, 4 buffs, 3 isns, win/lose, ranking, room, added gold, aid point, kills, assists
+                    return _GameResult(user, args);
                 case 17: // PROTOCOL_EQUIPINFO
                     return _EquipInfo(user);
                 case 18: // PROTOCOL_SAVE_EQUIP: usn, slot, ...
                     return _SaveEquip(user, args);
             }
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
+        }
+
+        // A match's reward: the gold the match added and its aid points, 100 exp for a win (1), 50 else.
+        object _GameResult(WebUser user, List<string> args)
+        {
+            int Arg(int i) => args.Count > i && int.TryParse(args[i], out int v) ? v : 0;
+            int gold = Arg(15) + Arg(16);
+            int exp = Arg(12) == 1 ? 100 : 50;
+            user.Gold += gold;
+            user.Exp += exp;
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "give_gold", gold }, { "give_exp", exp } });
         }
 
         const int ErrDuplicateNickname = -61;

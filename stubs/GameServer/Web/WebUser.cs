@@ -45,6 +45,8 @@ namespace GameServer.Web
         public List<Owned> Weapons { get; } = new List<Owned>();
         public List<Owned> Items { get; } = new List<Owned>();
         public Dictionary<int, int> Missions { get; } = new Dictionary<int, int>();
+        // Each saved match's values as the client sent them, after the usn.
+        public List<string[]> SavedGames { get; } = new List<string[]>();
         public HashSet<int> RewardedMissions { get; } = new HashSet<int>();
         // Event mission progress and the rewarded ones, by event * 100 + mission (protocols 321-324).
         public Dictionary<int, int> EventMissions { get; } = new Dictionary<int, int>();

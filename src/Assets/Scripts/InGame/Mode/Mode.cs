@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Cores;
+using Assets.Scripts.GameNetwork;
 using Assets.Scripts.Scenes;
 using Assets.Scripts.User;
 using Assets.Scripts.Utility;
@@ -127,9 +128,12 @@ namespace Assets.Scripts.InGame.Mode
 
 		public void CallbackTimeover()
 		{
-			// A match on the game server ends with the server's result; others end here.
+			// A match on the game server ends with the server's result, asked for here; others end here.
 			if (Util.IsMultiPlay() && !Util.IsNotConnectPlay())
+			{
+				NetUtil.OnSend_NG_GAMEEND_REQ((byte)(DecideTimeOverResult() == eResult.Win ? 1 : 0));
 				return;
+			}
 			EndLocal(DecideTimeOverResult(), true);
 		}
 
