@@ -9,7 +9,106 @@ public static class Pages
     /// </summary>
     public static void Build(Transform lobbyUI)
     {
+        // The lobby camera, which places the 3-D models shown on the pages.
+        GameObject camera = Child("LobbyCam", lobbyUI);
+        camera.AddComponent<Camera>();
+        lobbyUI.GetComponent<LobbyUI>().LobbyCam = camera;
         BuildCharacterInven(lobbyUI);
+        BuildMarket(lobbyUI);
+        BuildWeaponInven(lobbyUI);
+        BuildMultiMode(lobbyUI);
+    }
+
+    // The market: its eight tabs (each with a lock and a new mark, and a list of shop rows), the
+    // six weapon sub-tabs, the gold and jewel draws' new marks and the three pairs of supplies.
+    private static void BuildMarket(Transform lobbyUI)
+    {
+        GameObject go = Child(ELobbyPage.Market.ToString(), lobbyUI);
+        go.SetActive(false);
+        MainMarket page = go.AddComponent<MainMarket>();
+        page.uiMarketToggle = new UIToggle[8];
+        page.objMarketLock = new GameObject[8];
+        page.objMarketTabNew = new GameObject[8];
+        page.uiScrollView = new HM_ScrollView[8];
+        page.objMarketGrid = new GameObject[8];
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject tab = Child("Tab" + i, go.transform);
+            page.uiMarketToggle[i] = tab.AddComponent<UIToggle>();
+            tab.AddComponent<UIToggledObjects>();
+            page.objMarketLock[i] = Child("Lock", tab.transform);
+            page.objMarketTabNew[i] = Child("New", tab.transform);
+            page.uiScrollView[i] = ScrollList<ShopItem>("List" + i, go.transform);
+            page.uiScrollView[i].objgrid.gameObject.AddComponent<UIGrid>();
+            page.objMarketGrid[i] = page.uiScrollView[i].objgrid.gameObject;
+        }
+        page.uiWeaponToggle = new UIToggle[6];
+        for (int i = 0; i < page.uiWeaponToggle.Length; i++)
+        {
+            page.uiWeaponToggle[i] = Child("WeaponTab" + i, go.transform).AddComponent<UIToggle>();
+            page.uiWeaponToggle[i].gameObject.AddComponent<UIToggledObjects>();
+        }
+        page.objWeaponGrid = new[] { page.objMarketGrid[1] };
+        page.objGachaNew = new[] { Child("GoldNew", go.transform), Child("JewelNew", go.transform) };
+        page.uiSupplies = new BuyEventController[6];
+        for (int i = 0; i < page.uiSupplies.Length; i++)
+        {
+            page.uiSupplies[i] = Child("Supply" + i, go.transform).AddComponent<BuyEventController>();
+        }
+        GlobalUI.AddBlankWidgets(page);
+    }
+
+    // The weapon page: its list and upgrade categories, the weapon list with a tab for all weapons
+    // and each weapon type, and the two upgrade tabs with the level-up tab and its effects.
+    private static void BuildWeaponInven(Transform lobbyUI)
+    {
+        GameObject go = Child(ELobbyPage.MainWeaponInven.ToString(), lobbyUI);
+        go.SetActive(false);
+        MainWeaponInven page = go.AddComponent<MainWeaponInven>();
+        page.objWeaponCategory = new[] { Child("Category0", go.transform), Child("Category1", go.transform) };
+        page.objWeaponInvenScrollView = ScrollList<WeaponItem>("WeaponList", go.transform);
+        page.objWeaponInvenGrid = page.objWeaponInvenScrollView.objgrid;
+        page.objWeaponInventoryGrid = new[] { page.objWeaponInvenGrid.gameObject };
+        page.uiWeaponInventoryToggle = new UIToggle[5];
+        for (int i = 0; i < page.uiWeaponInventoryToggle.Length; i++)
+        {
+            page.uiWeaponInventoryToggle[i] = Child("Tab" + i, go.transform).AddComponent<UIToggle>();
+        }
+        page.uiWeaponUpgradeToggle = new[] { Child("UpgradeTab0", go.transform).AddComponent<UIToggle>(), Child("UpgradeTab1", go.transform).AddComponent<UIToggle>() };
+        page.WeaponLevelUp = Child("WeaponLevelUp", go.transform).AddComponent<WeaponLevelUpTab>();
+        page.WeaponLevelUp.objLevelUpFx = Child("LevelUpFx", page.WeaponLevelUp.transform);
+        page.WeaponLevelUp.objLevelUpFx.AddComponent<ParticleSystem>();
+        page.WeaponLevelUp.objFinishFx = Child("FinishFx", page.WeaponLevelUp.transform);
+        page.WeaponLevelUp.objFinishFx.AddComponent<ParticleSystem>();
+        GlobalUI.AddBlankWidgets(page.WeaponLevelUp);
+        GlobalUI.AddBlankWidgets(page);
+    }
+
+    // The PvP mode page: a card a mode, in the order of the modes from training on, each a button
+    // with its on and off states.
+    private static void BuildMultiMode(Transform lobbyUI)
+    {
+        GameObject go = Child(ELobbyPage.MultiMode.ToString(), lobbyUI);
+        go.SetActive(false);
+        MultiMode page = go.AddComponent<MultiMode>();
+        page.uiMultiModeInfo = new MultiMode.UI_MultiModeInfo[(int)jalvoLiaMode.Count - 1];
+        for (int i = 0; i < page.uiMultiModeInfo.Length; i++)
+        {
+            GameObject card = Child(((jalvoLiaMode)(i + 1)).ToString(), go.transform);
+            card.AddComponent<UIButton>();
+            Transform bg = Child("Bg", card.transform).transform;
+            GameObject on = Child("On", bg);
+            GameObject off = Child("Off", bg);
+            Child("UnablePlay", off.transform);
+            Child("Time_Txt", Child("SeasonReset", off.transform).transform).AddComponent<UILabel>();
+            Child("Tag_Event", on.transform);
+            Child("Time_Txt", on.transform).AddComponent<UILabel>();
+            Transform score = Child("Score", on.transform).transform;
+            Child("Tier_Icon", score).AddComponent<UISprite>();
+            Child("Score_Txt", score).AddComponent<UILabel>();
+            page.uiMultiModeInfo[i] = new MultiMode.UI_MultiModeInfo { mainGO = card };
+        }
+        GlobalUI.AddBlankWidgets(page);
     }
 
     // The character page: its four categories (skins, skin upgrade, mercenaries, mercenary

@@ -1,5 +1,6 @@
 // The host's part of the popup and page prefabs: the widgets whose number or place the prefab
 // decides (tabs, grids, buttons, children found by path), which a blank popup or page cannot guess.
+using Assets.Scripts.Clan;
 using UnityEngine;
 
 public static class Popups
@@ -18,6 +19,110 @@ public static class Popups
         BuildGachaResult(globalUI);
         BuildCharacterSelect(globalUI);
         BuildWeaponSelect(globalUI);
+        BuildClanPopups(globalUI);
+    }
+
+    // The clan's member, ranking, board and mark popups: each list a scroll view with its grid of
+    // rows, the sort columns with their direction marks, and the tabs.
+    private static void BuildClanPopups(Transform globalUI)
+    {
+        PopClan_MemberInfo members = Popup<PopClan_MemberInfo>(EPopUpMenu.PopClan_MemberInfo, globalUI);
+        members.uiTopbarButton = SortColumns(3, members.transform);
+        members.uiPageInfo = Shaped<PopClan_MemberInfo.UI_PageInfo>(members.transform, "SubPage_01/Search/Search_Txt/Input_p:UIInput", "SubPage_02/Count_Txt:UILabel");
+        members.uiScrollView = new PopClan_MemberInfo.UI_ScrollView { mainGO = ClanList(members.transform) };
+        GlobalUI.AddBlankWidgets(members);
+        PopClan_RankInfo ranks = Popup<PopClan_RankInfo>(EPopUpMenu.PopClan_RankInfo, globalUI);
+        ranks.uiTopbarButton = Tabs(4, ranks.transform);
+        ranks.uiBasicInfo = Shaped<PopClan_RankInfo.UI_BasicInfo>(ranks.transform, "RankInfo/Time/Time_Info/Time_Txt:UILabel", "RankInfo/Message:UILabel");
+        ranks.uiScrollView = new PopClan_RankInfo.UI_ScrollView { mainGO = ClanList(ranks.transform) };
+        GlobalUI.AddBlankWidgets(ranks);
+        PopClan_ChangeMark mark = Popup<PopClan_ChangeMark>(EPopUpMenu.PopClan_Change_Mark, globalUI);
+        mark.uiTabButton = Tabs((int)eClanMarkType.Count, mark.transform);
+        mark.uiBasicInfo = Shaped<PopClan_ChangeMark.UI_BasicInfo>(mark.transform, "Sub_ChangeMode", "Sub_CreateMode/Input:UIInput",
+            "Sub_CreateMode/Created_Notice/ClanName_Txt:UILabel", "Sub_CreateMode/CreateClan_Bt/On", "Sub_CreateMode/CreateClan_Bt/Off",
+            "Sub_CreateMode/CreateCondition/CreateCondition_1_Txt:UILabel", "Sub_CreateMode/CreateCondition/CreateCondition_1_Txt/Icon_Yes",
+            "Sub_CreateMode/CreateCondition/CreateCondition_1_Txt/Icon_No", "Sub_CreateMode/CreateCondition/CreateCondition_2_Txt:UILabel",
+            "Sub_CreateMode/CreateCondition/CreateCondition_2_Txt/Icon_Yes", "Sub_CreateMode/CreateCondition/CreateCondition_2_Txt/Icon_No");
+        mark.uiPreview = Shaped<PopClan_ChangeMark.UI_Preview>(mark.transform, "Mark1:UISprite", "Mark2:UISprite");
+        mark.uiScrollView = new PopClan_ChangeMark.UI_ScrollView { mainGO = ClanList(mark.transform) };
+        GlobalUI.AddBlankWidgets(mark);
+        PopClan_Noticeboard board = Popup<PopClan_Noticeboard>(EPopUpMenu.PopClan_Noticeboard, globalUI);
+        board.uiTabButton = Tabs(3, board.transform);
+        board.uiBasicInfo = Shaped<PopClan_Noticeboard.UI_BasicInfo>(board.transform, "Message:UILabel");
+        board.tab1 = Child("Tab1Page", board.transform).AddComponent<PopClan_Noticeboard_Sub1Page>();
+        board.tab1.uiPageInfo = Shaped<PopClan_Noticeboard_Sub1Page.UI_PageInfo>(board.tab1.transform, "Notice_Bt:UIButton");
+        board.tab1.uiScrollView = new PopClan_Noticeboard_Sub1Page.UI_ScrollView { mainGO = ClanList(board.tab1.transform) };
+        board.tab2 = Child("Tab2Page", board.transform).AddComponent<PopClan_Noticeboard_Sub2Page>();
+        board.tab2.uiPageInfo = Shaped<PopClan_Noticeboard_Sub2Page.UI_PageInfo>(board.tab2.transform, "CreateDate_Txt:UILabel");
+        board.tab2.uiScrollView = new PopClan_Noticeboard_Sub2Page.UI_ScrollView { mainGO = ClanList(board.tab2.transform) };
+        board.tab3 = Child("Tab3Page", board.transform).AddComponent<PopClan_Noticeboard_Sub3Page>();
+        board.tab3.uiTopbarButton = SortColumns(3, board.tab3.transform);
+        board.tab3.uiPageInfo = Shaped<PopClan_Noticeboard_Sub3Page.UI_PageInfo>(board.tab3.transform, "joinUserCount_Txt:UILabel");
+        board.tab3.uiScrollView = new PopClan_Noticeboard_Sub3Page.UI_ScrollView { mainGO = ClanList(board.tab3.transform) };
+        GlobalUI.AddBlankWidgets(board.tab1);
+        GlobalUI.AddBlankWidgets(board.tab2);
+        GlobalUI.AddBlankWidgets(board.tab3);
+        GlobalUI.AddBlankWidgets(board);
+        PopClan_MemberManagement management = Popup<PopClan_MemberManagement>(EPopUpMenu.PopClan_MemberManagement, globalUI);
+        management.uiBasicInfo = Shaped<PopClan_MemberManagement.UI_BasicInfo>(management.transform, "Nickname/Txt_Nickname:UILabel",
+            "ClanJoinDate/Txt_ClanJoinDate:UILabel", "Master_Bt/Txt:UILabel", "Admin1_Bt/Txt:UILabel", "Admin2_Bt/Txt:UILabel", "Admin3_Bt/Txt:UILabel");
+        management.uiButtonInfo = new PopClan_MemberManagement.UI_ButtonInfo[(int)PopClan_MemberManagement.eButtonInfo.Count];
+        for (int i = 0; i < management.uiButtonInfo.Length; i++)
+            management.uiButtonInfo[i] = Shaped<PopClan_MemberManagement.UI_ButtonInfo>(management.transform, "Enable_Bt", "Disabled_Bt");
+        management.uiMessagebox = Shaped<PopClan_MemberManagement.UI_Messagebox>(management.transform, "Msg_Txt:UILabel");
+        GlobalUI.AddBlankWidgets(management);
+    }
+
+    // A widget group as the prefab holds it: its object with the children that its Init finds by
+    // path ("a/b" an object, "a/b:UILabel" one with that widget).
+    private static T Shaped<T>(Transform parent, params string[] paths) where T : ControlHelper, new()
+    {
+        GameObject go = Child(typeof(T).Name, parent);
+        foreach (string path in paths)
+        {
+            string[] parts = path.Split(':');
+            Transform at = go.transform;
+            foreach (string step in parts[0].Split('/'))
+                at = at.Find(step) ?? Child(step, at).transform;
+            if (parts.Length > 1)
+                at.gameObject.AddComponent(typeof(UILabel).Assembly.GetType(parts[1]));
+        }
+        return new T { mainGO = go };
+    }
+
+    // A clan list: the scroll view with its grid of rows.
+    private static GameObject ClanList(Transform parent)
+    {
+        GameObject go = Child("ScrollView", parent);
+        go.AddComponent<UIScrollView>();
+        GameObject grid = Child("Grid", go.transform);
+        grid.AddComponent<UIGrid>();
+        grid.AddComponent<LobbyGrid>();
+        return go;
+    }
+
+    private static UIToggle[] Tabs(int count, Transform parent)
+    {
+        UIToggle[] tabs = new UIToggle[count];
+        for (int i = 0; i < count; i++)
+            tabs[i] = Child("Tab" + i, parent).AddComponent<UIToggle>();
+        return tabs;
+    }
+
+    // Sort columns: each a toggle with its up and down marks when chosen and when not.
+    private static UIToggle[] SortColumns(int count, Transform parent)
+    {
+        UIToggle[] columns = Tabs(count, parent);
+        foreach (UIToggle column in columns)
+        {
+            foreach (string state in new[] { "Active", "Disabled" })
+            {
+                Transform marks = Child(state, column.transform).transform;
+                Child("Up", marks);
+                Child("Down", marks);
+            }
+        }
+        return columns;
     }
 
     // The dispatch's character choice: a list of the character rows.

@@ -109,9 +109,19 @@ public partial class LobbyGrid
         return AddLabelRow(info.clanName + " " + info.memberCount + (isSendRequest ? " (requested)" : string.Empty));
     }
 
+    /// <summary>
+    /// A member: name, level and the week's aid points, and a click opens the member's management.
+    /// </summary>
     public GameObject AddClanMemberItem(ClanMemberInfo info)
     {
-        return AddLabelRow(info.nickname + " Lv." + info.level + " " + info.week_AidPoint);
+        GameObject row = AddLabelRow(info.nickname + " Lv." + info.level + " " + info.week_AidPoint);
+        UIButton button = row.GetComponentInChildren<UIButton>(true) ?? row.AddComponent<UIButton>();
+        EventDelegate.Set(button.onClick, () =>
+        {
+            PopClan_MemberManagement.InitData(info);
+            GlobalUI.instance.PopUpClick(EPopUpMenu.PopClan_MemberManagement);
+        });
+        return row;
     }
 
     /// <summary>

@@ -348,10 +348,12 @@ public partial class LobbyUI
     }
 
     /// <summary>
-    /// A match through the game server: matchmaking runs until the server answers.
+    /// A match through the game server: matchmaking runs until the server answers, in its popup
+    /// instead of the wait overlay, so that cancelling it gives the lobby back.
     /// </summary>
     public void MultiGameLaunchingProcess()
     {
+        GlobalUI.instance.PopUpClose(EPopUpMenu.POP_Stop);
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_MatchMaking);
         ((LobbyScene)Core.ScenePresenter).StartGameMatch();
     }

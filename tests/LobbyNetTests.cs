@@ -176,6 +176,7 @@ public class LobbyNetTests : IDisposable
         MultiPvP.instance.OnClick_GameStart();
         PopMatchMaking.instance.OnClick_Close();
         Assert.False(PopMatchMaking.instance.IsShow());
+        Assert.False(GlobalUI.instance.IsShow(EPopUpMenu.POP_Stop));
         Frames((int)(BootTests.Lobby.MatchWait.TotalSeconds * 30) + 30);
         Assert.Null(Core.Singleton.Get<GameRegistry>().BattleRoom);
         Assert.Equal(eServerType.LobbyServer, Net().TCP.ServerType);
@@ -203,13 +204,13 @@ public class LobbyNetTests : IDisposable
     {
         PartyInviteInfo party = OpenPartyPage();
         Assets.Scripts.GameNetwork.NetUtil.OnSend_NG_PARTY_INVITE_REQ(4, 5, 0, 4, friend.Usn, friend.Nickname);
-        Packet invite = friend.Expect((ushort)NGUSER_LOBBY.PartyResponseAck);
+        Packet invite = friend.Expect((ushort)LobbyIds.PartyResponseAck);
         uint partyId = 0;
         long from = 0;
         invite.Read(ref partyId);
         invite.Read(ref from);
         Assert.Equal((long)user.USN, from);
-        friend.Send(NGUSER_LOBBY.PartyResponseReq, p =>
+        friend.Send(LobbyIds.PartyResponseReq, p =>
         {
             p.Write((byte)NGUSER_PARTY_RESPONSE_CODE.PARTY_RESPONSE_YES); p.Write(partyId); p.Write(from); p.Write(user.NickName);
             p.Write(friend.Usn); p.Write(friend.Nickname); p.Write("CZ00001"); p.Write(0u); p.Write(0u); p.Write(0u);
@@ -235,7 +236,7 @@ public class LobbyNetTests : IDisposable
     {
         User user = EnterLobby();
         using Peer master = new Peer();
-        Action invite = () => master.Send(NGUSER_LOBBY.PartyInviteReq, p =>
+        Action invite = () => master.Send(LobbyIds.PartyInviteReq, p =>
         {
             p.Write((byte)4); p.Write((byte)5); p.Write((byte)0); p.Write((ushort)jalvoLiaMode.Normal_Team_DeathMatch_Mode); p.Write((long)user.USN); p.Write(user.NickName);
             p.Write(master.Usn); p.Write(master.Nickname); p.Write("CZ00001"); p.Write(0u); p.Write(0u); p.Write(0u);
@@ -245,7 +246,7 @@ public class LobbyNetTests : IDisposable
         Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.POP_Attendance));
         invite();
         byte answer = 0;
-        master.Expect(NGUSER_LOBBY.PartyInviteAck).Read(ref answer);
+        master.Expect(LobbyIds.PartyInviteAck).Read(ref answer);
         Assert.Equal((byte)NGUSER_PARTY_RESPONSE_CODE.PARTY_RESPONSE_FAILED_BUSY, answer);
 
         GlobalUI.instance.AllClosePopup();
@@ -274,7 +275,7 @@ public class LobbyNetTests : IDisposable
         MultiPvP_Party.instance.OnClick_GameStart();
         Assert.Contains(friend.Nickname, InviteOutcome());
 
-        friend.Send(NGUSER_LOBBY.PartyReadyReq, p => p.Write((byte)1));
+        friend.Send(LobbyIds.PartyReadyReq, p => p.Write((byte)1));
         BootTests.RunUntil(() => party.GetPartyMember(friend.Usn).IsReady());
         MultiPvP_Party.instance.OnClick_GameStart();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_MatchMaking));
@@ -282,7 +283,7 @@ public class LobbyNetTests : IDisposable
     }
 
     // Lobby ids the second player's client sends and reads that no enum of the game names publicly.
-    private static class NGUSER_LOBBY
+    private static class LobbyIds
     {
         public const ushort PartyInviteReq = 40015, PartyInviteAck = 40016, PartyResponseReq = 40017, PartyResponseAck = 40018, PartyReadyReq = 40024, ClanUpdateReq = 40035;
     }
@@ -307,7 +308,7 @@ public class LobbyNetTests : IDisposable
         WebClan clan = new WebClan { Id = 77, Name = "Wolves", Master = master.Nickname };
         clan.Members.AddRange(new[] { master.Usn, (long)user.USN });
         BootTests.Web.Clans.Add(clan);
-        master.Send(NGUSER_LOBBY.ClanUpdateReq, p =>
+        master.Send(LobbyIds.ClanUpdateReq, p =>
         {
             p.Write((long)user.USN); p.Write(user.NickName); p.Write((byte)CLAN_UPDATE_TYPE.CUT_JOIN); p.Write(77u); p.Write("Wolves"); p.Write(""); p.Write((byte)2);
         });

@@ -8,8 +8,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The offline matches started from the lobby's PvP page: the map the host builds, the players'
-/// characters, shots and kills, and the way back to the lobby.
+/// Matches started from the lobby's PvP page (training and bots on this device, deathmatch through
+/// the game server): the map the host builds, the players' characters, shots, splash, kills,
+/// death and return, the result sent to the web server and the way back to the lobby.
 /// </summary>
 public class MatchTests : IDisposable
 {
@@ -110,6 +111,10 @@ public class MatchTests : IDisposable
         float headDamage = health - bodyDamage - bot.fHealth_s;
         Assert.True(bodyDamage > 0f);
         Assert.Equal(2f * bodyDamage, headDamage, 3);
+        // Every other player of an individual match is an enemy, though the bots share a team id.
+        float hurt = bot.fHealth_s;
+        Registry.BattleRoom.Players.Find(p => p.IsAI).GameCharacter.currentWeapon.InstantFire(head + bot.forward, head);
+        Assert.Equal(hurt - headDamage, bot.fHealth_s, 3);
 
         while (!bot.IsDead())
             me.currentWeapon.InstantFire(head + bot.forward, head);
