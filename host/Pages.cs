@@ -17,6 +17,38 @@ public static class Pages
         BuildMarket(lobbyUI);
         BuildWeaponInven(lobbyUI);
         BuildMultiMode(lobbyUI);
+        BuildWarehouse(lobbyUI);
+    }
+
+    // The warehouse: a tab for each kind of thing kept, the weapon list with its tabs (owned, all),
+    // the item list and the skin grid in its scroll view.
+    private static void BuildWarehouse(Transform lobbyUI)
+    {
+        GameObject go = Child(ELobbyPage.Warehouse.ToString(), lobbyUI);
+        go.SetActive(false);
+        MainWarehouse page = go.AddComponent<MainWarehouse>();
+        page.uiWarehouseToggle = new UIToggle[(int)MainWarehouse.EUIWarehouseType.Mercenary + 1];
+        for (int i = 0; i < page.uiWarehouseToggle.Length; i++)
+        {
+            page.uiWarehouseToggle[i] = Child("Tab" + i, go.transform).AddComponent<UIToggle>();
+        }
+        page.uiWeaponToggle = new[] { Child("WeaponTab0", go.transform).AddComponent<UIToggle>(), Child("WeaponTab1", go.transform).AddComponent<UIToggle>() };
+        page.weaponScrollView = ScrollList<WH_WeaponItem>("WeaponList", go.transform);
+        page.weaponGrid = page.weaponScrollView.objgrid;
+        page.itemsScrollView = ScrollList<WH_Item>("ItemList", go.transform);
+        page.itemsGrid = page.itemsScrollView.objgrid;
+        GameObject skins = Child("SkinList", go.transform);
+        skins.AddComponent<UIScrollView>();
+        page.objSkinGrid = Child("Grid", skins.transform);
+        page.objSkinGrid.AddComponent<UIGrid>();
+        // The warehouse only shows the skins: its skin row has no pick toggle.
+        GameObject row = Child("SkinItem", skins.transform);
+        row.SetActive(false);
+        SkinItem skin = row.AddComponent<SkinItem>();
+        GlobalUI.AddBlankWidgets(skin);
+        skin.uiToggle.gameObject.SetActive(false);
+        page.objSkinGrid.AddComponent<LobbyGrid>().itemPrefab = row;
+        GlobalUI.AddBlankWidgets(page);
     }
 
     // The market: its eight tabs (each with a lock and a new mark, and a list of shop rows), the
@@ -75,12 +107,8 @@ public static class Pages
             page.uiWeaponInventoryToggle[i] = Child("Tab" + i, go.transform).AddComponent<UIToggle>();
         }
         page.uiWeaponUpgradeToggle = new[] { Child("UpgradeTab0", go.transform).AddComponent<UIToggle>(), Child("UpgradeTab1", go.transform).AddComponent<UIToggle>() };
-        page.WeaponLevelUp = Child("WeaponLevelUp", go.transform).AddComponent<WeaponLevelUpTab>();
-        page.WeaponLevelUp.objLevelUpFx = Child("LevelUpFx", page.WeaponLevelUp.transform);
         page.WeaponLevelUp.objLevelUpFx.AddComponent<ParticleSystem>();
-        page.WeaponLevelUp.objFinishFx = Child("FinishFx", page.WeaponLevelUp.transform);
         page.WeaponLevelUp.objFinishFx.AddComponent<ParticleSystem>();
-        GlobalUI.AddBlankWidgets(page.WeaponLevelUp);
         GlobalUI.AddBlankWidgets(page);
     }
 

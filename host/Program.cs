@@ -66,7 +66,7 @@ public static class Program
                 Show(Find(words[1]));
                 break;
             case "quit":
-                PlayerLoop.Reset();
+                PlayerLoop.Broadcast("OnApplicationQuit");
                 Environment.Exit(0);
                 break;
             default:

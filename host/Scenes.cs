@@ -30,7 +30,7 @@ public static class Scenes
             camera.AddComponent<FxPro>();
             camera.AddComponent<PostEffectOptionCheck>();
         }
-        if (scene != "Begin" && scene != "Tutorial" && scene != "Lobby")
+        if (scene != "Begin" && scene != "Lobby")
             Map.Build(scene);
     }
 

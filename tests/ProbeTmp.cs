@@ -21,7 +21,7 @@ public class ProbeTmp : IDisposable
         BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby);
         foreach (ELobbyPage p in new[] { ELobbyPage.Market, ELobbyPage.Warehouse, ELobbyPage.MainWeaponInven, ELobbyPage.MultiMode, ELobbyPage.MainClan })
         {
-            try { LobbyUI.instance.ChangeTargetPage(p, 0); for (int i = 0; i < 10; i++) PlayerLoop.RunFrame(1f/30f); _out.WriteLine(p + " OK"); }
+            try { LobbyUI.instance.ChangeTargetPage(p, 0); for (int i = 0; i < 10; i++) PlayerLoop.RunFrame(1f/30f); _out.WriteLine(p + " OK"); if (p == ELobbyPage.MainWeaponInven) { foreach (var t in UnityEngine.Object.FindObjectsOfType<WeaponLevelUpTab>()) _out.WriteLine("WLT " + t.gameObject.activeInHierarchy + " " + t.transform.root.name + " " + t.transform.root.GetInstanceID() + " " + t.name + " " + (t.transform.parent != null ? t.transform.parent.name : "-") + " P=" + t.transform.parent.GetInstanceID() + " pc=" + t.transform.parent.GetComponents<MainWeaponInven>().Length + " fx=" + (t.objLevelUpFx != null ? t.objLevelUpFx.name + "/" + (t.objLevelUpFx.GetComponent<ParticleSystem>() != null) : "null") + " fin=" + (t.objFinishFx != null ? (t.objFinishFx.GetComponent<ParticleSystem>() != null).ToString() : "null")); } }
             catch (Exception e) { _out.WriteLine(p + " FAIL " + e.GetType().Name + " " + e.Message + "\n" + e.StackTrace); }
         }
         foreach (EPopUpMenu m in new[] { EPopUpMenu.PopClan_MemberInfo, EPopUpMenu.PopClan_RankInfo, EPopUpMenu.PopClan_Noticeboard, EPopUpMenu.PopClan_Change_Mark })
