@@ -1,5 +1,6 @@
 // The host's part of the lobby prefab's pages: the widgets whose number the prefab decides (tabs,
 // categories, grids), which a blank page cannot guess.
+using Assets.Scripts.Clan;
 using UnityEngine;
 
 public static class Pages
@@ -18,6 +19,21 @@ public static class Pages
         BuildWeaponInven(lobbyUI);
         BuildMultiMode(lobbyUI);
         BuildWarehouse(lobbyUI);
+        BuildClan(lobbyUI);
+    }
+
+    // The clan page's clan list: its search and count widgets, the sort columns and the list.
+    private static void BuildClan(Transform lobbyUI)
+    {
+        GameObject go = Child(ELobbyPage.MainClan.ToString(), lobbyUI);
+        go.SetActive(false);
+        MainClan_ListPage list = go.AddComponent<MainClan>().clanListPage;
+        list.uiTopbarButton = Popups.SortColumns((int)MainClan_ListPage.eSortBy.Count, list.transform);
+        list.uiPageInfo = Popups.Shaped<MainClan_ListPage.UI_PageInfo>(list.transform, "SubPage_01/Search/Search_Txt/Input_p:UIInput",
+            "SubPage_01/Search/Search_Txt/Search_Bt/Search_Bt_On", "SubPage_01/Search/Search_Txt/Search_Bt/Search_Bt_Off",
+            "SubPage_01/Refresh_Bt/Refresh_Bt_On", "SubPage_01/Refresh_Bt/Refresh_Bt_Off", "SubPage_02/Count/Curr_Count_Txt:UILabel",
+            "SubPage_02/Count/Max_Count_Txt:UILabel", "Message:UILabel");
+        list.uiScrollView = new MainClan_ListPage.UI_ScrollView { mainGO = Popups.ClanList(list.transform) };
     }
 
     // The warehouse: a tab for each kind of thing kept, the weapon list with its tabs (owned, all),

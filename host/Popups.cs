@@ -75,7 +75,7 @@ public static class Popups
 
     // A widget group as the prefab holds it: its object with the children that its Init finds by
     // path ("a/b" an object, "a/b:UILabel" one with that widget).
-    private static T Shaped<T>(Transform parent, params string[] paths) where T : ControlHelper, new()
+    internal static T Shaped<T>(Transform parent, params string[] paths) where T : ControlHelper, new()
     {
         GameObject go = Child(typeof(T).Name, parent);
         foreach (string path in paths)
@@ -91,7 +91,7 @@ public static class Popups
     }
 
     // A clan list: the scroll view with its grid of rows.
-    private static GameObject ClanList(Transform parent)
+    internal static GameObject ClanList(Transform parent)
     {
         GameObject go = Child("ScrollView", parent);
         go.AddComponent<UIScrollView>();
@@ -101,7 +101,7 @@ public static class Popups
         return go;
     }
 
-    private static UIToggle[] Tabs(int count, Transform parent)
+    internal static UIToggle[] Tabs(int count, Transform parent)
     {
         UIToggle[] tabs = new UIToggle[count];
         for (int i = 0; i < count; i++)
@@ -110,7 +110,7 @@ public static class Popups
     }
 
     // Sort columns: each a toggle with its up and down marks when chosen and when not.
-    private static UIToggle[] SortColumns(int count, Transform parent)
+    internal static UIToggle[] SortColumns(int count, Transform parent)
     {
         UIToggle[] columns = Tabs(count, parent);
         foreach (UIToggle column in columns)
