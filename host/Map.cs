@@ -69,7 +69,9 @@ public static class Map
             body.center = new Vector3(0f, 0.9f, 0f);
             prefab.AddComponent<Animator>();
             prefab.AddComponent<NavMeshAgent>();
-            prefab.AddComponent<CharacterHuman>().skinRenderer = new[] { Widget<SkinnedMeshRenderer>("Body", prefab) };
+            CharacterHuman human = prefab.AddComponent<CharacterHuman>();
+            human.skinRenderer = new[] { Widget<SkinnedMeshRenderer>("Body", prefab) };
+            human.eActionState = EActionState.Idle;
             HitBox(prefab, "Bip01 Head", new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
             HitBox(prefab, "Bip01 Spine", new Vector3(0f, 1.1f, 0f), new Vector3(0.5f, 0.7f, 0.3f));
             HitBox(prefab, "Bip01 L Thigh", new Vector3(0f, 0.45f, 0f), new Vector3(0.4f, 0.9f, 0.3f));

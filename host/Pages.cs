@@ -20,6 +20,21 @@ public static class Pages
         BuildMultiMode(lobbyUI);
         BuildWarehouse(lobbyUI);
         BuildClan(lobbyUI);
+        BuildFriend(lobbyUI);
+    }
+
+    // The friend page's list, whose row is a name label.
+    private static void BuildFriend(Transform lobbyUI)
+    {
+        GameObject go = Child(ELobbyPage.MainFriend.ToString(), lobbyUI);
+        go.SetActive(false);
+        Main_Friend page = go.AddComponent<Main_Friend>();
+        GameObject row = Child("Friend_Row", go.transform);
+        row.SetActive(false);
+        Child("Name_Txt", row.transform).AddComponent<UILabel>();
+        page.friendGrid = Child("Grid", go.transform).AddComponent<LobbyGrid>();
+        page.friendGrid.itemPrefab = row;
+        GlobalUI.AddBlankWidgets(page);
     }
 
     // The clan page's clan list: its search and count widgets, the sort columns and the list.

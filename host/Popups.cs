@@ -20,6 +20,34 @@ public static class Popups
         BuildCharacterSelect(globalUI);
         BuildWeaponSelect(globalUI);
         BuildClanPopups(globalUI);
+        BuildSkillSetting(globalUI);
+    }
+
+    // The skill choice: the grid of skill rows (each with its practice and owned looks) and the
+    // images of the equipped slots.
+    private static void BuildSkillSetting(Transform globalUI)
+    {
+        POP_SkillSetting setting = Popup<POP_SkillSetting>(EPopUpMenu.POP_SkillSetting, globalUI);
+        setting.skillTab = SkillTab(setting.transform);
+        GlobalUI.AddBlankWidgets(setting);
+    }
+
+    private static Skill_Tab SkillTab(Transform parent)
+    {
+        Skill_Tab tab = new Skill_Tab { mainGO = Child("SkillTab", parent) };
+        GameObject row = Child("SkillItem", tab.mainGO.transform);
+        row.SetActive(false);
+        SkillItem skill = row.AddComponent<SkillItem>();
+        skill.uiType = new[] { Child("Practice", row.transform), Child("Owned", row.transform) };
+        GlobalUI.AddBlankWidgets(skill);
+        GameObject grid = Child("Grid", tab.mainGO.transform);
+        grid.AddComponent<UIGrid>();
+        tab.skillGrid = grid.AddComponent<LobbyGrid>();
+        tab.skillGrid.itemPrefab = row;
+        tab.uiSlotImage = new UISprite[Skill_Tab.SlotCount];
+        for (int i = 0; i < tab.uiSlotImage.Length; i++)
+            tab.uiSlotImage[i] = Child("Slot" + i, tab.mainGO.transform).AddComponent<UISprite>();
+        return tab;
     }
 
     // The clan's member, ranking, board and mark popups: each list a scroll view with its grid of

@@ -144,6 +144,12 @@ public class BeginScene : ScenePresenter
             // The store's prices and offers, which the market and the buy popups read.
             yield return StartCoroutine(sfManager.GetStoreList(0, bSuccess => success = bSuccess));
         }
+        if (success)
+        {
+            // The friends, whose online state the lobby asks the lobby server for on connecting;
+            // a player without friends gets no list.
+            yield return StartCoroutine(sfManager.FriendList(Assets.Scripts.User.FriendTab.Normal, bSuccess => { }));
+        }
         if (!success)
         {
             _Fail();

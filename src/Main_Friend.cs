@@ -43,7 +43,7 @@ public class Main_Friend : LobbyPage
 	{
 		base.EnterPage();
 		LobbyUI.instance.isFriendPage = true;
-		SelectTab(FriendTab.AllFriendList);
+		SelectTab(FriendTab.Normal);
 	}
 
 	public override void ClosePage()
@@ -71,6 +71,27 @@ public class Main_Friend : LobbyPage
 			if (nowTab == tab)
 			{
 				UpdateOnlineFriend();
+			}
+		}));
+	}
+
+	/// <summary>
+	/// A row's remove button: the server drops the friend, the lobby server stops reporting them,
+	/// the friend leaves the cached lists (a list left empty does not load) and the tab is loaded again.
+	/// </summary>
+	public void DeleteFriend(long usn)
+	{
+		SFManager sf = Core.Presenter.Get<SFManager>();
+		sf.StartCoroutine(sf.ChangeFriendState(usn, "D", bSuccess =>
+		{
+			if (bSuccess)
+			{
+				(Core.ScenePresenter as LobbyScene)._FriendDelReq(usn);
+				foreach (List<stFriendInfo> list in Core.Singleton.Get<GameRegistry>().User.friendData.Values)
+				{
+					list.RemoveAll(f => f.usn == usn);
+				}
+				SelectTab(nowTab);
 			}
 		}));
 	}

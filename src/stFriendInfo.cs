@@ -22,9 +22,9 @@ public class stFriendInfo
 	public int clan_mark;
 
 	/// <summary>
-	/// kakao marks an entry of the kakao friend list.
+	/// friendList marks a row of the friend list, which says whether the friend is a kakao friend.
 	/// </summary>
-	public void SetData(WebProcessor.JSResult result, int index, bool kakao)
+	public void SetData(WebProcessor.JSResult result, int index, bool friendList)
 	{
 		usn = result.GetValue<long>("usn", index);
 		nick = result.GetValue("nick", index);
@@ -35,7 +35,7 @@ public class stFriendInfo
 		defence_point = result.GetValue<int>("defence_point", index);
 		last_login_date = result.GetDateTime("last_login_date", index);
 		hire_datetime = result.GetDateTime("hire_datetime", index);
-		kakao_f = kakao;
+		kakao_f = friendList && result.GetValue("kakao_f", index) == "Y";
 	}
 
 	public void SetClanData(WebProcessor.JSResult result, int index)

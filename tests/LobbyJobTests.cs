@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using Assets.Scripts.Clan;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Quest;
 using Assets.Scripts.User;
@@ -328,6 +329,46 @@ public class LobbyJobTests : IDisposable
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
         Assert.Null(server.Items.Find(i => i.ItemCode == "FP05507"));
         Assert.Null(user.ItemInvenData.Find(i => i.itemCode == "FP05507"));
+    }
+
+    [Fact]
+    public void TheMarketShowsTheSuppliesTheStoreSells()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.Market, 0);
+        MainMarket market = MainMarket.instance;
+        // The store sells the single gold and jewel boxes but not the ten-box bundles.
+        Assert.True(market.uiSupplies[0].gameObject.activeSelf);
+        Assert.False(market.uiSupplies[1].gameObject.activeSelf);
+        Assert.True(market.uiSupplies[2].gameObject.activeSelf);
+        Assert.False(market.uiSupplies[3].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheWarehouseListsTheCollectionFiltersAndTheOwnedSkin()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.Warehouse, 0);
+        Frames(2);
+        MainWarehouse warehouse = MainWarehouse.instance;
+        Assert.Equal(new[] { "All", "Acquired", "Not acquired" }, warehouse.uiCollectWeaponPopup.items);
+        Assert.Single(warehouse.objSkinGrid.GetComponentsInChildren<SkinItem>());
+    }
+
+    [Fact]
+    public void AClanMemberRowOpensThatMembersManagement()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        LobbyUI.instance.PopupBtnClick(EPopUpMenu.PopClan_MemberInfo);
+        PopClan_MemberInfo members = GlobalUI.instance.FindPopup(EPopUpMenu.PopClan_MemberInfo).GetComponent<PopClan_MemberInfo>();
+        GameObject row = members.uiScrollView.lobbyGrid.AddClanMemberItem(new ClanMemberInfo { usn = 7, nickname = "Rook" });
+        EventDelegate.Execute(row.GetComponent<UIButton>().onClick);
+        PopClan_MemberManagement management = GlobalUI.instance.FindPopup(EPopUpMenu.PopClan_MemberManagement).GetComponent<PopClan_MemberManagement>();
+        Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.PopClan_MemberManagement));
+        Assert.Equal("Rook", management.uiBasicInfo.nickname.text);
     }
 
     private static dfShopInfo FindShop(string itemCode)

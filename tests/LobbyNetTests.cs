@@ -329,6 +329,44 @@ public class LobbyNetTests : IDisposable
         Assert.Equal((byte)eCHATTING_TYPE.CLAN, type);
     }
 
+    // The game adds the friend and tells the lobby server, then the friend page shows them online.
+    private static stFriendInfo AddFriendAndOpenFriendPage(Peer friend)
+    {
+        SFManager sf = Core.Presenter.Get<SFManager>();
+        bool? added = null;
+        sf.StartCoroutine(sf.AddFriend(friend.Usn, false, ok => added = ok));
+        BootTests.RunUntil(() => added != null);
+        Assert.True(added);
+        ((LobbyScene)Core.ScenePresenter)._FriendAddReq(friend.Usn);
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainFriend, 0);
+        BootTests.RunUntil(() => Main_Friend.Instance != null && Main_Friend.Instance.uiFriendCount.text == "1");
+        stFriendInfo info = Core.Singleton.Get<GameRegistry>().User.friendData[FriendTab.AllFriendList][0];
+        BootTests.RunUntil(() => info.isOnline);
+        return info;
+    }
+
+    [Fact]
+    public void AnAddedFriendShowsOnTheFriendPageOnlineWhileTheirClientIsConnected()
+    {
+        EnterLobby();
+        using Peer friend = new Peer();
+        stFriendInfo info = AddFriendAndOpenFriendPage(friend);
+        Assert.Equal(friend.Usn, info.usn);
+        Assert.Contains(Main_Friend.Instance.friendGrid.GetComponentsInChildren<UILabel>(true), l => l.text == friend.Nickname + " Lv.1 (online)");
+    }
+
+    [Fact]
+    public void RemovingAFriendTakesThemOffTheFriendPage()
+    {
+        EnterLobby();
+        using Peer friend = new Peer();
+        AddFriendAndOpenFriendPage(friend);
+        Main_Friend.Instance.DeleteFriend(friend.Usn);
+        BootTests.RunUntil(() => Main_Friend.Instance.uiFriendCount.text == "0");
+        Assert.Empty(Core.Singleton.Get<GameRegistry>().User.friendData[FriendTab.AllFriendList]);
+        Assert.False(Core.Presenter.Get<SFManager>().isOnlineFriend(friend.Usn));
+    }
+
     private static Assets.Scripts.GameNetwork.GameNet Net()
     {
         return Core.Singleton.Get<Assets.Scripts.GameNetwork.GameNet>();

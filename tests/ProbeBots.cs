@@ -23,6 +23,7 @@ public class ProbeBots : IDisposable
         var reg = Core.Singleton.Get<GameRegistry>();
         BootTests.RunUntil(() => Core.ScenePresenter is InGameScene s && s.GameMode != null && s.GameMode.IsGameStart, 40);
         var bots = reg.BattleRoom.Players.FindAll(p => p.IsAI);
+        foreach (var p in reg.BattleRoom.Players) ((CharacterHuman)p.GameCharacter).eActionState = EActionState.Idle;
         bool occ = false, fire = false, tgt = false;
         for (int f = 0; f < 30 * 20; f++)
         {

@@ -256,6 +256,10 @@ namespace GameServer.Web
                     return _StoreList();
                 case 202: // PROTOCOL_CLAN_SEARCH_LIST: clan name, exact
                     return _ClanSearch(args);
+                case 140: // PROTOCOL_GET_LAST_CONNECT_DATE: usn list
+                    return _LastConnectDates(args);
+                case 225: // PROTOCOL_CLAN_SIMPLE_INFOS: usn list
+                    return _ClanSimpleInfos(args);
                 case 40: // PROTOCOL_GET_SEASON_INFO
                     return _Ok(new Dictionary<string, object>
                     {
@@ -273,6 +277,12 @@ namespace GameServer.Web
             {
                 case 219: // PROTOCOL_CLAN_MYCLAN_NAME
                     return _MyClanName(user);
+                case 75: // PROTOCOL_FRIENDLIST: usn, tab
+                    return _FriendList(user, args);
+                case 76: // PROTOCOL_FRIEND_ADD: usn, friend usn, kakao
+                    return _FriendAdd(user, args);
+                case 77: // PROTOCOL_FRIEND_STATE_CHANGE: usn, friend usn, state
+                    return _FriendStateChange(user, args);
                 case 2: // PROTOCOL_USERINFO: usn, season
                     return _Ok(user.UserRow());
                 case 3: // PROTOCOL_CHARACTERINFO

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animator (Unity engine): keeps parameters and layer weights; each state lasts one second and never blends.
+// Stand-in for UnityEngine.Animator (Unity engine): keeps parameters and layer weights; each state lasts one second and never blends; a bool switched on leads the base layer to the state of its name until it is switched off.
 using System;
 using System.Collections.Generic;
 
@@ -20,6 +20,8 @@ namespace UnityEngine
         private Dictionary<int, float> _layerWeights = new Dictionary<int, float>();
         [NonSerialized]
         private Dictionary<int, int> _layerStates = new Dictionary<int, int>();
+        [NonSerialized]
+        private List<string> _boolStates = new List<string>();
         [NonSerialized]
         private float _stateStartTime;
 
@@ -73,6 +75,11 @@ namespace UnityEngine
                 StateChanged();
             }
             _bools[name] = value;
+            _boolStates.Remove(name);
+            if (value)
+            {
+                _boolStates.Add(name);
+            }
         }
 
         public float GetFloat(string name)
@@ -121,7 +128,10 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             int hash;
-            _layerStates.TryGetValue(layerIndex, out hash);
+            if (!_layerStates.TryGetValue(layerIndex, out hash) && layerIndex == 0 && _boolStates.Count > 0)
+            {
+                hash = StringToHash("Base Layer." + _boolStates[_boolStates.Count - 1]);
+            }
             float elapsed = (Time.time - _stateStartTime) * speed;
             return new AnimatorStateInfo(hash, elapsed / StateLength);
         }
