@@ -77,6 +77,19 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
+    public void AHeldFireButtonMakesThePlayersWeaponFire()
+    {
+        StartMatch(page => page.TrainingBtn());
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        BootTests.RunUntil(() => me.waypointCurrent != null && !me.bLockInput);
+
+        GameUI.instance.controller.btnFire.gameObject.SendMessage("OnPress", true);
+        for (int i = 0; i < 60; i++) { PlayerLoop.RunFrame(Frame); if (i % 10 == 0) System.Console.WriteLine("PRB ab=" + (GameUI.instance.controller.btnFire.GetComponent<ActionButton>() != null ? GameUI.instance.controller.btnFire.GetComponent<ActionButton>().bPress.ToString() : "none") + " act=" + GameUI.instance.controller.btnFire.gameObject.activeInHierarchy + " ctl=" + me.Controller.GetType().Name + " in1=" + me.GameInput.Inputs[1].bOn + " st=" + me.eActionState + " ammo=" + me.currentWeapon.iRemainAmmun + " inF=" + me.currentWeapon.InFireState + " en=" + me.bEnableFire + " gi=" + (GameUI.instance.controller != null) + " pause=" + me.Controller.Pause + " skill=" + (me.skillManager != null && me.skillManager.IsInSkillState) + " dis=" + me.bDisableFireInput + " cut=" + me.bMoveByForce); }
+        BootTests.RunUntil(() => me.currentWeapon.iRemainAmmun < me.currentWeapon.iAmmunRound - 1);
+        Assert.Equal(EActionState.Fire, me.eActionState);
+    }
+
+    [Fact]
     public void BotMatchSpawnsNineBotsThatGoToTheirCover()
     {
         StartMatch(page => page.Individual_AIBtn());
@@ -180,6 +193,20 @@ public class MatchTests : IDisposable
 
         GameUI.instance.ExitBtnClick();
         BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene);
+    }
+
+    [Fact]
+    public void BotsFireAtTheEnemyTheyFaceAndHurtIt()
+    {
+        StartMatch(page => page.Individual_AIBtn());
+        Player[] bots = Registry.BattleRoom.Players.FindAll(p => p.IsAI).ToArray();
+
+        // A bot's attack presses the fire input its controller feeds to the character.
+        BootTests.RunUntil(() => Array.Exists(bots, p =>
+        {
+            GameCharacter target = ((MercenaryAIController)p.GameCharacter.Controller).targetChar;
+            return target != null && target.fHealth_s < 160f && p.GameCharacter.currentWeapon.iRemainAmmun < p.GameCharacter.currentWeapon.iAmmunRound;
+        }));
     }
 
     [Fact]
