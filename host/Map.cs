@@ -58,7 +58,8 @@ public static class Map
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
     /// controller, animator, agent, body and hit boxes for head, body and leg; weapons and
     /// projectiles their actor; a stage's ambience its script; the match UI its skill and weapon
-    /// slots, fire button's press, aims, damage text, combo and kill mark; the hit effect and hit sound sets their lists.
+    /// slots, fire button's press, aims, damage text, combo and kill mark; the hit effect and hit
+    /// sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
     {

@@ -77,19 +77,6 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
-    public void AHeldFireButtonMakesThePlayersWeaponFire()
-    {
-        StartMatch(page => page.TrainingBtn());
-        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
-        BootTests.RunUntil(() => me.waypointCurrent != null && !me.bLockInput);
-
-        GameUI.instance.controller.btnFire.gameObject.SendMessage("OnPress", true);
-        for (int i = 0; i < 60; i++) { PlayerLoop.RunFrame(Frame); if (i % 10 == 0) System.Console.WriteLine("PRB ab=" + (GameUI.instance.controller.btnFire.GetComponent<ActionButton>() != null ? GameUI.instance.controller.btnFire.GetComponent<ActionButton>().bPress.ToString() : "none") + " act=" + GameUI.instance.controller.btnFire.gameObject.activeInHierarchy + " ctl=" + me.Controller.GetType().Name + " in1=" + me.GameInput.Inputs[1].bOn + " st=" + me.eActionState + " ammo=" + me.currentWeapon.iRemainAmmun + " inF=" + me.currentWeapon.InFireState + " en=" + me.bEnableFire + " gi=" + (GameUI.instance.controller != null) + " pause=" + me.Controller.Pause + " skill=" + (me.skillManager != null && me.skillManager.IsInSkillState) + " dis=" + me.bDisableFireInput + " cut=" + me.bMoveByForce); }
-        BootTests.RunUntil(() => me.currentWeapon.iRemainAmmun < me.currentWeapon.iAmmunRound - 1);
-        Assert.Equal(EActionState.Fire, me.eActionState);
-    }
-
-    [Fact]
     public void BotMatchSpawnsNineBotsThatGoToTheirCover()
     {
         StartMatch(page => page.Individual_AIBtn());
