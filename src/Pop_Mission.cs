@@ -36,7 +36,16 @@ public class Pop_Mission : PopUpPage
 
 	public void UpdatePage()
 	{
-		Mission_BaseManager manager = MissionCore.instance.Get(eMissionManager.Mission);
+		DrawMissions(missionGrid, eMissionManager.Mission);
+	}
+
+	/// <summary>
+	/// Draws the running missions of one manager into the grid (the mission, event mission and
+	/// weapon record popups show them alike).
+	/// </summary>
+	public static void DrawMissions(LobbyGrid missionGrid, eMissionManager kind)
+	{
+		Mission_BaseManager manager = MissionCore.instance.Get(kind);
 		missionGrid.DeleteAllChild();
 		missionGrid.transform.DetachChildren();
 		foreach (int key in manager.nowList)
