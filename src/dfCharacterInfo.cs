@@ -66,24 +66,9 @@ public class dfCharacterInfo : dfFactoryItemBase, IActorSpawnInterface
 	/// </summary>
 	public GameActor Create(int actorID, int ownerID, uint netID, int Level, int starPoint, Vector3 position, Quaternion rotation)
 	{
-		if (_prefab == null)
-			return null;
-
-		GameObject obj = GameObject.Instantiate(_prefab, position, rotation) as GameObject;
-		GameActor actor = obj != null ? obj.GetComponent<GameActor>() : null;
-		if (actor == null)
-		{
-			if (obj != null)
-				GameObject.Destroy(obj);
-			return null;
-		}
-
-		actor.iActorID = actorID;
-		actor.iOwnerActorID = ownerID;
-		actor.uNetId = netID;
-		actor.iFactoryIndex = iFactoryIndex;
-		actor.iLevel = Level;
-		actor.SetBaseStatus(GetStatus(Level));
+		GameActor actor = CreateActor(_prefab, actorID, ownerID, netID, Level, position, rotation);
+		if (actor != null)
+			actor.SetBaseStatus(GetStatus(Level));
 		return actor;
 	}
 

@@ -36,4 +36,30 @@ public class dfFactoryItemBase : UnityEngine.Object
 	public virtual void OnLoad()
 	{
 	}
+
+	/// <summary>
+	/// A copy of the row's prefab as the actor it carries, with its ids set; null (and no copy
+	/// left) when there is no prefab or it has no GameActor.
+	/// </summary>
+	protected GameActor CreateActor(UnityEngine.GameObject prefab, int actorID, int ownerID, uint netID, int level, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation)
+	{
+		if (prefab == null)
+			return null;
+
+		UnityEngine.GameObject obj = UnityEngine.Object.Instantiate(prefab, position, rotation) as UnityEngine.GameObject;
+		GameActor actor = obj != null ? obj.GetComponent<GameActor>() : null;
+		if (actor == null)
+		{
+			if (obj != null)
+				UnityEngine.Object.Destroy(obj);
+			return null;
+		}
+
+		actor.iActorID = actorID;
+		actor.iOwnerActorID = ownerID;
+		actor.uNetId = netID;
+		actor.iFactoryIndex = iFactoryIndex;
+		actor.iLevel = level;
+		return actor;
+	}
 }

@@ -30,24 +30,7 @@ public class dfGameItemBoxInfo : dfFactoryItemBase, IActorSpawnInterface
 
 	public GameActor Create(int actorID, int ownerID, uint netID, int Level, int starPoint, Vector3 position, Quaternion rotation)
 	{
-		if (_prefab == null)
-			return null;
-
-		GameObject obj = GameObject.Instantiate(_prefab, position, rotation) as GameObject;
-		GameActor actor = obj != null ? obj.GetComponent<GameActor>() : null;
-		if (actor == null)
-		{
-			if (obj != null)
-				GameObject.Destroy(obj);
-			return null;
-		}
-
-		actor.iActorID = actorID;
-		actor.iOwnerActorID = ownerID;
-		actor.uNetId = netID;
-		actor.iFactoryIndex = iFactoryIndex;
-		actor.iLevel = Level;
-		return actor;
+		return CreateActor(_prefab, actorID, ownerID, netID, Level, position, rotation);
 	}
 
 	public ActorInventoryInfo[] GetDefaultInventory()
