@@ -29,7 +29,7 @@ public static class Program
         string line;
         while (!PlayerLoop.QuitRequested && (line = System.Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 continue;
             try
@@ -38,7 +38,10 @@ public static class Program
             }
             catch (Exception e)
             {
-                System.Console.WriteLine("error: " + e.Message);
+                Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                string frame = (inner.StackTrace ?? string.Empty).Split('\n').Select(l => l.Trim())
+                    .FirstOrDefault(l => l.Contains(" in ") && l.Contains("/src/")) ?? string.Empty;
+                System.Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message + (frame.Length > 0 ? " " + frame : string.Empty));
             }
         }
     }
@@ -52,13 +55,19 @@ public static class Program
                 Report();
                 break;
             case "call":
-                // call <Component type> <method> [value]: what a button wired to that handler would do,
-                // the value standing for the one the button passes (e.g. which popup button)
+                // call <Component type> <method> [value ...]: what a button wired to that handler would do,
+                // the values standing for the ones the button passes (e.g. which popup button)
                 Component target = Find(words[1]);
-                int count = words.Length > 3 ? 1 : 0;
+                string[] values = words.Skip(3).ToArray();
+                // A text with spaces goes whole to a last string parameter (a chat line).
                 MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .First(m => m.Name == words[2] && m.GetParameters().Length == count);
-                method.Invoke(target, count == 0 ? null : new[] { Convert.ChangeType(words[3], method.GetParameters()[0].ParameterType) });
+                    .Where(m => m.Name == words[2]).OrderBy(m => m.GetParameters().Length == values.Length ? 0 : 1)
+                    .First(m => m.GetParameters().Length == values.Length || (m.GetParameters().Length > 0
+                        && m.GetParameters().Length < values.Length && m.GetParameters().Last().ParameterType == typeof(string)));
+                int count = method.GetParameters().Length;
+                if (count < values.Length)
+                    values = values.Take(count - 1).Append(string.Join(" ", values.Skip(count - 1))).ToArray();
+                method.Invoke(target, method.GetParameters().Select((p, i) => Value(values[i], p.ParameterType)).ToArray());
                 RunFrames(1);
                 Report();
                 break;
@@ -70,9 +79,15 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                System.Console.WriteLine("commands: frames N | call Component Method [value] | show Component | quit");
+                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | show Component | quit");
                 break;
         }
+    }
+
+    // A typed value as a button's EventDelegate would pass it: enum values by name, numbers, strings, true/false.
+    private static object Value(string text, Type type)
+    {
+        return type.IsEnum ? Enum.Parse(type, text, true) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>
