@@ -11,7 +11,7 @@ using System.Threading;
 
 namespace GameServer
 {
-    public sealed class LobbyServer : IDisposable
+    public sealed partial class LobbyServer : IDisposable
     {
         // Protocol numbers re-declared from the client's protocol lists.
         const ushort GameEnterReq = 1, GameEnterAck = 2, CharInfoReq = 3, EnterNotice = 4, ExitNotice = 6,

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace GameServer.Web
 {
-    public sealed class WebUser
+    public sealed partial class WebUser
     {
         long _nextIsn;
 
