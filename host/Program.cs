@@ -71,6 +71,35 @@ public static class Program
                 RunFrames(1);
                 Report();
                 break;
+            case "drag":
+                // drag X1 Y1 X2 Y2 [frames]: a finger pressed at the first screen point, moved to the second over
+                // the frames (10 if not given) and lifted
+                Drag(new Vector2(float.Parse(words[1]), float.Parse(words[2])), new Vector2(float.Parse(words[3]), float.Parse(words[4])),
+                    words.Length > 5 ? int.Parse(words[5]) : 10);
+                Report();
+                break;
+            case "key":
+                // key KeyCode: the key held for one frame (Escape stands for the back key)
+                Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                RunFrames(1);
+                Input.SetKey(KeyCode.None);
+                Report();
+                break;
+            case "pause":
+                // pause SECONDS: the app goes to the background, stays there that long (no frames) and comes back
+                PlayerLoop.Broadcast("OnApplicationPause", true);
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(words[1])));
+                PlayerLoop.Broadcast("OnApplicationPause", false);
+                RunFrames(1);
+                Report();
+                break;
+            case "add":
+                // add ObjectName ScriptType: the script added to that object (made if none), as in the editor
+                GameObject holder = GameObject.Find(words[1]) ?? new GameObject(words[1]);
+                holder.AddComponent(typeof(GameRegistry).Assembly.GetTypes().First(t => t.Name == words[2]));
+                RunFrames(1);
+                Report();
+                break;
             case "show":
                 Show(Find(words[1]));
                 break;
@@ -79,7 +108,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | show Component | quit");
+                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | pause SECONDS | add ObjectName ScriptType | show Component | quit");
                 break;
         }
     }
@@ -104,6 +133,20 @@ public static class Program
             if (ahead > 0)
                 System.Threading.Thread.Sleep(ahead);
         }
+    }
+
+    private static void Drag(Vector2 from, Vector2 to, int frames)
+    {
+        Vector2 last = from;
+        for (int i = 0; i <= frames + 1; i++)
+        {
+            Vector2 at = Vector2.Lerp(from, to, (float)i / frames);
+            TouchPhase phase = i == 0 ? TouchPhase.Began : i > frames ? TouchPhase.Ended : TouchPhase.Moved;
+            Input.SetTouches(new Touch { fingerId = 0, position = at, deltaPosition = at - last, deltaTime = FrameTime, tapCount = 1, phase = phase });
+            last = at;
+            RunFrames(1);
+        }
+        Input.SetTouches();
     }
 
     private static Component Find(string typeName)

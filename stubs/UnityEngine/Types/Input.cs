@@ -1,36 +1,57 @@
-// Stand-in for UnityEngine.Input and Touch (Unity engine): a device on which nothing is pressed or touched.
+// Stand-in for UnityEngine.Input and Touch (Unity engine): a device whose touches and keys are those the host
+// sets for the frames it runs (none unless set). As on a device, the first touch also stands for the mouse.
 namespace UnityEngine
 {
     public static class Input
     {
+        private static Touch[] _touches = new Touch[0];
+        private static KeyCode _key = KeyCode.None;
+
+        /// <summary>The host's touches for the frames it runs next.</summary>
+        public static void SetTouches(params Touch[] touches)
+        {
+            _touches = touches;
+        }
+
+        /// <summary>The key the host presses for the frame it runs next (None: no key).</summary>
+        public static void SetKey(KeyCode key)
+        {
+            _key = key;
+        }
+
+        public static KeyCode Key
+        {
+            get { return _key; }
+        }
+
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return _touches.Length > 0 ? (Vector3)_touches[0].position : Vector3.zero; }
         }
 
         public static int touchCount
         {
-            get { return 0; }
+            get { return _touches.Length; }
         }
 
         public static bool anyKey
         {
-            get { return false; }
+            get { return _key != KeyCode.None || _touches.Length > 0; }
         }
 
         public static Touch GetTouch(int index)
         {
-            return new Touch();
+            return _touches[index];
         }
 
         public static bool GetKey(KeyCode key)
         {
-            return false;
+            return key != KeyCode.None && key == _key;
         }
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return false;
+            return GetKey(key);
         }
 
         public static bool GetKeyUp(KeyCode key)
@@ -40,17 +61,17 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button)
         {
-            return false;
+            return button == 0 && _touches.Length > 0 && _touches[0].phase != TouchPhase.Ended;
         }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return false;
+            return button == 0 && _touches.Length > 0 && _touches[0].phase == TouchPhase.Began;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return false;
+            return button == 0 && _touches.Length > 0 && _touches[0].phase == TouchPhase.Ended;
         }
 
         public static float GetAxis(string axisName)
