@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The input slots a controller fills for its character, one per EInputCommand. Player controls and
-/// AI controllers set them; the character reads and clears them.
+/// AI controllers set them; the character reads them.
 /// </summary>
 public class GameInput : MonoBehaviour
 {
@@ -42,7 +42,9 @@ public class GameInput : MonoBehaviour
 		fInputSensitivity = sensitivity;
 	}
 
-	private void LateUpdate()
+	// The player's controller clears the buttons before it reads the controls again, so that a held
+	// button stays set through the characters' updates of the frame after.
+	public void ClearButtons()
 	{
 		if (!bClearActionButton)
 			return;

@@ -4,8 +4,7 @@ using UnityEngine;
 /// The local player's controller. Every frame it turns the held touch controls into the
 /// character's input (fire, the move button of a direction, fast back, the bomb button, a drag
 /// for turning) and hands every pressed command to the character, and the reload button's
-/// command with them. Commands set on the input by other code are handed on the same way; the
-/// input clears itself after the frame.
+/// command with them. The input is cleared before the controls are read again.
 /// </summary>
 public class PlayerController : Controller
 {
@@ -28,10 +27,11 @@ public class PlayerController : Controller
 
 	private void Update()
 	{
-		if (controlledCharacter == null || Pause || controlledCharacter.IsDead())
+		if (controlledCharacter == null || controlledCharacter.GameInput == null)
 			return;
 		GameInput input = controlledCharacter.GameInput;
-		if (input == null || input.Inputs == null)
+		input.ClearButtons();
+		if (Pause || controlledCharacter.IsDead())
 			return;
 		if (GameUI.instance != null && GameUI.instance.controller != null)
 			ReadControls(GameUI.instance.controller, input);
