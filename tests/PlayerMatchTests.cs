@@ -72,4 +72,47 @@ public class PlayerMatchTests : IDisposable
         PlayerLoop.RunFrames(10, Frame);
         Assert.Equal(health, (float)bot.fHealth_s);
     }
+
+    // The bot shoots the player's head until the player dies.
+    private static CharacterHuman KillMe(CharacterHuman bot)
+    {
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        Vector3 head = me.transform.Find("Bip01 Head").GetComponent<Collider>().bounds.center;
+        while (!me.IsDead())
+            bot.currentWeapon.InstantFire(head + me.forward, head);
+        return me;
+    }
+
+    [Fact]
+    public void ReviveButtonBuysTheReviveItemWithJewelsAndRevivesAtOnce()
+    {
+        CharacterHuman me = KillMe(StartBotMatch());
+        GameServer.Web.WebUser account = BootTests.Web.FindUser(Registry.User.USN);
+        // The jewels as a lobby refresh would have brought them.
+        account.Jewel = 150;
+        Registry.User.JEWEL = 150;
+        float deadAt = Time.time;
+
+        GameUI.instance.OnClick_Resurrect();
+        BootTests.RunUntil(() => !me.IsDead());
+
+        Assert.True(Time.time - deadAt < 4f);
+        Assert.Equal(50, account.Jewel);
+        Assert.Equal(50L, (long)Registry.User.JEWEL);
+    }
+
+    [Fact]
+    public void ReviveWithoutEnoughJewelsIsRefusedAndThePlayerWaitsForTheTimer()
+    {
+        CharacterHuman me = KillMe(StartBotMatch());
+        GameServer.Web.WebUser account = BootTests.Web.FindUser(Registry.User.USN);
+        account.Jewel = 99;
+        float deadAt = Time.time;
+
+        GameUI.instance.OnClick_Resurrect();
+        BootTests.RunUntil(() => !me.IsDead());
+
+        Assert.InRange(Time.time - deadAt, 4.9f, 5.5f);
+        Assert.Equal(99, account.Jewel);
+    }
 }

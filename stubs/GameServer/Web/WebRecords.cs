@@ -252,6 +252,8 @@ namespace GameServer.Web
             new StoreRow("RR05552", 1, "C", 1100, "jewel_pouch"),
             new StoreRow("FZ010001", 5, "G", 200, ""),
             new StoreRow("FZ010001", 1, "J", 50, ""),
+            new StoreRow("FR06121", 1, "J", 100, ""),
+            new StoreRow("FR06122", 1, "J", 100, ""),
         };
 
         // The client's code of the Android store (GLOBAL.MARKET.MARKET_CODE_ANDROID).
