@@ -1,7 +1,9 @@
 // The host's part of a map scene file and of the match's prefabs: what the level holds (the match
 // info, the level info, the team starts, the waypoints) and what the character, weapon, projectile,
 // effect and match UI prefabs carry.
+using System.Collections.Generic;
 using System.Reflection;
+using Assets.Scripts.Cores;
 using Assets.Scripts.InGame.Effect;
 using UnityEngine;
 
@@ -56,10 +58,10 @@ public static class Map
 
     /// <summary>
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
-    /// controller, animator, agent, body and hit boxes for head, body and leg; weapons and
+    /// controller, animator with its clips' events, agent, body and hit boxes for head, body and leg; weapons and
     /// projectiles their actor; a stage's ambience its script; the match UI its skill and weapon
-    /// slots, fire button's press, aims, damage text, combo and kill mark; the hit effect and hit
-    /// sound sets their lists.
+    /// slots, the press of its fire, move, reload, weapon change and skill buttons, aims, damage
+    /// text, combo and kill mark; the hit effect and hit sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
     {
@@ -68,7 +70,10 @@ public static class Map
             CharacterController body = prefab.AddComponent<CharacterController>();
             body.height = 1.8f;
             body.center = new Vector3(0f, 0.9f, 0f);
-            prefab.AddComponent<Animator>();
+            Animator animator = prefab.AddComponent<Animator>();
+            // The clips' events: the reload refills and the weapon change swaps halfway through.
+            animator.AddClipEvent("Base Layer.Reload", 0.5f, "OnAnimEvent", "Reload");
+            animator.AddClipEvent("Base Layer.ChangeWeapon", 0.5f, "OnAnimEvent", "ChangeWeapon");
             prefab.AddComponent<NavMeshAgent>();
             CharacterHuman human = prefab.AddComponent<CharacterHuman>();
             human.skinRenderer = new[] { Widget<SkinnedMeshRenderer>("Body", prefab) };
@@ -81,7 +86,12 @@ public static class Map
         else if (path.StartsWith("Loads/Weapons/"))
         {
             prefab.AddComponent<MeshRenderer>();
-            prefab.AddComponent<Weapon>();
+            Weapon weapon = prefab.AddComponent<Weapon>();
+            // The weapons whose row names a projectile fire it.
+            List<dfWeaponInfo> rows = new List<dfWeaponInfo>();
+            Core.Presenter.Get<GameFactory>().GetFactoryItems(ref rows);
+            if (rows.Exists(row => row.objPrefabName == prefab.name && row.iProjectileIndex != -1))
+                weapon.eFireType = Weapon.EFireType.Projectile;
             Unfill(prefab);
         }
         else if (path.Contains("/Projectiles/"))
@@ -107,7 +117,19 @@ public static class Map
             dynamic.objDamageText = PlayerLoop.CreatePrefab("DamageText");
             dynamic.objDamageText.AddComponent<DynamicText>();
             ui.objCombo.AddComponent<ComboUI>();
-            ui.controller.btnFire.gameObject.AddComponent<ActionButton>();
+            ControlType controls = ui.controller;
+            controls.btnFire.gameObject.AddComponent<ActionButton>();
+            // The move buttons by direction (forward, left, right, back), each with its glow.
+            controls.btnMove = new UIButton[4];
+            controls.objMoveEff = new GameObject[4];
+            for (int i = 0; i < controls.btnMove.Length; i++)
+            {
+                controls.btnMove[i] = Widget<UIButton>("Move" + i, controls.gameObject);
+                controls.btnMove[i].gameObject.AddComponent<ActionButton>();
+                controls.objMoveEff[i] = Widget<UISprite>("MoveEff" + i, controls.gameObject).gameObject;
+            }
+            controls.objReload.AddComponent<ActionButton>();
+            ui.uiChangeWeapon.gameObject.AddComponent<ActionButton>();
             GameObject killMark = ui.objKillMark;
             killMark.AddComponent<UISprite>();
             killMark.AddComponent<TweenHelper>();
@@ -133,6 +155,7 @@ public static class Map
         slot.uiSkillCount = Widget<UISprite>("Count", slot.objSlot);
         slot.uiSkillCountEx = Widget<UILabel>("CountEx", slot.objSlot);
         slot.uiSkillBtn = Widget<UIButton>("Button", slot.objSlot);
+        slot.uiSkillBtn.gameObject.AddComponent<ActionButton>();
         slot.uiSkillCooltime = Widget<UISprite>("Cooltime", slot.objSlot);
         return slot;
     }

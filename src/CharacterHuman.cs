@@ -812,6 +812,10 @@ public class CharacterHuman : GameCharacter
         {
             _OnActionUpdateReload();
         }
+        else if (eActionState == EActionState.ChangeWeapon)
+        {
+            _OnActionUpdateChangeWeapon();
+        }
         else if (eActionState == EActionState.Interaction)
         {
         }

@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The local player's controller. Every frame it turns the held touch controls into the
-/// character's input (fire, the move button of a direction, fast back, the bomb button, a drag
-/// for turning) and hands every pressed command to the character, and the reload button's
-/// command with them. The input is cleared before the controls are read again.
+/// character's input (fire, weapon change, a skill slot, the move button of a direction, fast
+/// back, the bomb button, a drag for turning) and hands every pressed command to the character,
+/// and the reload button's command with them. The input is cleared before the controls are read again.
 /// </summary>
 public class PlayerController : Controller
 {
@@ -34,7 +34,7 @@ public class PlayerController : Controller
 		if (Pause || controlledCharacter.IsDead())
 			return;
 		if (GameUI.instance != null && GameUI.instance.controller != null)
-			ReadControls(GameUI.instance.controller, input);
+			ReadControls(GameUI.instance, input);
 		ReadDrag(input);
 		for (int i = 0; i < input.Inputs.Length; ++i)
 		{
@@ -51,10 +51,23 @@ public class PlayerController : Controller
 		return button != null && button.bPress;
 	}
 
-	private void ReadControls(ControlType controls, GameInput input)
+	private void ReadControls(GameUI ui, GameInput input)
 	{
+		ControlType controls = ui.controller;
 		if (IsPressed(controls.btnFire))
 			input.SetButton(EInputCommand.Fire1, true);
+		if (IsPressed(ui.uiChangeWeapon))
+			input.SetButton(EInputCommand.ChangeWeapon, true);
+		// A skill slot's index is the skill's index in the character's skill list.
+		for (int i = 0; ui.uiSkillSlot != null && i < ui.uiSkillSlot.Length; ++i)
+		{
+			UIButton skillButton = ui.uiSkillSlot[i].uiSkillBtn;
+			if (skillButton == null || !skillButton.isEnabled || !IsPressed(skillButton))
+				continue;
+			input.Inputs[(int)EInputCommand.SkillUse].bOn = true;
+			input.Inputs[(int)EInputCommand.SkillUse].iValue = i;
+			break;
+		}
 		if (controls.btnMove != null)
 		{
 			// The button's index is the direction code: 0 forward, 1 left, 2 right, 3 back.

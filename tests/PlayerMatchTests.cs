@@ -115,4 +115,42 @@ public class PlayerMatchTests : IDisposable
         Assert.InRange(Time.time - deadAt, 4.9f, 5.5f);
         Assert.Equal(99, account.Jewel);
     }
+
+    [Fact]
+    public void ReloadButtonRefillsTheMagazineAndTheWeaponButtonSwapsWeapons()
+    {
+        StartBotMatch();
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        Weapon first = me.currentWeapon;
+        first.iRemainAmmun = 3;
+
+        Press(GameUI.instance.controller.objReload.transform, true);
+        BootTests.RunUntil(() => me.eActionState == EActionState.Reload);
+        Press(GameUI.instance.controller.objReload.transform, false);
+        BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
+        Assert.Equal(first.iAmmunRound, first.iRemainAmmun);
+
+        Press(GameUI.instance.uiChangeWeapon, true);
+        BootTests.RunUntil(() => me.eActionState == EActionState.ChangeWeapon);
+        Press(GameUI.instance.uiChangeWeapon, false);
+        BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
+        Assert.NotSame(first, me.currentWeapon);
+    }
+
+    [Fact]
+    public void MoveButtonTakesThePlayerToTheNextCover()
+    {
+        StartBotMatch();
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        WayPoint start = me.waypointCurrent;
+        int direction = Array.FindIndex(GameUI.instance.controller.btnMove, b => b.isEnabled);
+        Assert.True(direction >= 0);
+
+        Press(GameUI.instance.controller.btnMove[direction], true);
+        BootTests.RunUntil(() => me.eMovingState == EMovingState.MoveWayPoint);
+        Press(GameUI.instance.controller.btnMove[direction], false);
+        BootTests.RunUntil(() => me.eMovingState == EMovingState.CoverMove);
+        Assert.NotSame(start, me.waypointCurrent);
+        Assert.Equal(me.waypointCurrent.position, me.position);
+    }
 }

@@ -40,6 +40,7 @@ namespace UnityEngine
                 Coroutines.Resume(false);
                 Invokes.Run();
                 NavMeshAgent.Step(deltaTime);
+                Animator.Step();
                 CallOnBehaviours("LateUpdate");
                 Coroutines.Resume(true);
                 RunPendingDestroys();

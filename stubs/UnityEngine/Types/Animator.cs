@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animator (Unity engine): keeps parameters and layer weights; each state lasts one second and never blends; a bool switched on leads the base layer to the state of its name until it is switched off.
+// Stand-in for UnityEngine.Animator (Unity engine): keeps parameters and layer weights; each state lasts one second and never blends; a bool switched on leads the base layer to the state of its name until it is switched off; a state's clip events (set by AddClipEvent, as the clip asset holds them) are sent once each time the state plays past them.
 using System;
 using System.Collections.Generic;
 
@@ -24,6 +24,19 @@ namespace UnityEngine
         private List<string> _boolStates = new List<string>();
         [NonSerialized]
         private float _stateStartTime;
+        private List<ClipEvent> _clipEvents = new List<ClipEvent>();
+        [NonSerialized]
+        private Dictionary<int, int> _eventStates = new Dictionary<int, int>();
+        [NonSerialized]
+        private HashSet<ClipEvent> _eventsSent = new HashSet<ClipEvent>();
+
+        private sealed class ClipEvent
+        {
+            public int StateHash;
+            public float NormalizedTime;
+            public string Function;
+            public string Parameter;
+        }
 
         public bool applyRootMotion { get; set; }
 
@@ -168,6 +181,49 @@ namespace UnityEngine
 
         public void SetIKRotationWeight(AvatarIKGoal goal, float value)
         {
+        }
+
+        // Stand-in only: an event of the clip that the state (its full path, e.g. "Base Layer.Reload") plays.
+        public void AddClipEvent(string statePath, float normalizedTime, string function, string parameter)
+        {
+            _clipEvents.Add(new ClipEvent { StateHash = StringToHash(statePath), NormalizedTime = normalizedTime, Function = function, Parameter = parameter });
+        }
+
+        // Each frame after Update: the clip events that the enabled animators' current states have reached.
+        internal static void Step()
+        {
+            foreach (Animator animator in Object.FindObjectsOfType<Animator>())
+            {
+                if (animator.enabled && animator._clipEvents.Count > 0)
+                {
+                    animator.SendClipEvents(0);
+                    foreach (int layer in new List<int>(animator._layerStates.Keys))
+                    {
+                        if (layer != 0)
+                        {
+                            animator.SendClipEvents(layer);
+                        }
+                    }
+                }
+            }
+        }
+
+        private void SendClipEvents(int layer)
+        {
+            AnimatorStateInfo info = GetCurrentAnimatorStateInfo(layer);
+            int previous;
+            if (!_eventStates.TryGetValue(layer, out previous) || previous != info.nameHash)
+            {
+                _eventStates[layer] = info.nameHash;
+                _eventsSent.RemoveWhere(e => e.StateHash == previous);
+            }
+            foreach (ClipEvent clipEvent in _clipEvents.ToArray())
+            {
+                if (clipEvent.StateHash == info.nameHash && clipEvent.NormalizedTime <= info.normalizedTime && _eventsSent.Add(clipEvent))
+                {
+                    gameObject.SendMessage(clipEvent.Function, clipEvent.Parameter, SendMessageOptions.DontRequireReceiver);
+                }
+            }
         }
 
         private void StateChanged()
