@@ -58,10 +58,11 @@ public static class Map
 
     /// <summary>
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
-    /// controller, animator with its clips' events, agent, body and hit boxes for head, body and leg; weapons and
-    /// projectiles their actor; a stage's ambience its script; the match UI its skill and weapon
-    /// slots, the press of its fire, move, reload, weapon change and skill buttons, aims, damage
-    /// text, combo and kill mark; the hit effect and hit sound sets their lists.
+    /// controller, animator with its clips' events, agent, body, hands and hit boxes for head, body
+    /// and leg; weapons and projectiles their actor, the grenade its burst; a stage's ambience its
+    /// script; the match UI its skill and weapon slots, the press of its fire, move, reload, weapon
+    /// change and skill buttons, aims, damage text, combo and kill mark; the hit effect and hit
+    /// sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
     {
@@ -71,9 +72,14 @@ public static class Map
             body.height = 1.8f;
             body.center = new Vector3(0f, 0.9f, 0f);
             Animator animator = prefab.AddComponent<Animator>();
-            // The clips' events: the reload refills and the weapon change swaps halfway through.
+            // The clips' events: taking cover ends by clearing its flag; the reload refills and the
+            // weapon change swaps halfway through; the upper body's throw makes the grenade in the
+            // hand, then lets it go.
+            animator.AddClipEvent("Base Layer.Cover", 1f, "OnAnimEvent", "CoverFlagReset");
             animator.AddClipEvent("Base Layer.Reload", 0.5f, "OnAnimEvent", "Reload");
             animator.AddClipEvent("Base Layer.ChangeWeapon", 0.5f, "OnAnimEvent", "ChangeWeapon");
+            animator.AddClipEvent("Throw", 0.2f, "OnAnimEvent", "CreateGrenade");
+            animator.AddClipEvent("Throw", 0.6f, "OnAnimEvent", "ThrowGrenade");
             prefab.AddComponent<NavMeshAgent>();
             CharacterHuman human = prefab.AddComponent<CharacterHuman>();
             human.skinRenderer = new[] { Widget<SkinnedMeshRenderer>("Body", prefab) };
@@ -81,6 +87,12 @@ public static class Map
             HitBox(prefab, "Bip01 Head", new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
             HitBox(prefab, "Bip01 Spine", new Vector3(0f, 1.1f, 0f), new Vector3(0.5f, 0.7f, 0.3f));
             HitBox(prefab, "Bip01 L Thigh", new Vector3(0f, 0.45f, 0f), new Vector3(0.4f, 0.9f, 0.3f));
+            foreach (string hand in new[] { "Bip01 R Hand", "Bip01 L Hand" })
+            {
+                Transform bone = new GameObject(hand).transform;
+                bone.SetParent(prefab.transform, false);
+                bone.localPosition = new Vector3(hand.Contains(" R ") ? 0.3f : -0.3f, 1.2f, 0.3f);
+            }
             Unfill(prefab);
         }
         else if (path.StartsWith("Loads/Weapons/"))
@@ -92,6 +104,17 @@ public static class Map
             Core.Presenter.Get<GameFactory>().GetFactoryItems(ref rows);
             if (rows.Exists(row => row.objPrefabName == prefab.name && row.iProjectileIndex != -1))
                 weapon.eFireType = Weapon.EFireType.Projectile;
+            Unfill(prefab);
+        }
+        else if (path.EndsWith("/Proj_Grenade"))
+        {
+            // A grenade bursts over 5 m, the closer the harder.
+            Grenade grenade = prefab.AddComponent<Grenade>();
+            grenade.ColliderObj = prefab.AddComponent<SphereCollider>();
+            grenade.eProjectileType = EProjectileType.Grenade;
+            grenade.splashDamageEnable = true;
+            grenade.fRange = 5f;
+            grenade.splashDamageCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
             Unfill(prefab);
         }
         else if (path.Contains("/Projectiles/"))

@@ -35,9 +35,19 @@ public class PlayerMatchTests : IDisposable
     // at their cover, then pauses the bots; returns that bot.
     private static CharacterHuman StartBotMatch()
     {
+        ToLobby();
+        return StartBotMatchFromLobby();
+    }
+
+    private static void ToLobby()
+    {
         BootTests.Web.NewUserTutorialIndex = 99999;
         BootTests.StartGame();
         BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby, 40);
+    }
+
+    private static CharacterHuman StartBotMatchFromLobby()
+    {
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, 0);
         PlayerLoop.RunFrame(Frame);
         MultiPvP.instance.Individual_AIBtn();
@@ -152,5 +162,56 @@ public class PlayerMatchTests : IDisposable
         BootTests.RunUntil(() => me.eMovingState == EMovingState.CoverMove);
         Assert.NotSame(start, me.waypointCurrent);
         Assert.Equal(me.waypointCurrent.position, me.position);
+    }
+
+    [Fact]
+    public void SkillButtonThrowsTheEquippedGrenadeWhichBurstsAmongTheBots()
+    {
+        // The grenade (a new player holds five) goes into the first skill slot in the lobby.
+        ToLobby();
+        SFManager sf = Core.Presenter.Get<SFManager>();
+        bool saved = false;
+        sf.StartCoroutine(sf.SaveSkillEquipInfo(0, GLOBAL.ITEMCODE_GRENADE, string.Empty, string.Empty, ok => saved = ok));
+        BootTests.RunUntil(() => saved);
+        StartBotMatchFromLobby();
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        Assert.IsType<dfSkillThrow>(me.skillManager.GetSkillByIndex(0));
+        // The nearest bot out of the burst's 5 m from the player.
+        BootTests.RunUntil(() => Registry.BattleRoom.Players.TrueForAll(p => p.GameCharacter.eMovingState == EMovingState.CoverMove));
+        Player[] bots = Registry.BattleRoom.Players.FindAll(p => p.IsAI && Vector3.Distance(p.GameCharacter.position, me.position) > 6f).ToArray();
+        Array.Sort(bots, (a, b) => Vector3.Distance(a.GameCharacter.position, me.position).CompareTo(Vector3.Distance(b.GameCharacter.position, me.position)));
+        CharacterHuman bot = (CharacterHuman)bots[0].GameCharacter;
+        me.RotateViewLookAt(bot.position, true, false);
+
+        // Pressed, the button starts the throw; the fire button lets the grenade go.
+        Press(GameUI.instance.uiSkillSlot[0].uiSkillBtn, true);
+        BootTests.RunUntil(() => me.grenadeObj != null);
+        Press(GameUI.instance.uiSkillSlot[0].uiSkillBtn, false);
+        Press(GameUI.instance.controller.btnFire, true);
+        PlayerLoop.RunFrame(Frame);
+        Press(GameUI.instance.controller.btnFire, false);
+        BootTests.RunUntil(() => me.grenadeObj.bExploded);
+
+        Assert.True(bot.fHealth_s < 160f);
+        Assert.Equal(4, me.skillManager.GetSkillByIndex(0).UsableCount);
+    }
+
+    [Fact]
+    public void WeaponWhoseRowNamesAProjectileFiresRoundsThatFlyToTheBot()
+    {
+        CharacterHuman bot = StartBotMatch();
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        Press(GameUI.instance.uiChangeWeapon, true);
+        BootTests.RunUntil(() => me.eActionState == EActionState.ChangeWeapon);
+        Press(GameUI.instance.uiChangeWeapon, false);
+        BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
+        Assert.Equal(1101, me.currentWeapon.iFactoryIndex);
+        me.RotateViewLookAt(bot.transform.Find("Bip01 Spine").GetComponent<Collider>().bounds.center, true, false);
+
+        // Its rounds fly before they hit.
+        Press(GameUI.instance.controller.btnFire, true);
+        BootTests.RunUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<Projectile>(), p => p.OwnerActor == me));
+        Assert.Equal(160f, (float)bot.fHealth_s);
+        BootTests.RunUntil(() => bot.fHealth_s < 160f);
     }
 }

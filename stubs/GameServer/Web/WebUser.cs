@@ -21,6 +21,9 @@ namespace GameServer.Web
             Weapons.Add(new Owned(++_nextIsn, "AR00501", 1));
             Weapons.Add(new Owned(++_nextIsn, "AS01101", 1));
             Items.Add(new Owned(++_nextIsn, "FP05501", 3));
+            // The grenades the client equips for a new character and in the tutorial.
+            Items.Add(new Owned(++_nextIsn, "KZ200001", 5));
+            Items.Add(new Owned(++_nextIsn, "KZ200002", 5));
             // A welcome mail with two Gold Boxes.
             AddMail("FP05501", 2);
         }

@@ -157,6 +157,7 @@ namespace UnityEngine
         public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1)
         {
             _layerStates[layer < 0 ? 0 : layer] = stateNameHash;
+            _eventsSent.RemoveWhere(e => e.StateHash == stateNameHash);
             StateChanged();
         }
 

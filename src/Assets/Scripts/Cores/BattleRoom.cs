@@ -48,7 +48,9 @@ namespace Assets.Scripts.Cores
 			GameRegistry registry = Core.Singleton.Get<GameRegistry>();
 			User user = registry.User;
 			LobbyPlayer lobbyPlayer = registry.GetLobbyPlayer(user.lSelectedCharacterISN) ?? registry.GetLobbyPlayer(UserSlotType.Master);
-			Player player = _CreatePlayer(lobbyPlayer.EquipData.Clone(), netID, nickName, teamID, seatIndex, level, guildName, guildMark);
+			// The lobby character's equipment itself: a skill equipped after the room was made (the
+			// tutorial's) goes into the match.
+			Player player = _CreatePlayer(lobbyPlayer.EquipData, netID, nickName, teamID, seatIndex, level, guildName, guildMark);
 			player.IsAI = bAI;
 			player.SlotType = bAI ? UserSlotType.AI_Player : UserSlotType.Master;
 			player.CharInven = new CharacterInven();
