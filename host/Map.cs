@@ -60,8 +60,8 @@ public static class Map
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
     /// controller, animator with its clips' events, agent, body, hands and hit boxes for head, body
     /// and leg; weapons and projectiles their actor, the grenade its burst; a stage's ambience its
-    /// script; the match UI its skill and weapon slots, the press of its fire, move, reload, weapon
-    /// change and skill buttons, aims, damage text, combo and kill mark; the hit effect and hit
+    /// script; the match UI its skill, gun skill and weapon slots, the press of its fire, move,
+    /// reload, weapon change and skill buttons, aims, damage text, combo and kill mark; the hit effect and hit
     /// sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
@@ -132,6 +132,12 @@ public static class Map
             ui.uiSkillSlot = new GameUI.SkillSlot[3];
             for (int i = 0; i < ui.uiSkillSlot.Length; i++)
                 ui.uiSkillSlot[i] = SkillSlot(ui.transform, i);
+            GameObject gunSkill = Widget<UIButton>("GunSkillSlot", prefab).gameObject;
+            gunSkill.AddComponent<ActionButton>();
+            Widget<UISprite>("Icon", gunSkill);
+            Widget<UISprite>("Skill_Ready", gunSkill);
+            Widget<UISprite>("Skill_Gage", gunSkill);
+            ui.uiGunSkillSlot = new GameUI.UI_GunSkillSlot { mainGO = gunSkill };
             ui.uiWeaponSlot = new[] { Widget<InGameWeaponSlot>("WeaponSlot0", prefab), Widget<InGameWeaponSlot>("WeaponSlot1", prefab) };
             DynamicUI dynamic = Widget<DynamicUI>("DynamicUI", prefab);
             dynamic.objAim = new GameObject[System.Enum.GetValues(typeof(EAimType)).Length];

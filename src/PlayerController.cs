@@ -1,9 +1,10 @@
+using Assets.Scripts.Cores;
 using UnityEngine;
 
 /// <summary>
 /// The local player's controller. Every frame it turns the held touch controls into the
-/// character's input (fire, weapon change, a skill slot, the move button of a direction, fast
-/// back, the bomb button, a drag for turning) and hands every pressed command to the character,
+/// character's input (fire, weapon change, a skill slot, the gun skill, the move button of a
+/// direction, fast back, the bomb button, a drag for turning) and hands every pressed command to the character,
 /// and the reload button's command with them. The input is cleared before the controls are read again.
 /// </summary>
 public class PlayerController : Controller
@@ -68,6 +69,8 @@ public class PlayerController : Controller
 			input.Inputs[(int)EInputCommand.SkillUse].iValue = i;
 			break;
 		}
+		if (ui.uiGunSkillSlot != null && IsPressed(ui.uiGunSkillSlot.btn_Normal))
+			UseGunSkill(input);
 		if (controls.btnMove != null)
 		{
 			// The button's index is the direction code: 0 forward, 1 left, 2 right, 3 back.
@@ -86,6 +89,21 @@ public class PlayerController : Controller
 			input.SetButton(EInputCommand.Interaction, true);
 		if (controls.objReload != null && IsPressed(controls.objReload.transform))
 			controlledCharacter.OnInput(EInputCommand.None, _reloadCommand);
+	}
+
+	// The gun skill button uses the current weapon's gun skill; gun skills follow the slot skills.
+	private void UseGunSkill(GameInput input)
+	{
+		dfSkillManager skills = controlledCharacter.skillManager;
+		dfWeaponInfo weapon = controlledCharacter.currentWeapon != null ? Core.Presenter.Get<GameFactory>().GetFactoryItem<dfWeaponInfo>(controlledCharacter.currentWeapon.iFactoryIndex) : null;
+		for (int i = skills.skillCount; weapon != null && i < skills.skillCount + skills.gunSkillCount; ++i)
+		{
+			if (skills.GetSkillByIndex(i).iFactoryIndex != weapon.gunSkillInfo.skillFactoryIndex)
+				continue;
+			input.Inputs[(int)EInputCommand.SkillUse].bOn = true;
+			input.Inputs[(int)EInputCommand.SkillUse].iValue = i;
+			return;
+		}
 	}
 
 	// A finger that is not on a button turns the character by how far it moved this frame.

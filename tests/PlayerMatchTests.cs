@@ -214,4 +214,29 @@ public class PlayerMatchTests : IDisposable
         Assert.Equal(160f, (float)bot.fHealth_s);
         BootTests.RunUntil(() => bot.fHealth_s < 160f);
     }
+
+    [Fact]
+    public void GunSkillButtonUsesTheWeaponsGunSkillOnceHitsFillTheGauge()
+    {
+        CharacterHuman bot = StartBotMatch();
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        Press(GameUI.instance.uiGunSkillSlot.btn_Normal, true);
+        PlayerLoop.RunFrames(5, Frame);
+        Assert.False(me.skillManager.IsInSkillState);
+        Press(GameUI.instance.uiGunSkillSlot.btn_Normal, false);
+
+        // Each hit the player deals adds to the gauge.
+        Vector3 head = bot.transform.Find("Bip01 Head").GetComponent<Collider>().bounds.center;
+        me.currentWeapon.InstantFire(head + bot.forward, head);
+        Assert.True(me.gunSkillManager.GunSkillGage > 0f);
+        me.gunSkillManager.SetGunSkillGage(1f);
+        PlayerLoop.RunFrame(Frame);
+        Assert.True(GameUI.instance.uiGunSkillSlot.skillReady.activeSelf);
+
+        Press(GameUI.instance.uiGunSkillSlot.btn_Normal, true);
+        BootTests.RunUntil(() => me.skillManager.IsInSkillState);
+        Press(GameUI.instance.uiGunSkillSlot.btn_Normal, false);
+        Assert.Equal(201, me.skillManager.currentSkill.iFactoryIndex);
+        Assert.Equal(0f, (float)me.gunSkillManager.GunSkillGage);
+    }
 }
