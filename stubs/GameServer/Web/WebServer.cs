@@ -254,6 +254,9 @@ namespace GameServer.Web
                     return _EventMissionList();
                 case 93: // PROTOCOL_GET_STORELIST: view type
                     return _StoreList();
+                case 207: case 208: case 209: case 210: case 211: case 212: case 213: case 214: case 215: case 216:
+                case 217: case 218: case 220: case 222: case 223: case 226: case 227: case 228: // PROTOCOL_CLAN_*: clan id second
+                    return _ClanIdProtocol(protocol, args);
                 case 202: // PROTOCOL_CLAN_SEARCH_LIST: clan name, exact
                     return _ClanSearch(args);
                 case 140: // PROTOCOL_GET_LAST_CONNECT_DATE: usn list
@@ -275,6 +278,8 @@ namespace GameServer.Web
 
             switch (protocol)
             {
+                case 201: case 203: case 204: case 205: case 206: case 229: case 230: case 231: case 232: case 999: // PROTOCOL_CLAN_*: usn second
+                    return _ClanUserProtocol(protocol, user, args);
                 case 219: // PROTOCOL_CLAN_MYCLAN_NAME
                     return _MyClanName(user);
                 case 75: // PROTOCOL_FRIENDLIST: usn, tab
