@@ -99,6 +99,10 @@ public static class Popups
             management.uiButtonInfo[i] = Shaped<PopClan_MemberManagement.UI_ButtonInfo>(management.transform, "Enable_Bt", "Disabled_Bt");
         management.uiMessagebox = Shaped<PopClan_MemberManagement.UI_Messagebox>(management.transform, "Msg_Txt:UILabel");
         GlobalUI.AddBlankWidgets(management);
+        PopClan_Market market = Popup<PopClan_Market>(EPopUpMenu.PopClan_Market, globalUI);
+        market.uiBasicInfo = Shaped<PopClan_Market.UI_BasicInfo>(market.transform, "Maket_Top/Maket_Info/ClanCoin/Txt_P:UILabel");
+        market.uiScrollView = new PopClan_Market.UI_ScrollView { mainGO = ClanList(market.transform) };
+        GlobalUI.AddBlankWidgets(market);
     }
 
     // A widget group as the prefab holds it: its object with the children that its Init finds by

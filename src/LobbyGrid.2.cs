@@ -104,9 +104,33 @@ public partial class LobbyGrid
         return AddLabelRow(name + " x" + info.itemCount + " " + info.price + " (" + info.buyCount + "/" + info.maxBuyCount + ")");
     }
 
+    /// <summary>
+    /// A clan of the list: name and member count, and a click asks to join it (a clan the player may
+    /// join, ClanUtil.CheckEnableJoin) or, on the join-request tab, takes the request back; the
+    /// join-request tab then loads again.
+    /// </summary>
     public GameObject AddClanInfoItem(ClanInfo info, bool isSendRequest)
     {
-        return AddLabelRow(info.clanName + " " + info.memberCount + (isSendRequest ? " (requested)" : string.Empty));
+        GameObject row = AddLabelRow(info.clanName + " " + info.memberCount + (isSendRequest ? " (requested)" : string.Empty));
+        UIButton button = row.GetComponentInChildren<UIButton>(true) ?? row.AddComponent<UIButton>();
+        EventDelegate.Set(button.onClick, () =>
+        {
+            if (!isSendRequest && !ClanUtil.CheckEnableJoin(info.joinRank, info.joinType))
+            {
+                ClanUtil.ParseErrCode(eErrorCode.ERR_CLAN_NOT_JOIN_LEVEL);
+                return;
+            }
+            WebProtocols web = Core.Presenter.Get<WebProtocols>();
+            WebProtocols.OnProtocolComplete done = ok =>
+            {
+                if (!ok)
+                    ClanUtil.ParseErrCode(string.Empty);
+                else
+                    MainClan_ListPage.instance.OnClick_Tab((int)MainClan_ListPage.eTabType.JoinReq);
+            };
+            web.StartCoroutine(isSendRequest ? web.ClanJoinCancel(info.clid, done) : web.ClanJoinReq(info.clid, done));
+        });
+        return row;
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Cores;
 using Assets.Scripts.User;
+using Assets.Scripts.Utility;
 using UnityEngine;
 
 /// <summary>
@@ -94,6 +95,74 @@ public class Main_Friend : LobbyPage
 				SelectTab(nowTab);
 			}
 		}));
+	}
+
+	/// <summary>
+	/// The search box: the players with that nickname fill the search tab.
+	/// </summary>
+	public void OnClick_Search(string nickname)
+	{
+		SFManager sf = Core.Presenter.Get<SFManager>();
+		sf.StartCoroutine(sf.Search_Friend(nickname, bSuccess => ShowTab(FriendTab.SearchUser)));
+	}
+
+	/// <summary>
+	/// The recommend tab: players near the player's level that are not linked to them yet.
+	/// </summary>
+	public void OnClick_Recommend()
+	{
+		SFManager sf = Core.Presenter.Get<SFManager>();
+		sf.StartCoroutine(sf.Get_Recommand_List(Core.Singleton.Get<GameRegistry>().User.Level, bSuccess => ShowTab(FriendTab.LikeFriend)));
+	}
+
+	/// <summary>
+	/// The requests received, the new ones marked; a row's add button accepts one.
+	/// </summary>
+	public void OnClick_AcceptList()
+	{
+		SFManager sf = Core.Presenter.Get<SFManager>();
+		sf.StartCoroutine(sf.Check_AcceptFriend(bSuccess => ShowTab(FriendTab.AnswerList)));
+	}
+
+	/// <summary>
+	/// A row's add button: asks the player to be friends, or accepts the player who asked first; the
+	/// lobby server then reports them and the friends tab (after an accept) or the sent-requests tab
+	/// loads. A refusal shows its reason.
+	/// </summary>
+	public void AddFriend(long usn, string nickname)
+	{
+		SFManager sf = Core.Presenter.Get<SFManager>();
+		sf.StartCoroutine(sf.AddFriend(usn, false, bSuccess =>
+		{
+			if (!bSuccess)
+			{
+				UIUtil.CheckFriendErrorCode(Core.Singleton.Get<GameRegistry>().errCode_Friend, nickname);
+				return;
+			}
+			(Core.ScenePresenter as LobbyScene)._FriendAddReq(usn);
+			SelectTab(nowTab == FriendTab.AnswerList ? FriendTab.Normal : FriendTab.RequestList);
+		}));
+	}
+
+	/// <summary>
+	/// A friend row's gift button: a medal, once a day; a refusal shows its reason.
+	/// </summary>
+	public void SendMedal(long usn, string nickname)
+	{
+		SFManager sf = Core.Presenter.Get<SFManager>();
+		sf.StartCoroutine(sf.SendFriendMedal(usn, bSuccess =>
+		{
+			if (!bSuccess)
+			{
+				UIUtil.CheckFriendErrorCode(Core.Singleton.Get<GameRegistry>().errCode_Friend, nickname);
+			}
+		}));
+	}
+
+	private void ShowTab(FriendTab tab)
+	{
+		nowTab = tab;
+		UpdateOnlineFriend();
 	}
 
 	public void UpdateOnlineFriend()

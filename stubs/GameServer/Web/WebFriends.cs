@@ -1,9 +1,11 @@
 // Part of the web server stand-in: the friends. Each player's list holds the other usns with their tab key as
-// PROTOCOL_FRIENDLIST (75) asks for it: "N" for friends; no request ("R" sent, "A" received) is ever pending, as
-// PROTOCOL_FRIEND_ADD (76) makes friends of both at once. PROTOCOL_FRIEND_STATE_CHANGE (77) with a "D" state
-// takes the pair off each other's lists, any other state changes nothing.
+// PROTOCOL_FRIENDLIST (75) asks for it: "N" for friends, "R" a request sent, "A" one received. PROTOCOL_FRIEND_ADD
+// (76) sends a request to an existing player, or, to one who asked first, makes friends of both; PROTOCOL_FRIEND_STATE_CHANGE
+// (77) with a "D" state takes the pair off each other's lists, any other state changes nothing. PROTOCOL_SEARCH_FRIEND (95)
+// finds players by nickname, PROTOCOL_GET_RECOMMANDLIST (96) offers players not linked yet, PROTOCOL_RETAIN_FRIEND (82)
+// hires a friend for 8 hours and PROTOCOL_SEND_FRIEND_MEDAL (83) gives a friend a medal, once a day each.
 // PROTOCOL_GET_LAST_CONNECT_DATE (140) and PROTOCOL_CLAN_SIMPLE_INFOS (225) answer a comma list of usns.
-// An empty answer is ERR_NO_DATA, as the clans' are.
+// An empty answer is ERR_NO_DATA, as the clans' are; refusals answer the friend errors UIUtil.CheckFriendErrorCode knows.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,25 +30,69 @@ namespace GameServer.Web
             return (args.Count > 1 ? args[1] : string.Empty).Split(',').Select(s => long.TryParse(s, out long usn) ? usn : 0).Where(usn => usn != 0);
         }
 
+        const int ErrNotRetainFriend = -311, ErrNotSendMedal = -312, ErrExistFriend = -315, ErrExistRequest = -316;
+        // Medals received, by usn; the day each pair last gave a medal or hired.
+        public Dictionary<long, int> Medals { get; } = new Dictionary<long, int>();
+        readonly Dictionary<(long, long), DateTime> _medalSent = new Dictionary<(long, long), DateTime>();
+        readonly Dictionary<(long, long), DateTime> _hired = new Dictionary<(long, long), DateTime>();
+
+        Dictionary<string, object> _FriendRow(long owner, long usn)
+        {
+            return new Dictionary<string, object>
+            {
+                { "usn", usn }, { "nick", _Nick(usn) }, { "level", 1 }, { "exp", _users.TryGetValue(usn, out WebUser u) ? u.Exp : 0 },
+                { "vip_level", 0 }, { "fire_point", 0 }, { "defence_point", 0 }, { "kakao_f", "N" },
+                { "last_login_date", DateTime.Now.ToString("yyyyMMddHHmmss") },
+                { "hire_datetime", _hired.TryGetValue((owner, usn), out DateTime hired) ? hired.AddHours(8).ToString("yyyyMMddHHmmss") : string.Empty },
+            };
+        }
+
         // args: protocol, usn, "N", "R" or "A".
         object _FriendList(WebUser user, List<string> args)
         {
             string state = args.Count > 2 ? args[2] : "N";
-            var rows = _FriendsOf(user.Usn).Where(f => f.Value == state).Select(f => new Dictionary<string, object>
-            {
-                { "usn", f.Key }, { "nick", _users.TryGetValue(f.Key, out WebUser u) ? u.Nick : "User" + f.Key }, { "level", 1 },
-                { "exp", 0 }, { "vip_level", 0 }, { "fire_point", 0 }, { "defence_point", 0 }, { "kakao_f", "N" },
-                { "last_login_date", DateTime.Now.ToString("yyyyMMddHHmmss") }, { "hire_datetime", string.Empty },
-            }).ToArray();
-            return rows.Length == 0 ? _Error(ErrNoData) : _Ok(rows);
+            return _Rows(_FriendsOf(user.Usn).Where(f => f.Value == state).Select(f => _FriendRow(user.Usn, f.Key)));
         }
 
         // args: protocol, usn, friend usn, kakao "Y"/"N".
         object _FriendAdd(WebUser user, List<string> args)
         {
             long funs = args.Count > 2 && long.TryParse(args[2], out long f) ? f : 0;
-            _FriendsOf(user.Usn)[funs] = "N";
-            _FriendsOf(funs)[user.Usn] = "N";
+            if (funs == user.Usn || !_users.ContainsKey(funs))
+            {
+                return _Error(ErrNoData);
+            }
+            _FriendsOf(user.Usn).TryGetValue(funs, out string state);
+            if (state == "N" || state == "R")
+            {
+                return _Error(state == "N" ? ErrExistFriend : ErrExistRequest);
+            }
+            _FriendsOf(user.Usn)[funs] = state == "A" ? "N" : "R";
+            _FriendsOf(funs)[user.Usn] = state == "A" ? "N" : "A";
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
+        }
+
+        // Friend protocols 82, 83 (usn, friend usn), 95 (usn, nickname) and 96 (usn, level).
+        object _FriendProtocol(int protocol, WebUser user, List<string> args)
+        {
+            string text = args.Count > 2 ? args[2] : string.Empty;
+            if (protocol == 95 || protocol == 96)
+            {
+                return _Rows(_users.Values.Where(u => u != user && u.Nick.Length > 0 && (protocol == 95 ? u.Nick == text : !_FriendsOf(user.Usn).ContainsKey(u.Usn)))
+                    .Take(10).Select(u => _FriendRow(user.Usn, u.Usn)));
+            }
+            long funs = long.TryParse(text, out long f) ? f : 0;
+            Dictionary<(long, long), DateTime> done = protocol == 82 ? _hired : _medalSent;
+            if (!_FriendsOf(user.Usn).TryGetValue(funs, out string state) || state != "N"
+                || done.TryGetValue((user.Usn, funs), out DateTime last) && last.Date == DateTime.Today)
+            {
+                return _Error(protocol == 82 ? ErrNotRetainFriend : ErrNotSendMedal);
+            }
+            done[(user.Usn, funs)] = DateTime.Now;
+            if (protocol == 83)
+            {
+                Medals[funs] = Medals.TryGetValue(funs, out int medals) ? medals + 1 : 1;
+            }
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
         }
 

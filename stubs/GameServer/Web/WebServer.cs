@@ -280,6 +280,8 @@ namespace GameServer.Web
             {
                 case 201: case 203: case 204: case 205: case 206: case 229: case 230: case 231: case 232: case 999: // PROTOCOL_CLAN_*: usn second
                     return _ClanUserProtocol(protocol, user, args);
+                case 82: case 83: case 95: case 96: // PROTOCOL_RETAIN_FRIEND, SEND_FRIEND_MEDAL, SEARCH_FRIEND, GET_RECOMMANDLIST
+                    return _FriendProtocol(protocol, user, args);
                 case 219: // PROTOCOL_CLAN_MYCLAN_NAME
                     return _MyClanName(user);
                 case 75: // PROTOCOL_FRIENDLIST: usn, tab

@@ -169,14 +169,11 @@ namespace Assets.Scripts.Clan
             StartCoroutine(_OnSend_Donation((int)SelectedType));
         }
 
-        /// <summary>
-        /// The type index n is not passed on; the request is the same for every donation type.
-        /// </summary>
         private IEnumerator _OnSend_Donation(int n)
         {
             ClanUtil.BlindUI(true);
 
-            yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().GetClanAttendance(
+            yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().ClanDonation(n,
             delegate(bool bSuccess)
             {
                 if (bSuccess == true)
