@@ -55,7 +55,7 @@ public static class Popups
     private static void BuildClanPopups(Transform globalUI)
     {
         PopClan_MemberInfo members = Popup<PopClan_MemberInfo>(EPopUpMenu.PopClan_MemberInfo, globalUI);
-        members.uiTopbarButton = SortColumns(3, members.transform);
+        members.uiTopbarButton = SortColumns((int)PopClan_MemberInfo.eSortBy.Count, members.transform);
         members.uiPageInfo = Shaped<PopClan_MemberInfo.UI_PageInfo>(members.transform, "SubPage_01/Search/Search_Txt/Input_p:UIInput", "SubPage_02/Count_Txt:UILabel");
         members.uiScrollView = new PopClan_MemberInfo.UI_ScrollView { mainGO = ClanList(members.transform) };
         GlobalUI.AddBlankWidgets(members);
@@ -87,6 +87,12 @@ public static class Popups
         board.tab3.uiTopbarButton = SortColumns(3, board.tab3.transform);
         board.tab3.uiPageInfo = Shaped<PopClan_Noticeboard_Sub3Page.UI_PageInfo>(board.tab3.transform, "joinUserCount_Txt:UILabel");
         board.tab3.uiScrollView = new PopClan_Noticeboard_Sub3Page.UI_ScrollView { mainGO = ClanList(board.tab3.transform) };
+        GameObject joinRow = Child("JoinReq_Row", board.tab3.transform);
+        joinRow.SetActive(false);
+        joinRow.AddComponent<ClanBoard_JoinReqItem>().uiUserInfo = Shaped<ClanBoard_JoinReqItem.UI_UserInfo>(joinRow.transform,
+            "Info/Slot/Face_Icon:UISprite", "Info/Rank_Icon:UISprite", "Info/Rank_Icon/Sub_Rank:UISprite", "Info/Nickname_Txt:UILabel",
+            "Info/Slot/VIP_Level:UILabel", "Info/Contact_Icon/RequestTime_Txt:UILabel");
+        board.tab3.uiScrollView.mainGO.GetComponentInChildren<LobbyGrid>(true).itemPrefab = joinRow;
         GlobalUI.AddBlankWidgets(board.tab1);
         GlobalUI.AddBlankWidgets(board.tab2);
         GlobalUI.AddBlankWidgets(board.tab3);
@@ -103,6 +109,12 @@ public static class Popups
         market.uiBasicInfo = Shaped<PopClan_Market.UI_BasicInfo>(market.transform, "Maket_Top/Maket_Info/ClanCoin/Txt_P:UILabel");
         market.uiScrollView = new PopClan_Market.UI_ScrollView { mainGO = ClanList(market.transform) };
         GlobalUI.AddBlankWidgets(market);
+        PopClan_PopupReward reward = Popup<PopClan_PopupReward>(EPopUpMenu.PopClan_PopupReward, globalUI);
+        reward.uiBasicInfo = Shaped<PopClan_PopupReward.UI_BasicInfo>(reward.transform, "Pop_Up/Aid_point_Txt:UILabel");
+        reward.uiItemInfo = new PopClan_PopupReward.UI_ItemInfo[3];
+        for (int i = 0; i < reward.uiItemInfo.Length; i++)
+            reward.uiItemInfo[i] = Shaped<PopClan_PopupReward.UI_ItemInfo>(reward.transform, "Receipt", "Closed", "Desc:UILabel");
+        GlobalUI.AddBlankWidgets(reward);
     }
 
     // A widget group as the prefab holds it: its object with the children that its Init finds by

@@ -13,12 +13,11 @@ using Xunit;
 
 /// <summary>
 /// The lobby server's jobs (chat, party, matchmaking, clan events) from a fresh guest account that
-/// the boot takes to the lobby; a second player is a plain client of the lobby server.
+/// the boot takes to the lobby; a second player is a plain client of the lobby server, with a web account.
 /// </summary>
 public class LobbyNetTests : IDisposable
 {
     private static readonly string GuestFile = Application.persistentDataPath + "/GuestAccountInfo";
-    private static long _nextPeerUsn = 900000;
 
     public LobbyNetTests()
     {
@@ -60,7 +59,7 @@ public class LobbyNetTests : IDisposable
     private sealed class Peer : IDisposable
     {
         public readonly TCP Tcp = new TCP();
-        public readonly long Usn = ++_nextPeerUsn;
+        public readonly long Usn = ClanJobTests.Account().Usn;
 
         public Peer(uint clanId = 0)
         {
@@ -337,6 +336,7 @@ public class LobbyNetTests : IDisposable
         sf.StartCoroutine(sf.AddFriend(friend.Usn, false, ok => added = ok));
         BootTests.RunUntil(() => added != null);
         Assert.True(added);
+        Assert.Equal(1, ClanJobTests.Send(76, friend.Usn, Core.Singleton.Get<GameRegistry>().User.USN, "N"));
         ((LobbyScene)Core.ScenePresenter)._FriendAddReq(friend.Usn);
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainFriend, 0);
         BootTests.RunUntil(() => Main_Friend.Instance != null && Main_Friend.Instance.uiFriendCount.text == "1");

@@ -2,7 +2,7 @@
 // PROTOCOL_FRIENDLIST (75) asks for it: "N" for friends, "R" a request sent, "A" one received. PROTOCOL_FRIEND_ADD
 // (76) sends a request to an existing player, or, to one who asked first, makes friends of both; PROTOCOL_FRIEND_STATE_CHANGE
 // (77) with a "D" state takes the pair off each other's lists, any other state changes nothing. PROTOCOL_SEARCH_FRIEND (95)
-// finds players by nickname, PROTOCOL_GET_RECOMMANDLIST (96) offers players not linked yet, PROTOCOL_RETAIN_FRIEND (82)
+// finds players by nickname, PROTOCOL_GET_RECOMMANDLIST (96) offers the newest players not linked yet, PROTOCOL_RETAIN_FRIEND (82)
 // hires a friend for 8 hours and PROTOCOL_SEND_FRIEND_MEDAL (83) gives a friend a medal, once a day each.
 // PROTOCOL_GET_LAST_CONNECT_DATE (140) and PROTOCOL_CLAN_SIMPLE_INFOS (225) answer a comma list of usns.
 // An empty answer is ERR_NO_DATA, as the clans' are; refusals answer the friend errors UIUtil.CheckFriendErrorCode knows.
@@ -79,7 +79,7 @@ namespace GameServer.Web
             if (protocol == 95 || protocol == 96)
             {
                 return _Rows(_users.Values.Where(u => u != user && u.Nick.Length > 0 && (protocol == 95 ? u.Nick == text : !_FriendsOf(user.Usn).ContainsKey(u.Usn)))
-                    .Take(10).Select(u => _FriendRow(user.Usn, u.Usn)));
+                    .OrderByDescending(u => u.Created).Take(10).Select(u => _FriendRow(user.Usn, u.Usn)));
             }
             long funs = long.TryParse(text, out long f) ? f : 0;
             Dictionary<(long, long), DateTime> done = protocol == 82 ? _hired : _medalSent;
