@@ -283,6 +283,10 @@ namespace GameServer.Web
                     return _FriendAdd(user, args);
                 case 77: // PROTOCOL_FRIEND_STATE_CHANGE: usn, friend usn, state
                     return _FriendStateChange(user, args);
+                case 61: // PROTOCOL_CHECK_USER_TOKEN: usn, user token
+                    return _CheckUserToken(user, args);
+                case 54: // PROTOCOL_PVP_TOPLEAGUE_RANKING
+                    return _EloRanking(user);
                 case 2: // PROTOCOL_USERINFO: usn, season
                     return _Ok(user.UserRow());
                 case 3: // PROTOCOL_CHARACTERINFO
@@ -305,7 +309,7 @@ namespace GameServer.Web
                 case 47: // PROTOCOL_GET_PVP_INFO
                     return _Ok(new Dictionary<string, object>
                     {
-                        { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", 1000 }, { "star_point_pvp", 0 },
+                        { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", user.Elo }, { "star_point_pvp", 0 },
                         { "win", 0 }, { "lose", 0 }, { "win_still", 0 }, { "up_pvp_level", 0 },
                     });
                 case 49: // PROTOCOL_SAVE_TUTORIALINDEX: usn, index

@@ -39,6 +39,7 @@ namespace GameServer.Web
         public int Jewel { get; set; } = 10;
         public int Exp { get; set; }
         public int StarCount { get; set; }
+        public int Elo { get; set; } = 1000;
         // The character worn (protocol 121); 0 for the first one.
         public long CharacterIsn { get; set; }
         public List<Owned> Characters { get; } = new List<Owned>();
@@ -103,7 +104,7 @@ namespace GameServer.Web
             {
                 { "usn", Usn }, { "nick", Nick }, { "gold", Gold }, { "cash", Cash }, { "jewel", Jewel },
                 { "exp", Exp }, { "level", 1 }, { "tutorial_idx", TutorialIndex }, { "c_isn", CharacterIsn != 0 ? CharacterIsn : Characters[0].Isn },
-                { "star_point_pvp", 0 }, { "elo_point", 1000 }, { "gun_star", 0 }, { "current_stage_id", 0 },
+                { "star_point_pvp", 0 }, { "elo_point", Elo }, { "gun_star", 0 }, { "current_stage_id", 0 },
                 { "db_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") },
             };
         }
