@@ -134,11 +134,11 @@ public class ClanJobTests : IDisposable
 
         mark.uiBasicInfo.input.value = "Tigers";
         mark.OnClick_CheckClanName();
-        Assert.Equal("That clan name is already taken.", Message());
+        Assert.Equal(Util.GetStringLanguageTable(9003), Message());
         Assert.False(mark.uiBasicInfo.created_bt_On.activeSelf);
         mark.uiBasicInfo.input.value = "Wolves";
         mark.OnClick_CheckClanName();
-        Assert.Equal("The clan name is free to use.", Message());
+        Assert.Equal(Util.GetStringLanguageTable(9005), Message());
         Assert.True(mark.uiBasicInfo.created_bt_On.activeSelf);
         mark.OnClick_CreateClan();
         BootTests.RunUntil(() => mark.uiBasicInfo.created_Notice.activeSelf);
@@ -161,15 +161,17 @@ public class ClanJobTests : IDisposable
 
         GlobalUI.instance.PopUpClick(EPopUpMenu.PopClan_PopupBreakup);
         PopClan_PopupBreakup breakup = GlobalUI.instance.FindPopup(EPopUpMenu.PopClan_PopupBreakup).GetComponent<PopClan_PopupBreakup>();
+        breakup.uiSubInfo1.input.value = Util.GetStringLanguageTable(9025);
         breakup.OnClick_OK();
-        Assert.Equal("A clan can be disbanded only when no other member is left.", Message());
+        Assert.Equal(Util.GetStringLanguageTable(9027), Message());
 
         Assert.Equal(1, Send(218, clan.Id, other.Usn));
         MainClan.instance.OnClick_Close();
         OpenClanPage(() => ClanUtil.myClan.memberCount == 1 && MainClan.instance.clanPage.gameObject.activeSelf);
         GlobalUI.instance.PopUpClick(EPopUpMenu.PopClan_PopupBreakup);
+        breakup.uiSubInfo1.input.value = Util.GetStringLanguageTable(9025);
         breakup.OnClick_OK();
-        Assert.Equal("The clan was disbanded.", Message());
+        Assert.Equal(Util.GetStringLanguageTable(9022), Message());
         Assert.Empty(BootTests.Web.Clans);
         Assert.False(ClanUtil.HasClan());
     }
