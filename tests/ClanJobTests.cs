@@ -238,7 +238,7 @@ public class ClanJobTests : IDisposable
         MainClan.instance.clanPage.OnClick_Market();
         BootTests.RunUntil(() => Rows(PopClan_Market.instance.uiScrollView.lobbyGrid).Length == 2);
         PopClan_Market.instance.OnClick_ShopRefresh();
-        BootTests.RunUntil(() => server.ShopRefreshes == 1);
+        BootTests.RunUntil(() => server.ShopRefreshes == 2);
 
         MainClan.instance.clanPage.OnClick_RankInfo();
         BootTests.RunUntil(() => PopClan_RankInfo.clanRankingList.Count == 1);

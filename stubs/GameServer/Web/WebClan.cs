@@ -1,7 +1,8 @@
 // Part of the web server stand-in: the clans (PROTOCOL_CLAN_* 201-232 and the donation, 999). Each clan keeps
 // its members, master and admins (by nickname, as the client compares them), settings, join requests, notices
-// and history; a member's coin, aid points and shop are the player's own (WebUserClan.cs). A clan's aid points
-// are its members' sum. Refusals answer the eErrorCode numbers the client's ClanUtil.ParseErrCode knows.
+// and history; a member's coin, aid points and shop are the player's own (WebUserClan.cs), the daily ones
+// started over each day. A clan's aid points are its members' sum. Refusals answer the eErrorCode numbers the
+// client's ClanUtil.ParseErrCode knows.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -111,6 +112,7 @@ namespace GameServer.Web
 
         object _MyClanName(WebUser user)
         {
+            user.StartClanDay();
             WebClan clan = _ClanOf(user.Usn);
             if (clan == null)
             {
@@ -138,6 +140,7 @@ namespace GameServer.Web
         // aid reward, clan shop and donation.
         object _ClanUserProtocol(int protocol, WebUser user, List<string> args)
         {
+            user.StartClanDay();
             WebClan mine = _ClanOf(user.Usn);
             WebClan target = args.Count > 2 && uint.TryParse(args[2], out uint clid) ? Clans.Find(c => c.Id == clid) : null;
             switch (protocol)
@@ -297,6 +300,7 @@ namespace GameServer.Web
             {
                 return _Error(ErrClanNotMember);
             }
+            user.StartClanDay();
             int grade = _Grade(clan, user.Nick);
             bool master = grade == 2, admin = grade >= 3;
             switch (protocol)

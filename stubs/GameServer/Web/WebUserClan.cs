@@ -19,5 +19,16 @@ namespace GameServer.Web
         public DateTime ShopRefreshed { get; set; }
         // Clan shop items bought since the last refresh, by item id.
         public Dictionary<int, int> ClanShopBought { get; } = new Dictionary<int, int>();
+        DateTime _clanDay;
+
+        // A new day starts the daily aid points, their rewards and the shop refreshes over.
+        public void StartClanDay()
+        {
+            if (_clanDay != DateTime.Today)
+            {
+                _clanDay = DateTime.Today;
+                AidDaily = AidRewards = ShopRefreshes = 0;
+            }
+        }
     }
 }
