@@ -267,7 +267,7 @@ public class ClanJobTests : IDisposable
         page.SendMedal(other.Usn, other.Nick);
         BootTests.RunUntil(() => BootTests.Web.Medals.ContainsKey(other.Usn));
         page.SendMedal(other.Usn, other.Nick);
-        Message();
+        Assert.Equal(Util.GetStringLanguageTable(68), Message());
         Assert.Equal(1, BootTests.Web.Medals[other.Usn]);
 
         WebUser third = SecondPlayer("Bishop");

@@ -257,7 +257,7 @@ namespace GameServer.Web
             {
                 return _Rows(_UsnList(args).Where(_users.ContainsKey).Select(usn => new Dictionary<string, object>
                 {
-                    { "usn", usn }, { "vip_level", 0 }, { "itemcode", _users[usn].Characters[0].ItemCode }, { "fire_point", 0 }, { "defence_point", 0 },
+                    { "usn", usn }, { "vip_level", 0 }, { "itemcode", (_users[usn].Characters.Find(c => c.Isn == _users[usn].CharacterIsn) ?? _users[usn].Characters[0]).ItemCode }, { "fire_point", 0 }, { "defence_point", 0 },
                 }));
             }
             if (protocol == 227) // ranking: type 1/3 weekly, 2/4 season
