@@ -17,6 +17,7 @@ public static class Popups
         BuildMail(globalUI);
         BuildSendTroops(globalUI);
         BuildGachaResult(globalUI);
+        BuildGachaTen(globalUI);
         BuildCharacterSelect(globalUI);
         BuildWeaponSelect(globalUI);
         BuildClanPopups(globalUI);
@@ -188,6 +189,23 @@ public static class Popups
             uiGradeTxt = Child("GradeText", item).AddComponent<UILabel>(), uiGrade = Child("Grade", item).AddComponent<UISprite>(),
             objCart = Child("Cartridge", item), objCount = Child("CountGroup", item),
         };
+        GlobalUI.AddBlankWidgets(result);
+    }
+
+    // The ten-box result: a slot for each box opened.
+    private static void BuildGachaTen(Transform globalUI)
+    {
+        PopGacha result = Popup<PopGacha>(EPopUpMenu.POP_GachaResultTen, globalUI);
+        result.MultiData = new PopGacha.GachaItem[10];
+        for (int i = 0; i < result.MultiData.Length; i++)
+        {
+            Transform item = Child("Item" + i, result.transform).transform;
+            result.MultiData[i] = new PopGacha.GachaItem
+            {
+                uiName = Child("Name", item).AddComponent<UILabel>(), uiImage = Child("Image", item).AddComponent<UISprite>(),
+                uiCount = Child("Count", item).AddComponent<UILabel>(), uiGrade = Child("Grade", item).AddComponent<UISprite>(),
+            };
+        }
         GlobalUI.AddBlankWidgets(result);
     }
 

@@ -39,7 +39,7 @@ public class LobbyJobTests : IDisposable
     /// <summary>
     /// Boots a new guest account into the lobby; returns the client's user and the server's.
     /// </summary>
-    private static User EnterLobby(out WebUser server)
+    internal static User EnterLobby(out WebUser server)
     {
         BootTests.Web.NewUserTutorialIndex = 99999;
         File.WriteAllBytes(GuestFile, Encoding.Unicode.GetBytes(Guid.NewGuid().ToString("N")));
@@ -53,7 +53,7 @@ public class LobbyJobTests : IDisposable
     }
 
     // Runs frames until a web routine of the game calls back; returns its answer.
-    private static bool Await(Func<Action<bool>, System.Collections.IEnumerator> routine)
+    internal static bool Await(Func<Action<bool>, System.Collections.IEnumerator> routine)
     {
         bool? answer = null;
         Sf.StartCoroutine(routine(ok => answer = ok));
@@ -338,11 +338,8 @@ public class LobbyJobTests : IDisposable
         EnterLobby(out server);
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.Market, 0);
         MainMarket market = MainMarket.instance;
-        // The store sells the single gold and jewel boxes but not the ten-box bundles.
-        Assert.True(market.uiSupplies[0].gameObject.activeSelf);
-        Assert.False(market.uiSupplies[1].gameObject.activeSelf);
-        Assert.True(market.uiSupplies[2].gameObject.activeSelf);
-        Assert.False(market.uiSupplies[3].gameObject.activeSelf);
+        // The store sells the single gold and jewel boxes and their ten-box bundles.
+        Assert.All(market.uiSupplies[..4], s => Assert.True(s.gameObject.activeSelf));
     }
 
     [Fact]
@@ -371,7 +368,7 @@ public class LobbyJobTests : IDisposable
         Assert.Equal("Rook", management.uiBasicInfo.nickname.text);
     }
 
-    private static dfShopInfo FindShop(string itemCode)
+    internal static dfShopInfo FindShop(string itemCode)
     {
         List<dfShopInfo> list = new List<dfShopInfo>();
         Core.Presenter.Get<GameFactory>().GetFactoryItems<dfShopInfo>(ref list);

@@ -252,6 +252,8 @@ namespace GameServer.Web
             new StoreRow("RR05552", 1, "C", 1100, "jewel_pouch"),
             new StoreRow("FZ010001", 5, "G", 200, ""),
             new StoreRow("FZ010001", 1, "J", 50, ""),
+            new StoreRow("FP05503", 1, "G", 4500, ""),
+            new StoreRow("FP05504", 1, "J", 900, ""),
         };
 
         // The client's code of the Android store (GLOBAL.MARKET.MARKET_CODE_ANDROID).

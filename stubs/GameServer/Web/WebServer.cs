@@ -315,6 +315,8 @@ namespace GameServer.Web
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "play_type", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
                 case 105: // PROTOCOL_CREATE_GOOGLE_TID_NEW: usn, market, product, ...; the payload of the purchase
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tid", Guid.NewGuid().ToString("N") } });
+                case 90: // PROTOCOL_PULLOUT_MULTI: usn, area, box item id, select area
+                    return _BuyTenBoxes(user, int.Parse(args[3]));
                 case 6: // PROTOCOL_BUYITEM: usn, item id, count
                     return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
                 case 123: // PROTOCOL_GET_DAILY_BUY_INFO
