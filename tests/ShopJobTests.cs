@@ -50,4 +50,75 @@ public class ShopJobTests : IDisposable
         Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.POP_MessageStep));
         Assert.Equal(10, server.Jewel);
     }
+
+    // A Google purchase of the product as IABv3 hands it to the receipt check.
+    private static stPurchaseData Purchase(int itemId, string product, string order)
+    {
+        stPurchaseData purchase = new stPurchaseData { iInfo = new stBuyInfo(product, itemId, 1, 0, product, 12) };
+        purchase.pInfo.sku = product;
+        purchase.pInfo.orderID = order;
+        return purchase;
+    }
+
+    [Fact]
+    public void AReceiptIsRefusedUntilTheStorePaidItsOrderWhichGivesTheProductOnce()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        Assert.False(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(5552, "jewel_pouch", "GPA.7"), done)));
+        Assert.Null(server.Items.Find(i => i.ItemCode == "RR05552"));
+        // The store's record of a paid order, which only a test makes.
+        BootTests.Web.PaidOrders["GPA.7"] = "jewel_pouch";
+        Assert.False(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(5507, "pack_starter", "GPA.7"), done)));
+        Assert.True(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(5552, "jewel_pouch", "GPA.7"), done)));
+        Assert.True(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(5552, "jewel_pouch", "GPA.7"), done)));
+        Assert.Equal(1, server.Items.Find(i => i.ItemCode == "RR05552").Count);
+        Assert.Equal(1, user.ItemInvenData.Find(i => i.itemCode == "RR05552").use_cnt);
+    }
+
+    [Fact]
+    public void TheMonthlyPackageTheStoreLeavesUnpaidEndsItsProcessAndAPaidOneGivesJewelsOnceADay()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Package);
+        PopPackage package = PopPackage.instance;
+        package.Click_Buy_Jewal_DatePackage();
+        BootTests.RunUntil(() => !package.isProcessing);
+        Assert.Null(server.Items.Find(i => i.ItemCode == "FF009998"));
+        BootTests.Web.PaidOrders["GPA.8"] = "month_jewel";
+        Assert.True(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(9998, "month_jewel", "GPA.8"), done)));
+        package.Click_Reward_DateJewel();
+        BootTests.RunUntil(() => !package.isProcessing);
+        Assert.Equal(10 + WebServer.MonthJewelDaily, (int)user.JEWEL);
+        Assert.Equal(-2, LobbyUI.instance.Check_MonthJewel());
+        package.Click_Reward_DateFreeJewel();
+        BootTests.RunUntil(() => !package.isProcessing);
+        package.Click_Reward_DateFreeJewel();
+        BootTests.RunUntil(() => !package.isProcessing);
+        Assert.Equal(10 + WebServer.MonthJewelDaily + WebServer.FreeJewels, server.Jewel);
+        Assert.False(user.IsFreeGiveTime());
+    }
+
+    [Fact]
+    public void APackageForJewelsGivesWhatItHoldsButNotToAPlayerShortOfJewels()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        PopPackageItemBuy pack = new GameObject("PopPackageItemBuy").AddComponent<PopPackageItemBuy>();
+        GlobalUI.AddBlankWidgets(pack);
+        Sf.SetBuyItemId(LobbyJobTests.FindShop("FT05509"), 5509, 1);
+        pack.BuyBtnClick();
+        GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
+        Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.POP_MessageStep));
+        GlobalUI.instance.AllClosePopup();
+        server.Jewel = 60;
+        Assert.True(LobbyJobTests.Await(done => Sf.GetUserInfo(b => done(b))));
+        pack.BuyBtnClick();
+        GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+        Assert.Equal(10, (int)user.JEWEL);
+        Assert.Equal(3, user.ItemInvenData.Find(i => i.itemCode == "FZ010001").use_cnt);
+        Assert.Equal(2, user.ItemInvenData.Find(i => i.itemCode == "TK00031").use_cnt);
+    }
 }

@@ -254,6 +254,8 @@ namespace GameServer.Web
             new StoreRow("FZ010001", 1, "J", 50, ""),
             new StoreRow("FP05503", 1, "G", 4500, ""),
             new StoreRow("FP05504", 1, "J", 900, ""),
+            new StoreRow("FF009998", 1, "C", 33000, "month_jewel"),
+            new StoreRow("FT05509", 1, "J", 50, ""),
         };
 
         // The client's code of the Android store (GLOBAL.MARKET.MARKET_CODE_ANDROID).

@@ -317,6 +317,16 @@ namespace GameServer.Web
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tid", Guid.NewGuid().ToString("N") } });
                 case 90: // PROTOCOL_PULLOUT_MULTI: usn, area, box item id, select area
                     return _BuyTenBoxes(user, int.Parse(args[3]));
+                case 98: // PROTOCOL_BUY_PACKAGE: usn, item id, count
+                    return _BuyPackage(user, int.Parse(args[2]), int.Parse(args[3]));
+                case 104: // PROTOCOL_VERIFY_GOOGLE_RECIPT: usn, item id, count, json, signature, payload, order id
+                    return _VerifyReceipt(user, int.Parse(args[2]), args[7]);
+                case 106: // PROTOCOL_VERIFY_IOS_RECEIPT: usn, item id, count, "post", tid, transaction id
+                    return _VerifyReceipt(user, int.Parse(args[2]), args[6]);
+                case 112: // PROTOCOL_FREE_GET_ITEM
+                    return _FreeGetItem(user);
+                case 118: // PROTOCOL_REWARD_DATEITEM
+                    return _RewardDateItem(user);
                 case 6: // PROTOCOL_BUYITEM: usn, item id, count
                     return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
                 case 123: // PROTOCOL_GET_DAILY_BUY_INFO

@@ -1,6 +1,7 @@
 // Part of the web server stand-in: the shop's ten-box draws (90), packages and their dated
 // rewards (98, 112, 118), store receipts (104, 106), coupons (122), the VIP reward (119), the mail
 // count and the package, selection and cartridge mails (52, 128-130) and Kakao invites (133).
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -15,6 +16,48 @@ namespace GameServer.Web
             { "FP05504", "FP05502" },
         };
 
+        // What each package holds, as the shipped dfItemPackageInfo rows.
+        public static readonly Dictionary<string, (string ItemCode, int Count)[]> PackageTable = new Dictionary<string, (string, int)[]>
+        {
+            { "FP05507", new[] { ("CZ00002", 1), ("RR05551", 3) } },
+            { "FP05508", new[] { ("AR00502", 1), ("FZ010001", 5) } },
+            { "FT05509", new[] { ("FZ010001", 3), ("TK00031", 2) } },
+        };
+
+        // The monthly jewel package: its days and the jewels it gives once a day; and the free
+        // jewels given once a day to everyone.
+        public const string MonthJewelCode = "FF009998";
+        public const int MonthJewelDays = 30;
+        public const int MonthJewelDaily = 100;
+        public const int FreeJewels = 5;
+
+        const int ErrVerifyFailedReceipt = -501;
+        const int ErrDuplicateReceipt = -502;
+
+        // The orders the stores were paid for (Google order ids, App Store transaction ids), each
+        // with its product id. The billing stand-ins pay nothing; only a test adds here.
+        public Dictionary<string, string> PaidOrders { get; } = new Dictionary<string, string>();
+        readonly HashSet<string> _grantedOrders = new HashSet<string>();
+
+        // Takes the row's price in gold or jewels; returns the error of a shortage, or 0.
+        static int _Pay(WebUser user, StoreRow row, int count = 1)
+        {
+            int price = row.Price * count;
+            if (row.SellType == "G" ? user.Gold < price : user.Jewel < price)
+            {
+                return row.SellType == "G" ? ErrLackGold : ErrLackJewel;
+            }
+            if (row.SellType == "G")
+            {
+                user.Gold -= price;
+            }
+            else
+            {
+                user.Jewel -= price;
+            }
+            return 0;
+        }
+
         // args: usn, area, box item id, select area. The bundle is paid as the store sells it and
         // its ten boxes are opened at once.
         object _BuyTenBoxes(WebUser user, int itemId)
@@ -24,19 +67,85 @@ namespace GameServer.Web
             {
                 return _Error(ErrNoData);
             }
-            if (row.SellType == "G" ? user.Gold < row.Price : user.Jewel < row.Price)
+            int error = _Pay(user, row);
+            if (error != 0)
             {
-                return _Error(row.SellType == "G" ? ErrLackGold : ErrLackJewel);
-            }
-            if (row.SellType == "G")
-            {
-                user.Gold -= row.Price;
-            }
-            else
-            {
-                user.Jewel -= row.Price;
+                return _Error(error);
             }
             return _Ok(Enumerable.Range(0, 10).Select(i => _OpenBox(user, TenBoxTable[row.ItemCode])).ToArray());
+        }
+
+        // args: usn, package item id, count. A package sold for gold or jewels gives what it holds.
+        object _BuyPackage(WebUser user, int itemId, int effect)
+        {
+            StoreRow row = StoreTable.FirstOrDefault(r => ItemId(r.ItemCode) == itemId && r.Count == effect && r.SellType != "C");
+            if (row == null || !PackageTable.ContainsKey(row.ItemCode))
+            {
+                return _Error(ErrNoData);
+            }
+            int error = _Pay(user, row);
+            if (error != 0)
+            {
+                return _Error(error);
+            }
+            return _Ok(_OpenPackage(user, row.ItemCode, 1));
+        }
+
+        Dictionary<string, object>[] _OpenPackage(WebUser user, string packageCode, int count)
+        {
+            return PackageTable[packageCode].Select(p => _NewItemRow(user.Grant(p.ItemCode, p.Count * count), p.Count * count)).ToArray();
+        }
+
+        // args: usn, product item id, count, then the order id (104: purchase json, signature,
+        // payload, order id; 106: "post", tid, transaction id). A paid order gives its product
+        // once; the monthly package runs from now.
+        object _VerifyReceipt(WebUser user, int itemId, string order)
+        {
+            StoreRow row = StoreTable.FirstOrDefault(r => ItemId(r.ItemCode) == itemId && r.SellType == "C");
+            string product;
+            if (row == null || !PaidOrders.TryGetValue(order, out product) || product != row.ProductId)
+            {
+                return _Error(ErrVerifyFailedReceipt);
+            }
+            if (!_grantedOrders.Add(order))
+            {
+                return _Error(ErrDuplicateReceipt);
+            }
+            WebUser.Owned item = user.Grant(row.ItemCode, row.Count);
+            if (row.ItemCode == MonthJewelCode)
+            {
+                item.Count = 1;
+                item.Start = DateTime.Now;
+                item.End = DateTime.Now.AddDays(MonthJewelDays);
+            }
+            return _Ok(_NewItemRow(item, row.Count));
+        }
+
+        // The monthly package's jewels, once a day while it runs (use_cnt 0 and today's start
+        // once taken, as the client reads it).
+        object _RewardDateItem(WebUser user)
+        {
+            WebUser.Owned item = user.Items.Find(i => i.ItemCode == MonthJewelCode);
+            if (item == null || item.End < DateTime.Now || (item.Start.Date == DateTime.Today && item.Count <= 0))
+            {
+                return _Error(ErrNoData);
+            }
+            item.Start = DateTime.Now;
+            item.Count = 0;
+            user.Jewel += MonthJewelDaily;
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "jewel", user.Jewel } });
+        }
+
+        // The free jewels, once a day.
+        object _FreeGetItem(WebUser user)
+        {
+            if (user.FreeGiveDate.Date == DateTime.Today)
+            {
+                return _Error(ErrNoData);
+            }
+            user.FreeGiveDate = DateTime.Now;
+            user.Jewel += FreeJewels;
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "jewel", user.Jewel } });
         }
     }
 }

@@ -104,8 +104,13 @@ namespace GameServer.Web
                 { "usn", Usn }, { "nick", Nick }, { "gold", Gold }, { "cash", Cash }, { "jewel", Jewel },
                 { "exp", Exp }, { "level", 1 }, { "tutorial_idx", TutorialIndex }, { "c_isn", CharacterIsn != 0 ? CharacterIsn : Characters[0].Isn },
                 { "star_point_pvp", 0 }, { "elo_point", 1000 }, { "gun_star", 0 }, { "current_stage_id", 0 },
-                { "db_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") },
+                { "db_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "free_give_date", FreeGiveDate.ToString("yyyy-MM-dd HH:mm:ss") },
             };
+        }
+
+        static string Stamp(DateTime date)
+        {
+            return date == default ? string.Empty : date.ToString("yyyyMMddHHmmss");
         }
 
         public sealed class Owned
@@ -122,6 +127,9 @@ namespace GameServer.Web
             public int Count { get; set; }
             public int Level { get; set; } = 1;
             public int Exp { get; set; }
+            // A dated item's (the monthly package's) last claim and its end; default for others.
+            public DateTime Start { get; set; }
+            public DateTime End { get; set; }
 
             public Dictionary<string, object> Row(WebUser owner)
             {
@@ -129,6 +137,7 @@ namespace GameServer.Web
                 {
                     { "usn", owner.Usn }, { "isn", Isn }, { "itemcode", ItemCode }, { "use_cnt", Count },
                     { "level", Level }, { "exp", Exp }, { "c_level", Level }, { "cexp", Exp }, { "cgrade", 1 },
+                    { "startdate", Stamp(Start) }, { "enddate", Stamp(End) },
                 };
             }
         }

@@ -1,0 +1,12 @@
+// Part of the web server stand-in: the player's shop state — the last free jewel gift (112),
+// the coupons used (122), the day of the last VIP reward (119) and the Kakao invites (133).
+using System;
+using System.Collections.Generic;
+
+namespace GameServer.Web
+{
+    public sealed partial class WebUser
+    {
+        public DateTime FreeGiveDate { get; set; }
+    }
+}
