@@ -121,4 +121,43 @@ public class ShopJobTests : IDisposable
         Assert.Equal(3, user.ItemInvenData.Find(i => i.itemCode == "FZ010001").use_cnt);
         Assert.Equal(2, user.ItemInvenData.Find(i => i.itemCode == "TK00031").use_cnt);
     }
+
+    [Fact]
+    public void ACouponMailsItsRewardOnceAndIsRefusedAfter()
+    {
+        WebUser server;
+        LobbyJobTests.EnterLobby(out server);
+        GlobalUI.instance.AllClosePopup();
+        PopCoupon coupon = new GameObject("PopCoupon").AddComponent<PopCoupon>();
+        GlobalUI.AddBlankWidgets(coupon);
+        for (int i = 0; i < 2; i++)
+        {
+            coupon.uiinput.value = "WELCOME";
+            coupon.Click_OK();
+            BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+            Assert.Equal(i == 0 ? "Coupon WELCOME: the reward is in your mailbox." : string.Empty, PopMessage.instance.uiMsg.text);
+            GlobalUI.instance.AllClosePopup();
+        }
+        Assert.Single(server.Mails, m => m.ItemCode == "FP05501" && m.Count == 3);
+    }
+
+    [Fact]
+    public void TheVipRewardGivesTheLevelsDailyGoldOnceButNothingBelowVipOne()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        GlobalUI.instance.AllClosePopup();
+        PopVip vip = new GameObject("PopVip").AddComponent<PopVip>();
+        GlobalUI.AddBlankWidgets(vip);
+        foreach (int level in new[] { 0, 1, 1 })
+        {
+            server.VipLevel = level;
+            vip.Click_Reward();
+            BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+            GlobalUI.instance.AllClosePopup();
+        }
+        Assert.Equal(2000, server.Gold);
+        Assert.Equal(2000, (int)user.GOLD);
+        Assert.Equal(1, user.ItemInvenData.Find(i => i.itemCode == WebServer.VipTicketCode).use_cnt);
+    }
 }

@@ -327,6 +327,10 @@ namespace GameServer.Web
                     return _FreeGetItem(user);
                 case 118: // PROTOCOL_REWARD_DATEITEM
                     return _RewardDateItem(user);
+                case 122: // PROTOCOL_REWARD_COUPON_ITEM: usn, coupon code
+                    return _RewardCoupon(user, args.Count > 2 ? args[2] : string.Empty);
+                case 119: // PROTOCOL_REWARD_VIP
+                    return _RewardVip(user);
                 case 6: // PROTOCOL_BUYITEM: usn, item id, count
                     return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
                 case 123: // PROTOCOL_GET_DAILY_BUY_INFO

@@ -147,5 +147,48 @@ namespace GameServer.Web
             user.Jewel += FreeJewels;
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "jewel", user.Jewel } });
         }
+    
+        const int ErrUnknownCoupon = -240;
+        const int ErrUsedCoupon = -241;
+
+        // The coupon codes handed out, each with the item it mails; each player uses one once.
+        public Dictionary<string, (string ItemCode, int Count)> Coupons { get; } = new Dictionary<string, (string, int)>
+        {
+            { "WELCOME", ("FP05501", 3) },
+        };
+
+        // args: usn, coupon code. The reward goes to the mailbox; the answer's msg says so.
+        object _RewardCoupon(WebUser user, string code)
+        {
+            (string ItemCode, int Count) reward;
+            if (!Coupons.TryGetValue(code, out reward))
+            {
+                return _Error(ErrUnknownCoupon);
+            }
+            if (!user.UsedCoupons.Add(code))
+            {
+                return _Error(ErrUsedCoupon);
+            }
+            user.AddMail(reward.ItemCode, reward.Count);
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "msg", "Coupon " + code + ": the reward is in your mailbox." } });
+        }
+
+        // What each VIP level gives a day, as the shipped dfVIPInfo rows: gold and VIP tickets.
+        public static readonly (int Gold, int Tickets)[] VipTable = { (0, 0), (1000, 1), (2000, 2), (5000, 3) };
+        public const string VipTicketCode = "FV06101";
+
+        // The VIP level's daily gift, once a day; VIP 0 has none.
+        object _RewardVip(WebUser user)
+        {
+            if (user.VipLevel <= 0 || user.VipRewardDate.Date == DateTime.Today)
+            {
+                return _Error(ErrNoData);
+            }
+            (int gold, int tickets) = VipTable[Math.Min(user.VipLevel, VipTable.Length - 1)];
+            user.VipRewardDate = DateTime.Now;
+            user.Gold += gold;
+            user.Grant(VipTicketCode, tickets);
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "gold", user.Gold } });
+        }
     }
 }

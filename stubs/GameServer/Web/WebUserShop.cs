@@ -8,5 +8,8 @@ namespace GameServer.Web
     public sealed partial class WebUser
     {
         public DateTime FreeGiveDate { get; set; }
+        public HashSet<string> UsedCoupons { get; } = new HashSet<string>();
+        public int VipLevel { get; set; }
+        public DateTime VipRewardDate { get; set; }
     }
 }
