@@ -160,4 +160,40 @@ public class ShopJobTests : IDisposable
         Assert.Equal(2000, (int)user.GOLD);
         Assert.Equal(1, user.ItemInvenData.Find(i => i.itemCode == WebServer.VipTicketCode).use_cnt);
     }
+
+    [Fact]
+    public void APackageMailGivesWhatItHoldsAndTheMailCountDropsToTheRest()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        WebMail mail = server.AddMail("FT05509", 1);
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Mail);
+        MailItem row = null;
+        BootTests.RunUntil(() => (row = PopMail.instance.GetComponentInChildren<MailItem>()) != null && row.uiItemCount.text == "x1");
+        row.OnClick_GetItem();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_SingleGetWnd) && !PopMail.instance.isdispatch);
+        Assert.DoesNotContain(mail, server.Mails);
+        Assert.Equal(3, user.ItemInvenData.Find(i => i.itemCode == "FZ010001").use_cnt);
+        Assert.Equal(2, user.ItemInvenData.Find(i => i.itemCode == "TK00031").use_cnt);
+        // The welcome mail's two Gold Boxes are left.
+        Assert.Equal(2, user.mailcount);
+    }
+
+    [Fact]
+    public void ASelectionMailGivesAnOfferedWeaponOnlyAndACartridgeMailItsBoxes()
+    {
+        WebUser server;
+        LobbyJobTests.EnterLobby(out server);
+        WebMail select = server.AddMail("FU05601", 1);
+        WebMail cartridges = server.AddMail("RR05551", 2);
+        Assert.True(LobbyJobTests.Await(done => Sf.ReadMail(false, b => done(b))));
+        Assert.False(LobbyJobTests.Await(done => Sf.MailGetItemSelect(select.Seq, 501, b => done(b))));
+        Assert.True(LobbyJobTests.Await(done => Sf.MailGetItemSelect(select.Seq, 502, b => done(b))));
+        Assert.Contains(server.Weapons, w => w.ItemCode == "AR00502");
+        Assert.True(LobbyJobTests.Await(done => Sf.MailGetCartridgeItem(cartridges.Seq, b => done(b))));
+        Assert.Equal("RR05551", Sf.GetGachaItemInfo(0).itemCode);
+        Assert.Equal(2, server.Items.Find(i => i.ItemCode == "RR05551").Count);
+        Assert.DoesNotContain(select, server.Mails);
+        Assert.DoesNotContain(cartridges, server.Mails);
+    }
 }

@@ -331,6 +331,12 @@ namespace GameServer.Web
                     return _RewardCoupon(user, args.Count > 2 ? args[2] : string.Empty);
                 case 119: // PROTOCOL_REWARD_VIP
                     return _RewardVip(user);
+                case 128: // PROTOCOL_MAIL_GET_PACKAGE: usn, mail seq
+                    return _GetPostPackage(user, long.Parse(args[2]));
+                case 129: // PROTOCOL_MAIL_ITEM_SELECT: usn, mail seq, chosen item id, use time
+                    return _MailItemSelect(user, long.Parse(args[2]), int.Parse(args[3]));
+                case 130: // PROTOCOL_MAIL_GET_CARTRIDGES: usn, mail seq, item id
+                    return _MailGetCartridges(user, long.Parse(args[2]), int.Parse(args[3]));
                 case 6: // PROTOCOL_BUYITEM: usn, item id, count
                     return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
                 case 123: // PROTOCOL_GET_DAILY_BUY_INFO

@@ -190,5 +190,51 @@ namespace GameServer.Web
             user.Grant(VipTicketCode, tickets);
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "gold", user.Gold } });
         }
+    
+        // The weapons each selection mail offers, as the shipped dfWeaponSelectTable rows.
+        public static readonly Dictionary<string, string[]> SelectTable = new Dictionary<string, string[]>
+        {
+            { "FU05601", new[] { "AR00502", "AS01101" } },
+        };
+
+        // args: usn, mail seq. A mailed package gives what it holds.
+        object _GetPostPackage(WebUser user, long seq)
+        {
+            WebMail mail = user.Mails.Find(m => m.Seq == seq);
+            if (mail == null || !PackageTable.ContainsKey(mail.ItemCode))
+            {
+                return _Error(ErrNoData);
+            }
+            user.Mails.Remove(mail);
+            return _Ok(_OpenPackage(user, mail.ItemCode, mail.Count));
+        }
+
+        // args: usn, mail seq, chosen item id, use time. A selection mail gives the weapon chosen
+        // from those it offers.
+        object _MailItemSelect(WebUser user, long seq, int itemId)
+        {
+            WebMail mail = user.Mails.Find(m => m.Seq == seq);
+            string[] offered;
+            string chosen = mail != null && SelectTable.TryGetValue(mail.ItemCode, out offered)
+                ? offered.FirstOrDefault(code => ItemId(code) == itemId) : null;
+            if (chosen == null)
+            {
+                return _Error(ErrNoData);
+            }
+            user.Mails.Remove(mail);
+            return _Ok(_NewItemRow(user.Grant(chosen, mail.Count), mail.Count));
+        }
+
+        // args: usn, mail seq, item id. A mailed cartridge box (RR) is taken out into the items.
+        object _MailGetCartridges(WebUser user, long seq, int itemId)
+        {
+            WebMail mail = user.Mails.Find(m => m.Seq == seq);
+            if (mail == null || !mail.ItemCode.StartsWith("RR") || ItemId(mail.ItemCode) != itemId)
+            {
+                return _Error(ErrNoData);
+            }
+            user.Mails.Remove(mail);
+            return _Ok(_NewItemRow(user.Grant(mail.ItemCode, mail.Count), mail.Count));
+        }
     }
 }
