@@ -72,6 +72,7 @@ public class PopRewardStep : PopUpPage
 		if (success)
 		{
 			yield return sf.StartCoroutine(sf.GetUserInfo(bSuccess => { }));
+			Core.Singleton.Get<GameRegistry>().User.Clear(Assets.Scripts.User.InvenDataClearType.Clear_ItemInven);
 			yield return sf.StartCoroutine(sf.GetInvenInfo(bSuccess => { }));
 		}
 		GlobalUI.instance.PopUpClose(EPopUpMenu.POP_Stop);

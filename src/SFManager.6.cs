@@ -608,6 +608,7 @@ public partial class SFManager : Presenter, IInitializer
         yield return StartCoroutine(_protocol.GetUserInfo(Core.Singleton.Get<GameRegistry>().User.USN, (bSuccess) => {
             isSuccess = bSuccess;
         }));
+        Core.Singleton.Get<GameRegistry>().User.Clear(InvenDataClearType.Clear_ItemInven);
         yield return StartCoroutine(_protocol.GetInvenInfo(Core.Singleton.Get<GameRegistry>().User.USN, (bSuccess) => {
         }));
 

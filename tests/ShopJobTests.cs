@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Cores;
 using Assets.Scripts.User;
@@ -142,23 +143,29 @@ public class ShopJobTests : IDisposable
     }
 
     [Fact]
-    public void TheVipRewardGivesTheLevelsDailyGoldOnceButNothingBelowVipOne()
+    public void TheVipRewardGivesTheLevelsDailyGiftOnceADayButNothingBelowVipOne()
     {
         WebUser server;
         User user = LobbyJobTests.EnterLobby(out server);
         GlobalUI.instance.AllClosePopup();
         PopVip vip = new GameObject("PopVip").AddComponent<PopVip>();
         GlobalUI.AddBlankWidgets(vip);
-        foreach (int level in new[] { 0, 1, 1 })
+        void Claim(int level)
         {
             server.VipLevel = level;
             vip.Click_Reward();
             BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
             GlobalUI.instance.AllClosePopup();
         }
-        Assert.Equal(2000, server.Gold);
+        Claim(0);
+        Claim(1);
+        Claim(1);
         Assert.Equal(2000, (int)user.GOLD);
-        Assert.Equal(1, user.ItemInvenData.Find(i => i.itemCode == WebServer.VipTicketCode).use_cnt);
+        // The next day's gift.
+        server.VipRewardDate = DateTime.Today.AddDays(-1);
+        Claim(1);
+        Assert.Equal(3000, server.Gold);
+        Assert.Equal(2, user.ItemInvenData.Find(i => i.itemCode == WebServer.VipTicketCode).use_cnt);
     }
 
     [Fact]
@@ -195,5 +202,25 @@ public class ShopJobTests : IDisposable
         Assert.Equal(2, server.Items.Find(i => i.ItemCode == "RR05551").Count);
         Assert.DoesNotContain(select, server.Mails);
         Assert.DoesNotContain(cartridges, server.Mails);
+    }
+
+    [Fact]
+    public void AnInvitedFriendCountsOnceAndItsTierIsClaimedOnceButNotTheNextTierYet()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        Assert.True(LobbyJobTests.Await(done => Sf.KakaoAddInviteCount("friend-1", b => done(b))));
+        Assert.False(LobbyJobTests.Await(done => Sf.KakaoAddInviteCount("friend-1", b => done(b))));
+        Assert.Equal(1, (int)user.kakao_invite);
+        // What an invite tier's reward button hands the reward popup, for tiers 1, 1 and 2.
+        foreach (int tier in new[] { 1, 1, 2 })
+        {
+            GlobalUI.instance.PopUpClick(EPopUpMenu.POP_RewardStep, new RewardStepInfo { rewardIndex = tier, items = new List<RewardStepItem>() });
+            ((PopRewardStep)GlobalUI.instance.FindPopup(EPopUpMenu.POP_RewardStep)).OnClick_OK();
+            BootTests.RunUntil(() => !GlobalUI.instance.IsShow(EPopUpMenu.POP_Stop));
+        }
+        Assert.Equal(1, (int)user.kakao_invite_reward);
+        Assert.Equal(5, user.ItemInvenData.Find(i => i.itemCode == "FP05501").use_cnt);
+        Assert.Null(server.Items.Find(i => i.ItemCode == "FP05502"));
     }
 }

@@ -337,6 +337,10 @@ namespace GameServer.Web
                     return _MailItemSelect(user, long.Parse(args[2]), int.Parse(args[3]));
                 case 130: // PROTOCOL_MAIL_GET_CARTRIDGES: usn, mail seq, item id
                     return _MailGetCartridges(user, long.Parse(args[2]), int.Parse(args[3]));
+                case 133: // PROTOCOL_KAKAO_ADD_INVITE_COUNT: usn, friend uuid
+                    return _KakaoAddInvite(user, args.Count > 2 ? args[2] : string.Empty);
+                case 134: // PROTOCOL_KAKAO_REWARD_INVITE: usn, tier
+                    return _KakaoRewardInvite(user, int.Parse(args[2]));
                 case 6: // PROTOCOL_BUYITEM: usn, item id, count
                     return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
                 case 123: // PROTOCOL_GET_DAILY_BUY_INFO

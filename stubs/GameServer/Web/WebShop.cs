@@ -236,5 +236,34 @@ namespace GameServer.Web
             user.Mails.Remove(mail);
             return _Ok(_NewItemRow(user.Grant(mail.ItemCode, mail.Count), mail.Count));
         }
+    
+        // The invite reward tiers, as the shipped dfInviteMission rows: invites needed and rewards.
+        public static readonly (int Invites, (string ItemCode, int Count)[] Rewards)[] InviteTable =
+        {
+            (1, new[] { ("FP05501", 1) }),
+            (5, new[] { ("FP05502", 1), ("RR05551", 2) }),
+        };
+
+        // args: usn, friend uuid. Each friend counts once.
+        object _KakaoAddInvite(WebUser user, string uuid)
+        {
+            if (uuid.Length == 0 || !user.KakaoInvites.Add(uuid))
+            {
+                return _Error(ErrNoData);
+            }
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "kakao_invite", user.KakaoInvites.Count } });
+        }
+
+        // args: usn, tier. Tiers are claimed in order, each once its invites are reached; the
+        // rewards go to the items.
+        object _KakaoRewardInvite(WebUser user, int tier)
+        {
+            if (tier != user.KakaoInviteReward + 1 || tier > InviteTable.Length || user.KakaoInvites.Count < InviteTable[tier - 1].Invites)
+            {
+                return _Error(ErrNoData);
+            }
+            user.KakaoInviteReward = tier;
+            return _Ok(InviteTable[tier - 1].Rewards.Select(r => _NewItemRow(user.Grant(r.ItemCode, r.Count), r.Count)).ToArray());
+        }
     }
 }

@@ -11,5 +11,8 @@ namespace GameServer.Web
         public HashSet<string> UsedCoupons { get; } = new HashSet<string>();
         public int VipLevel { get; set; }
         public DateTime VipRewardDate { get; set; }
+        // The friends invited (by Kakao uuid) and the last invite reward tier claimed.
+        public HashSet<string> KakaoInvites { get; } = new HashSet<string>();
+        public int KakaoInviteReward { get; set; }
     }
 }
