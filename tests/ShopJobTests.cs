@@ -78,6 +78,25 @@ public class ShopJobTests : IDisposable
     }
 
     [Fact]
+    public void AnAppStorePurchaseIsGrantedOnlyForATransactionTheStorePaid()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        bool? paid = null;
+        SFManager.OnComplete_iOS_purchase done = (ok, code, message, tid, item, count, transaction, product, receipt) => paid = ok;
+        // The App Store stand-in reports a purchase without a transaction the store was paid for.
+        Sf.StartCoroutine(Sf.RequestPurchaseItem_iOS(new stBuyInfo("Jewel Pouch", 5552, 1, 1100, "jewel_pouch", 11), done));
+        BootTests.RunUntil(() => paid != null);
+        Assert.False(paid.Value);
+        BootTests.Web.PaidOrders["1000000042"] = "jewel_pouch";
+        paid = null;
+        Sf.StartCoroutine(Sf.Verify_iOS_Purchase("tid", 5552, 1, "1000000042", "jewel_pouch", "receipt"));
+        BootTests.RunUntil(() => paid != null);
+        Assert.True(paid.Value);
+        Assert.Equal(1, user.ItemInvenData.Find(i => i.itemCode == "RR05552").use_cnt);
+    }
+
+    [Fact]
     public void TheMonthlyPackageTheStoreLeavesUnpaidEndsItsProcessAndAPaidOneGivesJewelsOnceADay()
     {
         WebUser server;
