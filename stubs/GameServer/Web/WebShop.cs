@@ -1,6 +1,6 @@
 // Part of the web server stand-in: the shop's ten-box draws (90), packages and their dated
-// rewards (98, 112, 118), store receipts (104, 106), coupons (122), the VIP reward (119), the mail
-// count and the package, selection and cartridge mails (52, 128-130) and Kakao invites (133).
+// rewards (98, 112, 118), store receipts (104, 106), coupons (122), the VIP reward (119), the
+// package, selection and cartridge mails (128-130) and Kakao invites and their rewards (133, 134).
 using System;
 using System.Collections.Generic;
 using System.Linq;

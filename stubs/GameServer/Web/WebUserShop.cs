@@ -1,5 +1,5 @@
 // Part of the web server stand-in: the player's shop state — the last free jewel gift (112),
-// the coupons used (122), the day of the last VIP reward (119) and the Kakao invites (133).
+// the coupons used (122), the VIP level and the day of its last reward (119) and the Kakao invites (133, 134).
 using System;
 using System.Collections.Generic;
 
