@@ -100,6 +100,14 @@ public static class Program
                 RunFrames(1);
                 Report();
                 break;
+            case "type":
+                // type Component InputField TEXT: the text typed into that input field of the component
+                Component owner = Find(words[1]);
+                UIInput input = (UIInput)owner.GetType().GetField(words[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+                input.value = string.Join(" ", words.Skip(3));
+                RunFrames(1);
+                Report();
+                break;
             case "show":
                 Show(Find(words[1]));
                 break;
@@ -108,7 +116,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | pause SECONDS | add ObjectName ScriptType | show Component | quit");
+                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | pause SECONDS | add ObjectName ScriptType | type Component InputField TEXT | show Component | quit");
                 break;
         }
     }
