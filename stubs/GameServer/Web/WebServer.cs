@@ -326,6 +326,32 @@ namespace GameServer.Web
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "play_type", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
                 case 105: // PROTOCOL_CREATE_GOOGLE_TID_NEW: usn, market, product, ...; the payload of the purchase
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tid", Guid.NewGuid().ToString("N") } });
+                case 90: // PROTOCOL_PULLOUT_MULTI: usn, area, box item id, select area
+                    return _BuyTenBoxes(user, int.Parse(args[3]));
+                case 98: // PROTOCOL_BUY_PACKAGE: usn, item id, count
+                    return _BuyPackage(user, int.Parse(args[2]), int.Parse(args[3]));
+                case 104: // PROTOCOL_VERIFY_GOOGLE_RECIPT: usn, item id, count, json, signature, payload, order id
+                    return _VerifyReceipt(user, int.Parse(args[2]), args[7]);
+                case 106: // PROTOCOL_VERIFY_IOS_RECEIPT: usn, item id, count, "post", tid, transaction id
+                    return _VerifyReceipt(user, int.Parse(args[2]), args[6]);
+                case 112: // PROTOCOL_FREE_GET_ITEM
+                    return _FreeGetItem(user);
+                case 118: // PROTOCOL_REWARD_DATEITEM
+                    return _RewardDateItem(user);
+                case 122: // PROTOCOL_REWARD_COUPON_ITEM: usn, coupon code
+                    return _RewardCoupon(user, args.Count > 2 ? args[2] : string.Empty);
+                case 119: // PROTOCOL_REWARD_VIP
+                    return _RewardVip(user);
+                case 128: // PROTOCOL_MAIL_GET_PACKAGE: usn, mail seq
+                    return _GetPostPackage(user, long.Parse(args[2]));
+                case 129: // PROTOCOL_MAIL_ITEM_SELECT: usn, mail seq, chosen item id, use time
+                    return _MailItemSelect(user, long.Parse(args[2]), int.Parse(args[3]));
+                case 130: // PROTOCOL_MAIL_GET_CARTRIDGES: usn, mail seq, item id
+                    return _MailGetCartridges(user, long.Parse(args[2]), int.Parse(args[3]));
+                case 133: // PROTOCOL_KAKAO_ADD_INVITE_COUNT: usn, friend uuid
+                    return _KakaoAddInvite(user, args.Count > 2 ? args[2] : string.Empty);
+                case 134: // PROTOCOL_KAKAO_REWARD_INVITE: usn, tier
+                    return _KakaoRewardInvite(user, int.Parse(args[2]));
                 case 6: // PROTOCOL_BUYITEM: usn, item id, count
                     return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
                 case 123: // PROTOCOL_GET_DAILY_BUY_INFO
