@@ -101,12 +101,19 @@ public static class Program
                 Report();
                 break;
             case "type":
-                // type Component InputField TEXT: the text typed into that input field of the component
-                Component owner = Find(words[1]);
-                UIInput input = (UIInput)owner.GetType().GetField(words[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-                input.value = string.Join(" ", words.Skip(3));
+                // type Component InputField TEXT: the text typed into that input field of the component (a path of
+                // fields such as uiPageInfo.input where the field sits in a widget group)
+                object input = Find(words[1]);
+                foreach (string name in words[2].Split('.'))
+                    input = input.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(input);
+                ((UIInput)input).value = string.Join(" ", words.Skip(3));
                 RunFrames(1);
                 Report();
+                break;
+            case "guest":
+                // guest NAME: the guest account this device keeps becomes NAME (another player on the same
+                // web server); the next boot (call PluginManager RestartGame) signs in as that player
+                System.IO.File.WriteAllBytes(Application.persistentDataPath + "/GuestAccountInfo", System.Text.Encoding.Unicode.GetBytes(words[1]));
                 break;
             case "show":
                 Show(Find(words[1]));
@@ -116,7 +123,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | pause SECONDS | add ObjectName ScriptType | type Component InputField TEXT | show Component | quit");
+                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | pause SECONDS | add ObjectName ScriptType | type Component InputField TEXT | guest NAME | show Component | quit");
                 break;
         }
     }
