@@ -21,6 +21,7 @@ public static class Program
         web.Start();
         Environment.SetEnvironmentVariable("http_proxy", web.Url);
 
+        Scenes.Device = args.Contains("--device");
         SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
         SceneManager.LoadScene("Begin");
         PlayerLoop.RunFrame(FrameTime);
@@ -140,6 +141,9 @@ public static class Program
         }
 
         // What the boot UI shows: the wait message and the system popups, the one on top last.
+        DownloadUI download = DownloadUI.instance;
+        if (download != null && download.gameObject.activeInHierarchy && download.IsShowDownloadingUI())
+            System.Console.WriteLine("  download: " + (download.objConfirm.activeSelf ? download.uiTotalMB.text + " [OKBtnClick] [DenyBtnClcik]" : download.uiPercent.text));
         UI_BeforeLoadBundle beforeLoad = Assets.Scripts.Cores.Core.Presenter.Get<UI_BeforeLoadBundle>();
         if (beforeLoad == null)
             return;

@@ -10,6 +10,9 @@ using UnityEngine;
 
 public static class Scenes
 {
+    // Set by the host's --device switch: the root gets the device build's values instead of the editor's.
+    public static bool Device;
+
     /// <summary>
     /// Builds the scene's objects; a prefab whose name is a script of the game gets that script.
     /// </summary>
@@ -43,7 +46,13 @@ public static class Scenes
         root.SetActive(false);
         root.AddComponent<GameEngine>();
         root.AddComponent<GameFactory>();
-        root.AddComponent<ResourceManager>();
+        ResourceManager resources = root.AddComponent<ResourceManager>();
+        if (Device)
+        {
+            // The device build's inspector values: bundles patched from the patch address and loaded from the cache.
+            resources.PATCH_TYPE = ResourceManager.PATCHType.Release;
+            resources.UseAssetBundle = true;
+        }
         root.AddComponent<LoadControlFile>();
         root.AddComponent<LoadBundle>();
         root.AddComponent<ImportAssetBundles>();
@@ -94,6 +103,17 @@ public static class Scenes
         terms.push.alpha.onFinished.Add(new EventDelegate(terms.push.Fn_Alpha));
         Pop_NoticeBoard notice = Child("Pop_NoticeBoard", ui.transform).AddComponent<Pop_NoticeBoard>();
         notice.webview = WebView("Notices", notice.transform);
+        // The bundle download screen: the confirm box with the size, then the gauge with its percent and a tip.
+        GameObject downloadObject = Child("DownloadUI", ui.transform);
+        downloadObject.SetActive(false);
+        DownloadUI download = downloadObject.AddComponent<DownloadUI>();
+        download.objConfirm = Child("Confirm", downloadObject.transform);
+        download.uiTotalMB = Child("TotalMB", download.objConfirm.transform).AddComponent<UILabel>();
+        download.objGage = Child("Gage", downloadObject.transform);
+        download.uiDownGage = Child("Bar", download.objGage.transform).AddComponent<UISprite>();
+        download.uiPercent = Child("Percent", download.objGage.transform).AddComponent<UILabel>();
+        download.uiTip = Child("Tip", download.objGage.transform).AddComponent<UILabel>();
+        downloadObject.SetActive(true);
     }
 
     private static UIWebView WebView(string name, Transform parent)

@@ -83,7 +83,7 @@ public class BootTests : IDisposable
     }
 
     // The id the guest sign-in reads, new for each test so that the web server makes a new account.
-    private static string NewGuest()
+    internal static string NewGuest()
     {
         string account = Guid.NewGuid().ToString("N");
         File.WriteAllBytes(GuestFile, Encoding.Unicode.GetBytes(account));

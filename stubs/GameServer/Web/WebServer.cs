@@ -166,6 +166,10 @@ namespace GameServer.Web
             int q = path.IndexOf('?');
             string query = q >= 0 ? Uri.UnescapeDataString(path.Substring(q + 1)) : string.Empty;
             path = (q >= 0 ? path.Substring(0, q) : path).ToLowerInvariant();
+            if (path.StartsWith("/sfp/", StringComparison.Ordinal))
+            {
+                return _Patch(path);
+            }
 
             if (path.EndsWith("/version.aspx"))
             {

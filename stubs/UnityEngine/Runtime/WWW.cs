@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW (Unity engine): a real HTTP request (or file:// read) on a background task.
+// Stand-in for UnityEngine.WWW (Unity engine): a real HTTP request (or file:// read) on a background task;
+// LoadFromCacheOrDownload reads a bundle from the Caching folder, or downloads it and keeps it there.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,10 +18,12 @@ namespace UnityEngine
 
         private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
         private readonly string _url;
+        private readonly string _cacheFile;
         private volatile bool _isDone;
         private byte[] _bytes = new byte[0];
         private string _error;
         private Texture2D _texture;
+        private AssetBundle _assetBundle;
 
         public WWW(string url) : this(url, null, null)
         {
@@ -34,9 +37,14 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, null)
+        {
+        }
+
+        private WWW(string url, byte[] postData, Dictionary<string, string> headers, string cacheFile)
         {
             _url = url;
+            _cacheFile = cacheFile;
             Task.Run(() => FetchAsync(postData, headers));
         }
 
@@ -83,7 +91,7 @@ namespace UnityEngine
 
         public AssetBundle assetBundle
         {
-            get { return null; }
+            get { return _isDone && _error == null ? (_assetBundle ?? (_assetBundle = new AssetBundle(text))) : null; }
         }
 
         public override bool keepWaiting
@@ -98,12 +106,13 @@ namespace UnityEngine
 
         public static WWW LoadFromCacheOrDownload(string url, int version)
         {
-            return new WWW(url);
+            string cacheFile = Caching.PathOf(url, version);
+            return File.Exists(cacheFile) ? new WWW(new Uri(cacheFile).AbsoluteUri) : new WWW(url, null, null, cacheFile);
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
         {
-            return new WWW(url);
+            return LoadFromCacheOrDownload(url, version);
         }
 
         public static string EscapeURL(string s)
@@ -167,6 +176,11 @@ namespace UnityEngine
                         if (!response.IsSuccessStatusCode)
                         {
                             _error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                        }
+                        else if (_cacheFile != null)
+                        {
+                            Directory.CreateDirectory(Path.GetDirectoryName(_cacheFile));
+                            File.WriteAllBytes(_cacheFile, _bytes);
                         }
                     }
                 }

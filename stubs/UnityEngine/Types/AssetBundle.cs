@@ -1,12 +1,19 @@
-// Stand-in for UnityEngine.AssetBundle (Unity engine): an empty bundle.
+// Stand-in for UnityEngine.AssetBundle (Unity engine): a bundle is the list of the asset paths it holds, one a line
+// ("Assets/Resources/Loads/UI/Lobby/LobbyUI.prefab"); an asset it holds loads by its name or path as the blank
+// placeholder Resources gives for that path (the art is missing).
 using System;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        internal AssetBundle()
+        private readonly string[] _assetNames;
+
+        internal AssetBundle(string text)
         {
+            _assetNames = text.Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
         }
 
         public Object mainAsset
@@ -16,27 +23,34 @@ namespace UnityEngine
 
         public bool Contains(string name)
         {
-            return false;
+            return _Find(name) != null;
         }
 
         public string[] GetAllAssetNames()
         {
-            return Array.Empty<string>();
+            return _assetNames.ToArray();
         }
 
         public Object LoadAsset(string name)
         {
-            return null;
+            return LoadAsset(name, typeof(Object));
         }
 
         public Object LoadAsset(string name, Type type)
         {
-            return null;
+            string path = _Find(name);
+            if (path == null)
+            {
+                return null;
+            }
+            int start = path.IndexOf("Resources/", StringComparison.Ordinal);
+            path = path.Substring(start < 0 ? 0 : start + "Resources/".Length);
+            return Resources.Load(path.Substring(0, path.Length - Path.GetExtension(path).Length), type);
         }
 
         public T LoadAsset<T>(string name) where T : Object
         {
-            return null;
+            return LoadAsset(name, typeof(T)) as T;
         }
 
         public Object[] LoadAllAssets()
@@ -56,6 +70,13 @@ namespace UnityEngine
 
         public void Unload(bool unloadAllLoadedObjects)
         {
+        }
+
+        // The held path matching a full path or a bare asset name, ignoring case as Unity does.
+        private string _Find(string name)
+        {
+            return _assetNames.FirstOrDefault(p => string.Equals(p, name, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(Path.GetFileNameWithoutExtension(p), name, StringComparison.OrdinalIgnoreCase));
         }
     }
 }
