@@ -29,6 +29,7 @@ public static class SimpleLogWrite
 
   public static void LogTextWriteFile(string fileName, string text)
   {
+    File.AppendAllText(Application.persistentDataPath + fileName, text + Environment.NewLine);
   }
 
   public static void Delete_LogTextWriteFile(string fileName)
