@@ -86,6 +86,13 @@ public static class Program
                 Input.SetKey(KeyCode.None);
                 Report();
                 break;
+            case "type":
+                // type TEXT: the text typed on the keyboard in one frame, taken by the focused text field
+                GUI.SetTyped(string.Join(" ", words.Skip(1)));
+                RunFrames(1);
+                GUI.SetTyped(string.Empty);
+                Report();
+                break;
             case "pause":
                 // pause SECONDS: the app goes to the background, stays there that long (no frames) and comes back
                 PlayerLoop.Broadcast("OnApplicationPause", true);
@@ -109,7 +116,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | pause SECONDS | add ObjectName ScriptType | show Component | quit");
+                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | type TEXT | pause SECONDS | add ObjectName ScriptType | show Component | quit");
                 break;
         }
     }

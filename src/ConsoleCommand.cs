@@ -113,6 +113,10 @@ public class ConsoleCommand : Assets.Scripts.Cores.Presenter
     /// </summary>
     void Update()
     {
+        if (Input.GetKeyDown(KeyCode.BackQuote))
+        {
+            _editControlVisible = true;
+        }
     }
 
     /// <summary>

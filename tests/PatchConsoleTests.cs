@@ -66,4 +66,46 @@ public class PatchConsoleTests : IDisposable
         Assert.True(PlayerLoop.QuitRequested);
         Assert.Equal(before, BootTests.Web.PatchDownloads);
     }
+
+    // The host's key held for one frame, or text typed in one frame.
+    private static void Press(KeyCode key)
+    {
+        Input.SetKey(key);
+        PlayerLoop.RunFrame(1f / 30f);
+        Input.SetKey(KeyCode.None);
+    }
+
+    private static void Type(string text)
+    {
+        GUI.SetTyped(text);
+        PlayerLoop.RunFrame(1f / 30f);
+        GUI.SetTyped(string.Empty);
+    }
+
+    [Fact]
+    public void ConsoleBoxOpensOnItsKeyAndItsCommandsToggleTheOverlayAndMemoryTracker()
+    {
+        BootTests.Web.NewUserTutorialIndex = 99999;
+        BootTests.NewGuest();
+        BootTests.StartGame();
+        BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby);
+
+        // Text the box does not know is dropped; the box closes on Enter all the same.
+        Press(KeyCode.BackQuote);
+        Type("cmd.x");
+        Press(KeyCode.Return);
+        Type("cmd.c");
+        Press(KeyCode.Return);
+        Assert.False(Console.GUI.Enable);
+        Assert.False(Console.Memory.Enable);
+
+        Press(KeyCode.BackQuote);
+        Type("cmd.c");
+        Press(KeyCode.Return);
+        Press(KeyCode.BackQuote);
+        Type("cmd.mt");
+        Press(KeyCode.Return);
+        Assert.True(Console.GUI.Enable);
+        Assert.True(Console.Memory.Enable);
+    }
 }

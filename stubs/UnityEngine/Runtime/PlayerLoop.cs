@@ -41,6 +41,8 @@ namespace UnityEngine
                 Invokes.Run();
                 NavMeshAgent.Step(deltaTime);
                 CallOnBehaviours("LateUpdate");
+                Event.current.Begin(Input.Key);
+                CallOnBehaviours("OnGUI");
                 Coroutines.Resume(true);
                 RunPendingDestroys();
                 SceneManager.ApplyPendingLoad();

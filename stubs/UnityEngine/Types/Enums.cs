@@ -126,6 +126,7 @@ namespace UnityEngine
         Alpha7 = 55,
         Alpha8 = 56,
         Alpha9 = 57,
+        BackQuote = 96,
         A = 97,
         B = 98,
         C = 99,

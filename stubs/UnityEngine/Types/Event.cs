@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Event (Unity engine): GUI code always sees a layout event with no key.
+// Stand-in for UnityEngine.Event (Unity engine): OnGUI runs once a frame and sees the key the host presses that
+// frame as a key-down event, else a layout event.
 namespace UnityEngine
 {
     public sealed class Event
@@ -15,6 +16,12 @@ namespace UnityEngine
         public KeyCode keyCode { get; set; }
 
         public Vector2 mousePosition { get; set; }
+
+        internal void Begin(KeyCode key)
+        {
+            type = key != KeyCode.None ? EventType.KeyDown : EventType.Layout;
+            keyCode = key;
+        }
 
         public void Use()
         {

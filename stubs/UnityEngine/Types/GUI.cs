@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.GUI (Unity engine immediate-mode GUI): nothing is drawn and nothing is clicked.
+// Stand-in for UnityEngine.GUI (Unity engine immediate-mode GUI): nothing is drawn and nothing is clicked; the text
+// the host types goes to the text field that has the keyboard focus.
 namespace UnityEngine
 {
     public static class GUI
@@ -6,6 +7,8 @@ namespace UnityEngine
         public delegate void WindowFunction(int id);
 
         private static string _focusedControl = "";
+        private static string _nextControlName = "";
+        private static string _typed = "";
 
         public static GUISkin skin { get; set; } = new GUISkin();
 
@@ -22,8 +25,23 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>The text the host types for the frame it runs next (empty: none).</summary>
+        public static void SetTyped(string text)
+        {
+            _typed = text ?? "";
+        }
+
         public static void SetNextControlName(string name)
         {
+            _nextControlName = name ?? "";
+        }
+
+        // A text field, named by the SetNextControlName before it, gets the typed text while it has the focus.
+        internal static string TextField(string text)
+        {
+            bool focused = _nextControlName.Length > 0 && _nextControlName == _focusedControl;
+            _nextControlName = "";
+            return focused ? text + _typed : text;
         }
 
         public static void FocusControl(string name)

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.GUILayout (Unity engine): controls hand back the values they were given.
+// Stand-in for UnityEngine.GUILayout (Unity engine): controls hand back the values they were given (a focused text
+// field with the text typed into it); a window calls its function.
 namespace UnityEngine
 {
     public static class GUILayout
@@ -27,7 +28,7 @@ namespace UnityEngine
 
         public static string TextField(string text, params GUILayoutOption[] options)
         {
-            return text;
+            return GUI.TextField(text);
         }
 
         public static void BeginArea(Rect screenRect)
@@ -57,6 +58,7 @@ namespace UnityEngine
 
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
         {
+            func(id);
             return screenRect;
         }
 
