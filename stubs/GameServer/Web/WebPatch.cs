@@ -4,7 +4,6 @@
 // line, as the engine stand-in's AssetBundle reads it (the art is missing). The sizes are the ones the bundles would
 // have with their art; PatchDownloads counts the bundles sent.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 
@@ -37,7 +36,7 @@ namespace GameServer.Web
 
         public int PatchDownloads { get { return _patchDownloads; } }
 
-        // path: the lower-cased path after /sfp/<patch>/<platform>/.
+        // path: the lower-cased request path, /sfp/<patch>/<platform>/<file>.
         string _Patch(string path)
         {
             string file = path.Substring(path.LastIndexOf('/') + 1);
