@@ -86,8 +86,8 @@ public static class Program
                 Input.SetKey(KeyCode.None);
                 Report();
                 break;
-            case "type":
-                // type TEXT: the text typed on the keyboard in one frame, taken by the focused text field
+            case "keys":
+                // keys TEXT: the text typed on the keyboard in one frame, taken by the focused on-screen (OnGUI) text field
                 GUI.SetTyped(string.Join(" ", words.Skip(1)));
                 RunFrames(1);
                 GUI.SetTyped(string.Empty);
@@ -108,6 +108,14 @@ public static class Program
                 RunFrames(1);
                 Report();
                 break;
+            case "type":
+                // type Component InputField TEXT: the text typed into that input field of the component
+                Component owner = Find(words[1]);
+                UIInput input = (UIInput)owner.GetType().GetField(words[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+                input.value = string.Join(" ", words.Skip(3));
+                RunFrames(1);
+                Report();
+                break;
             case "show":
                 Show(Find(words[1]));
                 break;
@@ -116,7 +124,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | type TEXT | pause SECONDS | add ObjectName ScriptType | show Component | quit");
+                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | keys TEXT | pause SECONDS | add ObjectName ScriptType | type Component InputField TEXT | show Component | quit");
                 break;
         }
     }
