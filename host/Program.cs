@@ -21,6 +21,7 @@ public static class Program
         web.Start();
         Environment.SetEnvironmentVariable("http_proxy", web.Url);
 
+        Scenes.Device = args.Contains("--device");
         SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
         SceneManager.LoadScene("Begin");
         PlayerLoop.RunFrame(FrameTime);
@@ -85,6 +86,13 @@ public static class Program
                 Input.SetKey(KeyCode.None);
                 Report();
                 break;
+            case "keys":
+                // keys TEXT: the text typed on the keyboard in one frame, taken by the focused on-screen (OnGUI) text field
+                GUI.SetTyped(string.Join(" ", words.Skip(1)));
+                RunFrames(1);
+                GUI.SetTyped(string.Empty);
+                Report();
+                break;
             case "pause":
                 // pause SECONDS: the app goes to the background, stays there that long (no frames) and comes back
                 PlayerLoop.Broadcast("OnApplicationPause", true);
@@ -100,6 +108,21 @@ public static class Program
                 RunFrames(1);
                 Report();
                 break;
+            case "type":
+                // type Component InputField TEXT: the text typed into that input field of the component (a path of
+                // fields such as uiPageInfo.input where the field sits in a widget group)
+                object input = Find(words[1]);
+                foreach (string name in words[2].Split('.'))
+                    input = input.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(input);
+                ((UIInput)input).value = string.Join(" ", words.Skip(3));
+                RunFrames(1);
+                Report();
+                break;
+            case "guest":
+                // guest NAME: the guest account this device keeps becomes NAME (another player on the same
+                // web server); the next boot (call PluginManager RestartGame) signs in as that player
+                System.IO.File.WriteAllBytes(Application.persistentDataPath + "/GuestAccountInfo", System.Text.Encoding.Unicode.GetBytes(words[1]));
+                break;
             case "show":
                 Show(Find(words[1]));
                 break;
@@ -108,7 +131,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | pause SECONDS | add ObjectName ScriptType | show Component | quit");
+                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | keys TEXT | pause SECONDS | add ObjectName ScriptType | type Component InputField TEXT | guest NAME | show Component | quit");
                 break;
         }
     }
@@ -183,6 +206,9 @@ public static class Program
         }
 
         // What the boot UI shows: the wait message and the system popups, the one on top last.
+        DownloadUI download = DownloadUI.instance;
+        if (download != null && download.gameObject.activeInHierarchy && download.IsShowDownloadingUI())
+            System.Console.WriteLine("  download: " + (download.objConfirm.activeSelf ? download.uiTotalMB.text + " [OKBtnClick] [DenyBtnClcik]" : download.uiPercent.text));
         UI_BeforeLoadBundle beforeLoad = Assets.Scripts.Cores.Core.Presenter.Get<UI_BeforeLoadBundle>();
         if (beforeLoad == null)
             return;

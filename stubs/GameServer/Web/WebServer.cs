@@ -166,6 +166,10 @@ namespace GameServer.Web
             int q = path.IndexOf('?');
             string query = q >= 0 ? Uri.UnescapeDataString(path.Substring(q + 1)) : string.Empty;
             path = (q >= 0 ? path.Substring(0, q) : path).ToLowerInvariant();
+            if (path.StartsWith("/sfp/", StringComparison.Ordinal))
+            {
+                return _Patch(path);
+            }
 
             if (path.EndsWith("/version.aspx"))
             {
@@ -254,6 +258,9 @@ namespace GameServer.Web
                     return _EventMissionList();
                 case 93: // PROTOCOL_GET_STORELIST: view type
                     return _StoreList();
+                case 207: case 208: case 209: case 210: case 211: case 212: case 213: case 214: case 215: case 216:
+                case 217: case 218: case 220: case 222: case 223: case 226: case 227: case 228: // PROTOCOL_CLAN_*: clan id second
+                    return _ClanIdProtocol(protocol, args);
                 case 202: // PROTOCOL_CLAN_SEARCH_LIST: clan name, exact
                     return _ClanSearch(args);
                 case 140: // PROTOCOL_GET_LAST_CONNECT_DATE: usn list
@@ -275,6 +282,10 @@ namespace GameServer.Web
 
             switch (protocol)
             {
+                case 201: case 203: case 204: case 205: case 206: case 229: case 230: case 231: case 232: case 999: // PROTOCOL_CLAN_*: usn second
+                    return _ClanUserProtocol(protocol, user, args);
+                case 82: case 83: case 95: case 96: // PROTOCOL_RETAIN_FRIEND, SEND_FRIEND_MEDAL, SEARCH_FRIEND, GET_RECOMMANDLIST
+                    return _FriendProtocol(protocol, user, args);
                 case 219: // PROTOCOL_CLAN_MYCLAN_NAME
                     return _MyClanName(user);
                 case 75: // PROTOCOL_FRIENDLIST: usn, tab
@@ -283,6 +294,10 @@ namespace GameServer.Web
                     return _FriendAdd(user, args);
                 case 77: // PROTOCOL_FRIEND_STATE_CHANGE: usn, friend usn, state
                     return _FriendStateChange(user, args);
+                case 61: // PROTOCOL_CHECK_USER_TOKEN: usn, user token
+                    return _CheckUserToken(user, args);
+                case 54: // PROTOCOL_PVP_TOPLEAGUE_RANKING
+                    return _EloRanking(user);
                 case 2: // PROTOCOL_USERINFO: usn, season
                     return _Ok(user.UserRow());
                 case 3: // PROTOCOL_CHARACTERINFO
@@ -305,7 +320,7 @@ namespace GameServer.Web
                 case 47: // PROTOCOL_GET_PVP_INFO
                     return _Ok(new Dictionary<string, object>
                     {
-                        { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", 1000 }, { "star_point_pvp", 0 },
+                        { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", user.Elo }, { "star_point_pvp", 0 },
                         { "win", 0 }, { "lose", 0 }, { "win_still", 0 }, { "up_pvp_level", 0 },
                     });
                 case 49: // PROTOCOL_SAVE_TUTORIALINDEX: usn, index
@@ -315,6 +330,32 @@ namespace GameServer.Web
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "play_type", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
                 case 105: // PROTOCOL_CREATE_GOOGLE_TID_NEW: usn, market, product, ...; the payload of the purchase
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tid", Guid.NewGuid().ToString("N") } });
+                case 90: // PROTOCOL_PULLOUT_MULTI: usn, area, box item id, select area
+                    return _BuyTenBoxes(user, int.Parse(args[3]));
+                case 98: // PROTOCOL_BUY_PACKAGE: usn, item id, count
+                    return _BuyPackage(user, int.Parse(args[2]), int.Parse(args[3]));
+                case 104: // PROTOCOL_VERIFY_GOOGLE_RECIPT: usn, item id, count, json, signature, payload, order id
+                    return _VerifyReceipt(user, int.Parse(args[2]), args[7]);
+                case 106: // PROTOCOL_VERIFY_IOS_RECEIPT: usn, item id, count, "post", tid, transaction id
+                    return _VerifyReceipt(user, int.Parse(args[2]), args[6]);
+                case 112: // PROTOCOL_FREE_GET_ITEM
+                    return _FreeGetItem(user);
+                case 118: // PROTOCOL_REWARD_DATEITEM
+                    return _RewardDateItem(user);
+                case 122: // PROTOCOL_REWARD_COUPON_ITEM: usn, coupon code
+                    return _RewardCoupon(user, args.Count > 2 ? args[2] : string.Empty);
+                case 119: // PROTOCOL_REWARD_VIP
+                    return _RewardVip(user);
+                case 128: // PROTOCOL_MAIL_GET_PACKAGE: usn, mail seq
+                    return _GetPostPackage(user, long.Parse(args[2]));
+                case 129: // PROTOCOL_MAIL_ITEM_SELECT: usn, mail seq, chosen item id, use time
+                    return _MailItemSelect(user, long.Parse(args[2]), int.Parse(args[3]));
+                case 130: // PROTOCOL_MAIL_GET_CARTRIDGES: usn, mail seq, item id
+                    return _MailGetCartridges(user, long.Parse(args[2]), int.Parse(args[3]));
+                case 133: // PROTOCOL_KAKAO_ADD_INVITE_COUNT: usn, friend uuid
+                    return _KakaoAddInvite(user, args.Count > 2 ? args[2] : string.Empty);
+                case 134: // PROTOCOL_KAKAO_REWARD_INVITE: usn, tier
+                    return _KakaoRewardInvite(user, int.Parse(args[2]));
                 case 6: // PROTOCOL_BUYITEM: usn, item id, count
                     return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
                 case 123: // PROTOCOL_GET_DAILY_BUY_INFO

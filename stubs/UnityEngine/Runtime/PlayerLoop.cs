@@ -42,6 +42,8 @@ namespace UnityEngine
                 NavMeshAgent.Step(deltaTime);
                 Animator.Step();
                 CallOnBehaviours("LateUpdate");
+                Event.current.Begin(Input.Key);
+                CallOnBehaviours("OnGUI");
                 Coroutines.Resume(true);
                 RunPendingDestroys();
                 SceneManager.ApplyPendingLoad();
