@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// The local player's controller. Every frame it turns the held touch controls into the
 /// character's input (fire, weapon change, a skill slot, the gun skill, the move button of a
-/// direction, fast back, the bomb button, a drag for turning) and hands every pressed command to the character,
-/// and the reload button's command with them. The input is cleared before the controls are read again.
+/// direction, fast back, the bomb button, a drag for turning) and hands every pressed command to
+/// the character, and the reload button's command with them. The input is cleared before the
+/// controls are read again.
 /// </summary>
 public class PlayerController : Controller
 {

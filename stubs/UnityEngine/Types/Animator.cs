@@ -184,7 +184,8 @@ namespace UnityEngine
         {
         }
 
-        // Stand-in only: an event of the clip that the state (its full path, e.g. "Base Layer.Reload") plays.
+        // Stand-in only: an event of the clip a state plays, the state named as the code reaches it: a
+        // bool's state by its full path ("Base Layer.Reload"), a cross-faded one by the name played.
         public void AddClipEvent(string statePath, float normalizedTime, string function, string parameter)
         {
             _clipEvents.Add(new ClipEvent { StateHash = StringToHash(statePath), NormalizedTime = normalizedTime, Function = function, Parameter = parameter });
