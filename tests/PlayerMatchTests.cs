@@ -239,4 +239,17 @@ public class PlayerMatchTests : IDisposable
         Assert.Equal(201, me.skillManager.currentSkill.iFactoryIndex);
         Assert.Equal(0f, (float)me.gunSkillManager.GunSkillGage);
     }
+
+    [Fact]
+    public void TutorialMatchGivesThePlayerTheGrenadeItsSceneEquips()
+    {
+        BootTests.StartGame();
+        BootTests.RunUntil(() => Core.ScenePresenter is InGameScene && Registry.MyCharacter != null, 40);
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+
+        dfSkillInfo grenade = me.skillManager.GetSkillByIndex(0);
+        Assert.IsType<dfSkillThrow>(grenade);
+        Assert.Equal(5, grenade.UsableCount);
+        Assert.True(GameUI.instance.uiSkillSlot[0].uiSkillBtn.isEnabled);
+    }
 }
