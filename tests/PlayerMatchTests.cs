@@ -31,8 +31,8 @@ public class PlayerMatchTests : IDisposable
         get { return Core.Singleton.Get<GameRegistry>(); }
     }
 
-    // Signs in to the lobby, starts a bot match and waits until the player and the last bot stand
-    // at their cover, then pauses the bots; returns that bot.
+    // Signs in to the lobby as a new player, starts a bot match and waits until the player and the
+    // last bot stand at their cover, then pauses the bots; returns that bot.
     private static CharacterHuman StartBotMatch()
     {
         ToLobby();
@@ -41,6 +41,7 @@ public class PlayerMatchTests : IDisposable
 
     private static void ToLobby()
     {
+        BootTests.NewGuest();
         BootTests.Web.NewUserTutorialIndex = 99999;
         BootTests.StartGame();
         BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby, 40);
@@ -243,6 +244,7 @@ public class PlayerMatchTests : IDisposable
     [Fact]
     public void TutorialMatchGivesThePlayerTheGrenadeItsSceneEquips()
     {
+        BootTests.NewGuest();
         BootTests.StartGame();
         BootTests.RunUntil(() => Core.ScenePresenter is InGameScene && Registry.MyCharacter != null, 40);
         CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
