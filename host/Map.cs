@@ -61,8 +61,8 @@ public static class Map
     /// controller, animator with its clips' events, agent, body, hands and hit boxes for head, body
     /// and leg; weapons and projectiles their actor, the grenade its burst; a stage's ambience its
     /// script; the match UI its skill, gun skill and weapon slots, the press of its fire, move,
-    /// reload, weapon change and skill buttons, aims, damage text, combo and kill mark; the hit effect and hit
-    /// sound sets their lists.
+    /// reload, weapon change and skill buttons, aims, damage text, combo and kill mark; the hit
+    /// effect and hit sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
     {
