@@ -58,7 +58,7 @@ public static class Program
             case "call":
                 // call <Component type> <method> [value ...]: what a button wired to that handler would do,
                 // the values standing for the ones the button passes (e.g. which popup button)
-                Component target = Find(words[1]);
+                Component target = Find(words[1], words[2]);
                 string[] values = words.Skip(3).ToArray();
                 // A text with spaces goes whole to a last string parameter (a chat line).
                 MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
@@ -172,10 +172,12 @@ public static class Program
         Input.SetTouches();
     }
 
-    private static Component Find(string typeName)
+    // The component of that type, or on the object of that name the one that has the method if one is named.
+    private static Component Find(string typeName, string method = null)
     {
         Component[] all = UnityEngine.Object.FindObjectsOfType<Component>();
-        Component found = all.FirstOrDefault(c => c.GetType().Name == typeName) ?? all.FirstOrDefault(c => c.gameObject.name == typeName);
+        Component found = all.FirstOrDefault(c => c.GetType().Name == typeName)
+            ?? all.FirstOrDefault(c => c.gameObject.name == typeName && (method == null || c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == method)));
         if (found == null)
             throw new ArgumentException("nothing called " + typeName + " in the scene");
         return found;
