@@ -21,6 +21,20 @@ public static class Popups
         BuildWeaponSelect(globalUI);
         BuildClanPopups(globalUI);
         BuildSkillSetting(globalUI);
+        BuildNickname(globalUI);
+    }
+
+    // The nickname entry: typing calls ChangeName, which switches the OK button (and its collider);
+    // submitting calls EnterInput.
+    private static void BuildNickname(Transform globalUI)
+    {
+        PopNickname nickname = Popup<PopNickname>(EPopUpMenu.POP_Nickname, globalUI);
+        nickname.bt_ok = Child("OK", nickname.transform).AddComponent<UIButton>();
+        nickname.bt_ok.gameObject.AddComponent<BoxCollider>();
+        GlobalUI.AddBlankWidgets(nickname);
+        nickname.uiinput.label = Child("Label", nickname.uiinput.transform).AddComponent<UILabel>();
+        nickname.uiinput.onChange.Add(new EventDelegate(nickname.ChangeName));
+        nickname.uiinput.onSubmit.Add(new EventDelegate(nickname.EnterInput));
     }
 
     // The skill choice: the grid of skill rows (each with its practice and owned looks) and the

@@ -158,6 +158,14 @@ public class BeginScene : ScenePresenter
 
         beforeLoad.End_LoadWaitUI();
 
+        if (Util.IsNewUser())
+        {
+            // A new account names itself first; the accepted name saves step 10000, the tutorial follows.
+            GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Nickname);
+            while (!PopNickname.instance.bUserInputted)
+                yield return null;
+        }
+
         sfManager.IsNeedTutorial = !Util.IsAllTutorialCompleted();
         Core.PushCommand(new TransitionSceneCommand(sfManager.IsNeedTutorial ? "Tutorial" : "Lobby"));
     }

@@ -65,4 +65,9 @@ public enum EPopUpMenu
     POP_MatchMaking,
     POP_Mission,
     POP_SendTroopsMain,
+    POP_Nickname,
+    POP_Money,
+    POP_Coupon,
+    POP_Vip,
+    POP_PackageItemBuy,
 }

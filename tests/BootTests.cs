@@ -79,6 +79,11 @@ public class BootTests : IDisposable
             Pop_NoticeBoard notice = FindObjectOfType<Pop_NoticeBoard>();
             if (notice != null && notice.webview.currentkey != null)
                 notice.ClosePopUp();
+            if (GlobalUI.instance != null && GlobalUI.instance.IsShow(EPopUpMenu.POP_Nickname) && PopNickname.instance.uiinput.value.Length == 0)
+            {
+                PopNickname.instance.uiinput.value = "p" + Guid.NewGuid().ToString("N").Substring(0, 7);
+                PopNickname.instance.EnterInput();
+            }
         }
     }
 
@@ -210,7 +215,7 @@ public class BootTests : IDisposable
         Assert.False(beforeLoad.IsShowLoadWaitUI);
         notice.ClosePopUp();
         Assert.True(beforeLoad.IsShowLoadWaitUI);
-        RunUntil(() => Core.ScenePresenter is TutorialScene);
+        RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Nickname));
 
         Dispose();
         NewGuest();

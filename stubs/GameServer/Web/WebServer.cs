@@ -293,13 +293,7 @@ namespace GameServer.Web
                     return _Ok(user.Items.Select(i => i.Row(user)).ToArray());
                 case 16: // PROTOCOL_NICKNAME: usn, nick
                 case 87: // PROTOCOL_CHANGE_NICKNAME
-                    string nick = args.Count > 2 ? args[2] : string.Empty;
-                    if (nick.Length == 0 || _users.Values.Any(u => u != user && u.Nick == nick))
-                    {
-                        return _Error(ErrDuplicateNickname);
-                    }
-                    user.Nick = nick;
-                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "nick", nick } });
+                    return _SetNick(user, args);
                 case 29: // PROTOCOL_STARCOUNTINFO
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "game_type", 1 }, { "clear_rate", user.StarCount } });
                 case 47: // PROTOCOL_GET_PVP_INFO
