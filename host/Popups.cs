@@ -22,6 +22,51 @@ public static class Popups
         BuildClanPopups(globalUI);
         BuildSkillSetting(globalUI);
         BuildNickname(globalUI);
+        BuildVip(globalUI);
+        BuildPackageItemBuy(globalUI);
+    }
+
+    // The VIP benefits: a scrolled grid of benefit rows and one of one-time reward rows.
+    private static void BuildVip(Transform globalUI)
+    {
+        PopVip vip = Popup<PopVip>(EPopUpMenu.POP_Vip, globalUI);
+        vip.Passivelobbygrid = RowGrid<VipPassiveItem>("Passive", vip.transform);
+        vip.OnceRewardlobbygrid = RowGrid<VipPassiveItem>("OnceReward", vip.transform);
+        GlobalUI.AddBlankWidgets(vip);
+    }
+
+    private static LobbyGrid RowGrid<T>(string name, Transform parent) where T : MonoBehaviour
+    {
+        GameObject scroll = Child(name, parent);
+        scroll.AddComponent<UIScrollView>();
+        GameObject grid = Child("Grid", Child("Panel", scroll.transform).transform);
+        grid.AddComponent<UIGrid>();
+        GameObject row = Child(typeof(T).Name, scroll.transform);
+        row.SetActive(false);
+        GlobalUI.AddBlankWidgets(row.AddComponent<T>());
+        LobbyGrid lobbyGrid = grid.AddComponent<LobbyGrid>();
+        lobbyGrid.itemPrefab = row;
+        return lobbyGrid;
+    }
+
+    // The package contents: four item slots and the four currency icons.
+    private static void BuildPackageItemBuy(Transform globalUI)
+    {
+        PopPackageItemBuy package = Popup<PopPackageItemBuy>(EPopUpMenu.POP_PackageItemBuy, globalUI);
+        package.objItem = new GameObject[4];
+        package.PackSlot = new PopPackageItemBuy.PackSlotItem[4];
+        package.objMoneyIcon = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            Transform slot = (package.objItem[i] = Child("Item" + i, package.transform)).transform;
+            package.PackSlot[i] = new PopPackageItemBuy.PackSlotItem
+            {
+                uiImage = Child("Image", slot).AddComponent<UISprite>(), uiCount = Child("Count", slot).AddComponent<UILabel>(),
+                uiGrade = Child("Grade", slot).AddComponent<UISprite>(), uiName = Child("Name", slot).AddComponent<UILabel>(),
+            };
+            package.objMoneyIcon[i] = Child("Money" + i, package.transform);
+        }
+        GlobalUI.AddBlankWidgets(package);
     }
 
     // The nickname entry: typing calls ChangeName, which switches the OK button (and its collider);

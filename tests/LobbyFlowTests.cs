@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Cores;
+using Assets.Scripts.User;
 using GameServer.Web;
 using UnityEngine;
 using Xunit;
@@ -45,5 +47,34 @@ public class LobbyFlowTests : IDisposable
         BootTests.RunUntil(() => Core.ScenePresenter is TutorialScene);
         Assert.Equal(name, server.Nick);
         Assert.Equal(name, Core.Singleton.Get<GameRegistry>().User.NickName);
+    }
+
+    private static User EnterLobby(out WebUser server)
+    {
+        BootTests.Web.NewUserTutorialIndex = 99999;
+        File.WriteAllBytes(GuestFile, System.Text.Encoding.Unicode.GetBytes(Guid.NewGuid().ToString("N")));
+        BootTests.StartGame();
+        BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby);
+        User user = Core.Singleton.Get<GameRegistry>().User;
+        server = BootTests.Web.FindUser(user.USN);
+        return user;
+    }
+
+    [Fact]
+    public void ThePackagePopupListsTheChosenPackageAndGoesOnToTheBuyPopup()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        List<dfShopInfo> shop = new List<dfShopInfo>();
+        Core.Presenter.Get<GameFactory>().GetFactoryItems<dfShopInfo>(ref shop);
+        dfShopInfo package = shop.Find(s => s.strItemCode == "FP05508");
+        Core.Presenter.Get<SFManager>().SetBuyItemId(package, package.iFactoryIndex, package.iItemCount);
+        LobbyUI.instance.PopupBtnClick(EPopUpMenu.POP_PackageItemBuy);
+        PopPackageItemBuy popup = (PopPackageItemBuy)GlobalUI.instance.FindPopup(EPopUpMenu.POP_PackageItemBuy);
+        Assert.True(popup.objItem[1].activeSelf);
+        Assert.False(popup.objItem[2].activeSelf);
+        Assert.Equal("5", popup.PackSlot[1].uiCount.text);
+        popup.BuyBtnClick();
+        Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.POP_Buy));
     }
 }
