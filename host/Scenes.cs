@@ -25,10 +25,21 @@ public static class Scenes
         }
         else if (scene == "Lobby")
         {
-            // The lobby camera carries the post effect and its option check.
-            GameObject camera = new GameObject("PostEffectOptionCheck");
+            // The lobby camera carries the post effect and its option check, and the animator that
+            // moves it to each page; the character stands in its view, touched on the Character layer.
+            GameObject camera = new GameObject("Main Camera");
+            camera.AddComponent<Camera>();
+            camera.AddComponent<Animator>();
+            camera.AddComponent<CameraAnimControl>();
             camera.AddComponent<FxPro>();
             camera.AddComponent<PostEffectOptionCheck>();
+            GameObject character = new GameObject("LobbyCharacter");
+            character.layer = LayerMask.NameToLayer("Character");
+            character.transform.position = new Vector3(0f, 0f, 5f);
+            character.AddComponent<CapsuleCollider>();
+            character.AddComponent<Animator>();
+            Child("weapon_R_root", character.transform);
+            character.AddComponent<LobbyCharacter>();
         }
         if (scene != "Begin" && scene != "Lobby")
             Map.Build(scene);

@@ -69,6 +69,10 @@ public partial class LobbyUI
         {
             sf.SetCurrentPage(page);
         }
+        if (CameraAnimControl.instance != null)
+        {
+            CameraAnimControl.instance.Set3DCameraMoveing(page, page != ELobbyPage.MainLobby);
+        }
     }
 
     public MultiPvP_Party GetMultiPartyPage()

@@ -90,6 +90,11 @@ public partial class LobbyUI : MonoBehaviour
     void Update()
     {
         UpdateChatHeartbeat();
+        // The character on the main page turns with a finger dragged across it.
+        if (_currentPage == ELobbyPage.MainLobby && GetLobbyCharacter != null && GetLobbyCharacter.gameObject.activeInHierarchy)
+        {
+            GetLobbyCharacter.Update_Rotation_LobbyCharacter();
+        }
         if (_hasQueuedPage)
         {
             _hasQueuedPage = false;

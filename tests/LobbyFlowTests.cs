@@ -77,4 +77,26 @@ public class LobbyFlowTests : IDisposable
         popup.BuyBtnClick();
         Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.POP_Buy));
     }
+
+    [Fact]
+    public void AFingerDraggedAcrossTheLobbyCharacterTurnsItButOneBesideItDoesNot()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        Transform character = LobbyUI.instance.GetLobbyCharacter.transform;
+        float[] turned = new float[2];
+        Vector2[] starts = { new Vector2(640f, 360f), new Vector2(100f, 100f) };
+        for (int i = 0; i < 2; i++)
+        {
+            Input.SetTouches(new Touch { position = starts[i], phase = TouchPhase.Began });
+            PlayerLoop.RunFrame(1f / 30f);
+            float before = character.eulerAngles.y;
+            Input.SetTouches(new Touch { position = starts[i] + new Vector2(10f, 0f), deltaPosition = new Vector2(10f, 0f), phase = TouchPhase.Moved });
+            PlayerLoop.RunFrame(1f / 30f);
+            Input.SetTouches();
+            turned[i] = Mathf.DeltaAngle(before, character.eulerAngles.y);
+        }
+        Assert.Equal(-40f, turned[0], 1);
+        Assert.True(turned[1] > 0f);
+    }
 }
