@@ -25,6 +25,8 @@ public class LobbyFlowTests : IDisposable
         PlayerLoop.Reset();
         Core.Destroy();
         BootTests.Web.NewUserTutorialIndex = 0;
+        BootTests.Web.SeasonEnd = DateTime.Now.AddDays(30);
+        BootTests.Web.HotTimes.Clear();
         File.Delete(GuestFile);
     }
 
@@ -98,5 +100,29 @@ public class LobbyFlowTests : IDisposable
         }
         Assert.Equal(-40f, turned[0], 1);
         Assert.True(turned[1] > 0f);
+    }
+
+    [Fact]
+    public void TheSeasonEndingWhileInTheLobbyResetsItAndAHotTimeGivesItsBuff()
+    {
+        BootTests.Web.SeasonEnd = DateTime.Now.AddSeconds(6);
+        int season = BootTests.Web.SeasonNo;
+        WebUser server;
+        EnterLobby(out server);
+        SFManager sf = Core.Presenter.Get<SFManager>();
+        Assert.Equal(ESeasonResetStep.InProgress, sf.SeasonResetProgress);
+        BootTests.RunUntil(() => sf.SeasonResetProgress == ESeasonResetStep.Completed, 30);
+        Assert.Equal(season + 1, sf.SeasonInfo.season_no);
+        Assert.True(sf.SeasonInfo.endDate > DateTime.Now.AddDays(29));
+
+        bool? read = null;
+        sf.StartCoroutine(sf.Read_Hot_Time(ok => read = ok));
+        BootTests.RunUntil(() => read != null);
+        Assert.Null(sf.GetProcessingHotTime(EHotTimeType.ALL));
+        BootTests.Web.HotTimes.Add(new WebHotTime(0, 200, 200, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1)));
+        read = null;
+        sf.StartCoroutine(sf.Read_Hot_Time(ok => read = ok));
+        BootTests.RunUntil(() => read != null);
+        Assert.Equal(200, sf.GetBuffInfo().buffList.Find(b => b.goldBuff > 0).goldBuff);
     }
 }

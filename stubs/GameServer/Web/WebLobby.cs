@@ -11,6 +11,39 @@ namespace GameServer.Web
     {
         const int ErrBanNickname = -35;
 
+        // The season's end (protocol 40) and the hot times (139): SEASON_END_MINUTES and HOT_TIME_MINUTES, read when
+        // the server starts, bring the end near or start a hot time of double exp and gold in every mode.
+        public DateTime SeasonEnd { get; set; } = DateTime.Now.AddMinutes(_EnvMinutes("SEASON_END_MINUTES", 30 * 24 * 60));
+        public List<WebHotTime> HotTimes { get; } = _EnvMinutes("HOT_TIME_MINUTES", 0) > 0
+            ? new List<WebHotTime> { new WebHotTime(0, 200, 200, DateTime.Now, DateTime.Now.AddMinutes(_EnvMinutes("HOT_TIME_MINUTES", 0))) }
+            : new List<WebHotTime>();
+
+        static double _EnvMinutes(string name, double otherwise)
+        {
+            return double.TryParse(Environment.GetEnvironmentVariable(name), out double minutes) ? minutes : otherwise;
+        }
+
+        // A season that has ended (to the second, as the date is sent) gives way to the next one, a month long.
+        object _SeasonInfo()
+        {
+            while (SeasonEnd.AddTicks(-(SeasonEnd.Ticks % TimeSpan.TicksPerSecond)) <= DateTime.Now)
+            {
+                SeasonNo++;
+                SeasonEnd = SeasonEnd.AddDays(30);
+            }
+            return _Ok(new Dictionary<string, object> { { "season_no", SeasonNo }, { "end_date", SeasonEnd.ToString("yyyyMMddHHmmss") } });
+        }
+
+        object _HotTimeList()
+        {
+            // No hot time is an empty list, not one blank row.
+            return new Dictionary<string, object> { { "result", 1 }, { "rows", HotTimes.Select(h => new Dictionary<string, object>
+            {
+                { "stage_id", h.StageId }, { "up_exp", h.UpExp }, { "up_gold", h.UpGold }, { "up_count", 0 },
+                { "startdate", h.Start.ToString("yyyyMMddHHmmss") }, { "enddate", h.End.ToString("yyyyMMddHHmmss") },
+            }).ToArray() } };
+        }
+
         // The nickname filter the game ships (Resources/ETC/Filter_Nick.txt beside the program), one pattern a line.
         static readonly string[] NickFilter = _ReadLines(Path.Combine(AppContext.BaseDirectory, "Resources", "ETC", "Filter_Nick.txt"));
 
@@ -35,5 +68,24 @@ namespace GameServer.Web
             user.Nick = nick;
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "nick", nick } });
         }
+    }
+
+    // A hot time: the mode (stage id, 0 for all), the exp and gold rates in percent, and when it runs.
+    public sealed class WebHotTime
+    {
+        public WebHotTime(int stageId, int upExp, int upGold, DateTime start, DateTime end)
+        {
+            StageId = stageId;
+            UpExp = upExp;
+            UpGold = upGold;
+            Start = start;
+            End = end;
+        }
+
+        public int StageId { get; }
+        public int UpExp { get; }
+        public int UpGold { get; }
+        public DateTime Start { get; }
+        public DateTime End { get; }
     }
 }

@@ -261,11 +261,9 @@ namespace GameServer.Web
                 case 225: // PROTOCOL_CLAN_SIMPLE_INFOS: usn list
                     return _ClanSimpleInfos(args);
                 case 40: // PROTOCOL_GET_SEASON_INFO
-                    return _Ok(new Dictionary<string, object>
-                    {
-                        { "season_no", SeasonNo },
-                        { "end_date", DateTime.Now.AddDays(30).ToString("yyyyMMddHHmmss") },
-                    });
+                    return _SeasonInfo();
+                case 139: // PROTOCOL_READ_HOT_TIME
+                    return _HotTimeList();
             }
 
             if (user == null)
