@@ -382,6 +382,21 @@ public static class Popups
         Child("Ready", ready);
         Child("SkillSetting_Bt", bottom).AddComponent<UIButton>();
         Child("Inven_Bt", bottom).AddComponent<UIButton>();
+        // The main page's mini chat with its two lines and the item broadcast banner.
+        GameObject mini = Child("MiniChatting", prefab.transform);
+        mini.SetActive(false);
+        MiniChatting chatting = mini.AddComponent<MiniChatting>();
+        chatting.uiChat = new MiniChatting.SimpleChatUI[2];
+        for (int i = 0; i < chatting.uiChat.Length; i++)
+        {
+            Transform line = Child("Line" + i, mini.transform).transform;
+            chatting.uiChat[i] = new MiniChatting.SimpleChatUI
+            {
+                uiType = Child("Type", line).AddComponent<UILabel>(), uiId = Child("Id", line).AddComponent<UILabel>(), uiText = Child("Text", line).AddComponent<UILabel>(),
+            };
+        }
+        GlobalUI.AddBlankWidgets(chatting);
+        mini.SetActive(true);
     }
 
     private static T Popup<T>(EPopUpMenu menu, Transform globalUI) where T : PopUpPage

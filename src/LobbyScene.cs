@@ -1080,6 +1080,7 @@ public class LobbyScene : BaseScene {
                 getTypeName = "획득";
             }
             string msg = "[ffff00]" + nickname + "[ffffff] 님이 [9966FF]"+ levelName  + buyTypeName  + " " + itemName + "[ffffff] 를 [ffff00]" + getTypeName + " [ffffff]하였습니다.";
+            FindObjectOfType<MiniChatting>().OnItemBroadCast(msg);
         } catch {
         }
     }

@@ -125,4 +125,21 @@ public class LobbyFlowTests : IDisposable
         BootTests.RunUntil(() => read != null);
         Assert.Equal(200, sf.GetBuffInfo().buffList.Find(b => b.goldBuff > 0).goldBuff);
     }
+
+    [Fact]
+    public void AnItemGotIsBroadcastToTheLobbyAndAGmNoticeShowsInTheChat()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        BootTests.RunUntil(() => LobbyScene.IsLobbyServerConnected);
+        ((LobbyScene)Core.ScenePresenter).ItemGetAnnouncementReq("CZ00002", 5, (byte)EGET_TYPE.GACHA);
+        UILabel banner = UnityEngine.Object.FindObjectOfType<MiniChatting>().uiItemBroadCastLabel;
+        BootTests.RunUntil(() => banner.gameObject.activeSelf);
+        Assert.Contains("Ranger", banner.text);
+        Assert.Contains(BootTests.Lobby.NicknameOf(user.USN), banner.text);
+
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Chat);
+        BootTests.Lobby.Announce(7, "Double gold tonight", DateTime.Now.AddMinutes(-1), DateTime.Now.AddSeconds(30));
+        BootTests.RunUntil(() => PopChat.instance.uiNotice.text == "Double gold tonight");
+    }
 }

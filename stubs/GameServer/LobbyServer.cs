@@ -227,6 +227,7 @@ namespace GameServer
             c.Nickname = NicknameOf(c.Usn);
             c.NetId = _nextNetId++;
             _Send(c, new Message(ConnectAck).Byte(0).UInt(c.NetId));
+            _SendAnnouncements(c);
             foreach (var watcher in _Online.Where(x => x != c && x.Watching.Contains(c.Usn)))
             {
                 _Send(watcher, new Message(FriendOnlineAck).Byte(1).Long(c.Usn));
