@@ -146,6 +146,13 @@ public class BeginScene : ScenePresenter
         }
         if (success)
         {
+            // The running events and the player's progress in them, which matches and buys count.
+            yield return StartCoroutine(protocols.GetEventMissionList(bSuccess => success = bSuccess));
+            if (success)
+                yield return StartCoroutine(MissionCore.instance.Get(eMissionManager.EventMission).Refresh(false, bSuccess => success = bSuccess));
+        }
+        if (success)
+        {
             // The friends, whose online state the lobby asks the lobby server for on connecting;
             // a player without friends gets no list.
             yield return StartCoroutine(sfManager.FriendList(Assets.Scripts.User.FriendTab.Normal, bSuccess => { }));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Cores;
+using Assets.Scripts.Quest;
 using Assets.Scripts.User;
 using GameServer.Web;
 using UnityEngine;
@@ -141,5 +142,14 @@ public class LobbyFlowTests : IDisposable
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Chat);
         BootTests.Lobby.Announce(7, "Double gold tonight", DateTime.Now.AddMinutes(-1), DateTime.Now.AddSeconds(30));
         BootTests.RunUntil(() => PopChat.instance.uiNotice.text == "Double gold tonight");
+    }
+
+    [Fact]
+    public void TheLobbyLoadsTheRunningEventsSoAPlayedMatchCountsTowardsThem()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        MissionCore.instance.UpdateQuestInfo(new Quest_CountData(ENewCondition.IngamePlay, 1, eMissionLayer.ALL));
+        BootTests.RunUntil(() => server.EventMissions.ContainsKey(101) && server.EventMissions[101] == 1);
     }
 }

@@ -130,7 +130,6 @@ public class LobbyJobTests : IDisposable
     {
         WebUser server;
         EnterLobby(out server);
-        // The running events and the player's progress in them; nothing in the lobby loads them yet.
         Assert.True(Await(done => Core.Presenter.Get<WebProtocols>().GetEventMissionList(b => done(b))));
         Mission_BaseManager events = MissionCore.instance.Get(eMissionManager.EventMission);
         Assert.True(Await(done => events.Refresh(false, done)));

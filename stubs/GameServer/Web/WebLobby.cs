@@ -36,12 +36,12 @@ namespace GameServer.Web
 
         object _HotTimeList()
         {
-            // No hot time is an empty list, not one blank row.
-            return new Dictionary<string, object> { { "result", 1 }, { "rows", HotTimes.Select(h => new Dictionary<string, object>
+            // No hot time is one blank row (the client reads no empty list), which has ended long ago.
+            return _Ok(HotTimes.Select(h => new Dictionary<string, object>
             {
                 { "stage_id", h.StageId }, { "up_exp", h.UpExp }, { "up_gold", h.UpGold }, { "up_count", 0 },
                 { "startdate", h.Start.ToString("yyyyMMddHHmmss") }, { "enddate", h.End.ToString("yyyyMMddHHmmss") },
-            }).ToArray() } };
+            }).ToArray());
         }
 
         // The nickname filter the game ships (Resources/ETC/Filter_Nick.txt beside the program), one pattern a line.
