@@ -138,6 +138,10 @@ public class BeginScene : ScenePresenter
         {
             // Today's attendance calendar, which the lobby shows on entering.
             yield return StartCoroutine(protocols.GetAttendanceInfo(Core.Singleton.Get<GameRegistry>().User.USN, bSuccess => success = bSuccess));
+            // And the consecutive-attendance event's, while one runs; its popup follows the calendar.
+            Assets.Scripts.User.User user = Core.Singleton.Get<GameRegistry>().User;
+            if (success && user.attendance_event_no != 0)
+                yield return StartCoroutine(protocols.GetAttendanceContinueInfo(user.USN, user.attendance_event_no, bSuccess => { }));
         }
         if (success)
         {

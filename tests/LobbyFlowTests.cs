@@ -28,6 +28,7 @@ public class LobbyFlowTests : IDisposable
         BootTests.Web.NewUserTutorialIndex = 0;
         BootTests.Web.SeasonEnd = DateTime.Now.AddDays(30);
         BootTests.Web.HotTimes.Clear();
+        BootTests.Web.AttendanceEventNo = 0;
         File.Delete(GuestFile);
     }
 
@@ -151,5 +152,17 @@ public class LobbyFlowTests : IDisposable
         EnterLobby(out server);
         MissionCore.instance.UpdateQuestInfo(new Quest_CountData(ENewCondition.IngamePlay, 1, eMissionLayer.ALL));
         BootTests.RunUntil(() => server.EventMissions.ContainsKey(101) && server.EventMissions[101] == 1);
+    }
+
+    [Fact]
+    public void WhileAnAttendanceEventRunsItsCalendarFollowsTheDailyOne()
+    {
+        BootTests.Web.AttendanceEventNo = 3;
+        WebUser server;
+        EnterLobby(out server);
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Attendance));
+        GlobalUI.instance.PopUpClose(EPopUpMenu.POP_Attendance);
+        Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.POP_AttendanceContinue));
+        Assert.Equal(1, Core.Presenter.Get<SFManager>().GetAttendanceContinueInfo(1).attended);
     }
 }

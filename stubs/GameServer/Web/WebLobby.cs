@@ -13,12 +13,32 @@ namespace GameServer.Web
 
         // The season's end (protocol 40) and the hot times (139): SEASON_END_MINUTES and HOT_TIME_MINUTES, read when
         // the server starts, bring the end near or start a hot time of double exp and gold in every mode.
-        public DateTime SeasonEnd { get; set; } = DateTime.Now.AddMinutes(_EnvMinutes("SEASON_END_MINUTES", 30 * 24 * 60));
-        public List<WebHotTime> HotTimes { get; } = _EnvMinutes("HOT_TIME_MINUTES", 0) > 0
-            ? new List<WebHotTime> { new WebHotTime(0, 200, 200, DateTime.Now, DateTime.Now.AddMinutes(_EnvMinutes("HOT_TIME_MINUTES", 0))) }
+        public DateTime SeasonEnd { get; set; } = DateTime.Now.AddMinutes(_EnvNumber("SEASON_END_MINUTES", 30 * 24 * 60));
+        public List<WebHotTime> HotTimes { get; } = _EnvNumber("HOT_TIME_MINUTES", 0) > 0
+            ? new List<WebHotTime> { new WebHotTime(0, 200, 200, DateTime.Now, DateTime.Now.AddMinutes(_EnvNumber("HOT_TIME_MINUTES", 0))) }
             : new List<WebHotTime>();
 
-        static double _EnvMinutes(string name, double otherwise)
+        // The consecutive-attendance event running (ATTENDANCE_EVENT_NO, read when the server starts; 0: none),
+        // which the user row names and whose calendar protocol 114 answers.
+        public int AttendanceEventNo { get; set; } = (int)_EnvNumber("ATTENDANCE_EVENT_NO", 0);
+
+        object _UserInfo(WebUser user)
+        {
+            Dictionary<string, object> row = user.UserRow();
+            row["attendance_event_no"] = AttendanceEventNo;
+            return _Ok(row);
+        }
+
+        object _AttendanceContinueInfo(WebUser user, List<string> args)
+        {
+            if (AttendanceEventNo == 0 || args.Count < 3 || args[2] != AttendanceEventNo.ToString())
+            {
+                return _Error(ErrNoData);
+            }
+            return _AttendanceInfo(user.AttendanceContinue);
+        }
+
+        static double _EnvNumber(string name, double otherwise)
         {
             return double.TryParse(Environment.GetEnvironmentVariable(name), out double minutes) ? minutes : otherwise;
         }
@@ -36,7 +56,11 @@ namespace GameServer.Web
 
         object _HotTimeList()
         {
-            // No hot time is one blank row (the client reads no empty list), which has ended long ago.
+            // No hot time is answered as no data, which the client takes quietly.
+            if (HotTimes.Count == 0)
+            {
+                return _Error(ErrNoData);
+            }
             return _Ok(HotTimes.Select(h => new Dictionary<string, object>
             {
                 { "stage_id", h.StageId }, { "up_exp", h.UpExp }, { "up_gold", h.UpGold }, { "up_count", 0 },

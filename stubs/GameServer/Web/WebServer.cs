@@ -282,7 +282,7 @@ namespace GameServer.Web
                 case 77: // PROTOCOL_FRIEND_STATE_CHANGE: usn, friend usn, state
                     return _FriendStateChange(user, args);
                 case 2: // PROTOCOL_USERINFO: usn, season
-                    return _Ok(user.UserRow());
+                    return _UserInfo(user);
                 case 3: // PROTOCOL_CHARACTERINFO
                     return _Ok(user.Characters.Select(c => c.Row(user)).ToArray());
                 case 4: // PROTOCOL_WEAPONINFO
@@ -340,7 +340,7 @@ namespace GameServer.Web
                 case 43: // PROTOCOL_ATTENDANCE_REWARD: usn, user level, day
                     return _AttendanceReward(user, user.Attendance, int.Parse(args[3]));
                 case 114: // PROTOCOL_ATTENDANCE_CONTINUE_INFO: usn, event
-                    return _AttendanceInfo(user.AttendanceContinue);
+                    return _AttendanceContinueInfo(user, args);
                 case 115: // PROTOCOL_ATTENDANCE_CONTINUE_REWARD: usn, event, user level, day
                     return _AttendanceReward(user, user.AttendanceContinue, int.Parse(args[4]));
                 case 44: // PROTOCOL_LOAD_MISSION_INFO
