@@ -165,4 +165,19 @@ public class LobbyFlowTests : IDisposable
         Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.POP_AttendanceContinue));
         Assert.Equal(1, Core.Presenter.Get<SFManager>().GetAttendanceContinueInfo(1).attended);
     }
+
+    [Fact]
+    public void ClaimingAMissionNotYetClearedShowsTheRefusalWithoutARestart()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        GlobalUI.instance.AllClosePopup();
+        bool? claimed = null;
+        MissionCore.instance.StartCoroutine(MissionCore.instance.Get(eMissionManager.Mission).Reward(7, ok => claimed = ok));
+        BootTests.RunUntil(() => claimed != null);
+        Assert.False(claimed.Value);
+        Assert.Equal(Assets.Scripts.Utility.Util.GetStringLanguageTable(109), ((PopMessage)GlobalUI.instance.currentPopUpPage).uiMsg.text);
+        Assert.Empty(Core.Presenter.Get<UI_BeforeLoadBundle>().Popups);
+        Assert.DoesNotContain(7, server.RewardedMissions);
+    }
 }

@@ -10,6 +10,9 @@ namespace GameServer.Web
     public sealed partial class WebServer
     {
         const int ErrBanNickname = -35;
+        // A claim the data refuses (a mission not cleared or claimed before): the client shows its message, where
+        // no data (-98) would be retried as a fault.
+        const int ErrData = -3;
 
         // The season's end (protocol 40) and the hot times (139): SEASON_END_MINUTES and HOT_TIME_MINUTES, read when
         // the server starts, bring the end near or start a hot time of double exp and gold in every mode.

@@ -191,7 +191,7 @@ namespace GameServer.Web
             if (mission == null || !user.Missions.TryGetValue(missionNo, out count) || count < mission.Goal
                 || !user.RewardedMissions.Add(missionNo))
             {
-                return _Error(ErrNoData);
+                return _Error(ErrData);
             }
             WebUser.Owned item = user.Grant(mission.RewardCode, mission.RewardCount);
             return _Ok(new Dictionary<string, object>
