@@ -92,8 +92,18 @@ public static class Scenes
         GameObject ui = new GameObject("UI Root");
         ui.AddComponent<UIRoot>();
         GameObject camera = Child("Camera", ui.transform);
-        camera.AddComponent<Camera>();
+        // The UI camera (orthographic, size 1) keeps the 16:9 view on wider screens; the background
+        // sprite's height follows the screen's shape.
+        camera.AddComponent<Camera>().orthographic = true;
+        camera.GetComponent<Camera>().orthographicSize = 1f;
         camera.AddComponent<UICamera>();
+        camera.AddComponent<CameraAutoAspect>();
+        GameObject background = Child("Background", ui.transform);
+        background.SetActive(false);
+        SetResolutionUI resolution = background.AddComponent<SetResolutionUI>();
+        resolution.sprite = background.AddComponent<UISprite>();
+        resolution.fConstWidth = 1280f;
+        background.SetActive(true);
         Pop_Terms terms = Child("Pop_Terms", ui.transform).AddComponent<Pop_Terms>();
         terms.ActiveObject = Child("Content", terms.transform);
         terms.WebViews = new[] { WebView("Terms", terms.ActiveObject.transform), WebView("Privacy", terms.ActiveObject.transform) };

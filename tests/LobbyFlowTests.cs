@@ -180,4 +180,25 @@ public class LobbyFlowTests : IDisposable
         Assert.Empty(Core.Presenter.Get<UI_BeforeLoadBundle>().Popups);
         Assert.DoesNotContain(7, server.RewardedMissions);
     }
+
+    [Fact]
+    public void OnAScreenWiderThanSixteenByNineTheBootUiKeepsItsViewAndBackground()
+    {
+        Screen.width = 2400;
+        Screen.height = 1080;
+        try
+        {
+            BootTests.StartGame();
+            PlayerLoop.RunFrame(1f / 30f);
+        }
+        finally
+        {
+            Screen.width = 1280;
+            Screen.height = 720;
+        }
+        Camera camera = UnityEngine.Object.FindObjectOfType<CameraAutoAspect>().GetComponent<Camera>();
+        Assert.Equal(0.8f, camera.rect.width, 3);
+        Assert.Equal(1.25f, camera.orthographicSize, 3);
+        Assert.Equal(720, UnityEngine.Object.FindObjectOfType<SetResolutionUI>().sprite.height);
+    }
 }
