@@ -24,6 +24,26 @@ public static class Popups
         BuildNickname(globalUI);
         BuildVip(globalUI);
         BuildPackageItemBuy(globalUI);
+        BuildMoney(globalUI);
+    }
+
+    // The currency shop: a scrolled grid and a tab for each of stamina, gold and jewels.
+    private static void BuildMoney(Transform globalUI)
+    {
+        PopMoney money = Popup<PopMoney>(EPopUpMenu.POP_Money, globalUI);
+        money.objGrid = new GameObject[3];
+        money.uiSlotToggle = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject scroll = Child("Money" + i, money.transform);
+            scroll.AddComponent<UIScrollView>();
+            money.objGrid[i] = Child("Grid", scroll.transform);
+            money.objGrid[i].AddComponent<UIGrid>();
+            money.objGrid[i].AddComponent<LobbyGrid>();
+            money.uiSlotToggle[i] = Child("Tab" + i, money.transform);
+            money.uiSlotToggle[i].AddComponent<UIToggle>().group = 1;
+        }
+        GlobalUI.AddBlankWidgets(money);
     }
 
     // The VIP benefits: a scrolled grid of benefit rows and one of one-time reward rows.

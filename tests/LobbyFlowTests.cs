@@ -201,4 +201,18 @@ public class LobbyFlowTests : IDisposable
         Assert.Equal(1.25f, camera.orthographicSize, 3);
         Assert.Equal(720, UnityEngine.Object.FindObjectOfType<SetResolutionUI>().sprite.height);
     }
+
+    [Fact]
+    public void TheCurrencyShopListsTheGoldOffersUnderTheGoldTab()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        GlobalUI.instance.AllClosePopup();
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Money, "Gold");
+        PopMoney money = PopMoney.instance;
+        Assert.True(money.uiSlotToggle[1].GetComponent<UIToggle>().value);
+        Assert.False(money.uiSlotToggle[0].GetComponent<UIToggle>().value);
+        Assert.Equal(4, money.objGrid[1].transform.childCount);
+        Assert.Equal(4, money.objGrid[2].transform.childCount);
+    }
 }
