@@ -22,6 +22,85 @@ public static class Popups
         BuildWeaponSelect(globalUI);
         BuildClanPopups(globalUI);
         BuildSkillSetting(globalUI);
+        BuildNickname(globalUI);
+        BuildVip(globalUI);
+        BuildPackageItemBuy(globalUI);
+        BuildMoney(globalUI);
+    }
+
+    // The currency shop: a scrolled grid and a tab for each of stamina, gold and jewels.
+    private static void BuildMoney(Transform globalUI)
+    {
+        PopMoney money = Popup<PopMoney>(EPopUpMenu.POP_Money, globalUI);
+        money.objGrid = new GameObject[3];
+        money.uiSlotToggle = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject scroll = Child("Money" + i, money.transform);
+            scroll.AddComponent<UIScrollView>();
+            money.objGrid[i] = Child("Grid", scroll.transform);
+            money.objGrid[i].AddComponent<UIGrid>();
+            money.objGrid[i].AddComponent<LobbyGrid>();
+            money.uiSlotToggle[i] = Child("Tab" + i, money.transform);
+            money.uiSlotToggle[i].AddComponent<UIToggle>().group = 1;
+        }
+        GlobalUI.AddBlankWidgets(money);
+    }
+
+    // The VIP benefits: a scrolled grid of benefit rows and one of one-time reward rows.
+    private static void BuildVip(Transform globalUI)
+    {
+        PopVip vip = Popup<PopVip>(EPopUpMenu.POP_Vip, globalUI);
+        vip.Passivelobbygrid = RowGrid<VipPassiveItem>("Passive", vip.transform);
+        vip.OnceRewardlobbygrid = RowGrid<VipPassiveItem>("OnceReward", vip.transform);
+        GlobalUI.AddBlankWidgets(vip);
+    }
+
+    private static LobbyGrid RowGrid<T>(string name, Transform parent) where T : MonoBehaviour
+    {
+        GameObject scroll = Child(name, parent);
+        scroll.AddComponent<UIScrollView>();
+        GameObject grid = Child("Grid", Child("Panel", scroll.transform).transform);
+        grid.AddComponent<UIGrid>();
+        GameObject row = Child(typeof(T).Name, scroll.transform);
+        row.SetActive(false);
+        GlobalUI.AddBlankWidgets(row.AddComponent<T>());
+        LobbyGrid lobbyGrid = grid.AddComponent<LobbyGrid>();
+        lobbyGrid.itemPrefab = row;
+        return lobbyGrid;
+    }
+
+    // The package contents: four item slots and the four currency icons.
+    private static void BuildPackageItemBuy(Transform globalUI)
+    {
+        PopPackageItemBuy package = Popup<PopPackageItemBuy>(EPopUpMenu.POP_PackageItemBuy, globalUI);
+        package.objItem = new GameObject[4];
+        package.PackSlot = new PopPackageItemBuy.PackSlotItem[4];
+        package.objMoneyIcon = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            Transform slot = (package.objItem[i] = Child("Item" + i, package.transform)).transform;
+            package.PackSlot[i] = new PopPackageItemBuy.PackSlotItem
+            {
+                uiImage = Child("Image", slot).AddComponent<UISprite>(), uiCount = Child("Count", slot).AddComponent<UILabel>(),
+                uiGrade = Child("Grade", slot).AddComponent<UISprite>(), uiName = Child("Name", slot).AddComponent<UILabel>(),
+            };
+            package.objMoneyIcon[i] = Child("Money" + i, package.transform);
+        }
+        GlobalUI.AddBlankWidgets(package);
+    }
+
+    // The nickname entry: typing calls ChangeName, which switches the OK button (and its collider);
+    // submitting calls EnterInput.
+    private static void BuildNickname(Transform globalUI)
+    {
+        PopNickname nickname = Popup<PopNickname>(EPopUpMenu.POP_Nickname, globalUI);
+        nickname.bt_ok = Child("OK", nickname.transform).AddComponent<UIButton>();
+        nickname.bt_ok.gameObject.AddComponent<BoxCollider>();
+        GlobalUI.AddBlankWidgets(nickname);
+        nickname.uiinput.label = Child("Label", nickname.uiinput.transform).AddComponent<UILabel>();
+        nickname.uiinput.onChange.Add(new EventDelegate(nickname.ChangeName));
+        nickname.uiinput.onSubmit.Add(new EventDelegate(nickname.EnterInput));
     }
 
     // The skill choice: the grid of skill rows (each with its practice and owned looks) and the
@@ -357,6 +436,21 @@ public static class Popups
         Child("Ready", ready);
         Child("SkillSetting_Bt", bottom).AddComponent<UIButton>();
         Child("Inven_Bt", bottom).AddComponent<UIButton>();
+        // The main page's mini chat with its two lines and the item broadcast banner.
+        GameObject mini = Child("MiniChatting", prefab.transform);
+        mini.SetActive(false);
+        MiniChatting chatting = mini.AddComponent<MiniChatting>();
+        chatting.uiChat = new MiniChatting.SimpleChatUI[2];
+        for (int i = 0; i < chatting.uiChat.Length; i++)
+        {
+            Transform line = Child("Line" + i, mini.transform).transform;
+            chatting.uiChat[i] = new MiniChatting.SimpleChatUI
+            {
+                uiType = Child("Type", line).AddComponent<UILabel>(), uiId = Child("Id", line).AddComponent<UILabel>(), uiText = Child("Text", line).AddComponent<UILabel>(),
+            };
+        }
+        GlobalUI.AddBlankWidgets(chatting);
+        mini.SetActive(true);
     }
 
     private static T Popup<T>(EPopUpMenu menu, Transform globalUI) where T : PopUpPage

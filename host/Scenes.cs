@@ -28,10 +28,21 @@ public static class Scenes
         }
         else if (scene == "Lobby")
         {
-            // The lobby camera carries the post effect and its option check.
-            GameObject camera = new GameObject("PostEffectOptionCheck");
+            // The lobby camera carries the post effect and its option check, and the animator that
+            // moves it to each page; the character stands in its view, touched on the Character layer.
+            GameObject camera = new GameObject("Main Camera");
+            camera.AddComponent<Camera>();
+            camera.AddComponent<Animator>();
+            camera.AddComponent<CameraAnimControl>();
             camera.AddComponent<FxPro>();
             camera.AddComponent<PostEffectOptionCheck>();
+            GameObject character = new GameObject("LobbyCharacter");
+            character.layer = LayerMask.NameToLayer("Character");
+            character.transform.position = new Vector3(0f, 0f, 5f);
+            character.AddComponent<CapsuleCollider>();
+            character.AddComponent<Animator>();
+            Child("weapon_R_root", character.transform);
+            character.AddComponent<LobbyCharacter>();
         }
         if (scene != "Begin" && scene != "Lobby")
             Map.Build(scene);
@@ -90,8 +101,18 @@ public static class Scenes
         GameObject ui = new GameObject("UI Root");
         ui.AddComponent<UIRoot>();
         GameObject camera = Child("Camera", ui.transform);
-        camera.AddComponent<Camera>();
+        // The UI camera (orthographic, size 1) keeps the 16:9 view on wider screens; the background
+        // sprite's height follows the screen's shape.
+        camera.AddComponent<Camera>().orthographic = true;
+        camera.GetComponent<Camera>().orthographicSize = 1f;
         camera.AddComponent<UICamera>();
+        camera.AddComponent<CameraAutoAspect>();
+        GameObject background = Child("Background", ui.transform);
+        background.SetActive(false);
+        SetResolutionUI resolution = background.AddComponent<SetResolutionUI>();
+        resolution.sprite = background.AddComponent<UISprite>();
+        resolution.fConstWidth = 1280f;
+        background.SetActive(true);
         Pop_Terms terms = Child("Pop_Terms", ui.transform).AddComponent<Pop_Terms>();
         terms.ActiveObject = Child("Content", terms.transform);
         terms.WebViews = new[] { WebView("Terms", terms.ActiveObject.transform), WebView("Privacy", terms.ActiveObject.transform) };

@@ -268,11 +268,9 @@ namespace GameServer.Web
                 case 225: // PROTOCOL_CLAN_SIMPLE_INFOS: usn list
                     return _ClanSimpleInfos(args);
                 case 40: // PROTOCOL_GET_SEASON_INFO
-                    return _Ok(new Dictionary<string, object>
-                    {
-                        { "season_no", SeasonNo },
-                        { "end_date", DateTime.Now.AddDays(30).ToString("yyyyMMddHHmmss") },
-                    });
+                    return _SeasonInfo();
+                case 139: // PROTOCOL_READ_HOT_TIME
+                    return _HotTimeList();
             }
 
             if (user == null)
@@ -299,7 +297,7 @@ namespace GameServer.Web
                 case 54: // PROTOCOL_PVP_TOPLEAGUE_RANKING
                     return _EloRanking(user);
                 case 2: // PROTOCOL_USERINFO: usn, season
-                    return _Ok(user.UserRow());
+                    return _UserInfo(user);
                 case 3: // PROTOCOL_CHARACTERINFO
                     return _Ok(user.Characters.Select(c => c.Row(user)).ToArray());
                 case 4: // PROTOCOL_WEAPONINFO
@@ -308,13 +306,7 @@ namespace GameServer.Web
                     return _Ok(user.Items.Select(i => i.Row(user)).ToArray());
                 case 16: // PROTOCOL_NICKNAME: usn, nick
                 case 87: // PROTOCOL_CHANGE_NICKNAME
-                    string nick = args.Count > 2 ? args[2] : string.Empty;
-                    if (nick.Length == 0 || _users.Values.Any(u => u != user && u.Nick == nick))
-                    {
-                        return _Error(ErrDuplicateNickname);
-                    }
-                    user.Nick = nick;
-                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "nick", nick } });
+                    return _SetNick(user, args);
                 case 29: // PROTOCOL_STARCOUNTINFO
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "game_type", 1 }, { "clear_rate", user.StarCount } });
                 case 47: // PROTOCOL_GET_PVP_INFO
@@ -389,7 +381,7 @@ namespace GameServer.Web
                 case 43: // PROTOCOL_ATTENDANCE_REWARD: usn, user level, day
                     return _AttendanceReward(user, user.Attendance, int.Parse(args[3]));
                 case 114: // PROTOCOL_ATTENDANCE_CONTINUE_INFO: usn, event
-                    return _AttendanceInfo(user.AttendanceContinue);
+                    return _AttendanceContinueInfo(user, args);
                 case 115: // PROTOCOL_ATTENDANCE_CONTINUE_REWARD: usn, event, user level, day
                     return _AttendanceReward(user, user.AttendanceContinue, int.Parse(args[4]));
                 case 44: // PROTOCOL_LOAD_MISSION_INFO
