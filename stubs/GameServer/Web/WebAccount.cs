@@ -1,4 +1,5 @@
-// Stands in for the game's web server (see WebServer.cs): the session token check and the PvP ranking.
+// Stands in for the game's web server (see WebServer.cs): the session token check, the PvP ranking, the
+// alarm settings and the weapon records.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -23,6 +24,41 @@ namespace GameServer.Web
         object _EloRanking(WebUser user)
         {
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "elo_ranking", 1 + _users.Values.Count(u => u.Elo > user.Elo) } });
+        }
+    
+        // args: usn, night (SMS) alarm, push alarm (1 on, 0 off), Kakao flags. Kept as the login's
+        // push_alarm reads it: 0 both, 1 push only, 2 night only, 3 neither.
+        object _SettingAlarm(WebUser user, List<string> args)
+        {
+            bool night = args.Count > 2 && args[2] == "1";
+            bool push = args.Count > 3 && args[3] == "1";
+            user.PushAlarm = push ? (night ? 0 : 1) : (night ? 2 : 3);
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "push_alarm", user.PushAlarm } });
+        }
+
+        // Each weapon record (title) the player has played, with its totals.
+        object _GunRecordInfo(WebUser user)
+        {
+            return _Ok(user.GunRecords.Select((r, i) => new Dictionary<string, object>
+            {
+                { "usn", user.Usn }, { "index", i + 1 }, { "title_info", r.Key }, { "win", r.Value[0] }, { "lose", r.Value[1] },
+                { "kill", r.Value[2] }, { "death", r.Value[3] }, { "assist", r.Value[4] }, { "headshot", r.Value[5] },
+            }).ToArray());
+        }
+
+        // args: usn, title, win, lose, kill, death, assist, headshot: added to that record's totals.
+        object _SaveGunRecord(WebUser user, List<string> args)
+        {
+            int[] totals;
+            if (!user.GunRecords.TryGetValue(args[2], out totals))
+            {
+                user.GunRecords[args[2]] = totals = new int[6];
+            }
+            for (int i = 0; i < totals.Length; i++)
+            {
+                totals[i] += int.TryParse(args.Count > i + 3 ? args[i + 3] : null, out int v) ? v : 0;
+            }
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "title_info", args[2] } });
         }
     }
 }

@@ -239,6 +239,7 @@ namespace GameServer.Web
 
         // Error codes as the client's eErrorCode numbers them.
         const int ErrNoData = -98;
+        const int ErrWebServer = -110;
 
         object _Protocol(List<string> args)
         {
@@ -296,6 +297,12 @@ namespace GameServer.Web
                     return _CheckUserToken(user, args);
                 case 54: // PROTOCOL_PVP_TOPLEAGUE_RANKING
                     return _EloRanking(user);
+                case 59: // PROTOCOL_ALARM_SETTING: usn, night, push, Kakao profile, Kakao message
+                    return _SettingAlarm(user, args);
+                case 334: // PROTOCOL_GUNRECORD_INFO
+                    return _GunRecordInfo(user);
+                case 335: // PROTOCOL_GUNRECORD_SAVE: usn, title, win, lose, kill, death, assist, headshot
+                    return _SaveGunRecord(user, args);
                 case 2: // PROTOCOL_USERINFO: usn, season
                     return _UserInfo(user);
                 case 3: // PROTOCOL_CHARACTERINFO
@@ -414,7 +421,9 @@ namespace GameServer.Web
                 case 18: // PROTOCOL_SAVE_EQUIP: usn, slot, ...
                     return _SaveEquip(user, args);
             }
-            return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
+            // No case: the stand-in says so, and the client sees a server error.
+            Console.WriteLine("web stand-in: no case for protocol " + protocol);
+            return _Error(ErrWebServer);
         }
 
         // A match's reward: the gold the match added and its aid points, 100 exp for a win (1), 50 else.
@@ -453,7 +462,7 @@ namespace GameServer.Web
                 { "login_type", user.LoginType },
                 { "nick", user.Nick },
                 { "tx_idx", user.Usn.ToString() },
-                { "push_alarm", 1 },
+                { "push_alarm", user.PushAlarm },
                 { "create_date", user.Created.ToString("yyyyMMddHHmmss") },
             });
         }

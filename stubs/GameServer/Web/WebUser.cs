@@ -43,6 +43,9 @@ namespace GameServer.Web
         public int Exp { get; set; }
         public int StarCount { get; set; }
         public int Elo { get; set; } = 1000;
+        public int PushAlarm { get; set; } = 1;
+        // Weapon records by title: win, lose, kill, death, assist, headshot.
+        public Dictionary<string, int[]> GunRecords { get; } = new Dictionary<string, int[]>();
         // The character worn (protocol 121); 0 for the first one.
         public long CharacterIsn { get; set; }
         public List<Owned> Characters { get; } = new List<Owned>();
