@@ -1,4 +1,4 @@
-// Stands in for the game's web server (see WebServer.cs): the session token check, the PvP ranking, the
+// Stands in for the game's web server (see WebServer.cs): a new account's money, the session token check, the PvP ranking, the
 // alarm settings and the weapon records.
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +8,12 @@ namespace GameServer.Web
     public sealed partial class WebServer
     {
         const int ErrInvalidUserToken = -602;
+
+        // A new account's gold, jewels and exp: START_GOLD, START_JEWEL and START_EXP, read when the server starts
+        // (otherwise 1000 gold, 10 jewels, no exp), so that a player can start as one who has played a while.
+        public int StartGold { get; set; } = (int)_EnvNumber("START_GOLD", 1000);
+        public int StartJewel { get; set; } = (int)_EnvNumber("START_JEWEL", 10);
+        public int StartExp { get; set; } = (int)_EnvNumber("START_EXP", 0);
 
         // args: usn, user token. A later login of the same account hands out a new token, so the
         // older client's check fails.

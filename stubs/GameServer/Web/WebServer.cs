@@ -450,6 +450,9 @@ namespace GameServer.Web
             if (!_accounts.TryGetValue(account, out user))
             {
                 user = new WebUser(_nextUsn++, account, args[1], NewUserTutorialIndex);
+                user.Gold = StartGold;
+                user.Jewel = StartJewel;
+                user.Exp = StartExp;
                 _accounts[account] = user;
                 _users[user.Usn] = user;
             }
