@@ -18,7 +18,16 @@ public static class Map
         GameObject camera = PlayerLoop.CreatePrefab("GameCamera");
         camera.AddComponent<Camera>();
         camera.AddComponent<AudioLowPassFilter>();
-        camera.AddComponent<GameCamera>();
+        GameCamera gameCamera = camera.AddComponent<GameCamera>();
+        // The sets the characters switch to by tag; Fire without auto zoom takes the first.
+        gameCamera.camSets = new[]
+        {
+            CamSet("Idle", 2.5f, 50f, 0f), CamSet("Stand", 2.5f, 50f, 0f), CamSet("Cover", 2.2f, 50f, -0.3f),
+            CamSet("Run", 2.8f, 55f, 0f), CamSet("JumpRun", 2.8f, 55f, 0f), CamSet("Fire", 1.6f, 40f, 0f),
+            CamSet("Sniper", 1.6f, 20f, 0f), CamSet("Dead", 3.5f, 50f, 0.5f),
+        };
+        gameCamera.strDefaultCamSet = "Idle";
+        gameCamera.shakeDecrease = AnimationCurve.Linear(0f, 1f, 1f, 0f);
         GameInfo info = new GameObject("GameInfo").AddComponent<GameInfo>();
         info.gameCameraPrefab = camera;
 
@@ -52,6 +61,23 @@ public static class Map
             ring[i].LinkForward = new[] { ring[(i + 1) % ring.Length] };
             ring[i].LinkBackWard = ring[(i + ring.Length - 1) % ring.Length];
         }
+        // The bomb sites of the demolition mode, 2 m before the first and the last cover point of
+        // team 0, on the layer the planting ray looks for.
+        level.demolitionBombList = new[] { BombSite("BombSite_A", ring[0]), BombSite("BombSite_B", ring[StartsPerTeam - 1]) };
+    }
+
+    private static DemolitionBomb BombSite(string name, WayPoint cover)
+    {
+        GameObject site = new GameObject(name);
+        site.layer = GameRayCheckLayer.DemolitionBombLayerMask;
+        site.transform.position = cover.position + cover.transform.forward * 2f + Vector3.up;
+        site.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
+        DemolitionBomb bomb = site.AddComponent<DemolitionBomb>();
+        bomb.objInstalled = Bone(site, "Installed", Vector3.zero).gameObject;
+        bomb.objExplosion = Bone(site, "Explosion", Vector3.zero).gameObject;
+        bomb.objInstalled.SetActive(false);
+        bomb.objExplosion.SetActive(false);
+        return bomb;
     }
 
     /// <summary>
@@ -76,6 +102,9 @@ public static class Map
             HitBox(prefab, "Bip01 Head", new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
             HitBox(prefab, "Bip01 Spine", new Vector3(0f, 1.1f, 0f), new Vector3(0.5f, 0.7f, 0.3f));
             HitBox(prefab, "Bip01 L Thigh", new Vector3(0f, 0.45f, 0f), new Vector3(0.4f, 0.9f, 0.3f));
+            // The view points the camera looks over, right shoulder and (hand flipped) left.
+            Bone(prefab, "ViewPosition", new Vector3(0.4f, 1.6f, 0f));
+            Bone(prefab, "ViewPositionFlip", new Vector3(-0.4f, 1.6f, 0f));
             Unfill(prefab);
         }
         else if (path.StartsWith("Loads/Weapons/"))
@@ -112,6 +141,7 @@ public static class Map
             killMark.AddComponent<UISprite>();
             killMark.AddComponent<TweenHelper>();
             Widget<UISprite>("Sprite", killMark);
+            Windows(prefab);
         }
         else if (prefab.name == "FX_HitEffects")
         {
@@ -122,6 +152,57 @@ public static class Map
             // The hit sound set is internal to the game.
             prefab.AddComponent(typeof(GameEffect).Assembly.GetType("Assets.Scripts.InGame.Sounds.HitSound"));
         }
+    }
+
+    /// <summary>
+    /// The HUD windows GameUI finds among its children by type: HP bar, score, timer, kill feed,
+    /// scoreboard and result with a row per player, game over, notice, training and demolition windows.
+    /// </summary>
+    private static void Windows(GameObject ui)
+    {
+        Window<UIWnd_HpBar>(ui, eUIWndType.HpBar);
+        Window<UIWnd_Score>(ui, eUIWndType.Score);
+        Window<UIWnd_Timer>(ui, eUIWndType.Timer);
+        Window<UIWnd_GameOver>(ui, eUIWndType.GameOver);
+        Window<UIWnd_SimpleNotice>(ui, eUIWndType.SimpleNotice);
+        Window<UIWnd_TrainingStart>(ui, eUIWndType.TrainingStart);
+        Window<UIWnd_DemModeCountdown>(ui, eUIWndType.DemModeCountdown);
+        UIWnd_DemModeRoundResult round = Window<UIWnd_DemModeRoundResult>(ui, eUIWndType.DemModeRoundResult);
+        round.objReasons = System.Array.ConvertAll(System.Enum.GetNames(typeof(Assets.Scripts.InGame.Mode.DemolitionMode.eRoundResult)),
+            reason => Bone(round.gameObject, reason, Vector3.zero).gameObject);
+        UIWnd_KillInfo feed = Window<UIWnd_KillInfo>(ui, eUIWndType.KillInfo);
+        feed.uiSlots = new UIWnd_KillInfo.KillInfoSlot[4];
+        for (int i = 0; i < feed.uiSlots.Length; i++)
+        {
+            GameObject slot = Bone(feed.gameObject, "Slot" + i, Vector3.zero).gameObject;
+            feed.uiSlots[i] = new UIWnd_KillInfo.KillInfoSlot { objSlot = slot, uiKiller = Widget<UILabel>("Killer", slot),
+                uiVictim = Widget<UILabel>("Victim", slot), objHeadshot = Bone(slot, "Headshot", Vector3.zero).gameObject };
+        }
+        UIWnd_ScoreBoardWnd board = Window<UIWnd_ScoreBoardWnd>(ui, eUIWndType.ScoreBoardWnd);
+        board.uiRows = Rows(board.gameObject);
+        UIWnd_ResultWnd result = Window<UIWnd_ResultWnd>(ui, eUIWndType.ResultWnd);
+        result.uiRows = Rows(result.gameObject);
+    }
+
+    private static T Window<T>(GameObject ui, eUIWndType type) where T : UIWndBase
+    {
+        T window = Widget<T>(typeof(T).Name, ui);
+        window.wndType = type;
+        return window;
+    }
+
+    // A scoreboard row for each seat of a full room.
+    private static ScoreInfoItem[] Rows(GameObject window)
+    {
+        ScoreInfoItem[] rows = new ScoreInfoItem[StartsPerTeam];
+        for (int i = 0; i < rows.Length; i++)
+            rows[i] = Widget<ScoreInfoItem>("Row" + i, window);
+        return rows;
+    }
+
+    private static GameCamera.CameraSetting CamSet(string tag, float distance, float fov, float height)
+    {
+        return new GameCamera.CameraSetting { strTag = tag, fDistanceFromTarget = distance, fFov = fov, fOffsetHeight = height };
     }
 
     private static GameUI.SkillSlot SkillSlot(Transform ui, int index)
@@ -142,6 +223,14 @@ public static class Map
         GameObject child = new GameObject(name);
         child.transform.SetParent(parent.transform, false);
         return child.AddComponent<T>();
+    }
+
+    private static Transform Bone(GameObject parent, string name, Vector3 position)
+    {
+        Transform bone = new GameObject(name).transform;
+        bone.SetParent(parent.transform, false);
+        bone.localPosition = position;
+        return bone;
     }
 
     private static void HitBox(GameObject prefab, string bone, Vector3 center, Vector3 size)
