@@ -195,8 +195,8 @@ namespace GameServer
                 case BroadcastReq: _ToRoom(c, new Message(BroadcastNotice).Bytes(m.Rest()), true); break;
                 case SpawnItemReq: _ToRoom(c, new Message(SpawnItemNotice).Bytes(m.Rest()), true); break;
                 case DestroyObjectReq: _ToRoom(c, new Message(DestroyObjectNotice).Bytes(m.Rest()), true); break;
+                case DamageReq: _Damage(c, m); break;
                 case MoveReq:
-                case DamageReq:
                 case SkillReq:
                 case MultiDamageReq:
                     _ToRoom(c, new Message((ushort)(m.Command + 1)).Bytes(m.Rest()), false);
@@ -658,7 +658,8 @@ namespace GameServer
                 return;
             }
             seat.Loaded = true;
-            _ToRoom(c, new Message(LoadCompleteNotice).UInt(c.NetId).Float(m.ReadFloat()), true);
+            _health[c.NetId] = m.ReadFloat();
+            _ToRoom(c, new Message(LoadCompleteNotice).UInt(c.NetId).Float(_health[c.NetId]), true);
             if (c.Room.Seats.All(s => s.Loaded))
             {
                 _ToRoom(c, new Message(PlayStartNotice), true);
