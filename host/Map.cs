@@ -84,7 +84,7 @@ public static class Map
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
     /// controller, animator, agent, body and hit boxes for head, body and leg; weapons and
     /// projectiles their actor; a stage's ambience its script; the match UI its skill and weapon
-    /// slots, fire button's press, aims, damage text, combo and kill mark; the hit effect and hit
+    /// slots, fire and bomb buttons' press, aims, damage text, combo, kill mark and HUD windows; the hit effect and hit
     /// sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
@@ -137,6 +137,8 @@ public static class Map
             dynamic.objDamageText.AddComponent<DynamicText>();
             ui.objCombo.AddComponent<ComboUI>();
             ui.controller.btnFire.gameObject.AddComponent<ActionButton>();
+            ui.controller.objBombInstall.AddComponent<ActionButton>();
+            ui.controller.objBombDefuse.AddComponent<ActionButton>();
             GameObject killMark = ui.objKillMark;
             killMark.AddComponent<UISprite>();
             killMark.AddComponent<TweenHelper>();
