@@ -3,6 +3,7 @@
 // effect and match UI prefabs carry.
 using System.Reflection;
 using Assets.Scripts.InGame.Effect;
+using Assets.Scripts.InGame.Mode;
 using UnityEngine;
 
 public static class Map
@@ -11,7 +12,8 @@ public static class Map
 
     /// <summary>
     /// A map: starts for team 0 (every player of an individual match uses these, by seat) and
-    /// team 1, each leading to a waypoint, the waypoints linked in a ring, and the camera prefab.
+    /// team 1, each leading to a waypoint, the waypoints linked in a ring, the demolition bomb sites,
+    /// and the camera prefab with its sets.
     /// </summary>
     public static void Build(string scene)
     {
@@ -73,8 +75,8 @@ public static class Map
         site.transform.position = cover.position + cover.transform.forward * 2f + Vector3.up;
         site.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
         DemolitionBomb bomb = site.AddComponent<DemolitionBomb>();
-        bomb.objInstalled = Bone(site, "Installed", Vector3.zero).gameObject;
-        bomb.objExplosion = Bone(site, "Explosion", Vector3.zero).gameObject;
+        bomb.objInstalled = Child("Installed", site);
+        bomb.objExplosion = Child("Explosion", site);
         bomb.objInstalled.SetActive(false);
         bomb.objExplosion.SetActive(false);
         return bomb;
@@ -84,8 +86,8 @@ public static class Map
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
     /// controller, animator, agent, body and hit boxes for head, body and leg; weapons and
     /// projectiles their actor; a stage's ambience its script; the match UI its skill and weapon
-    /// slots, fire and bomb buttons' press, aims, damage text, combo, kill mark and HUD windows; the hit effect and hit
-    /// sound sets their lists.
+    /// slots, fire and bomb buttons' press, aims, damage text, combo, kill mark and HUD windows;
+    /// the hit effect and hit sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
     {
@@ -103,8 +105,8 @@ public static class Map
             HitBox(prefab, "Bip01 Spine", new Vector3(0f, 1.1f, 0f), new Vector3(0.5f, 0.7f, 0.3f));
             HitBox(prefab, "Bip01 L Thigh", new Vector3(0f, 0.45f, 0f), new Vector3(0.4f, 0.9f, 0.3f));
             // The view points the camera looks over, right shoulder and (hand flipped) left.
-            Bone(prefab, "ViewPosition", new Vector3(0.4f, 1.6f, 0f));
-            Bone(prefab, "ViewPositionFlip", new Vector3(-0.4f, 1.6f, 0f));
+            Child("ViewPosition", prefab).transform.localPosition = new Vector3(0.4f, 1.6f, 0f);
+            Child("ViewPositionFlip", prefab).transform.localPosition = new Vector3(-0.4f, 1.6f, 0f);
             Unfill(prefab);
         }
         else if (path.StartsWith("Loads/Weapons/"))
@@ -170,15 +172,14 @@ public static class Map
         Window<UIWnd_TrainingStart>(ui, eUIWndType.TrainingStart);
         Window<UIWnd_DemModeCountdown>(ui, eUIWndType.DemModeCountdown);
         UIWnd_DemModeRoundResult round = Window<UIWnd_DemModeRoundResult>(ui, eUIWndType.DemModeRoundResult);
-        round.objReasons = System.Array.ConvertAll(System.Enum.GetNames(typeof(Assets.Scripts.InGame.Mode.DemolitionMode.eRoundResult)),
-            reason => Bone(round.gameObject, reason, Vector3.zero).gameObject);
+        round.objReasons = System.Array.ConvertAll(System.Enum.GetNames(typeof(DemolitionMode.eRoundResult)), reason => Child(reason, round.gameObject));
         UIWnd_KillInfo feed = Window<UIWnd_KillInfo>(ui, eUIWndType.KillInfo);
         feed.uiSlots = new UIWnd_KillInfo.KillInfoSlot[4];
         for (int i = 0; i < feed.uiSlots.Length; i++)
         {
-            GameObject slot = Bone(feed.gameObject, "Slot" + i, Vector3.zero).gameObject;
+            GameObject slot = Child("Slot" + i, feed.gameObject);
             feed.uiSlots[i] = new UIWnd_KillInfo.KillInfoSlot { objSlot = slot, uiKiller = Widget<UILabel>("Killer", slot),
-                uiVictim = Widget<UILabel>("Victim", slot), objHeadshot = Bone(slot, "Headshot", Vector3.zero).gameObject };
+                uiVictim = Widget<UILabel>("Victim", slot), objHeadshot = Child("Headshot", slot) };
         }
         UIWnd_ScoreBoardWnd board = Window<UIWnd_ScoreBoardWnd>(ui, eUIWndType.ScoreBoardWnd);
         board.uiRows = Rows(board.gameObject);
@@ -227,12 +228,11 @@ public static class Map
         return child.AddComponent<T>();
     }
 
-    private static Transform Bone(GameObject parent, string name, Vector3 position)
+    private static GameObject Child(string name, GameObject parent)
     {
-        Transform bone = new GameObject(name).transform;
-        bone.SetParent(parent.transform, false);
-        bone.localPosition = position;
-        return bone;
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
     }
 
     private static void HitBox(GameObject prefab, string bone, Vector3 center, Vector3 size)

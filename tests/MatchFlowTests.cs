@@ -18,6 +18,7 @@ using Xunit;
 public class MatchFlowTests : IDisposable
 {
     private const float Frame = 1f / 30f;
+    private static readonly string GuestFile = Application.persistentDataPath + "/GuestAccountInfo";
     private static long _nextRivalUsn = 800000;
 
     public MatchFlowTests()
@@ -31,6 +32,7 @@ public class MatchFlowTests : IDisposable
         Core.Destroy();
         BootTests.Web.NewUserTutorialIndex = 0;
         InGameScene.IsServerDisconnected = false;
+        System.IO.File.Delete(GuestFile);
     }
 
     private static GameRegistry Registry
@@ -43,9 +45,11 @@ public class MatchFlowTests : IDisposable
         get { return Core.ScenePresenter as InGameScene; }
     }
 
+    // A new guest account, so that what its matches save stays its own.
     private static void EnterPvpPage(jalvoLiaMode mode)
     {
         BootTests.Web.NewUserTutorialIndex = 99999;
+        System.IO.File.WriteAllBytes(GuestFile, System.Text.Encoding.Unicode.GetBytes(Guid.NewGuid().ToString("N")));
         BootTests.StartGame();
         BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby && LobbyScene.IsLobbyServerConnected, 40);
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)mode);
