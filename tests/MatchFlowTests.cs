@@ -207,7 +207,7 @@ public class MatchFlowTests : IDisposable
     }
 
     [Fact]
-    public void FinishedServerMatchShowsTheRewardAndEachPlayersScoreInTheResultWindow()
+    public void FinishedServerMatchShowsTheRewardAndScoresInTheResultWindowThenTheLobbyRuns()
     {
         BootTests.Lobby.GamePlayTime = 2;
         try
@@ -232,6 +232,11 @@ public class MatchFlowTests : IDisposable
         Assert.Equal("0", result.uiRows[0].uiBasicInfo.kill.text);
         Assert.False(result.uiRows[1].uiBasicInfo.mainGO.activeSelf);
         Assert.Equal("00:00", ((UIWnd_Timer)GameUI.instance.GetUIWnd(eUIWndType.Timer)).uiTime.text);
+
+        // The result page pauses the match; the lobby it leads back to runs again.
+        Assert.False(Core.Process.Enable);
+        GameUI.instance.ExitBtnClick();
+        BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene && Core.Process.Enable);
     }
 
     [Fact]

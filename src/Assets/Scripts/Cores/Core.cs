@@ -119,7 +119,8 @@ namespace Assets.Scripts.Cores
             public static bool Enable { get { return !_locked && !_paused; } }
             public static float FPS { get; private set; }
 
-            public static void Lock() { _locked = true; }
+            // A scene change ends a pause (the won match's result page): the next scene runs.
+            public static void Lock() { _locked = true; _paused = false; }
             public static void Unlock() { _locked = false; }
             public static void Pause() { _paused = true; }
             public static void Resume() { _paused = false; }
