@@ -63,7 +63,8 @@ public class MatchFlowTests : IDisposable
         MultiPvP.instance.OnGameStart();
         if (rival != null)
         {
-            Frames(10);
+            // Well after this client's search has reached the server, so that this client takes the first seat.
+            Frames(30);
             rival.Search(Registry.ModeInfo);
         }
         BootTests.RunUntil(() => (rival == null || rival.Poll()) && Scene != null && Scene.GameMode != null && Scene.GameMode.IsGameStart, 40);
