@@ -32,6 +32,7 @@ public class MatchFlowTests : IDisposable
         Core.Destroy();
         BootTests.Web.NewUserTutorialIndex = 0;
         InGameScene.IsServerDisconnected = false;
+        LobbyScene.IsLobbyServerConnected = false;
         System.IO.File.Delete(GuestFile);
     }
 
