@@ -30,6 +30,7 @@ public static class Map
         };
         gameCamera.strDefaultCamSet = "Idle";
         gameCamera.shakeDecrease = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+        Unfill(camera);
         GameInfo info = new GameObject("GameInfo").AddComponent<GameInfo>();
         info.gameCameraPrefab = camera;
 
@@ -247,8 +248,9 @@ public static class Map
     }
 
     /// <summary>
-    /// A real prefab leaves its references to other actors empty: the blank actors the
-    /// placeholder gave such fields go again.
+    /// A real prefab leaves its references to other actors and to the scene's presenter empty:
+    /// the blank ones the placeholder gave such fields go again (a blank scene would read the
+    /// match's packets).
     /// </summary>
     private static void Unfill(GameObject prefab)
     {
@@ -259,7 +261,7 @@ public static class Map
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Component value = field.GetValue(script) as Component;
-                    if (value != null && value is GameActor && value.gameObject != prefab && value.transform.root == prefab.transform)
+                    if (value != null && (value is GameActor || value is Assets.Scripts.Cores.Scenes.ScenePresenter) && value.gameObject != prefab && value.transform.root == prefab.transform)
                     {
                         field.SetValue(script, null);
                         Object.DestroyImmediate(value.gameObject);
