@@ -186,10 +186,13 @@ public class MatchFlowTests : IDisposable
         Assert.Equal(2.2f * 0.9f, Vector3.Distance(view, camera.transform.position), 1);
         Assert.True(Vector3.Dot(camera.transform.position - view, me.GetAimDirection()) < 0f);
 
-        Vector3 still = camera.transform.position;
-        camera.StartShakeCamera(0.5f, 1f);
+        // The still camera keeps its aim from frame to frame; a shake turns it.
+        Vector3 forward = camera.transform.forward;
         PlayerLoop.RunFrame(Frame);
-        Assert.NotEqual(still, camera.transform.position);
+        Assert.True(Vector3.Angle(forward, camera.transform.forward) < 0.01f);
+        camera.StartShakeCamera(5f, 1f);
+        PlayerLoop.RunFrame(Frame);
+        Assert.True(Vector3.Angle(forward, camera.transform.forward) > 0.1f);
     }
 
     [Fact]
