@@ -1,5 +1,5 @@
-// Stands in for the game's web server (see WebServer.cs): a new account's money, the session token check, the PvP ranking, the
-// alarm settings and the weapon records.
+// Stands in for the game's web server (see WebServer.cs): a new account's money, the session token check, the PvP
+// ranking, the alarm settings, the weapon records, items used up and the review prompt.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -65,6 +65,26 @@ namespace GameServer.Web
                 totals[i] += int.TryParse(args.Count > i + 3 ? args[i + 3] : null, out int v) ? v : 0;
             }
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "title_info", args[2] } });
+        }
+    
+        // args: usn, skill slot, item code, isn, count: the count is taken from that stack.
+        object _UseItem(WebUser user, List<string> args)
+        {
+            WebUser.Owned owned = user.Items.Find(o => o.Isn.ToString() == args[4] && o.ItemCode == args[3]);
+            int count = int.Parse(args[5]);
+            if (owned == null || owned.Count < count)
+            {
+                return _Error(ErrNoData);
+            }
+            owned.Count -= count;
+            return _Ok(owned.Row(user));
+        }
+
+        // args: usn, times the review prompt was answered; the user row's popup_count, which keeps it from showing again.
+        object _SaveReviewCount(WebUser user, List<string> args)
+        {
+            user.PopupCount = int.Parse(args[2]);
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "popup_count", user.PopupCount } });
         }
     }
 }

@@ -299,6 +299,10 @@ namespace GameServer.Web
                     return _EloRanking(user);
                 case 59: // PROTOCOL_ALARM_SETTING: usn, night, push, Kakao profile, Kakao message
                     return _SettingAlarm(user, args);
+                case 33: // PROTOCOL_USE_ITEM: usn, skill slot, item code, isn, count
+                    return _UseItem(user, args);
+                case 137: // PROTOCOL_SAVE_REVIEW_COUNT: usn, count
+                    return _SaveReviewCount(user, args);
                 case 334: // PROTOCOL_GUNRECORD_INFO
                     return _GunRecordInfo(user);
                 case 335: // PROTOCOL_GUNRECORD_SAVE: usn, title, win, lose, kill, death, assist, headshot

@@ -44,6 +44,7 @@ namespace GameServer.Web
         public int StarCount { get; set; }
         public int Elo { get; set; } = 1000;
         public int PushAlarm { get; set; } = 1;
+        public int PopupCount { get; set; }
         // Weapon records by title: win, lose, kill, death, assist, headshot.
         public Dictionary<string, int[]> GunRecords { get; } = new Dictionary<string, int[]>();
         // The character worn (protocol 121); 0 for the first one.
@@ -109,7 +110,7 @@ namespace GameServer.Web
             return new Dictionary<string, object>
             {
                 { "usn", Usn }, { "nick", Nick }, { "gold", Gold }, { "cash", Cash }, { "jewel", Jewel },
-                { "exp", Exp }, { "level", 1 }, { "tutorial_idx", TutorialIndex }, { "c_isn", CharacterIsn != 0 ? CharacterIsn : Characters[0].Isn },
+                { "exp", Exp }, { "level", 1 }, { "popup_count", PopupCount }, { "tutorial_idx", TutorialIndex }, { "c_isn", CharacterIsn != 0 ? CharacterIsn : Characters[0].Isn },
                 { "star_point_pvp", 0 }, { "elo_point", Elo }, { "gun_star", 0 }, { "current_stage_id", 0 },
                 { "db_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") },
                 { "free_give_date", FreeGiveDate.ToString("yyyy-MM-dd HH:mm:ss") }, { "vip_level", VipLevel },
