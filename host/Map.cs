@@ -156,8 +156,8 @@ public static class Map
     }
 
     /// <summary>
-    /// A real prefab leaves its references to other actors empty: the blank actors the
-    /// placeholder gave such fields go again.
+    /// A real prefab leaves its references to other actors and to the scene's presenters empty: the
+    /// blank ones the placeholder gave such fields go again.
     /// </summary>
     private static void Unfill(GameObject prefab)
     {
@@ -168,7 +168,7 @@ public static class Map
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Component value = field.GetValue(script) as Component;
-                    if (value != null && value is GameActor && value.gameObject != prefab && value.transform.root == prefab.transform)
+                    if (value != null && (value is GameActor || value is Assets.Scripts.Cores.Presenter) && value.gameObject != prefab && value.transform.root == prefab.transform)
                     {
                         field.SetValue(script, null);
                         Object.DestroyImmediate(value.gameObject);
