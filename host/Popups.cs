@@ -21,6 +21,45 @@ public static class Popups
         BuildWeaponSelect(globalUI);
         BuildClanPopups(globalUI);
         BuildSkillSetting(globalUI);
+        BuildWeaponDetail(globalUI);
+    }
+
+    // The weapon detail: the equipped weapon (left) and the chosen one (right), each panel with
+    // its eight stat lines and their arrows; the direct equip: the chosen weapon and the weapons
+    // in slots A and B.
+    private static void BuildWeaponDetail(Transform globalUI)
+    {
+        PopWeaponChange detail = Popup<PopWeaponChange>(EPopUpMenu.POP_WeaponDetailView, globalUI);
+        detail.WeaponSlot = new PopWeaponChange.WeaponSlotData[2];
+        for (int i = 0; i < detail.WeaponSlot.Length; i++)
+        {
+            PopWeaponChange.WeaponSlotData slot = detail.WeaponSlot[i] = Panel<PopWeaponChange.WeaponSlotData>("Slot" + i, detail.transform);
+            slot.objGrade = new GameObject[0];
+            slot.uiOption = new UILabel[8];
+            slot.objArrow = new GameObject[8];
+            for (int j = 0; j < 8; j++)
+            {
+                slot.uiOption[j] = Child("Option" + j, slot.uiName.transform.parent).AddComponent<UILabel>();
+                slot.objArrow[j] = Child("Arrow" + j, slot.uiOption[j].transform);
+            }
+        }
+        GlobalUI.AddBlankWidgets(detail);
+        PopWeaponDirectChange direct = Popup<PopWeaponDirectChange>(EPopUpMenu.POP_WeaponDirectChange, globalUI);
+        direct.EquipWeaponSlot = new[] { Panel<PopWeaponDirectChange.WeaponSlotData>("SlotA", direct.transform), Panel<PopWeaponDirectChange.WeaponSlotData>("SlotB", direct.transform) };
+        GlobalUI.AddBlankWidgets(direct);
+    }
+
+    // A panel of widgets: each widget field a child of its type.
+    private static T Panel<T>(string name, Transform parent) where T : new()
+    {
+        T panel = new T();
+        Transform at = Child(name, parent).transform;
+        foreach (System.Reflection.FieldInfo field in typeof(T).GetFields())
+        {
+            if (typeof(Component).IsAssignableFrom(field.FieldType))
+                field.SetValue(panel, Child(field.Name, at).AddComponent(field.FieldType));
+        }
+        return panel;
     }
 
     // The skill choice: the grid of skill rows (each with its practice and owned looks) and the

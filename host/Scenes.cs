@@ -29,6 +29,8 @@ public static class Scenes
             GameObject camera = new GameObject("PostEffectOptionCheck");
             camera.AddComponent<FxPro>();
             camera.AddComponent<PostEffectOptionCheck>();
+            // The character model the lobby shows, armed with its weapon A.
+            new GameObject("LobbyCharacter").AddComponent<LobbyCharacter>();
         }
         if (scene != "Begin" && scene != "Lobby")
             Map.Build(scene);

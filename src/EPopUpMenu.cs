@@ -65,4 +65,5 @@ public enum EPopUpMenu
     POP_MatchMaking,
     POP_Mission,
     POP_SendTroopsMain,
+    POP_WeaponDirectChange,
 }

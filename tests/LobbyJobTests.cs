@@ -39,7 +39,7 @@ public class LobbyJobTests : IDisposable
     /// <summary>
     /// Boots a new guest account into the lobby; returns the client's user and the server's.
     /// </summary>
-    private static User EnterLobby(out WebUser server)
+    internal static User EnterLobby(out WebUser server)
     {
         BootTests.Web.NewUserTutorialIndex = 99999;
         File.WriteAllBytes(GuestFile, Encoding.Unicode.GetBytes(Guid.NewGuid().ToString("N")));
@@ -53,7 +53,7 @@ public class LobbyJobTests : IDisposable
     }
 
     // Runs frames until a web routine of the game calls back; returns its answer.
-    private static bool Await(Func<Action<bool>, System.Collections.IEnumerator> routine)
+    internal static bool Await(Func<Action<bool>, System.Collections.IEnumerator> routine)
     {
         bool? answer = null;
         Sf.StartCoroutine(routine(ok => answer = ok));
@@ -61,7 +61,7 @@ public class LobbyJobTests : IDisposable
         return answer.Value;
     }
 
-    private static void Frames(int count)
+    internal static void Frames(int count)
     {
         for (int i = 0; i < count; i++)
         {
