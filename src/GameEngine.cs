@@ -34,12 +34,6 @@ public class GameEngine : MonoBehaviour
 		ProhibitWordFilter.LoadProhibitWordList_TextAsset();
 	}
 
-	private void OnDestroy()
-	{
-		if (instance == this)
-			instance = null;
-	}
-
 	public GameInput CreateGameInput(GameObject owner, bool bHelperInput = false)
 	{
 		GameInput input = owner.GetComponent<GameInput>();
