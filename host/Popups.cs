@@ -22,6 +22,7 @@ public static class Popups
         BuildClanPopups(globalUI);
         BuildSkillSetting(globalUI);
         BuildWeaponDetail(globalUI);
+        BuildTicketWeaponSelect(globalUI);
     }
 
     // The weapon detail: the equipped weapon (left) and the chosen one (right), each panel with
@@ -47,6 +48,14 @@ public static class Popups
         PopWeaponDirectChange direct = Popup<PopWeaponDirectChange>(EPopUpMenu.POP_WeaponDirectChange, globalUI);
         direct.EquipWeaponSlot = new[] { Panel<PopWeaponDirectChange.WeaponSlotData>("SlotA", direct.transform), Panel<PopWeaponDirectChange.WeaponSlotData>("SlotB", direct.transform) };
         GlobalUI.AddBlankWidgets(direct);
+    }
+
+    // The selection ticket's weapon choice: the grid of weapon rows in its scroll view.
+    private static void BuildTicketWeaponSelect(Transform globalUI)
+    {
+        PopWeaponSelect select = Popup<PopWeaponSelect>(EPopUpMenu.POP_WeaponSelect, globalUI);
+        select.objGrid = ClanList(select.transform).transform.Find("Grid").gameObject;
+        GlobalUI.AddBlankWidgets(select);
     }
 
     // A panel of widgets: each widget field a child of its type.

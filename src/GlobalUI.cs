@@ -22,6 +22,7 @@ public class GlobalUI : MonoBehaviour
         { EPopUpMenu.PopClan_AlphaStop, "PopStop" },
         { EPopUpMenu.POP_SelectCharacter, "POP_CharacterSelect" },
         { EPopUpMenu.POP_SelectWeapon, "POP_WeaponSelect" },
+        { EPopUpMenu.POP_WeaponSelect, "PopWeaponSelect" },
         { EPopUpMenu.POP_WeaponDetailView, "PopWeaponChange" },
         { EPopUpMenu.POP_WeaponBatchDisassemble, "PopWeaponBatchProcess" },
         { EPopUpMenu.PopClan_Change_Mark, "Assets.Scripts.Clan.PopClan_ChangeMark" },

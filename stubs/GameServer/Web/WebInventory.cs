@@ -1,5 +1,6 @@
 // Part of the web server stand-in: what the shop's random boxes give (11, 85), weapon level-up
-// (19), selling (86) and the worn character skin (121).
+// (19), selling (86), disassembly (67), weapon selection tickets (120, 129) and the worn character
+// skin (121).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -23,6 +24,80 @@ namespace GameServer.Web
         {
             { "AR00501", 1000 }, { "AS01101", 2500 }, { "TK00031", 100 }, { "EW00032", 100 },
         };
+
+        // What disassembling a weapon costs and gives, as the shipped dfWeaponDisassembleData rows:
+        // weapon code, gold, material code and count.
+        static readonly Dictionary<string, (int Gold, string Material, int Count)> DisassembleTable =
+            new Dictionary<string, (int, string, int)>
+        {
+            { "AR00501", (200, "TK00031", 2) },
+            { "AS01101", (300, "TK00031", 3) },
+        };
+
+        // The weapons each selection ticket offers, as the shipped dfWeaponSelectTable rows.
+        static readonly Dictionary<string, string[]> SelectTable = new Dictionary<string, string[]>
+        {
+            { "FU05801", new[] { "AR00501", "AS01101" } },
+        };
+
+        // args: usn, weapon isn, weapon code. A weapon in an equipped set is not taken apart.
+        object _DisassembleWeapon(WebUser user, long isn, string itemCode)
+        {
+            WebUser.Owned weapon = user.Weapons.Find(w => w.Isn == isn && w.ItemCode == itemCode);
+            (int gold, string material, int count) row;
+            if (weapon == null || !DisassembleTable.TryGetValue(itemCode, out row) || _IsEquipped(user, isn))
+            {
+                return _Error(ErrNoData);
+            }
+            if (user.Gold < row.gold)
+            {
+                return _Error(ErrLackGold);
+            }
+            user.Gold -= row.gold;
+            user.Weapons.Remove(weapon);
+            user.Grant(row.material, row.count);
+            return _Ok(new Dictionary<string, object> { { "itemcode", row.material }, { "give_count", row.count } });
+        }
+
+        // args: usn, ticket item id, weapon item id, count, gun star: an owned ticket is used up.
+        object _SelectItem(WebUser user, int ticketId, int weaponId)
+        {
+            WebUser.Owned ticket = user.Items.Find(i => ItemId(i.ItemCode) == ticketId && i.Count > 0);
+            string weapon = ticket == null ? null : _SelectedWeapon(ticket.ItemCode, weaponId);
+            if (weapon == null)
+            {
+                return _Error(ErrNoData);
+            }
+            if (--ticket.Count == 0)
+            {
+                user.Items.Remove(ticket);
+            }
+            return _Ok(user.Grant(weapon, 1).Row(user));
+        }
+
+        // args: usn, mail seq, weapon item id, use time: a mailed ticket is taken out.
+        object _MailSelectItem(WebUser user, long seq, int weaponId)
+        {
+            WebMail mail = user.Mails.Find(m => m.Seq == seq);
+            string weapon = mail == null ? null : _SelectedWeapon(mail.ItemCode, weaponId);
+            if (weapon == null)
+            {
+                return _Error(ErrNoData);
+            }
+            user.Mails.Remove(mail);
+            return _Ok(user.Grant(weapon, 1).Row(user));
+        }
+
+        static string _SelectedWeapon(string ticketCode, int weaponId)
+        {
+            string[] weapons;
+            return SelectTable.TryGetValue(ticketCode, out weapons) ? weapons.FirstOrDefault(w => ItemId(w) == weaponId) : null;
+        }
+
+        static bool _IsEquipped(WebUser user, long isn)
+        {
+            return user.Equips.Values.Any(e => (long)e["a_isn"] == isn || (long)e["b_isn"] == isn);
+        }
 
         // args: usn, area, box item id. The box is paid as the store sells it and opened at once.
         object _BuyBox(WebUser user, int itemId)
@@ -97,8 +172,7 @@ namespace GameServer.Web
             List<WebUser.Owned> list = itemCode.StartsWith("A") ? user.Weapons : user.Items;
             WebUser.Owned owned = list.Find(o => o.Isn == isn && o.ItemCode == itemCode);
             int price;
-            if (owned == null || !SalePrice.TryGetValue(itemCode, out price)
-                || user.Equips.Values.Any(e => (long)e["a_isn"] == isn || (long)e["b_isn"] == isn))
+            if (owned == null || !SalePrice.TryGetValue(itemCode, out price) || _IsEquipped(user, isn))
             {
                 return _Error(ErrNoData);
             }
