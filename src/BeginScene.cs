@@ -136,6 +136,11 @@ public class BeginScene : ScenePresenter
         }
         if (success)
         {
+            // The skills chosen for a match, which the master's equipped set keeps.
+            yield return StartCoroutine(protocols.GetSkillEquipInfo(Core.Singleton.Get<GameRegistry>().User.USN, bSuccess => success = bSuccess));
+        }
+        if (success)
+        {
             // Today's attendance calendar, which the lobby shows on entering.
             yield return StartCoroutine(protocols.GetAttendanceInfo(Core.Singleton.Get<GameRegistry>().User.USN, bSuccess => success = bSuccess));
         }

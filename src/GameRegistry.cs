@@ -214,11 +214,28 @@ public class GameRegistry
 
     /// <summary>
     /// Puts another character into the slot's equip data; the slot keeps its lobby player and its
-    /// weapons until the equip info is saved and loaded again.
+    /// weapons until the equip info is saved and loaded again. An empty slot takes the character's
+    /// own lobby player, with the weapons of its saved equip row, as that slot's set.
     /// </summary>
     public void SetLobbyPlayerNewIsn(UserSlotType slot, long isn)
     {
         LobbyPlayer player = GetLobbyPlayer(slot);
+        if (player == null && (player = GetLobbyPlayer(isn)) != null)
+        {
+            SetLobbyPlayer(slot, isn);
+            EquipData equip = player.EquipData;
+            EquipData saved = GetEquipData(isn);
+            equip.usn = User.USN;
+            equip.slot_no = slot == UserSlotType.Mercenary2 ? 2 : (int)slot;
+            equip.helper_f = slot == UserSlotType.Master ? 'N' : 'Y';
+            if (saved != null)
+            {
+                equip.a_itemcode = saved.a_itemcode;
+                equip.a_isn = saved.a_isn;
+                equip.b_itemcode = saved.b_itemcode;
+                equip.b_isn = saved.b_isn;
+            }
+        }
         if (player != null)
             player.EquipData.c_isn = isn;
     }

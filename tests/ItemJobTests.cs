@@ -67,4 +67,89 @@ public class ItemJobTests : IDisposable
         Assert.Equal(server.Weapons[1].Isn, (long)server.Equips[0]["b_isn"]);
         Assert.Equal(isn, (long)Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(UserSlotType.Master).EquipData.a_isn);
     }
+
+    [Fact]
+    public void ASpareWeaponIsTakenApartForMaterialsButAnEquippedOneIsKept()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        long spare = server.Grant("AR00501", 1).Isn;
+        Assert.True(LobbyJobTests.Await(done => Sf.GetWeaponInfo(b => done(b))));
+        foreach (long isn in new[] { server.Weapons[0].Isn, spare })
+        {
+            LobbyUI.instance.iViewWeaponIsn = isn;
+            GlobalUI.instance.PopUpClick(EPopUpMenu.POP_WeaponDisassemble);
+            ((PopWeaponDisassemble)GlobalUI.instance.FindPopup(EPopUpMenu.POP_WeaponDisassemble)).OnClick_Disassemble();
+            BootTests.RunUntil(() => !GlobalUI.instance.IsShow(EPopUpMenu.POP_Stop));
+            Assert.Equal(isn != spare, GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+        }
+        Assert.Equal(0, user.GetWeaponFromIsn(spare).isn);
+        Assert.Equal(server.Weapons[0].Isn, user.GetWeaponFromIsn(server.Weapons[0].Isn).isn);
+        Assert.Equal(2, user.ItemInvenData.Find(i => i.itemCode == "TK00031").use_cnt);
+        Assert.Equal(800, (int)user.GOLD);
+    }
+
+    [Fact]
+    public void AMailedSelectionTicketGivesTheChosenWeapon()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        WebMail mail = server.AddMail("FU05801", 1);
+        GlobalUI.instance.AllClosePopup();
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Mail);
+        BootTests.RunUntil(() => user.MailDatas.ContainsKey(mail.Seq));
+        PopMail.instance.EMailTypeSetGacha();
+        MailItem row = Array.Find(PopMail.instance.GetComponentsInChildren<MailItem>(), r => r.uiItemCount.text == "x1");
+        row.OnClick_GetItem();
+        Assert.True(PopWeaponSelect.instance.IsShow());
+        WeaponItem[] weapons = PopWeaponSelect.instance.objGrid.GetComponentsInChildren<WeaponItem>();
+        Assert.Equal(2, weapons.Length);
+        weapons[1].OnClick_Weapon();
+        PopWeaponSelect.instance.WeaponSelectBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_GetWeapon));
+        Assert.Equal(2, user.WeaponInvenData.FindAll(w => w.itemcode == "AS01101").Count);
+        Assert.DoesNotContain(mail, server.Mails);
+        // The ticket is used up: claiming from an owned ticket finds none.
+        Assert.False(LobbyJobTests.Await(done => Sf.GetItemSelect(5801, 1101, 1, 1, b => done(b))));
+    }
+
+    [Fact]
+    public void ASecondCharacterGoesIntoTheEmptyMercenarySlot()
+    {
+        WebUser server;
+        LobbyJobTests.EnterLobby(out server);
+        long isn = server.Grant("CZ00002", 1).Isn;
+        Assert.True(LobbyJobTests.Await(done => Sf.GetCharacterInfo(b => done(b))));
+        Assert.True(LobbyJobTests.Await(done => Sf.GetEquipInfo(b => done(b))));
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.Inventory, 0);
+        MercenaryItem row = new GameObject("MercenaryItem").AddComponent<MercenaryItem>();
+        GlobalUI.AddBlankWidgets(row);
+        row.SetItem(isn);
+        row.ChangeMercenaryBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+        Assert.Equal(isn, (long)server.Equips[1]["c_isn"]);
+        Assert.Equal("Y", server.Equips[1]["helper_f"]);
+        Assert.True(LobbyJobTests.Await(done => Sf.GetEquipInfo(b => done(b))));
+        Assert.Equal(isn, (long)Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(UserSlotType.Mercenary1).EquipData.c_isn);
+    }
+
+    [Fact]
+    public void ChosenSkillsAreSavedAndTheNextLoginLoadsThem()
+    {
+        WebUser server;
+        LobbyJobTests.EnterLobby(out server);
+        GlobalUI.instance.AllClosePopup();
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_SkillSetting);
+        // The rows in the order of the item table: the medkit first.
+        SkillItem medkit = GlobalUI.instance.FindPopup(EPopUpMenu.POP_SkillSetting).GetComponentsInChildren<SkillItem>()[0];
+        medkit.SkillItemBtnClik();
+        BootTests.RunUntil(() => server.SkillEquips.ContainsKey(0) && (string)server.SkillEquips[0]["skill_01"] == "FZ010001");
+        PlayerLoop.Reset();
+        Core.Destroy();
+        BootTests.StartGame();
+        BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby);
+        EquipItemSkill skills = Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(UserSlotType.Master).EquipData.GetItemSkillData(0);
+        Assert.Equal("FZ010001", skills.skill_01);
+        Assert.Equal(string.Empty, skills.skill_02);
+    }
 }

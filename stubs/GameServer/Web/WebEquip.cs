@@ -1,6 +1,7 @@
 // Part of the web server stand-in: the equipped sets, read by PROTOCOL_EQUIPINFO (17) and written by
-// PROTOCOL_SAVE_EQUIP (18). A new player has the starting character with the two starting weapons in
-// slot 0.
+// PROTOCOL_SAVE_EQUIP (18), and the skills chosen for a match (31, 32). A new player has the starting
+// character with the two starting weapons in slot 0; a character in no set is answered as a helper
+// in the slot numbered by its isn, as the client saves one it takes out of a slot.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,7 +18,33 @@ namespace GameServer.Web
                 user.Equips[0] = _EquipRow(user, 0, a?.ItemCode ?? string.Empty, a?.Isn ?? 0, b?.ItemCode ?? string.Empty, b?.Isn ?? 0,
                     0, 0, string.Empty, string.Empty, 0, 0, user.Characters[0].Isn, "N");
             }
-            return _Ok(user.Equips.OrderBy(e => e.Key).Select(e => e.Value).ToArray());
+            IEnumerable<Dictionary<string, object>> unplaced = user.Characters.Where(c => !user.Equips.Values.Any(e => (long)e["c_isn"] == c.Isn))
+                .Select(c => _EquipRow(user, (int)c.Isn, string.Empty, 0, string.Empty, 0, 0, 0, string.Empty, string.Empty, 0, 0, c.Isn, "Y"));
+            return _Ok(user.Equips.OrderBy(e => e.Key).Select(e => e.Value).Concat(unplaced).ToArray());
+        }
+
+        object _SkillEquipInfo(WebUser user)
+        {
+            return _Ok(user.SkillEquips.OrderBy(e => e.Key).Select(e => e.Value).ToArray());
+        }
+
+        // args: usn, play type, then three skill codes each with its isn (0 for a skill not owned).
+        object _SaveSkillEquip(WebUser user, List<string> args)
+        {
+            var row = new Dictionary<string, object> { { "usn", user.Usn }, { "playtype", int.Parse(args[2]) } };
+            for (int i = 0; i < 3; i++)
+            {
+                string code = args[3 + 2 * i];
+                long isn = long.Parse(args[4 + 2 * i]);
+                if (isn != 0 && !user.Items.Any(o => o.Isn == isn && o.ItemCode == code))
+                {
+                    return _Error(ErrNoData);
+                }
+                row["skill_0" + (i + 1)] = code;
+                row["skill_isn_0" + (i + 1)] = isn;
+            }
+            user.SkillEquips[(int)row["playtype"]] = row;
+            return _Ok(row);
         }
 
         // args: protocol, usn, slot, weapon A code and isn, weapon B code and isn, damage, armor,

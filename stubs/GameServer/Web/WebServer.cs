@@ -361,6 +361,16 @@ namespace GameServer.Web
                     return _BuyBox(user, int.Parse(args[3]));
                 case 85: // PROTOCOL_MAIL_PULLOUT_GACHA: usn, area, box item id, count, mail seq
                     return _OpenMailedBox(user, int.Parse(args[3]), long.Parse(args[5]));
+                case 67: // PROTOCOL_WEAPON_DISASSEMBLE: usn, weapon isn, weapon code
+                    return _DisassembleWeapon(user, long.Parse(args[2]), args[3]);
+                case 120: // PROTOCOL_ITEM_SELECT: usn, ticket item id, weapon item id, count, gun star
+                    return _SelectItem(user, int.Parse(args[2]), int.Parse(args[3]));
+                case 129: // PROTOCOL_MAIL_ITEM_SELECT: usn, mail seq, weapon item id, use time
+                    return _MailSelectItem(user, long.Parse(args[2]), int.Parse(args[3]));
+                case 31: // PROTOCOL_SKILL_EQUIPINFO
+                    return _SkillEquipInfo(user);
+                case 32: // PROTOCOL_SAVE_SKILL_EQUIP: usn, play type, three skill codes each with its isn
+                    return _SaveSkillEquip(user, args);
                 case 19: // PROTOCOL_REINFORCE_WEAPON
                     return _UpgradeWeapon(user, args);
                 case 86: // PROTOCOL_ITEM_SALE: usn, item code, isn
