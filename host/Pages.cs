@@ -190,12 +190,8 @@ public static class Pages
         page.objMercenaryInventoryGrid = new[] { mercenaries };
         page.uiMercenaryUpgradeToggle = new[] { Child("Tab0", go.transform).AddComponent<UIToggle>(), Child("Tab1", go.transform).AddComponent<UIToggle>() };
         page.skinScrollview = ScrollList<SkinItem>("SkinList", go.transform);
-        page.MercenaryLevelUp = Child("MercenaryLevelUp", go.transform).AddComponent<CharacterLevelUpTab>();
-        page.MercenaryLevelUp.objLevelUpFx = Child("LevelUpFx", page.MercenaryLevelUp.transform);
         page.MercenaryLevelUp.objLevelUpFx.AddComponent<ParticleSystem>();
-        page.MercenaryLevelUp.objFinishFx = Child("FinishFx", page.MercenaryLevelUp.transform);
         page.MercenaryLevelUp.objFinishFx.AddComponent<ParticleSystem>();
-        GlobalUI.AddBlankWidgets(page.MercenaryLevelUp);
         GlobalUI.AddBlankWidgets(page);
     }
 
