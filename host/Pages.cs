@@ -136,6 +136,7 @@ public static class Pages
         for (int i = 0; i < page.uiWeaponInventoryToggle.Length; i++)
         {
             page.uiWeaponInventoryToggle[i] = Child("Tab" + i, go.transform).AddComponent<UIToggle>();
+            page.uiWeaponInventoryToggle[i].startsActive = i == 0;
         }
         page.uiWeaponUpgradeToggle = new[] { Child("UpgradeTab0", go.transform).AddComponent<UIToggle>(), Child("UpgradeTab1", go.transform).AddComponent<UIToggle>() };
         page.WeaponLevelUp.objLevelUpFx.AddComponent<ParticleSystem>();
@@ -216,7 +217,10 @@ public static class Pages
         if (shape != null)
             shape(script);
         GlobalUI.AddBlankWidgets(script);
-        grid.AddComponent<LobbyGrid>().itemPrefab = row;
+        LobbyGrid rows = grid.AddComponent<LobbyGrid>();
+        // On the lobby prefab the blank row given to the empty field would be a child of the grid, taken for a row.
+        Object.DestroyImmediate(rows.itemPrefab);
+        rows.itemPrefab = row;
         GlobalUI.AddBlankWidgets(scroll);
         return scroll;
     }

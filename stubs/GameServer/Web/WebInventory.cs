@@ -1,6 +1,6 @@
 // Part of the web server stand-in: what the shop's random boxes give (11, 85), weapon level-up
-// (19), selling (86), disassembly (67), weapon selection tickets (120, 129) and the worn character
-// skin (121).
+// (19), selling (86), disassembly (67), weapon selection tickets (120, 129; the tutorial's end, 49,
+// mails one) and the worn character skin (121).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -39,6 +39,17 @@ namespace GameServer.Web
         {
             { "FU05801", new[] { "AR00501", "AS01101" } },
         };
+
+        // args: usn, index. Finishing the tutorial (99999) mails a weapon selection ticket, once.
+        object _SaveTutorialIndex(WebUser user, int index)
+        {
+            if (index == 99999 && user.TutorialIndex != 99999)
+            {
+                user.AddMail("FU05801", 1);
+            }
+            user.TutorialIndex = index;
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
+        }
 
         // args: usn, weapon isn, weapon code. A weapon in an equipped set is not taken apart.
         object _DisassembleWeapon(WebUser user, long isn, string itemCode)
