@@ -185,10 +185,7 @@ public static class Pages
             page.objCharacterCategory[i] = Child("Category" + i, go.transform);
         }
         page.objSkinInventoryGrid = new[] { Child("SkinGrid", go.transform) };
-        GameObject mercenaries = Child("MercenaryGrid", go.transform);
-        mercenaries.AddComponent<UIGrid>();
-        mercenaries.AddComponent<LobbyGrid>();
-        page.objMercenaryInventoryGrid = new[] { mercenaries };
+        page.objMercenaryInventoryGrid = new[] { Popups.ClanList(go.transform).transform.Find("Grid").gameObject };
         page.uiMercenaryUpgradeToggle = new[] { Child("Tab0", go.transform).AddComponent<UIToggle>(), Child("Tab1", go.transform).AddComponent<UIToggle>() };
         page.skinScrollview = ScrollList<SkinItem>("SkinList", go.transform);
         page.MercenaryLevelUp.objLevelUpFx.AddComponent<ParticleSystem>();

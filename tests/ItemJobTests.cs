@@ -118,7 +118,7 @@ public class ItemJobTests : IDisposable
     {
         WebUser server;
         LobbyJobTests.EnterLobby(out server);
-        long isn = server.Grant("CZ00002", 1).Isn;
+        long isn = server.Grant("CY00003", 1).Isn;
         Assert.True(LobbyJobTests.Await(done => Sf.GetCharacterInfo(b => done(b))));
         Assert.True(LobbyJobTests.Await(done => Sf.GetEquipInfo(b => done(b))));
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.Inventory, 0);

@@ -1,6 +1,6 @@
 // Part of the web server stand-in: what the shop's random boxes give (11, 85), weapon level-up
 // (19), selling (86), disassembly (67), weapon selection tickets (120, 129; the tutorial's end, 49,
-// mails one) and the worn character skin (121).
+// mails one with a mercenary) and the worn character skin (121).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -40,12 +40,14 @@ namespace GameServer.Web
             { "FU05801", new[] { "AR00501", "AS01101" } },
         };
 
-        // args: usn, index. Finishing the tutorial (99999) mails a weapon selection ticket, once.
+        // args: usn, index. Finishing the tutorial (99999) mails a weapon selection ticket and a
+        // mercenary, once.
         object _SaveTutorialIndex(WebUser user, int index)
         {
             if (index == 99999 && user.TutorialIndex != 99999)
             {
                 user.AddMail("FU05801", 1);
+                user.AddMail("CY00003", 1);
             }
             user.TutorialIndex = index;
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
