@@ -1,7 +1,9 @@
 // The host's part of a map scene file and of the match's prefabs: what the level holds (the match
 // info, the level info, the team starts, the waypoints) and what the character, weapon, projectile,
 // effect and match UI prefabs carry.
+using System.Collections.Generic;
 using System.Reflection;
+using Assets.Scripts.Cores;
 using Assets.Scripts.InGame.Effect;
 using UnityEngine;
 
@@ -56,10 +58,11 @@ public static class Map
 
     /// <summary>
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
-    /// controller, animator, agent, body and hit boxes for head, body and leg; weapons and
-    /// projectiles their actor; a stage's ambience its script; the match UI its skill and weapon
-    /// slots, fire button's press, aims, damage text, combo and kill mark; the hit effect and hit
-    /// sound sets their lists.
+    /// controller, animator with its clips' events, agent, body, hands and hit boxes for head, body
+    /// and leg; weapons and projectiles their actor, the grenade its burst; a stage's ambience its
+    /// script; the match UI its skill, gun skill and weapon slots, the press of its fire, move,
+    /// reload, weapon change and skill buttons, aims, damage text, combo and kill mark; the hit
+    /// effect and hit sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
     {
@@ -68,7 +71,15 @@ public static class Map
             CharacterController body = prefab.AddComponent<CharacterController>();
             body.height = 1.8f;
             body.center = new Vector3(0f, 0.9f, 0f);
-            prefab.AddComponent<Animator>();
+            Animator animator = prefab.AddComponent<Animator>();
+            // The clips' events: taking cover ends by clearing its flag; the reload refills and the
+            // weapon change swaps halfway through; the upper body's throw makes the grenade in the
+            // hand, then lets it go.
+            animator.AddClipEvent("Base Layer.Cover", 1f, "OnAnimEvent", "CoverFlagReset");
+            animator.AddClipEvent("Base Layer.Reload", 0.5f, "OnAnimEvent", "Reload");
+            animator.AddClipEvent("Base Layer.ChangeWeapon", 0.5f, "OnAnimEvent", "ChangeWeapon");
+            animator.AddClipEvent("Throw", 0.2f, "OnAnimEvent", "CreateGrenade");
+            animator.AddClipEvent("Throw", 0.6f, "OnAnimEvent", "ThrowGrenade");
             prefab.AddComponent<NavMeshAgent>();
             CharacterHuman human = prefab.AddComponent<CharacterHuman>();
             human.skinRenderer = new[] { Widget<SkinnedMeshRenderer>("Body", prefab) };
@@ -76,12 +87,34 @@ public static class Map
             HitBox(prefab, "Bip01 Head", new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
             HitBox(prefab, "Bip01 Spine", new Vector3(0f, 1.1f, 0f), new Vector3(0.5f, 0.7f, 0.3f));
             HitBox(prefab, "Bip01 L Thigh", new Vector3(0f, 0.45f, 0f), new Vector3(0.4f, 0.9f, 0.3f));
+            foreach (string hand in new[] { "Bip01 R Hand", "Bip01 L Hand" })
+            {
+                Transform bone = new GameObject(hand).transform;
+                bone.SetParent(prefab.transform, false);
+                bone.localPosition = new Vector3(hand.Contains(" R ") ? 0.3f : -0.3f, 1.2f, 0.3f);
+            }
             Unfill(prefab);
         }
         else if (path.StartsWith("Loads/Weapons/"))
         {
             prefab.AddComponent<MeshRenderer>();
-            prefab.AddComponent<Weapon>();
+            Weapon weapon = prefab.AddComponent<Weapon>();
+            // The weapons whose row names a projectile fire it.
+            List<dfWeaponInfo> rows = new List<dfWeaponInfo>();
+            Core.Presenter.Get<GameFactory>().GetFactoryItems(ref rows);
+            if (rows.Exists(row => row.objPrefabName == prefab.name && row.iProjectileIndex != -1))
+                weapon.eFireType = Weapon.EFireType.Projectile;
+            Unfill(prefab);
+        }
+        else if (path.EndsWith("/Proj_Grenade"))
+        {
+            // A grenade bursts over 5 m, the closer the harder.
+            Grenade grenade = prefab.AddComponent<Grenade>();
+            grenade.ColliderObj = prefab.AddComponent<SphereCollider>();
+            grenade.eProjectileType = EProjectileType.Grenade;
+            grenade.splashDamageEnable = true;
+            grenade.fRange = 5f;
+            grenade.splashDamageCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
             Unfill(prefab);
         }
         else if (path.Contains("/Projectiles/"))
@@ -99,6 +132,12 @@ public static class Map
             ui.uiSkillSlot = new GameUI.SkillSlot[3];
             for (int i = 0; i < ui.uiSkillSlot.Length; i++)
                 ui.uiSkillSlot[i] = SkillSlot(ui.transform, i);
+            GameObject gunSkill = Widget<UIButton>("GunSkillSlot", prefab).gameObject;
+            gunSkill.AddComponent<ActionButton>();
+            Widget<UISprite>("Icon", gunSkill);
+            Widget<UISprite>("Skill_Ready", gunSkill);
+            Widget<UISprite>("Skill_Gage", gunSkill);
+            ui.uiGunSkillSlot = new GameUI.UI_GunSkillSlot { mainGO = gunSkill };
             ui.uiWeaponSlot = new[] { Widget<InGameWeaponSlot>("WeaponSlot0", prefab), Widget<InGameWeaponSlot>("WeaponSlot1", prefab) };
             DynamicUI dynamic = Widget<DynamicUI>("DynamicUI", prefab);
             dynamic.objAim = new GameObject[System.Enum.GetValues(typeof(EAimType)).Length];
@@ -107,7 +146,19 @@ public static class Map
             dynamic.objDamageText = PlayerLoop.CreatePrefab("DamageText");
             dynamic.objDamageText.AddComponent<DynamicText>();
             ui.objCombo.AddComponent<ComboUI>();
-            ui.controller.btnFire.gameObject.AddComponent<ActionButton>();
+            ControlType controls = ui.controller;
+            controls.btnFire.gameObject.AddComponent<ActionButton>();
+            // The move buttons by direction (forward, left, right, back), each with its glow.
+            controls.btnMove = new UIButton[4];
+            controls.objMoveEff = new GameObject[4];
+            for (int i = 0; i < controls.btnMove.Length; i++)
+            {
+                controls.btnMove[i] = Widget<UIButton>("Move" + i, controls.gameObject);
+                controls.btnMove[i].gameObject.AddComponent<ActionButton>();
+                controls.objMoveEff[i] = Widget<UISprite>("MoveEff" + i, controls.gameObject).gameObject;
+            }
+            controls.objReload.AddComponent<ActionButton>();
+            ui.uiChangeWeapon.gameObject.AddComponent<ActionButton>();
             GameObject killMark = ui.objKillMark;
             killMark.AddComponent<UISprite>();
             killMark.AddComponent<TweenHelper>();
@@ -133,6 +184,7 @@ public static class Map
         slot.uiSkillCount = Widget<UISprite>("Count", slot.objSlot);
         slot.uiSkillCountEx = Widget<UILabel>("CountEx", slot.objSlot);
         slot.uiSkillBtn = Widget<UIButton>("Button", slot.objSlot);
+        slot.uiSkillBtn.gameObject.AddComponent<ActionButton>();
         slot.uiSkillCooltime = Widget<UISprite>("Cooltime", slot.objSlot);
         return slot;
     }
@@ -156,7 +208,7 @@ public static class Map
     }
 
     /// <summary>
-    /// A real prefab leaves its references to other actors and to the scene's presenters empty: the
+    /// A real prefab leaves its references to other actors and to the scene's presenter empty: the
     /// blank ones the placeholder gave such fields go again.
     /// </summary>
     private static void Unfill(GameObject prefab)
@@ -168,7 +220,7 @@ public static class Map
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Component value = field.GetValue(script) as Component;
-                    if (value != null && (value is GameActor || value is Assets.Scripts.Cores.Presenter) && value.gameObject != prefab && value.transform.root == prefab.transform)
+                    if (value != null && (value is GameActor || value is Assets.Scripts.Cores.Scenes.ScenePresenter) && value.gameObject != prefab && value.transform.root == prefab.transform)
                     {
                         field.SetValue(script, null);
                         Object.DestroyImmediate(value.gameObject);

@@ -17,10 +17,15 @@ public static class Popups
         BuildMail(globalUI);
         BuildSendTroops(globalUI);
         BuildGachaResult(globalUI);
+        BuildGachaTen(globalUI);
         BuildCharacterSelect(globalUI);
         BuildWeaponSelect(globalUI);
         BuildClanPopups(globalUI);
         BuildSkillSetting(globalUI);
+        BuildNickname(globalUI);
+        BuildVip(globalUI);
+        BuildPackageItemBuy(globalUI);
+        BuildMoney(globalUI);
         BuildWeaponDetail(globalUI);
         BuildTicketWeaponSelect(globalUI);
     }
@@ -71,6 +76,81 @@ public static class Popups
         return panel;
     }
 
+    // The currency shop: a scrolled grid and a tab for each of stamina, gold and jewels.
+    private static void BuildMoney(Transform globalUI)
+    {
+        PopMoney money = Popup<PopMoney>(EPopUpMenu.POP_Money, globalUI);
+        money.objGrid = new GameObject[3];
+        money.uiSlotToggle = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject scroll = Child("Money" + i, money.transform);
+            scroll.AddComponent<UIScrollView>();
+            money.objGrid[i] = Child("Grid", scroll.transform);
+            money.objGrid[i].AddComponent<UIGrid>();
+            money.objGrid[i].AddComponent<LobbyGrid>();
+            money.uiSlotToggle[i] = Child("Tab" + i, money.transform);
+            money.uiSlotToggle[i].AddComponent<UIToggle>().group = 1;
+        }
+        GlobalUI.AddBlankWidgets(money);
+    }
+
+    // The VIP benefits: a scrolled grid of benefit rows and one of one-time reward rows.
+    private static void BuildVip(Transform globalUI)
+    {
+        PopVip vip = Popup<PopVip>(EPopUpMenu.POP_Vip, globalUI);
+        vip.Passivelobbygrid = RowGrid<VipPassiveItem>("Passive", vip.transform);
+        vip.OnceRewardlobbygrid = RowGrid<VipPassiveItem>("OnceReward", vip.transform);
+        GlobalUI.AddBlankWidgets(vip);
+    }
+
+    private static LobbyGrid RowGrid<T>(string name, Transform parent) where T : MonoBehaviour
+    {
+        GameObject scroll = Child(name, parent);
+        scroll.AddComponent<UIScrollView>();
+        GameObject grid = Child("Grid", Child("Panel", scroll.transform).transform);
+        grid.AddComponent<UIGrid>();
+        GameObject row = Child(typeof(T).Name, scroll.transform);
+        row.SetActive(false);
+        GlobalUI.AddBlankWidgets(row.AddComponent<T>());
+        LobbyGrid lobbyGrid = grid.AddComponent<LobbyGrid>();
+        lobbyGrid.itemPrefab = row;
+        return lobbyGrid;
+    }
+
+    // The package contents: four item slots and the four currency icons.
+    private static void BuildPackageItemBuy(Transform globalUI)
+    {
+        PopPackageItemBuy package = Popup<PopPackageItemBuy>(EPopUpMenu.POP_PackageItemBuy, globalUI);
+        package.objItem = new GameObject[4];
+        package.PackSlot = new PopPackageItemBuy.PackSlotItem[4];
+        package.objMoneyIcon = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            Transform slot = (package.objItem[i] = Child("Item" + i, package.transform)).transform;
+            package.PackSlot[i] = new PopPackageItemBuy.PackSlotItem
+            {
+                uiImage = Child("Image", slot).AddComponent<UISprite>(), uiCount = Child("Count", slot).AddComponent<UILabel>(),
+                uiGrade = Child("Grade", slot).AddComponent<UISprite>(), uiName = Child("Name", slot).AddComponent<UILabel>(),
+            };
+            package.objMoneyIcon[i] = Child("Money" + i, package.transform);
+        }
+        GlobalUI.AddBlankWidgets(package);
+    }
+
+    // The nickname entry: typing calls ChangeName, which switches the OK button (and its collider);
+    // submitting calls EnterInput.
+    private static void BuildNickname(Transform globalUI)
+    {
+        PopNickname nickname = Popup<PopNickname>(EPopUpMenu.POP_Nickname, globalUI);
+        nickname.bt_ok = Child("OK", nickname.transform).AddComponent<UIButton>();
+        nickname.bt_ok.gameObject.AddComponent<BoxCollider>();
+        GlobalUI.AddBlankWidgets(nickname);
+        nickname.uiinput.label = Child("Label", nickname.uiinput.transform).AddComponent<UILabel>();
+        nickname.uiinput.onChange.Add(new EventDelegate(nickname.ChangeName));
+        nickname.uiinput.onSubmit.Add(new EventDelegate(nickname.EnterInput));
+    }
+
     // The skill choice: the grid of skill rows (each with its practice and owned looks) and the
     // images of the equipped slots.
     private static void BuildSkillSetting(Transform globalUI)
@@ -103,7 +183,7 @@ public static class Popups
     private static void BuildClanPopups(Transform globalUI)
     {
         PopClan_MemberInfo members = Popup<PopClan_MemberInfo>(EPopUpMenu.PopClan_MemberInfo, globalUI);
-        members.uiTopbarButton = SortColumns(3, members.transform);
+        members.uiTopbarButton = SortColumns((int)PopClan_MemberInfo.eSortBy.Count, members.transform);
         members.uiPageInfo = Shaped<PopClan_MemberInfo.UI_PageInfo>(members.transform, "SubPage_01/Search/Search_Txt/Input_p:UIInput", "SubPage_02/Count_Txt:UILabel");
         members.uiScrollView = new PopClan_MemberInfo.UI_ScrollView { mainGO = ClanList(members.transform) };
         GlobalUI.AddBlankWidgets(members);
@@ -135,6 +215,12 @@ public static class Popups
         board.tab3.uiTopbarButton = SortColumns(3, board.tab3.transform);
         board.tab3.uiPageInfo = Shaped<PopClan_Noticeboard_Sub3Page.UI_PageInfo>(board.tab3.transform, "joinUserCount_Txt:UILabel");
         board.tab3.uiScrollView = new PopClan_Noticeboard_Sub3Page.UI_ScrollView { mainGO = ClanList(board.tab3.transform) };
+        GameObject joinRow = Child("JoinReq_Row", board.tab3.transform);
+        joinRow.SetActive(false);
+        joinRow.AddComponent<ClanBoard_JoinReqItem>().uiUserInfo = Shaped<ClanBoard_JoinReqItem.UI_UserInfo>(joinRow.transform,
+            "Info/Slot/Face_Icon:UISprite", "Info/Rank_Icon:UISprite", "Info/Rank_Icon/Sub_Rank:UISprite", "Info/Nickname_Txt:UILabel",
+            "Info/Slot/VIP_Level:UILabel", "Info/Contact_Icon/RequestTime_Txt:UILabel");
+        board.tab3.uiScrollView.mainGO.GetComponentInChildren<LobbyGrid>(true).itemPrefab = joinRow;
         GlobalUI.AddBlankWidgets(board.tab1);
         GlobalUI.AddBlankWidgets(board.tab2);
         GlobalUI.AddBlankWidgets(board.tab3);
@@ -147,6 +233,16 @@ public static class Popups
             management.uiButtonInfo[i] = Shaped<PopClan_MemberManagement.UI_ButtonInfo>(management.transform, "Enable_Bt", "Disabled_Bt");
         management.uiMessagebox = Shaped<PopClan_MemberManagement.UI_Messagebox>(management.transform, "Msg_Txt:UILabel");
         GlobalUI.AddBlankWidgets(management);
+        PopClan_Market market = Popup<PopClan_Market>(EPopUpMenu.PopClan_Market, globalUI);
+        market.uiBasicInfo = Shaped<PopClan_Market.UI_BasicInfo>(market.transform, "Maket_Top/Maket_Info/ClanCoin/Txt_P:UILabel");
+        market.uiScrollView = new PopClan_Market.UI_ScrollView { mainGO = ClanList(market.transform) };
+        GlobalUI.AddBlankWidgets(market);
+        PopClan_PopupReward reward = Popup<PopClan_PopupReward>(EPopUpMenu.PopClan_PopupReward, globalUI);
+        reward.uiBasicInfo = Shaped<PopClan_PopupReward.UI_BasicInfo>(reward.transform, "Pop_Up/Aid_point_Txt:UILabel");
+        reward.uiItemInfo = new PopClan_PopupReward.UI_ItemInfo[3];
+        for (int i = 0; i < reward.uiItemInfo.Length; i++)
+            reward.uiItemInfo[i] = Shaped<PopClan_PopupReward.UI_ItemInfo>(reward.transform, "Receipt", "Closed", "Desc:UILabel");
+        GlobalUI.AddBlankWidgets(reward);
     }
 
     // A widget group as the prefab holds it: its object with the children that its Init finds by
@@ -236,6 +332,23 @@ public static class Popups
             uiGradeTxt = Child("GradeText", item).AddComponent<UILabel>(), uiGrade = Child("Grade", item).AddComponent<UISprite>(),
             objCart = Child("Cartridge", item), objCount = Child("CountGroup", item),
         };
+        GlobalUI.AddBlankWidgets(result);
+    }
+
+    // The ten-box result: a slot for each box opened.
+    private static void BuildGachaTen(Transform globalUI)
+    {
+        PopGacha result = Popup<PopGacha>(EPopUpMenu.POP_GachaResultTen, globalUI);
+        result.MultiData = new PopGacha.GachaItem[10];
+        for (int i = 0; i < result.MultiData.Length; i++)
+        {
+            Transform item = Child("Item" + i, result.transform).transform;
+            result.MultiData[i] = new PopGacha.GachaItem
+            {
+                uiName = Child("Name", item).AddComponent<UILabel>(), uiImage = Child("Image", item).AddComponent<UISprite>(),
+                uiCount = Child("Count", item).AddComponent<UILabel>(), uiGrade = Child("Grade", item).AddComponent<UISprite>(),
+            };
+        }
         GlobalUI.AddBlankWidgets(result);
     }
 
@@ -371,6 +484,21 @@ public static class Popups
         Child("Ready", ready);
         Child("SkillSetting_Bt", bottom).AddComponent<UIButton>();
         Child("Inven_Bt", bottom).AddComponent<UIButton>();
+        // The main page's mini chat with its two lines and the item broadcast banner.
+        GameObject mini = Child("MiniChatting", prefab.transform);
+        mini.SetActive(false);
+        MiniChatting chatting = mini.AddComponent<MiniChatting>();
+        chatting.uiChat = new MiniChatting.SimpleChatUI[2];
+        for (int i = 0; i < chatting.uiChat.Length; i++)
+        {
+            Transform line = Child("Line" + i, mini.transform).transform;
+            chatting.uiChat[i] = new MiniChatting.SimpleChatUI
+            {
+                uiType = Child("Type", line).AddComponent<UILabel>(), uiId = Child("Id", line).AddComponent<UILabel>(), uiText = Child("Text", line).AddComponent<UILabel>(),
+            };
+        }
+        GlobalUI.AddBlankWidgets(chatting);
+        mini.SetActive(true);
     }
 
     private static T Popup<T>(EPopUpMenu menu, Transform globalUI) where T : PopUpPage

@@ -21,6 +21,7 @@ public static class Program
         web.Start();
         Environment.SetEnvironmentVariable("http_proxy", web.Url);
 
+        Scenes.Device = args.Contains("--device");
         SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
         SceneManager.LoadScene("Begin");
         PlayerLoop.RunFrame(FrameTime);
@@ -57,7 +58,7 @@ public static class Program
             case "call":
                 // call <Component type> <method> [value ...]: what a button wired to that handler would do,
                 // the values standing for the ones the button passes (e.g. which popup button)
-                Component target = Find(words[1]);
+                Component target = Find(words[1], words[2]);
                 string[] values = words.Skip(3).ToArray();
                 // A text with spaces goes whole to a last string parameter (a chat line).
                 MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
@@ -71,6 +72,57 @@ public static class Program
                 RunFrames(1);
                 Report();
                 break;
+            case "drag":
+                // drag X1 Y1 X2 Y2 [frames]: a finger pressed at the first screen point, moved to the second over
+                // the frames (10 if not given) and lifted
+                Drag(new Vector2(float.Parse(words[1]), float.Parse(words[2])), new Vector2(float.Parse(words[3]), float.Parse(words[4])),
+                    words.Length > 5 ? int.Parse(words[5]) : 10);
+                Report();
+                break;
+            case "key":
+                // key KeyCode: the key held for one frame (Escape stands for the back key)
+                Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                RunFrames(1);
+                Input.SetKey(KeyCode.None);
+                Report();
+                break;
+            case "keys":
+                // keys TEXT: the text typed on the keyboard in one frame, taken by the focused on-screen (OnGUI) text field
+                GUI.SetTyped(string.Join(" ", words.Skip(1)));
+                RunFrames(1);
+                GUI.SetTyped(string.Empty);
+                Report();
+                break;
+            case "pause":
+                // pause SECONDS: the app goes to the background, stays there that long (no frames) and comes back
+                PlayerLoop.Broadcast("OnApplicationPause", true);
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(words[1])));
+                PlayerLoop.Broadcast("OnApplicationPause", false);
+                RunFrames(1);
+                Report();
+                break;
+            case "add":
+                // add ObjectName ScriptType: the script added to that object (made if none), as in the editor
+                GameObject holder = GameObject.Find(words[1]) ?? new GameObject(words[1]);
+                holder.AddComponent(typeof(GameRegistry).Assembly.GetTypes().First(t => t.Name == words[2]));
+                RunFrames(1);
+                Report();
+                break;
+            case "type":
+                // type Component InputField TEXT: the text typed into that input field of the component (a path of
+                // fields such as uiPageInfo.input where the field sits in a widget group)
+                object input = Find(words[1]);
+                foreach (string name in words[2].Split('.'))
+                    input = input.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(input);
+                ((UIInput)input).value = string.Join(" ", words.Skip(3));
+                RunFrames(1);
+                Report();
+                break;
+            case "guest":
+                // guest NAME: the guest account this device keeps becomes NAME (another player on the same
+                // web server); the next boot (call PluginManager RestartGame) signs in as that player
+                System.IO.File.WriteAllBytes(Application.persistentDataPath + "/GuestAccountInfo", System.Text.Encoding.Unicode.GetBytes(words[1]));
+                break;
             case "show":
                 Show(Find(words[1]));
                 break;
@@ -79,7 +131,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | show Component | quit");
+                System.Console.WriteLine("commands: frames N | call Component Method [value ...] | drag X1 Y1 X2 Y2 [frames] | key KeyCode | keys TEXT | pause SECONDS | add ObjectName ScriptType | type Component InputField TEXT | guest NAME | show Component | quit");
                 break;
         }
     }
@@ -106,10 +158,26 @@ public static class Program
         }
     }
 
-    private static Component Find(string typeName)
+    private static void Drag(Vector2 from, Vector2 to, int frames)
+    {
+        Vector2 last = from;
+        for (int i = 0; i <= frames + 1; i++)
+        {
+            Vector2 at = Vector2.Lerp(from, to, (float)i / frames);
+            TouchPhase phase = i == 0 ? TouchPhase.Began : i > frames ? TouchPhase.Ended : TouchPhase.Moved;
+            Input.SetTouches(new Touch { fingerId = 0, position = at, deltaPosition = at - last, deltaTime = FrameTime, tapCount = 1, phase = phase });
+            last = at;
+            RunFrames(1);
+        }
+        Input.SetTouches();
+    }
+
+    // The component of that type, or on the object of that name the one that has the method if one is named.
+    private static Component Find(string typeName, string method = null)
     {
         Component[] all = UnityEngine.Object.FindObjectsOfType<Component>();
-        Component found = all.FirstOrDefault(c => c.GetType().Name == typeName) ?? all.FirstOrDefault(c => c.gameObject.name == typeName);
+        Component found = all.FirstOrDefault(c => c.GetType().Name == typeName)
+            ?? all.FirstOrDefault(c => c.gameObject.name == typeName && (method == null || c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == method)));
         if (found == null)
             throw new ArgumentException("nothing called " + typeName + " in the scene");
         return found;
@@ -140,6 +208,9 @@ public static class Program
         }
 
         // What the boot UI shows: the wait message and the system popups, the one on top last.
+        DownloadUI download = DownloadUI.instance;
+        if (download != null && download.gameObject.activeInHierarchy && download.IsShowDownloadingUI())
+            System.Console.WriteLine("  download: " + (download.objConfirm.activeSelf ? download.uiTotalMB.text + " [OKBtnClick] [DenyBtnClcik]" : download.uiPercent.text));
         UI_BeforeLoadBundle beforeLoad = Assets.Scripts.Cores.Core.Presenter.Get<UI_BeforeLoadBundle>();
         if (beforeLoad == null)
             return;

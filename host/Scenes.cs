@@ -10,6 +10,9 @@ using UnityEngine;
 
 public static class Scenes
 {
+    // Set by the host's --device switch: the root gets the device build's values instead of the editor's.
+    public static bool Device;
+
     /// <summary>
     /// Builds the scene's objects; a prefab whose name is a script of the game gets that script.
     /// </summary>
@@ -25,12 +28,21 @@ public static class Scenes
         }
         else if (scene == "Lobby")
         {
-            // The lobby camera carries the post effect and its option check.
-            GameObject camera = new GameObject("PostEffectOptionCheck");
+            // The lobby camera carries the post effect and its option check, and the animator that
+            // moves it to each page; the character stands in its view, touched on the Character layer.
+            GameObject camera = new GameObject("Main Camera");
+            camera.AddComponent<Camera>();
+            camera.AddComponent<Animator>();
+            camera.AddComponent<CameraAnimControl>();
             camera.AddComponent<FxPro>();
             camera.AddComponent<PostEffectOptionCheck>();
-            // The character model the lobby shows, armed with its weapon A.
-            new GameObject("LobbyCharacter").AddComponent<LobbyCharacter>();
+            GameObject character = new GameObject("LobbyCharacter");
+            character.layer = LayerMask.NameToLayer("Character");
+            character.transform.position = new Vector3(0f, 0f, 5f);
+            character.AddComponent<CapsuleCollider>();
+            character.AddComponent<Animator>();
+            Child("weapon_R_root", character.transform);
+            character.AddComponent<LobbyCharacter>();
         }
         if (scene != "Begin" && scene != "Lobby")
             Map.Build(scene);
@@ -45,7 +57,13 @@ public static class Scenes
         root.SetActive(false);
         root.AddComponent<GameEngine>();
         root.AddComponent<GameFactory>();
-        root.AddComponent<ResourceManager>();
+        ResourceManager resources = root.AddComponent<ResourceManager>();
+        if (Device)
+        {
+            // The device build's inspector values: bundles patched from the patch address and loaded from the cache.
+            resources.PATCH_TYPE = ResourceManager.PATCHType.Release;
+            resources.UseAssetBundle = true;
+        }
         root.AddComponent<LoadControlFile>();
         root.AddComponent<LoadBundle>();
         root.AddComponent<ImportAssetBundles>();
@@ -83,8 +101,18 @@ public static class Scenes
         GameObject ui = new GameObject("UI Root");
         ui.AddComponent<UIRoot>();
         GameObject camera = Child("Camera", ui.transform);
-        camera.AddComponent<Camera>();
+        // The UI camera (orthographic, size 1) keeps the 16:9 view on wider screens; the background
+        // sprite's height follows the screen's shape.
+        camera.AddComponent<Camera>().orthographic = true;
+        camera.GetComponent<Camera>().orthographicSize = 1f;
         camera.AddComponent<UICamera>();
+        camera.AddComponent<CameraAutoAspect>();
+        GameObject background = Child("Background", ui.transform);
+        background.SetActive(false);
+        SetResolutionUI resolution = background.AddComponent<SetResolutionUI>();
+        resolution.sprite = background.AddComponent<UISprite>();
+        resolution.fConstWidth = 1280f;
+        background.SetActive(true);
         Pop_Terms terms = Child("Pop_Terms", ui.transform).AddComponent<Pop_Terms>();
         terms.ActiveObject = Child("Content", terms.transform);
         terms.WebViews = new[] { WebView("Terms", terms.ActiveObject.transform), WebView("Privacy", terms.ActiveObject.transform) };
@@ -96,6 +124,17 @@ public static class Scenes
         terms.push.alpha.onFinished.Add(new EventDelegate(terms.push.Fn_Alpha));
         Pop_NoticeBoard notice = Child("Pop_NoticeBoard", ui.transform).AddComponent<Pop_NoticeBoard>();
         notice.webview = WebView("Notices", notice.transform);
+        // The bundle download screen: the confirm box with the size, then the gauge with its percent and a tip.
+        GameObject downloadObject = Child("DownloadUI", ui.transform);
+        downloadObject.SetActive(false);
+        DownloadUI download = downloadObject.AddComponent<DownloadUI>();
+        download.objConfirm = Child("Confirm", downloadObject.transform);
+        download.uiTotalMB = Child("TotalMB", download.objConfirm.transform).AddComponent<UILabel>();
+        download.objGage = Child("Gage", downloadObject.transform);
+        download.uiDownGage = Child("Bar", download.objGage.transform).AddComponent<UISprite>();
+        download.uiPercent = Child("Percent", download.objGage.transform).AddComponent<UILabel>();
+        download.uiTip = Child("Tip", download.objGage.transform).AddComponent<UILabel>();
+        downloadObject.SetActive(true);
     }
 
     private static UIWebView WebView(string name, Transform parent)

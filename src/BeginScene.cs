@@ -143,11 +143,22 @@ public class BeginScene : ScenePresenter
         {
             // Today's attendance calendar, which the lobby shows on entering.
             yield return StartCoroutine(protocols.GetAttendanceInfo(Core.Singleton.Get<GameRegistry>().User.USN, bSuccess => success = bSuccess));
+            // And the consecutive-attendance event's, while one runs; its popup follows the calendar.
+            Assets.Scripts.User.User user = Core.Singleton.Get<GameRegistry>().User;
+            if (success && user.attendance_event_no != 0)
+                yield return StartCoroutine(protocols.GetAttendanceContinueInfo(user.USN, user.attendance_event_no, bSuccess => { }));
         }
         if (success)
         {
             // The store's prices and offers, which the market and the buy popups read.
             yield return StartCoroutine(sfManager.GetStoreList(0, bSuccess => success = bSuccess));
+        }
+        if (success)
+        {
+            // The running events and the player's progress in them, which matches and buys count.
+            yield return StartCoroutine(protocols.GetEventMissionList(bSuccess => success = bSuccess));
+            if (success)
+                yield return StartCoroutine(MissionCore.instance.Get(eMissionManager.EventMission).Refresh(false, bSuccess => success = bSuccess));
         }
         if (success)
         {
@@ -162,6 +173,14 @@ public class BeginScene : ScenePresenter
         }
 
         beforeLoad.End_LoadWaitUI();
+
+        if (Util.IsNewUser())
+        {
+            // A new account names itself first; the accepted name saves step 10000, the tutorial follows.
+            GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Nickname);
+            while (!PopNickname.instance.bUserInputted)
+                yield return null;
+        }
 
         sfManager.IsNeedTutorial = !Util.IsAllTutorialCompleted();
         Core.PushCommand(new TransitionSceneCommand(sfManager.IsNeedTutorial ? "Tutorial" : "Lobby"));

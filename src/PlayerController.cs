@@ -1,11 +1,12 @@
+using Assets.Scripts.Cores;
 using UnityEngine;
 
 /// <summary>
 /// The local player's controller. Every frame it turns the held touch controls into the
-/// character's input (fire, the move button of a direction, fast back, the bomb button, a drag
-/// for turning) and hands every pressed command to the character, and the reload button's
-/// command with them. Commands set on the input by other code are handed on the same way; the
-/// input clears itself after the frame.
+/// character's input (fire, weapon change, a skill slot, the gun skill, the move button of a
+/// direction, fast back, the bomb button, a drag for turning) and hands every pressed command to
+/// the character, and the reload button's command with them. The input is cleared before the
+/// controls are read again.
 /// </summary>
 public class PlayerController : Controller
 {
@@ -28,13 +29,14 @@ public class PlayerController : Controller
 
 	private void Update()
 	{
-		if (controlledCharacter == null || Pause || controlledCharacter.IsDead())
+		if (controlledCharacter == null || controlledCharacter.GameInput == null)
 			return;
 		GameInput input = controlledCharacter.GameInput;
-		if (input == null || input.Inputs == null)
+		input.ClearButtons();
+		if (Pause || controlledCharacter.IsDead())
 			return;
 		if (GameUI.instance != null && GameUI.instance.controller != null)
-			ReadControls(GameUI.instance.controller, input);
+			ReadControls(GameUI.instance, input);
 		ReadDrag(input);
 		for (int i = 0; i < input.Inputs.Length; ++i)
 		{
@@ -51,10 +53,25 @@ public class PlayerController : Controller
 		return button != null && button.bPress;
 	}
 
-	private void ReadControls(ControlType controls, GameInput input)
+	private void ReadControls(GameUI ui, GameInput input)
 	{
+		ControlType controls = ui.controller;
 		if (IsPressed(controls.btnFire))
 			input.SetButton(EInputCommand.Fire1, true);
+		if (IsPressed(ui.uiChangeWeapon))
+			input.SetButton(EInputCommand.ChangeWeapon, true);
+		// A skill slot's index is the skill's index in the character's skill list.
+		for (int i = 0; ui.uiSkillSlot != null && i < ui.uiSkillSlot.Length; ++i)
+		{
+			UIButton skillButton = ui.uiSkillSlot[i].uiSkillBtn;
+			if (skillButton == null || !skillButton.isEnabled || !IsPressed(skillButton))
+				continue;
+			input.Inputs[(int)EInputCommand.SkillUse].bOn = true;
+			input.Inputs[(int)EInputCommand.SkillUse].iValue = i;
+			break;
+		}
+		if (ui.uiGunSkillSlot != null && IsPressed(ui.uiGunSkillSlot.btn_Normal))
+			UseGunSkill(input);
 		if (controls.btnMove != null)
 		{
 			// The button's index is the direction code: 0 forward, 1 left, 2 right, 3 back.
@@ -73,6 +90,21 @@ public class PlayerController : Controller
 			input.SetButton(EInputCommand.Interaction, true);
 		if (controls.objReload != null && IsPressed(controls.objReload.transform))
 			controlledCharacter.OnInput(EInputCommand.None, _reloadCommand);
+	}
+
+	// The gun skill button uses the current weapon's gun skill; gun skills follow the slot skills.
+	private void UseGunSkill(GameInput input)
+	{
+		dfSkillManager skills = controlledCharacter.skillManager;
+		dfWeaponInfo weapon = controlledCharacter.currentWeapon != null ? Core.Presenter.Get<GameFactory>().GetFactoryItem<dfWeaponInfo>(controlledCharacter.currentWeapon.iFactoryIndex) : null;
+		for (int i = skills.skillCount; weapon != null && i < skills.skillCount + skills.gunSkillCount; ++i)
+		{
+			if (skills.GetSkillByIndex(i).iFactoryIndex != weapon.gunSkillInfo.skillFactoryIndex)
+				continue;
+			input.Inputs[(int)EInputCommand.SkillUse].bOn = true;
+			input.Inputs[(int)EInputCommand.SkillUse].iValue = i;
+			return;
+		}
 	}
 
 	// A finger that is not on a button turns the character by how far it moved this frame.

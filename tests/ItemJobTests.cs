@@ -94,7 +94,7 @@ public class ItemJobTests : IDisposable
     {
         WebUser server;
         User user = LobbyJobTests.EnterLobby(out server);
-        WebMail mail = server.AddMail("FU05801", 1);
+        WebMail mail = server.AddMail("FU05601", 1);
         GlobalUI.instance.AllClosePopup();
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Mail);
         BootTests.RunUntil(() => user.MailDatas.ContainsKey(mail.Seq));
@@ -110,7 +110,7 @@ public class ItemJobTests : IDisposable
         Assert.Equal(2, user.WeaponInvenData.FindAll(w => w.itemcode == "AS01101").Count);
         Assert.DoesNotContain(mail, server.Mails);
         // The ticket is used up: claiming from an owned ticket finds none.
-        Assert.False(LobbyJobTests.Await(done => Sf.GetItemSelect(5801, 1101, 1, 1, b => done(b))));
+        Assert.False(LobbyJobTests.Await(done => Sf.GetItemSelect(5601, 1101, 1, 1, b => done(b))));
     }
 
     [Fact]

@@ -130,7 +130,6 @@ public class LobbyJobTests : IDisposable
     {
         WebUser server;
         EnterLobby(out server);
-        // The running events and the player's progress in them; nothing in the lobby loads them yet.
         Assert.True(Await(done => Core.Presenter.Get<WebProtocols>().GetEventMissionList(b => done(b))));
         Mission_BaseManager events = MissionCore.instance.Get(eMissionManager.EventMission);
         Assert.True(Await(done => events.Refresh(false, done)));
@@ -338,11 +337,8 @@ public class LobbyJobTests : IDisposable
         EnterLobby(out server);
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.Market, 0);
         MainMarket market = MainMarket.instance;
-        // The store sells the single gold and jewel boxes but not the ten-box bundles.
-        Assert.True(market.uiSupplies[0].gameObject.activeSelf);
-        Assert.False(market.uiSupplies[1].gameObject.activeSelf);
-        Assert.True(market.uiSupplies[2].gameObject.activeSelf);
-        Assert.False(market.uiSupplies[3].gameObject.activeSelf);
+        // The store sells the single gold and jewel boxes and their ten-box bundles.
+        Assert.All(market.uiSupplies[..4], s => Assert.True(s.gameObject.activeSelf));
     }
 
     [Fact]
@@ -371,7 +367,7 @@ public class LobbyJobTests : IDisposable
         Assert.Equal("Rook", management.uiBasicInfo.nickname.text);
     }
 
-    private static dfShopInfo FindShop(string itemCode)
+    internal static dfShopInfo FindShop(string itemCode)
     {
         List<dfShopInfo> list = new List<dfShopInfo>();
         Core.Presenter.Get<GameFactory>().GetFactoryItems<dfShopInfo>(ref list);

@@ -1,5 +1,5 @@
 // Part of the web server stand-in: what the shop's random boxes give (11, 85), weapon level-up
-// (19), selling (86), disassembly (67), weapon selection tickets (120, 129; the tutorial's end, 49,
+// (19), selling (86), disassembly (67), an owned weapon selection box (120; the tutorial's end, 49,
 // mails one with a mercenary) and the worn character skin (121).
 using System.Collections.Generic;
 using System.Linq;
@@ -31,13 +31,8 @@ namespace GameServer.Web
             new Dictionary<string, (int, string, int)>
         {
             { "AR00501", (200, "TK00031", 2) },
+            { "AR00502", (200, "TK00031", 2) },
             { "AS01101", (300, "TK00031", 3) },
-        };
-
-        // The weapons each selection ticket offers, as the shipped dfWeaponSelectTable rows.
-        static readonly Dictionary<string, string[]> SelectTable = new Dictionary<string, string[]>
-        {
-            { "FU05801", new[] { "AR00501", "AS01101" } },
         };
 
         // args: usn, index. Finishing the tutorial (99999) mails a weapon selection ticket and a
@@ -46,7 +41,7 @@ namespace GameServer.Web
         {
             if (index == 99999 && user.TutorialIndex != 99999)
             {
-                user.AddMail("FU05801", 1);
+                user.AddMail("FU05601", 1);
                 user.AddMail("CY00003", 1);
             }
             user.TutorialIndex = index;
@@ -76,7 +71,9 @@ namespace GameServer.Web
         object _SelectItem(WebUser user, int ticketId, int weaponId)
         {
             WebUser.Owned ticket = user.Items.Find(i => ItemId(i.ItemCode) == ticketId && i.Count > 0);
-            string weapon = ticket == null ? null : _SelectedWeapon(ticket.ItemCode, weaponId);
+            string[] offered;
+            string weapon = ticket != null && SelectTable.TryGetValue(ticket.ItemCode, out offered)
+                ? offered.FirstOrDefault(w => ItemId(w) == weaponId) : null;
             if (weapon == null)
             {
                 return _Error(ErrNoData);
@@ -86,25 +83,6 @@ namespace GameServer.Web
                 user.Items.Remove(ticket);
             }
             return _Ok(user.Grant(weapon, 1).Row(user));
-        }
-
-        // args: usn, mail seq, weapon item id, use time: a mailed ticket is taken out.
-        object _MailSelectItem(WebUser user, long seq, int weaponId)
-        {
-            WebMail mail = user.Mails.Find(m => m.Seq == seq);
-            string weapon = mail == null ? null : _SelectedWeapon(mail.ItemCode, weaponId);
-            if (weapon == null)
-            {
-                return _Error(ErrNoData);
-            }
-            user.Mails.Remove(mail);
-            return _Ok(user.Grant(weapon, 1).Row(user));
-        }
-
-        static string _SelectedWeapon(string ticketCode, int weaponId)
-        {
-            string[] weapons;
-            return SelectTable.TryGetValue(ticketCode, out weapons) ? weapons.FirstOrDefault(w => ItemId(w) == weaponId) : null;
         }
 
         static bool _IsEquipped(WebUser user, long isn)

@@ -166,6 +166,10 @@ namespace GameServer.Web
             int q = path.IndexOf('?');
             string query = q >= 0 ? Uri.UnescapeDataString(path.Substring(q + 1)) : string.Empty;
             path = (q >= 0 ? path.Substring(0, q) : path).ToLowerInvariant();
+            if (path.StartsWith("/sfp/", StringComparison.Ordinal))
+            {
+                return _Patch(path);
+            }
 
             if (path.EndsWith("/version.aspx"))
             {
@@ -235,6 +239,7 @@ namespace GameServer.Web
 
         // Error codes as the client's eErrorCode numbers them.
         const int ErrNoData = -98;
+        const int ErrWebServer = -110;
 
         object _Protocol(List<string> args)
         {
@@ -254,6 +259,9 @@ namespace GameServer.Web
                     return _EventMissionList();
                 case 93: // PROTOCOL_GET_STORELIST: view type
                     return _StoreList();
+                case 207: case 208: case 209: case 210: case 211: case 212: case 213: case 214: case 215: case 216:
+                case 217: case 218: case 220: case 222: case 223: case 226: case 227: case 228: // PROTOCOL_CLAN_*: clan id second
+                    return _ClanIdProtocol(protocol, args);
                 case 202: // PROTOCOL_CLAN_SEARCH_LIST: clan name, exact
                     return _ClanSearch(args);
                 case 140: // PROTOCOL_GET_LAST_CONNECT_DATE: usn list
@@ -261,11 +269,9 @@ namespace GameServer.Web
                 case 225: // PROTOCOL_CLAN_SIMPLE_INFOS: usn list
                     return _ClanSimpleInfos(args);
                 case 40: // PROTOCOL_GET_SEASON_INFO
-                    return _Ok(new Dictionary<string, object>
-                    {
-                        { "season_no", SeasonNo },
-                        { "end_date", DateTime.Now.AddDays(30).ToString("yyyyMMddHHmmss") },
-                    });
+                    return _SeasonInfo();
+                case 139: // PROTOCOL_READ_HOT_TIME
+                    return _HotTimeList();
             }
 
             if (user == null)
@@ -275,6 +281,10 @@ namespace GameServer.Web
 
             switch (protocol)
             {
+                case 201: case 203: case 204: case 205: case 206: case 229: case 230: case 231: case 232: case 999: // PROTOCOL_CLAN_*: usn second
+                    return _ClanUserProtocol(protocol, user, args);
+                case 82: case 83: case 95: case 96: // PROTOCOL_RETAIN_FRIEND, SEND_FRIEND_MEDAL, SEARCH_FRIEND, GET_RECOMMANDLIST
+                    return _FriendProtocol(protocol, user, args);
                 case 219: // PROTOCOL_CLAN_MYCLAN_NAME
                     return _MyClanName(user);
                 case 75: // PROTOCOL_FRIENDLIST: usn, tab
@@ -283,8 +293,18 @@ namespace GameServer.Web
                     return _FriendAdd(user, args);
                 case 77: // PROTOCOL_FRIEND_STATE_CHANGE: usn, friend usn, state
                     return _FriendStateChange(user, args);
+                case 61: // PROTOCOL_CHECK_USER_TOKEN: usn, user token
+                    return _CheckUserToken(user, args);
+                case 54: // PROTOCOL_PVP_TOPLEAGUE_RANKING
+                    return _EloRanking(user);
+                case 59: // PROTOCOL_ALARM_SETTING: usn, night, push, Kakao profile, Kakao message
+                    return _SettingAlarm(user, args);
+                case 334: // PROTOCOL_GUNRECORD_INFO
+                    return _GunRecordInfo(user);
+                case 335: // PROTOCOL_GUNRECORD_SAVE: usn, title, win, lose, kill, death, assist, headshot
+                    return _SaveGunRecord(user, args);
                 case 2: // PROTOCOL_USERINFO: usn, season
-                    return _Ok(user.UserRow());
+                    return _UserInfo(user);
                 case 3: // PROTOCOL_CHARACTERINFO
                     return _Ok(user.Characters.Select(c => c.Row(user)).ToArray());
                 case 4: // PROTOCOL_WEAPONINFO
@@ -293,19 +313,13 @@ namespace GameServer.Web
                     return _Ok(user.Items.Select(i => i.Row(user)).ToArray());
                 case 16: // PROTOCOL_NICKNAME: usn, nick
                 case 87: // PROTOCOL_CHANGE_NICKNAME
-                    string nick = args.Count > 2 ? args[2] : string.Empty;
-                    if (nick.Length == 0 || _users.Values.Any(u => u != user && u.Nick == nick))
-                    {
-                        return _Error(ErrDuplicateNickname);
-                    }
-                    user.Nick = nick;
-                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "nick", nick } });
+                    return _SetNick(user, args);
                 case 29: // PROTOCOL_STARCOUNTINFO
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "game_type", 1 }, { "clear_rate", user.StarCount } });
                 case 47: // PROTOCOL_GET_PVP_INFO
                     return _Ok(new Dictionary<string, object>
                     {
-                        { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", 1000 }, { "star_point_pvp", 0 },
+                        { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", user.Elo }, { "star_point_pvp", 0 },
                         { "win", 0 }, { "lose", 0 }, { "win_still", 0 }, { "up_pvp_level", 0 },
                     });
                 case 49: // PROTOCOL_SAVE_TUTORIALINDEX: usn, index
@@ -314,6 +328,32 @@ namespace GameServer.Web
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "play_type", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
                 case 105: // PROTOCOL_CREATE_GOOGLE_TID_NEW: usn, market, product, ...; the payload of the purchase
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tid", Guid.NewGuid().ToString("N") } });
+                case 90: // PROTOCOL_PULLOUT_MULTI: usn, area, box item id, select area
+                    return _BuyTenBoxes(user, int.Parse(args[3]));
+                case 98: // PROTOCOL_BUY_PACKAGE: usn, item id, count
+                    return _BuyPackage(user, int.Parse(args[2]), int.Parse(args[3]));
+                case 104: // PROTOCOL_VERIFY_GOOGLE_RECIPT: usn, item id, count, json, signature, payload, order id
+                    return _VerifyReceipt(user, int.Parse(args[2]), args[7]);
+                case 106: // PROTOCOL_VERIFY_IOS_RECEIPT: usn, item id, count, "post", tid, transaction id
+                    return _VerifyReceipt(user, int.Parse(args[2]), args[6]);
+                case 112: // PROTOCOL_FREE_GET_ITEM
+                    return _FreeGetItem(user);
+                case 118: // PROTOCOL_REWARD_DATEITEM
+                    return _RewardDateItem(user);
+                case 122: // PROTOCOL_REWARD_COUPON_ITEM: usn, coupon code
+                    return _RewardCoupon(user, args.Count > 2 ? args[2] : string.Empty);
+                case 119: // PROTOCOL_REWARD_VIP
+                    return _RewardVip(user);
+                case 128: // PROTOCOL_MAIL_GET_PACKAGE: usn, mail seq
+                    return _GetPostPackage(user, long.Parse(args[2]));
+                case 129: // PROTOCOL_MAIL_ITEM_SELECT: usn, mail seq, chosen item id, use time
+                    return _MailItemSelect(user, long.Parse(args[2]), int.Parse(args[3]));
+                case 130: // PROTOCOL_MAIL_GET_CARTRIDGES: usn, mail seq, item id
+                    return _MailGetCartridges(user, long.Parse(args[2]), int.Parse(args[3]));
+                case 133: // PROTOCOL_KAKAO_ADD_INVITE_COUNT: usn, friend uuid
+                    return _KakaoAddInvite(user, args.Count > 2 ? args[2] : string.Empty);
+                case 134: // PROTOCOL_KAKAO_REWARD_INVITE: usn, tier
+                    return _KakaoRewardInvite(user, int.Parse(args[2]));
                 case 6: // PROTOCOL_BUYITEM: usn, item id, count
                     return _BuyItem(user, int.Parse(args[2]), int.Parse(args[3]));
                 case 123: // PROTOCOL_GET_DAILY_BUY_INFO
@@ -347,7 +387,7 @@ namespace GameServer.Web
                 case 43: // PROTOCOL_ATTENDANCE_REWARD: usn, user level, day
                     return _AttendanceReward(user, user.Attendance, int.Parse(args[3]));
                 case 114: // PROTOCOL_ATTENDANCE_CONTINUE_INFO: usn, event
-                    return _AttendanceInfo(user.AttendanceContinue);
+                    return _AttendanceContinueInfo(user, args);
                 case 115: // PROTOCOL_ATTENDANCE_CONTINUE_REWARD: usn, event, user level, day
                     return _AttendanceReward(user, user.AttendanceContinue, int.Parse(args[4]));
                 case 44: // PROTOCOL_LOAD_MISSION_INFO
@@ -364,8 +404,6 @@ namespace GameServer.Web
                     return _DisassembleWeapon(user, long.Parse(args[2]), args[3]);
                 case 120: // PROTOCOL_ITEM_SELECT: usn, ticket item id, weapon item id, count, gun star
                     return _SelectItem(user, int.Parse(args[2]), int.Parse(args[3]));
-                case 129: // PROTOCOL_MAIL_ITEM_SELECT: usn, mail seq, weapon item id, use time
-                    return _MailSelectItem(user, long.Parse(args[2]), int.Parse(args[3]));
                 case 31: // PROTOCOL_SKILL_EQUIPINFO
                     return _SkillEquipInfo(user);
                 case 32: // PROTOCOL_SAVE_SKILL_EQUIP: usn, play type, three skill codes each with its isn
@@ -390,7 +428,9 @@ namespace GameServer.Web
                 case 18: // PROTOCOL_SAVE_EQUIP: usn, slot, ...
                     return _SaveEquip(user, args);
             }
-            return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
+            // No case: the stand-in says so, and the client sees a server error.
+            Console.WriteLine("web stand-in: no case for protocol " + protocol);
+            return _Error(ErrWebServer);
         }
 
         // A match's reward: the gold the match added and its aid points, 100 exp for a win (1), 50 else.
@@ -417,6 +457,9 @@ namespace GameServer.Web
             if (!_accounts.TryGetValue(account, out user))
             {
                 user = new WebUser(_nextUsn++, account, args[1], NewUserTutorialIndex);
+                user.Gold = StartGold;
+                user.Jewel = StartJewel;
+                user.Exp = StartExp;
                 _accounts[account] = user;
                 _users[user.Usn] = user;
             }
@@ -429,7 +472,7 @@ namespace GameServer.Web
                 { "login_type", user.LoginType },
                 { "nick", user.Nick },
                 { "tx_idx", user.Usn.ToString() },
-                { "push_alarm", 1 },
+                { "push_alarm", user.PushAlarm },
                 { "create_date", user.Created.ToString("yyyyMMddHHmmss") },
             });
         }

@@ -40,7 +40,10 @@ namespace UnityEngine
                 Coroutines.Resume(false);
                 Invokes.Run();
                 NavMeshAgent.Step(deltaTime);
+                Animator.Step();
                 CallOnBehaviours("LateUpdate");
+                Event.current.Begin(Input.Key);
+                CallOnBehaviours("OnGUI");
                 Coroutines.Resume(true);
                 RunPendingDestroys();
                 SceneManager.ApplyPendingLoad();

@@ -1,0 +1,70 @@
+// Stands in for the game's web server (see WebServer.cs): a new account's money, the session token check, the PvP ranking, the
+// alarm settings and the weapon records.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer.Web
+{
+    public sealed partial class WebServer
+    {
+        const int ErrInvalidUserToken = -602;
+
+        // A new account's gold, jewels and exp: START_GOLD, START_JEWEL and START_EXP, read when the server starts
+        // (otherwise 1000 gold, 10 jewels, no exp), so that a player can start as one who has played a while.
+        public int StartGold { get; set; } = (int)_EnvNumber("START_GOLD", 1000);
+        public int StartJewel { get; set; } = (int)_EnvNumber("START_JEWEL", 10);
+        public int StartExp { get; set; } = (int)_EnvNumber("START_EXP", 0);
+
+        // args: usn, user token. A later login of the same account hands out a new token, so the
+        // older client's check fails.
+        object _CheckUserToken(WebUser user, List<string> args)
+        {
+            if (args.Count < 3 || args[2] != user.Token)
+            {
+                return _Error(ErrInvalidUserToken);
+            }
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "vresult", 1 } });
+        }
+
+        // The player's place among every account by ELO point, 1 for the best.
+        object _EloRanking(WebUser user)
+        {
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "elo_ranking", 1 + _users.Values.Count(u => u.Elo > user.Elo) } });
+        }
+    
+        // args: usn, night (SMS) alarm, push alarm (1 on, 0 off), Kakao flags. Kept as the login's
+        // push_alarm reads it: 0 both, 1 push only, 2 night only, 3 neither.
+        object _SettingAlarm(WebUser user, List<string> args)
+        {
+            bool night = args.Count > 2 && args[2] == "1";
+            bool push = args.Count > 3 && args[3] == "1";
+            user.PushAlarm = push ? (night ? 0 : 1) : (night ? 2 : 3);
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "push_alarm", user.PushAlarm } });
+        }
+
+        // Each weapon record (title) the player has played, with its totals.
+        object _GunRecordInfo(WebUser user)
+        {
+            return _Ok(user.GunRecords.Select((r, i) => new Dictionary<string, object>
+            {
+                { "usn", user.Usn }, { "index", i + 1 }, { "title_info", r.Key }, { "win", r.Value[0] }, { "lose", r.Value[1] },
+                { "kill", r.Value[2] }, { "death", r.Value[3] }, { "assist", r.Value[4] }, { "headshot", r.Value[5] },
+            }).ToArray());
+        }
+
+        // args: usn, title, win, lose, kill, death, assist, headshot: added to that record's totals.
+        object _SaveGunRecord(WebUser user, List<string> args)
+        {
+            int[] totals;
+            if (!user.GunRecords.TryGetValue(args[2], out totals))
+            {
+                user.GunRecords[args[2]] = totals = new int[6];
+            }
+            for (int i = 0; i < totals.Length; i++)
+            {
+                totals[i] += int.TryParse(args.Count > i + 3 ? args[i + 3] : null, out int v) ? v : 0;
+            }
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "title_info", args[2] } });
+        }
+    }
+}
