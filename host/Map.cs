@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Assets.Scripts.Cores;
 using Assets.Scripts.InGame.Effect;
+using Assets.Scripts.InGame.Mode;
 using UnityEngine;
 
 public static class Map
@@ -13,14 +14,25 @@ public static class Map
 
     /// <summary>
     /// A map: starts for team 0 (every player of an individual match uses these, by seat) and
-    /// team 1, each leading to a waypoint, the waypoints linked in a ring, and the camera prefab.
+    /// team 1, each leading to a waypoint, the waypoints linked in a ring, the demolition bomb sites,
+    /// and the camera prefab with its sets.
     /// </summary>
     public static void Build(string scene)
     {
         GameObject camera = PlayerLoop.CreatePrefab("GameCamera");
         camera.AddComponent<Camera>();
         camera.AddComponent<AudioLowPassFilter>();
-        camera.AddComponent<GameCamera>();
+        GameCamera gameCamera = camera.AddComponent<GameCamera>();
+        // The sets the characters switch to by tag; Fire without auto zoom takes the first.
+        gameCamera.camSets = new[]
+        {
+            CamSet("Idle", 2.5f, 50f, 0f), CamSet("Stand", 2.5f, 50f, 0f), CamSet("Cover", 2.2f, 50f, -0.3f),
+            CamSet("Run", 2.8f, 55f, 0f), CamSet("JumpRun", 2.8f, 55f, 0f), CamSet("Fire", 1.6f, 40f, 0f),
+            CamSet("Sniper", 1.6f, 20f, 0f), CamSet("Dead", 3.5f, 50f, 0.5f),
+        };
+        gameCamera.strDefaultCamSet = "Idle";
+        gameCamera.shakeDecrease = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+        Unfill(camera);
         GameInfo info = new GameObject("GameInfo").AddComponent<GameInfo>();
         info.gameCameraPrefab = camera;
 
@@ -54,15 +66,32 @@ public static class Map
             ring[i].LinkForward = new[] { ring[(i + 1) % ring.Length] };
             ring[i].LinkBackWard = ring[(i + ring.Length - 1) % ring.Length];
         }
+        // The bomb sites of the demolition mode, 2 m before the first and the last cover point of
+        // team 0, on the layer the planting ray looks for.
+        level.demolitionBombList = new[] { BombSite("BombSite_A", ring[0]), BombSite("BombSite_B", ring[StartsPerTeam - 1]) };
+    }
+
+    private static DemolitionBomb BombSite(string name, WayPoint cover)
+    {
+        GameObject site = new GameObject(name);
+        site.layer = GameRayCheckLayer.DemolitionBombLayerMask;
+        site.transform.position = cover.position + cover.transform.forward * 2f + Vector3.up;
+        site.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
+        DemolitionBomb bomb = site.AddComponent<DemolitionBomb>();
+        bomb.objInstalled = Child("Installed", site);
+        bomb.objExplosion = Child("Explosion", site);
+        bomb.objInstalled.SetActive(false);
+        bomb.objExplosion.SetActive(false);
+        return bomb;
     }
 
     /// <summary>
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
-    /// controller, animator with its clips' events, agent, body, hands and hit boxes for head, body
-    /// and leg; weapons and projectiles their actor, the grenade its burst; a stage's ambience its
-    /// script; the match UI its skill, gun skill and weapon slots, the press of its fire, move,
-    /// reload, weapon change and skill buttons, aims, damage text, combo and kill mark; the hit
-    /// effect and hit sound sets their lists.
+    /// controller, animator with its clips' events, agent, body, hands, view points and hit boxes for
+    /// head, body and leg; weapons and projectiles their actor, the grenade its burst; a stage's
+    /// ambience its script; the match UI its skill, gun skill and weapon slots, the press of its fire,
+    /// move, reload, weapon change, skill and bomb buttons, aims, damage text, combo, kill mark and HUD
+    /// windows; the hit effect and hit sound sets their lists.
     /// </summary>
     public static void GivePrefab(string path, GameObject prefab)
     {
@@ -93,6 +122,9 @@ public static class Map
                 bone.SetParent(prefab.transform, false);
                 bone.localPosition = new Vector3(hand.Contains(" R ") ? 0.3f : -0.3f, 1.2f, 0.3f);
             }
+            // The view points the camera looks over, right shoulder and (hand flipped) left.
+            Child("ViewPosition", prefab).transform.localPosition = new Vector3(0.4f, 1.6f, 0f);
+            Child("ViewPositionFlip", prefab).transform.localPosition = new Vector3(-0.4f, 1.6f, 0f);
             Unfill(prefab);
         }
         else if (path.StartsWith("Loads/Weapons/"))
@@ -159,10 +191,13 @@ public static class Map
             }
             controls.objReload.AddComponent<ActionButton>();
             ui.uiChangeWeapon.gameObject.AddComponent<ActionButton>();
+            controls.objBombInstall.AddComponent<ActionButton>();
+            controls.objBombDefuse.AddComponent<ActionButton>();
             GameObject killMark = ui.objKillMark;
             killMark.AddComponent<UISprite>();
             killMark.AddComponent<TweenHelper>();
             Widget<UISprite>("Sprite", killMark);
+            Windows(prefab);
         }
         else if (prefab.name == "FX_HitEffects")
         {
@@ -173,6 +208,56 @@ public static class Map
             // The hit sound set is internal to the game.
             prefab.AddComponent(typeof(GameEffect).Assembly.GetType("Assets.Scripts.InGame.Sounds.HitSound"));
         }
+    }
+
+    /// <summary>
+    /// The HUD windows GameUI finds among its children by type: HP bar, score, timer, kill feed,
+    /// scoreboard and result with a row per player, game over, notice, training and demolition windows.
+    /// </summary>
+    private static void Windows(GameObject ui)
+    {
+        Window<UIWnd_HpBar>(ui, eUIWndType.HpBar);
+        Window<UIWnd_Score>(ui, eUIWndType.Score);
+        Window<UIWnd_Timer>(ui, eUIWndType.Timer);
+        Window<UIWnd_GameOver>(ui, eUIWndType.GameOver);
+        Window<UIWnd_SimpleNotice>(ui, eUIWndType.SimpleNotice);
+        Window<UIWnd_TrainingStart>(ui, eUIWndType.TrainingStart);
+        Window<UIWnd_DemModeCountdown>(ui, eUIWndType.DemModeCountdown);
+        UIWnd_DemModeRoundResult round = Window<UIWnd_DemModeRoundResult>(ui, eUIWndType.DemModeRoundResult);
+        round.objReasons = System.Array.ConvertAll(System.Enum.GetNames(typeof(DemolitionMode.eRoundResult)), reason => Child(reason, round.gameObject));
+        UIWnd_KillInfo feed = Window<UIWnd_KillInfo>(ui, eUIWndType.KillInfo);
+        feed.uiSlots = new UIWnd_KillInfo.KillInfoSlot[4];
+        for (int i = 0; i < feed.uiSlots.Length; i++)
+        {
+            GameObject slot = Child("Slot" + i, feed.gameObject);
+            feed.uiSlots[i] = new UIWnd_KillInfo.KillInfoSlot { objSlot = slot, uiKiller = Widget<UILabel>("Killer", slot),
+                uiVictim = Widget<UILabel>("Victim", slot), objHeadshot = Child("Headshot", slot) };
+        }
+        UIWnd_ScoreBoardWnd board = Window<UIWnd_ScoreBoardWnd>(ui, eUIWndType.ScoreBoardWnd);
+        board.uiRows = Rows(board.gameObject);
+        UIWnd_ResultWnd result = Window<UIWnd_ResultWnd>(ui, eUIWndType.ResultWnd);
+        result.uiRows = Rows(result.gameObject);
+    }
+
+    private static T Window<T>(GameObject ui, eUIWndType type) where T : UIWndBase
+    {
+        T window = Widget<T>(typeof(T).Name, ui);
+        window.wndType = type;
+        return window;
+    }
+
+    // A scoreboard row for each seat of a full room.
+    private static ScoreInfoItem[] Rows(GameObject window)
+    {
+        ScoreInfoItem[] rows = new ScoreInfoItem[StartsPerTeam];
+        for (int i = 0; i < rows.Length; i++)
+            rows[i] = Widget<ScoreInfoItem>("Row" + i, window);
+        return rows;
+    }
+
+    private static GameCamera.CameraSetting CamSet(string tag, float distance, float fov, float height)
+    {
+        return new GameCamera.CameraSetting { strTag = tag, fDistanceFromTarget = distance, fFov = fov, fOffsetHeight = height };
     }
 
     private static GameUI.SkillSlot SkillSlot(Transform ui, int index)
@@ -196,6 +281,13 @@ public static class Map
         return child.AddComponent<T>();
     }
 
+    private static GameObject Child(string name, GameObject parent)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
     private static void HitBox(GameObject prefab, string bone, Vector3 center, Vector3 size)
     {
         GameObject box = new GameObject(bone);
@@ -208,8 +300,9 @@ public static class Map
     }
 
     /// <summary>
-    /// A real prefab leaves its references to other actors and to the scene's presenter empty: the
-    /// blank ones the placeholder gave such fields go again.
+    /// A real prefab leaves its references to other actors and to the scene's presenter empty:
+    /// the blank ones the placeholder gave such fields go again (a blank scene would read the
+    /// match's packets).
     /// </summary>
     private static void Unfill(GameObject prefab)
     {
