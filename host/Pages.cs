@@ -136,6 +136,7 @@ public static class Pages
         for (int i = 0; i < page.uiWeaponInventoryToggle.Length; i++)
         {
             page.uiWeaponInventoryToggle[i] = Child("Tab" + i, go.transform).AddComponent<UIToggle>();
+            page.uiWeaponInventoryToggle[i].startsActive = i == 0;
         }
         page.uiWeaponUpgradeToggle = new[] { Child("UpgradeTab0", go.transform).AddComponent<UIToggle>(), Child("UpgradeTab1", go.transform).AddComponent<UIToggle>() };
         page.WeaponLevelUp.objLevelUpFx.AddComponent<ParticleSystem>();
@@ -184,18 +185,11 @@ public static class Pages
             page.objCharacterCategory[i] = Child("Category" + i, go.transform);
         }
         page.objSkinInventoryGrid = new[] { Child("SkinGrid", go.transform) };
-        GameObject mercenaries = Child("MercenaryGrid", go.transform);
-        mercenaries.AddComponent<UIGrid>();
-        mercenaries.AddComponent<LobbyGrid>();
-        page.objMercenaryInventoryGrid = new[] { mercenaries };
+        page.objMercenaryInventoryGrid = new[] { Popups.ClanList(go.transform).transform.Find("Grid").gameObject };
         page.uiMercenaryUpgradeToggle = new[] { Child("Tab0", go.transform).AddComponent<UIToggle>(), Child("Tab1", go.transform).AddComponent<UIToggle>() };
         page.skinScrollview = ScrollList<SkinItem>("SkinList", go.transform);
-        page.MercenaryLevelUp = Child("MercenaryLevelUp", go.transform).AddComponent<CharacterLevelUpTab>();
-        page.MercenaryLevelUp.objLevelUpFx = Child("LevelUpFx", page.MercenaryLevelUp.transform);
         page.MercenaryLevelUp.objLevelUpFx.AddComponent<ParticleSystem>();
-        page.MercenaryLevelUp.objFinishFx = Child("FinishFx", page.MercenaryLevelUp.transform);
         page.MercenaryLevelUp.objFinishFx.AddComponent<ParticleSystem>();
-        GlobalUI.AddBlankWidgets(page.MercenaryLevelUp);
         GlobalUI.AddBlankWidgets(page);
     }
 
@@ -220,7 +214,10 @@ public static class Pages
         if (shape != null)
             shape(script);
         GlobalUI.AddBlankWidgets(script);
-        grid.AddComponent<LobbyGrid>().itemPrefab = row;
+        LobbyGrid rows = grid.AddComponent<LobbyGrid>();
+        // On the lobby prefab the blank row given to the empty field would be a child of the grid, taken for a row.
+        Object.DestroyImmediate(rows.itemPrefab);
+        rows.itemPrefab = row;
         GlobalUI.AddBlankWidgets(scroll);
         return scroll;
     }

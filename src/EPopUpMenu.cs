@@ -70,4 +70,5 @@ public enum EPopUpMenu
     POP_Coupon,
     POP_Vip,
     POP_PackageItemBuy,
+    POP_WeaponDirectChange,
 }

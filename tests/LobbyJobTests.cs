@@ -61,7 +61,7 @@ public class LobbyJobTests : IDisposable
         return answer.Value;
     }
 
-    private static void Frames(int count)
+    internal static void Frames(int count)
     {
         for (int i = 0; i < count; i++)
         {

@@ -1,5 +1,6 @@
 // Part of the web server stand-in: what the shop's random boxes give (11, 85), weapon level-up
-// (19), selling (86) and the worn character skin (121).
+// (19), selling (86), disassembly (67), an owned weapon selection box (120; the tutorial's end, 49,
+// mails one with a mercenary) and the worn character skin (121).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -23,6 +24,71 @@ namespace GameServer.Web
         {
             { "AR00501", 1000 }, { "AS01101", 2500 }, { "TK00031", 100 }, { "EW00032", 100 },
         };
+
+        // What disassembling a weapon costs and gives, as the shipped dfWeaponDisassembleData rows:
+        // weapon code, gold, material code and count.
+        static readonly Dictionary<string, (int Gold, string Material, int Count)> DisassembleTable =
+            new Dictionary<string, (int, string, int)>
+        {
+            { "AR00501", (200, "TK00031", 2) },
+            { "AR00502", (200, "TK00031", 2) },
+            { "AS01101", (300, "TK00031", 3) },
+        };
+
+        // args: usn, index. Finishing the tutorial (99999) mails a weapon selection ticket and a
+        // mercenary, once.
+        object _SaveTutorialIndex(WebUser user, int index)
+        {
+            if (index == 99999 && user.TutorialIndex != 99999)
+            {
+                user.AddMail("FU05601", 1);
+                user.AddMail("CY00003", 1);
+            }
+            user.TutorialIndex = index;
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
+        }
+
+        // args: usn, weapon isn, weapon code. A weapon in an equipped set is not taken apart.
+        object _DisassembleWeapon(WebUser user, long isn, string itemCode)
+        {
+            WebUser.Owned weapon = user.Weapons.Find(w => w.Isn == isn && w.ItemCode == itemCode);
+            (int gold, string material, int count) row;
+            if (weapon == null || !DisassembleTable.TryGetValue(itemCode, out row) || _IsEquipped(user, isn))
+            {
+                return _Error(ErrNoData);
+            }
+            if (user.Gold < row.gold)
+            {
+                return _Error(ErrLackGold);
+            }
+            user.Gold -= row.gold;
+            user.Weapons.Remove(weapon);
+            user.Grant(row.material, row.count);
+            return _Ok(new Dictionary<string, object> { { "itemcode", row.material }, { "give_count", row.count } });
+        }
+
+        // args: usn, ticket item id, weapon item id, count, gun star: an owned ticket is used up.
+        object _SelectItem(WebUser user, int ticketId, int weaponId)
+        {
+            WebUser.Owned ticket = user.Items.Find(i => ItemId(i.ItemCode) == ticketId && i.Count > 0);
+            string[] offered;
+            string weapon = ticket != null && SelectTable.TryGetValue(ticket.ItemCode, out offered)
+                ? offered.FirstOrDefault(w => ItemId(w) == weaponId) : null;
+            if (weapon == null)
+            {
+                return _Error(ErrNoData);
+            }
+            if (--ticket.Count == 0)
+            {
+                user.Items.Remove(ticket);
+            }
+            return _Ok(user.Grant(weapon, 1).Row(user));
+        }
+
+        static bool _IsEquipped(WebUser user, long isn)
+        {
+            return user.Equips.Values.Any(e => (long)e["a_isn"] == isn || (long)e["b_isn"] == isn);
+        }
 
         // args: usn, area, box item id. The box is paid as the store sells it and opened at once.
         object _BuyBox(WebUser user, int itemId)
@@ -97,8 +163,7 @@ namespace GameServer.Web
             List<WebUser.Owned> list = itemCode.StartsWith("A") ? user.Weapons : user.Items;
             WebUser.Owned owned = list.Find(o => o.Isn == isn && o.ItemCode == itemCode);
             int price;
-            if (owned == null || !SalePrice.TryGetValue(itemCode, out price)
-                || user.Equips.Values.Any(e => (long)e["a_isn"] == isn || (long)e["b_isn"] == isn))
+            if (owned == null || !SalePrice.TryGetValue(itemCode, out price) || _IsEquipped(user, isn))
             {
                 return _Error(ErrNoData);
             }

@@ -327,8 +327,7 @@ namespace GameServer.Web
                         { "win", 0 }, { "lose", 0 }, { "win_still", 0 }, { "up_pvp_level", 0 },
                     });
                 case 49: // PROTOCOL_SAVE_TUTORIALINDEX: usn, index
-                    user.TutorialIndex = int.Parse(args[2]);
-                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
+                    return _SaveTutorialIndex(user, int.Parse(args[2]));
                 case 50: // PROTOCOL_GET_ACTPLAY_INFO
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "play_type", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
                 case 105: // PROTOCOL_CREATE_GOOGLE_TID_NEW: usn, market, product, ...; the payload of the purchase
@@ -405,6 +404,14 @@ namespace GameServer.Web
                     return _BuyBox(user, int.Parse(args[3]));
                 case 85: // PROTOCOL_MAIL_PULLOUT_GACHA: usn, area, box item id, count, mail seq
                     return _OpenMailedBox(user, int.Parse(args[3]), long.Parse(args[5]));
+                case 67: // PROTOCOL_WEAPON_DISASSEMBLE: usn, weapon isn, weapon code
+                    return _DisassembleWeapon(user, long.Parse(args[2]), args[3]);
+                case 120: // PROTOCOL_ITEM_SELECT: usn, ticket item id, weapon item id, count, gun star
+                    return _SelectItem(user, int.Parse(args[2]), int.Parse(args[3]));
+                case 31: // PROTOCOL_SKILL_EQUIPINFO
+                    return _SkillEquipInfo(user);
+                case 32: // PROTOCOL_SAVE_SKILL_EQUIP: usn, play type, three skill codes each with its isn
+                    return _SaveSkillEquip(user, args);
                 case 19: // PROTOCOL_REINFORCE_WEAPON
                     return _UpgradeWeapon(user, args);
                 case 86: // PROTOCOL_ITEM_SALE: usn, item code, isn
