@@ -1,5 +1,6 @@
 // Stands in for the game's web server (see WebServer.cs): a new account's money, the session token check, the PvP
 // ranking, the alarm settings, the weapon records, items used up and the review prompt.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,6 +15,8 @@ namespace GameServer.Web
         public int StartGold { get; set; } = (int)_EnvNumber("START_GOLD", 1000);
         public int StartJewel { get; set; } = (int)_EnvNumber("START_JEWEL", 10);
         public int StartExp { get; set; } = (int)_EnvNumber("START_EXP", 0);
+        // Items mailed to a new account (START_MAIL, item codes with commas, e.g. a selection box and a mercenary).
+        public string[] StartMail { get; set; } = (Environment.GetEnvironmentVariable("START_MAIL") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries);
 
         // args: usn, user token. A later login of the same account hands out a new token, so the
         // older client's check fails.

@@ -35,19 +35,6 @@ namespace GameServer.Web
             { "AS01101", (300, "TK00031", 3) },
         };
 
-        // args: usn, index. Finishing the tutorial (99999) mails a weapon selection ticket and a
-        // mercenary, once.
-        object _SaveTutorialIndex(WebUser user, int index)
-        {
-            if (index == 99999 && user.TutorialIndex != 99999)
-            {
-                user.AddMail("FU05601", 1);
-                user.AddMail("CY00003", 1);
-            }
-            user.TutorialIndex = index;
-            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
-        }
-
         // args: usn, weapon isn, weapon code. A weapon in an equipped set is not taken apart.
         object _DisassembleWeapon(WebUser user, long isn, string itemCode)
         {

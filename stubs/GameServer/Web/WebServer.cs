@@ -327,7 +327,8 @@ namespace GameServer.Web
                         { "win", 0 }, { "lose", 0 }, { "win_still", 0 }, { "up_pvp_level", 0 },
                     });
                 case 49: // PROTOCOL_SAVE_TUTORIALINDEX: usn, index
-                    return _SaveTutorialIndex(user, int.Parse(args[2]));
+                    user.TutorialIndex = int.Parse(args[2]);
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
                 case 50: // PROTOCOL_GET_ACTPLAY_INFO
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "play_type", 1 }, { "stage_no", 1 }, { "play_count", 0 } });
                 case 105: // PROTOCOL_CREATE_GOOGLE_TID_NEW: usn, market, product, ...; the payload of the purchase
@@ -464,6 +465,10 @@ namespace GameServer.Web
                 user.Gold = StartGold;
                 user.Jewel = StartJewel;
                 user.Exp = StartExp;
+                foreach (string itemCode in StartMail)
+                {
+                    user.AddMail(itemCode, 1);
+                }
                 _accounts[account] = user;
                 _users[user.Usn] = user;
             }
