@@ -371,6 +371,7 @@ namespace GameServer.Web
                     return _GetMailResult(user, long.Parse(args[2]));
                 case 322: // PROTOCOL_EVENT_MISSION_INFO
                     return _EventMissionInfo(user);
+                case 113: // PROTOCOL_SAVE_EVENT_MISSION (the match's event progress): usn, event, mission, count
                 case 323: // PROTOCOL_EVENT_MISSION_SAVE: usn, event, mission, count
                     return _SaveEventMission(user, int.Parse(args[2]), int.Parse(args[3]), int.Parse(args[4]));
                 case 324: // PROTOCOL_EVENT_MISSION_REWARD: usn, event, mission
