@@ -57,18 +57,19 @@ public static class Program
                 break;
             case "call":
                 // call <Component type> <method> [value ...]: what a button wired to that handler would do,
-                // the values standing for the ones the button passes (e.g. which popup button)
-                Component target = Find(words[1], words[2]);
+                // the values standing for the ones the button passes (e.g. which popup button); on an object's
+                // name every component that has the method is called, as NGUI's message to the object does
                 string[] values = words.Skip(3).ToArray();
-                // A text with spaces goes whole to a last string parameter (a chat line).
-                MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Where(m => m.Name == words[2]).OrderBy(m => m.GetParameters().Length == values.Length ? 0 : 1)
-                    .First(m => m.GetParameters().Length == values.Length || (m.GetParameters().Length > 0
-                        && m.GetParameters().Length < values.Length && m.GetParameters().Last().ParameterType == typeof(string)));
-                int count = method.GetParameters().Length;
-                if (count < values.Length)
-                    values = values.Take(count - 1).Append(string.Join(" ", values.Skip(count - 1))).ToArray();
-                method.Invoke(target, method.GetParameters().Select((p, i) => Value(values[i], p.ParameterType)).ToArray());
+                foreach (Component target in Targets(words[1], words[2]))
+                {
+                    // The handler the values fit; a text with spaces goes whole to a last string parameter (a
+                    // chat line), a parameter left out takes its default.
+                    object[] arguments = null;
+                    MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                        .Where(m => m.Name == words[2]).OrderBy(m => m.GetParameters().Length == values.Length ? 0 : 1)
+                        .First(m => (arguments = Arguments(m.GetParameters(), values)) != null);
+                    method.Invoke(target, arguments);
+                }
                 RunFrames(1);
                 Report();
                 break;
@@ -142,6 +143,24 @@ public static class Program
         return type.IsEnum ? Enum.Parse(type, text, true) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
+    // The values for those parameters, or null where they don't fit.
+    private static object[] Arguments(ParameterInfo[] parameters, string[] values)
+    {
+        if (values.Length > parameters.Length && (parameters.Length == 0 || parameters.Last().ParameterType != typeof(string)))
+            return null;
+        if (values.Length > parameters.Length)
+            values = values.Take(parameters.Length - 1).Append(string.Join(" ", values.Skip(parameters.Length - 1))).ToArray();
+        try
+        {
+            return parameters.Select((p, i) => i < values.Length ? Value(values[i], p.ParameterType)
+                : p.HasDefaultValue ? p.DefaultValue : throw new FormatException()).ToArray();
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+        {
+            return null;
+        }
+    }
+
     /// <summary>
     /// Runs frames at the fixed step, as fast as the clock allows, so that replies from the
     /// servers arrive in game time as they would on a device.
@@ -172,15 +191,28 @@ public static class Program
         Input.SetTouches();
     }
 
-    // The component of that type, or on the object of that name the one that has the method if one is named.
-    private static Component Find(string typeName, string method = null)
+    // The component of that type, or on the object of that name those that have the method if one is named;
+    // NAME#N is the N-th (from 0) active one of that type or object name, as a list's rows or like-named slots.
+    private static Component[] Targets(string name, string method = null)
     {
+        int index = name.Contains('#') ? int.Parse(name.Substring(name.IndexOf('#') + 1)) : 0;
+        name = name.Split('#')[0];
         Component[] all = UnityEngine.Object.FindObjectsOfType<Component>();
-        Component found = all.FirstOrDefault(c => c.GetType().Name == typeName)
-            ?? all.FirstOrDefault(c => c.gameObject.name == typeName && (method == null || c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == method)));
-        if (found == null)
-            throw new ArgumentException("nothing called " + typeName + " in the scene");
+        Component[] found = all.Where(c => c.GetType().Name == name).Skip(index).Take(1).ToArray();
+        if (found.Length == 0)
+        {
+            GameObject holder = all.Select(c => c.gameObject).Where(o => o.name == name).Distinct().Skip(index).FirstOrDefault();
+            found = holder == null ? found : holder.GetComponents<Component>().Where(c => method == null
+                || c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == method)).ToArray();
+        }
+        if (found.Length == 0)
+            throw new ArgumentException("nothing called " + name + " in the scene");
         return found;
+    }
+
+    private static Component Find(string name)
+    {
+        return Targets(name)[0];
     }
 
     private static void Show(Component component)
