@@ -191,8 +191,8 @@ public static class Program
         Input.SetTouches();
     }
 
-    // The component of that type, or on the object of that name those that have the method if one is named;
-    // NAME#N is the N-th (from 0) active one of that type or object name, as a list's rows or like-named slots.
+    // The component of that type, or on the object of that name (or path of names) those that have the method
+    // if one is named; NAME#N is the N-th (from 0) active one of that type or object name, as a list's rows.
     private static Component[] Targets(string name, string method = null)
     {
         int index = name.Contains('#') ? int.Parse(name.Substring(name.IndexOf('#') + 1)) : 0;
@@ -201,13 +201,24 @@ public static class Program
         Component[] found = all.Where(c => c.GetType().Name == name).Skip(index).Take(1).ToArray();
         if (found.Length == 0)
         {
-            GameObject holder = all.Select(c => c.gameObject).Where(o => o.name == name).Distinct().Skip(index).FirstOrDefault();
+            GameObject holder = all.Select(c => c.gameObject).Where(o => Named(o.transform, name.Split('/'))).Distinct().Skip(index).FirstOrDefault();
             found = holder == null ? found : holder.GetComponents<Component>().Where(c => method == null
                 || c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == method)).ToArray();
         }
         if (found.Length == 0)
             throw new ArgumentException("nothing called " + name + " in the scene");
         return found;
+    }
+
+    // The object's name, or a path of names ending in it (SkillSlot1/Button: the slot's button).
+    private static bool Named(Transform transform, string[] path)
+    {
+        for (int i = path.Length - 1; i >= 0; i--, transform = transform.parent)
+        {
+            if (transform == null || transform.name != path[i])
+                return false;
+        }
+        return true;
     }
 
     private static Component Find(string name)
@@ -217,6 +228,7 @@ public static class Program
 
     private static void Show(Component component)
     {
+        System.Console.WriteLine("  position = " + component.transform.position);
         foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
         {
             object value = field.GetValue(component);

@@ -136,8 +136,9 @@ public class BeginScene : ScenePresenter
         }
         if (success)
         {
-            // The skills chosen for a match, which the master's equipped set keeps.
+            // The skills chosen for a match, which the master's equipped set keeps, counted from the items held.
             yield return StartCoroutine(protocols.GetSkillEquipInfo(Core.Singleton.Get<GameRegistry>().User.USN, bSuccess => success = bSuccess));
+            Core.Singleton.Get<GameRegistry>().InitUserItemSkill(Core.Singleton.Get<GameRegistry>().User, null, false);
         }
         if (success)
         {

@@ -128,11 +128,12 @@ public class Skill_Tab : ControlHelper
 		return master != null ? master.EquipData.GetItemSkillData(0) : null;
 	}
 
-	// Skill items are the F/Z items; 6201 of that group is weapon fragments, not a skill.
+	// Skill items are the F/Z items and the thrown K/Z ones (the grenades the tutorial equips); 6201 of
+	// the F/Z group is weapon fragments, not a skill.
 	private static List<dfItemInfo> GetSkillItems()
 	{
 		List<dfItemInfo> items = new List<dfItemInfo>();
 		Core.Presenter.Get<GameFactory>().GetFactoryItems(ref items);
-		return items.FindAll(item => item.itemtype == "F" && item.part_type == "Z" && item.iFactoryIndex != 6201);
+		return items.FindAll(item => (item.itemtype == "F" || item.itemtype == "K") && item.part_type == "Z" && item.iFactoryIndex != 6201);
 	}
 }

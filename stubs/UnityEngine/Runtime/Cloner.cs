@@ -207,7 +207,14 @@ namespace UnityEngine
             Type type = value.GetType();
             if (type.IsValueType)
             {
-                return value;
+                // A serialized struct of the game's (a HUD slot) refers to the copy's own objects, as Unity's does.
+                if (!deep || depth >= MaxDepth || type.IsPrimitive || type.IsEnum || IsStandIn(type) || (type.Namespace != null && type.Namespace.StartsWith("System")))
+                {
+                    return value;
+                }
+                object copy = RuntimeHelpers.GetUninitializedObject(type);
+                CopyFields(value, copy, type, map, depth + 1);
+                return copy;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
