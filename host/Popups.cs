@@ -10,6 +10,8 @@ public static class Popups
     /// </summary>
     public static void Build(Transform globalUI)
     {
+        // The stack of the web-view popups (notices, events, the exit dialog), which takes the back key.
+        Child("WebView", globalUI).AddComponent<WebViewPopupStack>();
         BuildChat(globalUI);
         BuildMatchMaking(globalUI);
         BuildRewardWindow(globalUI);

@@ -43,6 +43,12 @@ public static class Scenes
             character.AddComponent<Animator>();
             Child("weapon_R_root", character.transform);
             character.AddComponent<LobbyCharacter>();
+            // The exit dialog that the back key opens: its content and the banner downloaded into it.
+            GameObject exit = new GameObject("Pop_Exit");
+            exit.SetActive(false);
+            Pop_Exit pop = exit.AddComponent<Pop_Exit>();
+            pop.activeobj = Child("Content", exit.transform);
+            pop.targettexture = Child("Banner", pop.activeobj.transform).AddComponent<UITexture>();
         }
         if (scene != "Begin" && scene != "Lobby")
             Map.Build(scene);

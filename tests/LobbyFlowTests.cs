@@ -215,4 +215,21 @@ public class LobbyFlowTests : IDisposable
         Assert.Equal(4, money.objGrid[1].transform.childCount);
         Assert.Equal(4, money.objGrid[2].transform.childCount);
     }
+
+    [Fact]
+    public void TheBackKeyInTheLobbyOpensTheExitDialogAndClosesItAgain()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        Pop_Exit exit = Resources.FindObjectsOfTypeAll<Pop_Exit>()[0];
+        foreach (bool open in new[] { true, false, true })
+        {
+            Input.SetKey(KeyCode.Escape);
+            PlayerLoop.RunFrame(1f / 30f);
+            Input.SetKey(KeyCode.None);
+            Assert.Equal(open, exit.gameObject.activeSelf);
+        }
+        exit.Click_Exit();
+        Assert.True(PlayerLoop.QuitRequested);
+    }
 }
