@@ -6,7 +6,7 @@ using UnityEngine;
 /// The inventory page (ELobbyPage.Inventory): the chosen character's profile and its two weapon
 /// slots. Picking a slot makes it the lobby's weapon slot and opens the weapon page for it; the
 /// character button opens the character page. SeletedWeaponIsn is the weapon picked in a weapon
-/// list, which the weapon detail view compares with the equipped one.
+/// list, the one the weapon detail view (LobbyUI.iViewWeaponIsn) compares with the equipped one.
 /// </summary>
 public class MainInven : LobbyPage
 {
@@ -15,8 +15,11 @@ public class MainInven : LobbyPage
 	public ProfileSlotInfo profileSlot;
 	public WeaponSlotInfo[] weaponSlot;
 
-	[HideInInspector]
-	public long SeletedWeaponIsn;
+	public long SeletedWeaponIsn
+	{
+		get { return LobbyUI.instance.iViewWeaponIsn; }
+		set { LobbyUI.instance.iViewWeaponIsn = value; }
+	}
 
 	void Awake()
 	{

@@ -101,10 +101,12 @@ public class PopWeaponChange : PopUpPage {
         LobbyPlayer curPlayer = Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(GetWeaponSlotMaster());
         weaponLeft = Core.Presenter.Get<SFManager>().GetWeaponSpec(curPlayer.GetEquippedWeaponISN(LobbyUI.instance.EWeaponSlot));
 
-        weaponIsn = MainInven.instance.SeletedWeaponIsn;
+        // The weapon its opener names: from a collection (iPlaceType 1) by item code, shown at
+        // level 1, else an owned one by isn.
+        weaponIsn = LobbyUI.instance.iPlaceType == 1 ? 0 : LobbyUI.instance.iViewWeaponIsn;
         User userde = Core.Singleton.Get<GameRegistry>().User;
-        weaponCode = userde.GetWeaponItemCodeFromIsn(weaponIsn);
-        weaponRight = Core.Presenter.Get<SFManager>().GetWeaponSpec(weaponIsn);
+        weaponCode = LobbyUI.instance.iPlaceType == 1 ? LobbyUI.instance.strViewWeaponCode : userde.GetWeaponItemCodeFromIsn(weaponIsn);
+        weaponRight = weaponIsn == 0 ? Core.Presenter.Get<SFManager>().GetWeaponSpecForExLevel(weaponCode, 1) : Core.Presenter.Get<SFManager>().GetWeaponSpec(weaponIsn);
 
         MatchingInfo(weaponLeft, 0);
         MatchingInfo(weaponRight, 1);
@@ -325,10 +327,10 @@ public class PopWeaponChange : PopUpPage {
         int iGunStar = 0;
 
         if (bRightMax == false)
-            weaponRight = Core.Presenter.Get<SFManager>().GetWeaponSpec(weaponIsn);
+            weaponRight = weaponIsn == 0 ? Core.Presenter.Get<SFManager>().GetWeaponSpecForExLevel(weaponCode, 1) : Core.Presenter.Get<SFManager>().GetWeaponSpec(weaponIsn);
         else
         {
-            weaponRight = Core.Presenter.Get<SFManager>().GetWeaponSpecForExLevel(weaponIsn, 5, true);
+            weaponRight = weaponIsn == 0 ? Core.Presenter.Get<SFManager>().GetWeaponSpecForExLevel(weaponCode, 5) : Core.Presenter.Get<SFManager>().GetWeaponSpecForExLevel(weaponIsn, 5, true);
             iGunStar = 8;
         }
 

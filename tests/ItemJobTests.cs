@@ -35,19 +35,27 @@ public class ItemJobTests : IDisposable
     }
 
     [Fact]
-    public void TheWeaponDetailComparesTheEquippedWeaponWithTheChosenOne()
+    public void TheWeaponDetailComparesTheEquippedWeaponWithTheOneItsOpenerNames()
     {
         WebUser server;
         LobbyJobTests.EnterLobby(out server);
+        PopWeaponChange detail = (PopWeaponChange)GlobalUI.instance.FindPopup(EPopUpMenu.POP_WeaponDetailView);
+        // With no inventory page opened, the warehouse's collection row names a weapon by item code.
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.Warehouse, 0);
+        MainWarehouse.instance.uiWeaponToggle[1].value = true;
+        MainWarehouse.instance.ToggleWeaponTab();
+        MainWarehouse.instance.weaponGrid.GetComponentsInChildren<WH_WeaponItem>()[1].DetailViewBtnClick();
+        Assert.True(detail.IsShow());
+        Assert.Equal("Marksman Rifle", detail.WeaponSlot[1].uiName.text);
+        // The left side is slot A's equipped weapon; the arrow marks the larger damage.
+        Assert.Equal(Sf.GetWeaponSpec(server.Weapons[0].Isn).weaponName, detail.WeaponSlot[0].uiName.text);
+        Assert.False(detail.WeaponSlot[0].objArrow[0].activeSelf);
+        Assert.True(detail.WeaponSlot[1].objArrow[0].activeSelf);
+        // The weapon page's detail names the weapon in its slot by isn.
+        GlobalUI.instance.AllClosePopup();
         OpenWeaponSlot(1);
         MainWeaponInven.instance.DetailViewBtnClick();
-        PopWeaponChange detail = (PopWeaponChange)GlobalUI.instance.FindPopup(EPopUpMenu.POP_WeaponDetailView);
-        Assert.True(detail.IsShow());
-        Assert.Equal(Sf.GetWeaponSpec(server.Weapons[1].Isn).weaponName, detail.WeaponSlot[0].uiName.text);
-        // The right side is the weapon picked on the inventory page (slot A's); the arrow marks the larger damage.
-        Assert.Equal(Sf.GetWeaponSpec(server.Weapons[0].Isn).weaponName, detail.WeaponSlot[1].uiName.text);
-        Assert.True(detail.WeaponSlot[0].objArrow[0].activeSelf);
-        Assert.False(detail.WeaponSlot[1].objArrow[0].activeSelf);
+        Assert.Equal(Sf.GetWeaponSpec(server.Weapons[1].Isn).weaponName, detail.WeaponSlot[1].uiName.text);
     }
 
     [Fact]
