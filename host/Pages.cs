@@ -1,5 +1,6 @@
 // The host's part of the lobby prefab's pages: the widgets whose number the prefab decides (tabs,
 // categories, grids), which a blank page cannot guess.
+using System.Linq;
 using Assets.Scripts.Clan;
 using UnityEngine;
 
@@ -141,6 +142,12 @@ public static class Pages
         page.uiWeaponUpgradeToggle = new[] { Child("UpgradeTab0", go.transform).AddComponent<UIToggle>(), Child("UpgradeTab1", go.transform).AddComponent<UIToggle>() };
         page.WeaponLevelUp.objLevelUpFx.AddComponent<ParticleSystem>();
         page.WeaponLevelUp.objFinishFx.AddComponent<ParticleSystem>();
+        WeaponLevelUpTab weaponLevelUp = page.WeaponLevelUp;
+        weaponLevelUp.Option = Panels<WeaponLevelUpTab.WeaponOption>("Option", 2, weaponLevelUp.transform);
+        weaponLevelUp.InventorySlotData = Panels<WeaponLevelUpTab.ItemSlotData>("InvenSlot", 5, weaponLevelUp.transform);
+        weaponLevelUp.LevelUpSlotData = Panels<WeaponLevelUpTab.ItemSlotData>("LevelUpSlot", 5, weaponLevelUp.transform);
+        foreach (WeaponLevelUpTab.ItemSlotData slot in weaponLevelUp.InventorySlotData.Concat(weaponLevelUp.LevelUpSlotData))
+            slot.uiBtn.gameObject.AddComponent<BtnPressState>();
         GlobalUI.AddBlankWidgets(page);
     }
 
@@ -190,7 +197,24 @@ public static class Pages
         page.skinScrollview = ScrollList<SkinItem>("SkinList", go.transform);
         page.MercenaryLevelUp.objLevelUpFx.AddComponent<ParticleSystem>();
         page.MercenaryLevelUp.objFinishFx.AddComponent<ParticleSystem>();
+        CharacterLevelUpTab characterLevelUp = page.MercenaryLevelUp;
+        characterLevelUp.Option = Panels<CharacterLevelUpTab.CharacterOption>("Option", 2, characterLevelUp.transform);
+        characterLevelUp.InventorySlotData = Panels<CharacterLevelUpTab.ItemSlotData>("InvenSlot", 5, characterLevelUp.transform);
+        characterLevelUp.LevelUpSlotData = Panels<CharacterLevelUpTab.ItemSlotData>("LevelUpSlot", 5, characterLevelUp.transform);
+        foreach (CharacterLevelUpTab.ItemSlotData slot in characterLevelUp.InventorySlotData.Concat(characterLevelUp.LevelUpSlotData))
+            slot.uiBtn.gameObject.AddComponent<BtnPressState>();
         GlobalUI.AddBlankWidgets(page);
+    }
+
+    // The level-up tabs' rows of widget groups: the current and the previewed stats, the five
+    // material slots of the inventory and the five of those put in, each slot a button that takes
+    // or gives back one.
+    private static T[] Panels<T>(string name, int count, Transform parent) where T : new()
+    {
+        T[] panels = new T[count];
+        for (int i = 0; i < count; i++)
+            panels[i] = Popups.Panel<T>(name + i, parent);
+        return panels;
     }
 
     /// <summary>

@@ -65,17 +65,19 @@ public static class Popups
         GlobalUI.AddBlankWidgets(select);
     }
 
-    // A panel of widgets: each widget field a child of its type.
-    private static T Panel<T>(string name, Transform parent) where T : new()
+    // A panel of widgets (a class or a struct): each widget or object field a child of its type.
+    internal static T Panel<T>(string name, Transform parent) where T : new()
     {
-        T panel = new T();
+        object panel = new T();
         Transform at = Child(name, parent).transform;
         foreach (System.Reflection.FieldInfo field in typeof(T).GetFields())
         {
             if (typeof(Component).IsAssignableFrom(field.FieldType))
                 field.SetValue(panel, Child(field.Name, at).AddComponent(field.FieldType));
+            else if (field.FieldType == typeof(GameObject))
+                field.SetValue(panel, Child(field.Name, at));
         }
-        return panel;
+        return (T)panel;
     }
 
     // The currency shop: a scrolled grid and a tab for each of stamina, gold and jewels.

@@ -141,12 +141,12 @@ public partial class LobbyUI
     }
 
     /// <summary>
-    /// After a purchase: the money and marks shown follow the user's new state.
+    /// After a purchase: the money and marks shown follow the user's new state. The page is
+    /// refreshed by the callers (UpdatePage) once all the data they reload has come.
     /// </summary>
     public void MatchingUserInfo()
     {
         UpdateUserInfo();
-        UpdatePage();
     }
 
     public void CheckNewFriend()

@@ -51,5 +51,6 @@ public class PopSale : PopUpPage
 		GlobalUI.instance.AllClosePopup();
 		GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(success ? 148 : 147));
 		LobbyUI.instance.MatchingUserInfo();
+		LobbyUI.instance.UpdatePage();
 	}
 }

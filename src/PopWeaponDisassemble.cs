@@ -47,5 +47,6 @@ public class PopWeaponDisassemble : PopUpPage
 			GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(147));
 		}
 		LobbyUI.instance.MatchingUserInfo();
+		LobbyUI.instance.UpdatePage();
 	}
 }

@@ -160,4 +160,26 @@ public class ItemJobTests : IDisposable
         Assert.Equal("FZ010001", skills.skill_01);
         Assert.Equal(string.Empty, skills.skill_02);
     }
+
+    [Fact]
+    public void KitsPutIntoTheLevelUpTabsRaiseTheWeaponAndTheCharacterForTheirGold()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        server.Grant("TK00031", 1);
+        server.Grant("EW00032", 1);
+        Assert.True(LobbyJobTests.Await(done => Sf.GetInvenInfo(b => done(b))));
+        GlobalUI.instance.AllClosePopup();
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainWeaponInven, 1);
+        MainWeaponInven.instance.WeaponLevelUp.RegistLevelUpItem(0);
+        MainWeaponInven.instance.WeaponLevelUp.UpgradeWeaponBtnClick();
+        BootTests.RunUntil(() => !GlobalUI.instance.IsShow(EPopUpMenu.POP_AlphaStop));
+        Assert.Equal("3", Sf.GetWeaponSpec(server.Weapons[0].Isn).weaponLevel);
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainCharacterInven, 3);
+        MainCharacterInven.instance.MercenaryLevelUp.RegistLevelUpItem(0);
+        MainCharacterInven.instance.MercenaryLevelUp.UpgradeCharacterBtnClick();
+        BootTests.RunUntil(() => !GlobalUI.instance.IsShow(EPopUpMenu.POP_AlphaStop));
+        Assert.Equal(500, server.Characters[0].Exp);
+        Assert.Equal(800, (int)user.GOLD);
+    }
 }

@@ -119,9 +119,10 @@ namespace GameServer.Web
         }
 
         // args: usn, weapon code, weapon isn, material code, material isn, material count, gold, skill.
+        // A character is levelled up the same way, its code and isn in the weapon's place.
         object _UpgradeWeapon(WebUser user, List<string> args)
         {
-            WebUser.Owned weapon = user.Weapons.Find(w => w.Isn == long.Parse(args[3]));
+            WebUser.Owned weapon = user.Weapons.Concat(user.Characters).FirstOrDefault(w => w.Isn == long.Parse(args[3]));
             WebUser.Owned material = user.Items.Find(i => i.Isn == long.Parse(args[5]));
             int count = int.Parse(args[6]), gold = int.Parse(args[7]);
             int exp;
