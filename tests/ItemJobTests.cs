@@ -35,19 +35,27 @@ public class ItemJobTests : IDisposable
     }
 
     [Fact]
-    public void TheWeaponDetailComparesTheEquippedWeaponWithTheChosenOne()
+    public void TheWeaponDetailComparesTheEquippedWeaponWithTheOneItsOpenerNames()
     {
         WebUser server;
         LobbyJobTests.EnterLobby(out server);
+        PopWeaponChange detail = (PopWeaponChange)GlobalUI.instance.FindPopup(EPopUpMenu.POP_WeaponDetailView);
+        // With no inventory page opened, the warehouse's collection row names a weapon by item code.
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.Warehouse, 0);
+        MainWarehouse.instance.uiWeaponToggle[1].value = true;
+        MainWarehouse.instance.ToggleWeaponTab();
+        MainWarehouse.instance.weaponGrid.GetComponentsInChildren<WH_WeaponItem>()[1].DetailViewBtnClick();
+        Assert.True(detail.IsShow());
+        Assert.Equal("Marksman Rifle", detail.WeaponSlot[1].uiName.text);
+        // The left side is slot A's equipped weapon; the arrow marks the larger damage.
+        Assert.Equal(Sf.GetWeaponSpec(server.Weapons[0].Isn).weaponName, detail.WeaponSlot[0].uiName.text);
+        Assert.False(detail.WeaponSlot[0].objArrow[0].activeSelf);
+        Assert.True(detail.WeaponSlot[1].objArrow[0].activeSelf);
+        // The weapon page's detail names the weapon in its slot by isn.
+        GlobalUI.instance.AllClosePopup();
         OpenWeaponSlot(1);
         MainWeaponInven.instance.DetailViewBtnClick();
-        PopWeaponChange detail = (PopWeaponChange)GlobalUI.instance.FindPopup(EPopUpMenu.POP_WeaponDetailView);
-        Assert.True(detail.IsShow());
-        Assert.Equal(Sf.GetWeaponSpec(server.Weapons[1].Isn).weaponName, detail.WeaponSlot[0].uiName.text);
-        // The right side is the weapon picked on the inventory page (slot A's); the arrow marks the larger damage.
-        Assert.Equal(Sf.GetWeaponSpec(server.Weapons[0].Isn).weaponName, detail.WeaponSlot[1].uiName.text);
-        Assert.True(detail.WeaponSlot[0].objArrow[0].activeSelf);
-        Assert.False(detail.WeaponSlot[1].objArrow[0].activeSelf);
+        Assert.Equal(Sf.GetWeaponSpec(server.Weapons[1].Isn).weaponName, detail.WeaponSlot[1].uiName.text);
     }
 
     [Fact]
@@ -151,5 +159,27 @@ public class ItemJobTests : IDisposable
         EquipItemSkill skills = Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(UserSlotType.Master).EquipData.GetItemSkillData(0);
         Assert.Equal("FZ010001", skills.skill_01);
         Assert.Equal(string.Empty, skills.skill_02);
+    }
+
+    [Fact]
+    public void KitsPutIntoTheLevelUpTabsRaiseTheWeaponAndTheCharacterForTheirGold()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        server.Grant("TK00031", 1);
+        server.Grant("EW00032", 1);
+        Assert.True(LobbyJobTests.Await(done => Sf.GetInvenInfo(b => done(b))));
+        GlobalUI.instance.AllClosePopup();
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainWeaponInven, 1);
+        MainWeaponInven.instance.WeaponLevelUp.RegistLevelUpItem(0);
+        MainWeaponInven.instance.WeaponLevelUp.UpgradeWeaponBtnClick();
+        BootTests.RunUntil(() => !GlobalUI.instance.IsShow(EPopUpMenu.POP_AlphaStop));
+        Assert.Equal("3", Sf.GetWeaponSpec(server.Weapons[0].Isn).weaponLevel);
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainCharacterInven, 3);
+        MainCharacterInven.instance.MercenaryLevelUp.RegistLevelUpItem(0);
+        MainCharacterInven.instance.MercenaryLevelUp.UpgradeCharacterBtnClick();
+        BootTests.RunUntil(() => !GlobalUI.instance.IsShow(EPopUpMenu.POP_AlphaStop));
+        Assert.Equal(500, server.Characters[0].Exp);
+        Assert.Equal(800, (int)user.GOLD);
     }
 }
