@@ -18,6 +18,8 @@ public static class Program
         using GameServer.Web.WebServer web = new GameServer.Web.WebServer();
         lobby.Start();
         web.PvpPort = lobby.Port;
+        // The lobby server names its players by their web account (unnamed ones by number).
+        lobby.NicknameOf = usn => string.IsNullOrEmpty(web.FindUser(usn)?.Nick) ? "User" + usn : web.FindUser(usn).Nick;
         web.Start();
         Environment.SetEnvironmentVariable("http_proxy", web.Url);
 

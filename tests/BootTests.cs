@@ -24,6 +24,7 @@ public class BootTests : IDisposable
     {
         Lobby.Start();
         Web.PvpPort = Lobby.Port;
+        Lobby.NicknameOf = usn => string.IsNullOrEmpty(Web.FindUser(usn)?.Nick) ? "User" + usn : Web.FindUser(usn).Nick;
         Web.Start();
         Environment.SetEnvironmentVariable("http_proxy", Web.Url);
     }
