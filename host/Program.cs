@@ -223,9 +223,11 @@ public static class Program
         return true;
     }
 
+    // On an object's name, its first component that is not the engine's own (a row's label).
     private static Component Find(string name)
     {
-        return Targets(name)[0];
+        Component[] found = Targets(name);
+        return found.FirstOrDefault(c => c.GetType().Assembly != typeof(Component).Assembly) ?? found[0];
     }
 
     private static void Show(Component component)
