@@ -316,8 +316,8 @@ public static class Popups
         GlobalUI.AddBlankWidgets(select);
     }
 
-    // The single draw's result: the item drawn and the money icons of the retry price (gold,
-    // jewel, cash, points).
+    // The single draw's result: the item drawn with its reveal and the money icons of the retry
+    // price (gold, jewel, cash, points).
     private static void BuildGachaResult(Transform globalUI)
     {
         PopGachaResultOne result = Popup<PopGachaResultOne>(EPopUpMenu.POP_GachaResultOne, globalUI);
@@ -332,6 +332,17 @@ public static class Popups
             uiGradeTxt = Child("GradeText", item).AddComponent<UILabel>(), uiGrade = Child("Grade", item).AddComponent<UISprite>(),
             objCart = Child("Cartridge", item), objCount = Child("CountGroup", item),
         };
+        // The reveal: the item fades in with its effect.
+        item.gameObject.AddComponent<UIWidget>();
+        item.gameObject.AddComponent<TweenAlpha>().from = 0f;
+        GameObject fx = Child("Fx", item);
+        fx.AddComponent<ParticleSystem>();
+        fx.SetActive(false);
+        result.FX = Child("FX", result.transform).AddComponent<FxControl>();
+        result.FX.maxCount = 1;
+        result.FX.fDelayTime = 0.5f;
+        result.FX.objItem = new[] { item.gameObject };
+        result.FX.objFx = new[] { fx };
         GlobalUI.AddBlankWidgets(result);
     }
 
@@ -415,17 +426,26 @@ public static class Popups
         GlobalUI.AddBlankWidgets(reward);
     }
 
-    // The daily attendance calendar: a cell a day.
+    // The daily attendance calendar and the consecutive-attendance event's: a cell a day.
     private static void BuildAttendance(Transform globalUI)
     {
         PopAttendance attendance = Popup<PopAttendance>(EPopUpMenu.POP_Attendance, globalUI);
-        attendance.Items = new AttendanceItem[7];
-        for (int i = 0; i < attendance.Items.Length; i++)
-        {
-            attendance.Items[i] = Child("Day" + (i + 1), attendance.transform).AddComponent<AttendanceItem>();
-            GlobalUI.AddBlankWidgets(attendance.Items[i]);
-        }
+        attendance.Items = DayCells(attendance.transform);
         GlobalUI.AddBlankWidgets(attendance);
+        PopAttendanceContinue attendanceContinue = Popup<PopAttendanceContinue>(EPopUpMenu.POP_AttendanceContinue, globalUI);
+        attendanceContinue.Items = DayCells(attendanceContinue.transform);
+        GlobalUI.AddBlankWidgets(attendanceContinue);
+    }
+
+    private static AttendanceItem[] DayCells(Transform popup)
+    {
+        AttendanceItem[] items = new AttendanceItem[7];
+        for (int i = 0; i < items.Length; i++)
+        {
+            items[i] = Child("Day" + (i + 1), popup).AddComponent<AttendanceItem>();
+            GlobalUI.AddBlankWidgets(items[i]);
+        }
+        return items;
     }
 
     // The lobby chat: a tab and a scrolled grid of lines for each chat type (all, clan, whisper).
