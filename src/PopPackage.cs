@@ -153,7 +153,7 @@ public class PopPackage : PopUpPage
     {
         GlobalUI.instance.PopUpClose();
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, message);
-        // The message pop-up is closed straight away by pressing its button.
+        // The payment notice (a system popup) is closed by its button.
         Pop_OneButton pop = GameObject.FindObjectOfType<Pop_OneButton>();
         if (pop != null)
         {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The single button of a message popup: pressing it closes the popup it sits on.
+/// The single button of a message popup: pressing it closes the popup it sits on. The system
+/// popups (UI_BeforeLoadBundle.SystemPopup) are such popups.
 /// </summary>
 public class Pop_OneButton : MonoBehaviour
 {
@@ -10,7 +11,7 @@ public class Pop_OneButton : MonoBehaviour
         ClosePopup();
     }
 
-    public void ClosePopup()
+    public virtual void ClosePopup()
     {
         PopUpEnum popup = GetComponentInParent<PopUpEnum>();
         if (popup != null && GlobalUI.instance != null)

@@ -12,11 +12,20 @@ using UnityEngine;
 /// </summary>
 public class UI_BeforeLoadBundle : Presenter
 {
-    public class SystemPopup
+    /// <summary>
+    /// A system popup, on an object of its own under this UI: the one-button popup that callers
+    /// find and close.
+    /// </summary>
+    public class SystemPopup : Pop_OneButton
     {
         public string Message;
         public readonly List<string> Buttons = new List<string>();
         public readonly List<Action> Actions = new List<Action>();
+
+        public override void ClosePopup()
+        {
+            GetComponentInParent<UI_BeforeLoadBundle>()._Close(this);
+        }
     }
 
     private const int _TEXT_OK = 1;
@@ -161,14 +170,15 @@ public class UI_BeforeLoadBundle : Presenter
         SystemPopup popup = Popups[Popups.Count - 1];
         if (button < 0 || button >= popup.Buttons.Count)
             return;
-        Popups.Remove(popup);
+        _Close(popup);
         if (popup.Actions[button] != null)
             popup.Actions[button]();
     }
 
     public void CloseAllPopups()
     {
-        Popups.Clear();
+        while (Popups.Count > 0)
+            _Close(Popups[0]);
     }
 
     /// <summary>
@@ -185,10 +195,18 @@ public class UI_BeforeLoadBundle : Presenter
 
     private PopupBuilder _Open(string msg)
     {
-        SystemPopup popup = new SystemPopup();
+        GameObject obj = new GameObject("SystemPopup");
+        obj.transform.SetParent(transform);
+        SystemPopup popup = obj.AddComponent<SystemPopup>();
         popup.Message = msg;
         Popups.Add(popup);
         return new PopupBuilder(popup);
+    }
+
+    private void _Close(SystemPopup popup)
+    {
+        Popups.Remove(popup);
+        UnityEngine.Object.Destroy(popup.gameObject);
     }
 
     private struct PopupBuilder
