@@ -187,28 +187,29 @@ public class BeginScene : ScenePresenter
     }
 
     /// <summary>
-    /// Signs in with the platform used last time; a guest account when there is none or it fails.
+    /// Starts the platform SDKs (a guest links its account to either later on) and signs in with
+    /// the platform used last time; a guest account when there is none or it fails.
     /// </summary>
     private IEnumerator _SignIn()
     {
         PluginManager plugin = Core.Presenter.Get<PluginManager>();
         eLoginType loginType = (eLoginType)ClientFileManager.Data.lastLoginType;
 
+        bool initDone = false;
+        bool initSuccess = false;
+        SDK_Initializer initializer = gameObject.GetComponent<SDK_Initializer>();
+        if (initializer == null)
+            initializer = gameObject.AddComponent<SDK_Initializer>();
+        StartCoroutine(initializer.Start_SDK_Initializer(new List<eLoginType> { eLoginType.TYPE_GOOGLE, eLoginType.TYPE_FACEBOOK }, (bSuccess, message) =>
+        {
+            initSuccess = bSuccess;
+            initDone = true;
+        }));
+        while (!initDone)
+            yield return null;
+
         if (loginType == eLoginType.TYPE_GOOGLE || loginType == eLoginType.TYPE_FACEBOOK)
         {
-            bool initDone = false;
-            bool initSuccess = false;
-            SDK_Initializer initializer = gameObject.GetComponent<SDK_Initializer>();
-            if (initializer == null)
-                initializer = gameObject.AddComponent<SDK_Initializer>();
-            StartCoroutine(initializer.Start_SDK_Initializer(new List<eLoginType> { loginType }, (bSuccess, message) =>
-            {
-                initSuccess = bSuccess;
-                initDone = true;
-            }));
-            while (!initDone)
-                yield return null;
-
             bool loginDone = false;
             bool loginSuccess = false;
             if (initSuccess)
