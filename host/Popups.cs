@@ -363,8 +363,8 @@ public static class Popups
         GlobalUI.AddBlankWidgets(result);
     }
 
-    // The dispatch popup: its main and entry pages and the chosen-or-not states of the weapon and
-    // the character.
+    // The dispatch popup: its main and entry pages, the chosen-or-not states of the weapon and
+    // the character, and each slot row's buttons (the last buying the slot, with its price).
     private static void BuildSendTroops(Transform globalUI)
     {
         POP_SendTroopsMain troops = Popup<POP_SendTroopsMain>(EPopUpMenu.POP_SendTroopsMain, globalUI);
@@ -376,6 +376,8 @@ public static class Popups
             row.btGroup = new UIButton[4];
             for (int i = 0; i < row.btGroup.Length; i++)
                 row.btGroup[i] = Child("Button" + i, row.transform).AddComponent<UIButton>();
+            row.btBuySlot = Shaped<UI_BuyEventButton>(row.btGroup[3].transform, "Gold", "Jewel", "Cash", "Price:UILabel");
+            row.btBuySlot.uiPrice = row.btBuySlot.mainGO.transform.Find("Price").GetComponent<UILabel>();
         });
         troops.entryScrollview = Pages.ScrollList<SendTroopMapItem>("MapList", troops.page[1].transform);
         GlobalUI.AddBlankWidgets(troops);
