@@ -164,6 +164,8 @@ public class LobbyFlowTests : IDisposable
         GlobalUI.instance.PopUpClose(EPopUpMenu.POP_Attendance);
         Assert.True(GlobalUI.instance.IsShow(EPopUpMenu.POP_AttendanceContinue));
         Assert.Equal(1, Core.Presenter.Get<SFManager>().GetAttendanceContinueInfo(1).attended);
+        // The day attended asks for its reward from its cell.
+        BootTests.RunUntil(() => server.AttendanceContinue.Claimed == 1);
     }
 
     [Fact]

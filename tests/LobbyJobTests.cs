@@ -187,6 +187,34 @@ public class LobbyJobTests : IDisposable
     }
 
     [Fact]
+    public void AWeaponFromAJewelBoxIsShownBeforeTheResultsButtons()
+    {
+        WebUser server;
+        User user = EnterLobby(out server);
+        server.Jewel = 100;
+        Assert.True(Await(done => Sf.GetUserInfo(b => done(b))));
+        Sf.SetBuyItemId(FindShop("FP05502"), 5502, 1);
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_GachaBuy);
+        ((PopGachaBuy)GlobalUI.instance.FindPopup(EPopUpMenu.POP_GachaBuy)).BuyBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_GetWeapon));
+        Assert.False(PopGachaResultOne.instance.objBtnGroup.activeSelf);
+        GlobalUI.instance.PopUpClose(EPopUpMenu.POP_GetWeapon);
+        BootTests.RunUntil(() => PopGachaResultOne.instance.objBtnGroup.activeSelf);
+    }
+
+    [Fact]
+    public void AGuestLinkingAnAccountIsAnsweredByTheSignInServiceButNotForItsOwnType()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        string answer = null;
+        Core.Presenter.Get<PluginManager>().Request_PlatformLogin(eLoginType.TYPE_GOOGLE, (type, ok, message) => answer = message);
+        Assert.Equal("Google Play Games sign-in is not available on this device.", answer);
+        ((LobbyScene)Core.ScenePresenter).AccountLink(eLoginType.TYPE_GUEST);
+        Assert.Contains(Core.Presenter.Get<UI_BeforeLoadBundle>().Popups, p => p.Message == Assets.Scripts.Utility.Util.GetStringLanguageTable(10037));
+    }
+
+    [Fact]
     public void AWeaponLevelsUpWithMaterialsAndGold()
     {
         WebUser server;
@@ -258,6 +286,8 @@ public class LobbyJobTests : IDisposable
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_SendTroopsMain);
         BootTests.RunUntil(() => user.sendTroopData.Count == 3);
         POP_SendTroopsMain troops = POP_SendTroopsMain.instance;
+        // The slots beyond the player's one are offered for jewels.
+        Assert.True(troops.mainScrollview.GetComponentsInChildren<SendTroopItem>()[1].btBuySlot.money[1].activeSelf);
         troops.Click_slot(0);
         Assert.True(troops.SelectMap(0, 1));
         troops.Click_SelectCharacter();

@@ -105,6 +105,7 @@ public class ShopJobTests : IDisposable
         PopPackage package = PopPackage.instance;
         package.Click_Buy_Jewal_DatePackage();
         BootTests.RunUntil(() => !package.isProcessing);
+        Assert.Empty(Core.Presenter.Get<UI_BeforeLoadBundle>().Popups);
         Assert.Null(server.Items.Find(i => i.ItemCode == "FF009998"));
         BootTests.Web.PaidOrders["GPA.8"] = "month_jewel";
         Assert.True(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(9998, "month_jewel", "GPA.8"), done)));
