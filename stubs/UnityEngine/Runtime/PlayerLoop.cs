@@ -33,6 +33,10 @@ namespace UnityEngine
             s_inFrame = true;
             try
             {
+                // What the host did between frames happened in the last frame's Update: its destroys and
+                // scene load end that frame, so the objects they remove get no Update in this one.
+                RunPendingDestroys();
+                SceneManager.ApplyPendingLoad();
                 Time.Advance(deltaTime);
                 RunPendingStarts();
                 RunFixedUpdates();
