@@ -203,6 +203,9 @@ public class BootTests : IDisposable
         StartGame(false);
         Pop_Terms terms = null;
         RunUntil(() => (terms = UnityEngine.Object.FindObjectOfType<Pop_Terms>()) != null && terms.WebViews[0].currentkey != null);
+        // The page's rectangle (top left, then the insets) lies on the screen.
+        Rect page = terms.WebViews[0].GetIOSPosition();
+        Assert.True(page.x >= 0f && page.y >= 0f && page.width >= 0f && page.height >= 0f && page.x < Screen.width && page.y < Screen.height);
         RunUntil(() => Time.time > 5f);
         Assert.Equal(0, Registry.User.USN);
 

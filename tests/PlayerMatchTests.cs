@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Assets.Scripts.Cores;
 using Assets.Scripts.Scenes;
 using Assets.Scripts.User;
@@ -82,6 +83,37 @@ public class PlayerMatchTests : IDisposable
         float health = bot.fHealth_s;
         PlayerLoop.RunFrames(10, Frame);
         Assert.Equal(health, (float)bot.fHealth_s);
+    }
+
+    [Fact]
+    public void HeldFireButtonSpendsSeveralRoundsASecond()
+    {
+        StartBotMatch();
+        Weapon rifle = Registry.MyCharacter.currentWeapon;
+
+        Press(GameUI.instance.controller.btnFire, true);
+        PlayerLoop.RunFrames(30, Frame);
+        Press(GameUI.instance.controller.btnFire, false);
+
+        Assert.True(rifle.iAmmunRound - rifle.iRemainAmmun >= 5);
+    }
+
+    [Fact]
+    public void LeavingThroughThePauseMenuAfterABotsHitLogsNoException()
+    {
+        CharacterHuman bot = StartBotMatch();
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        Vector3 body = me.transform.Find("Bip01 Spine").GetComponent<Collider>().bounds.center;
+        bot.currentWeapon.InstantFire(body + me.forward, body);
+        Assert.True(GameUI.instance.uiAttackerDirMark.mainGO.activeSelf);
+        List<string> exceptions = new List<string>();
+        Application.RegisterLogCallback((text, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(text); });
+
+        GameUI.instance.PauseBtnClick();
+        GameUI.instance.OnClick_PopupMenuExit();
+        Core.Presenter.Get<UI_BeforeLoadBundle>().ClickButton(0);
+        BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene);
+        Assert.Empty(exceptions);
     }
 
     // The bot shoots the player's head until the player dies.
