@@ -34,6 +34,8 @@ namespace UnityEngine
             try
             {
                 Time.Advance(deltaTime);
+                // What the host's input destroyed between frames is gone, as after the frame of the click.
+                RunPendingDestroys();
                 RunPendingStarts();
                 RunFixedUpdates();
                 CallOnBehaviours("Update");
