@@ -182,6 +182,15 @@ public class SystemJobTests : IDisposable
     }
 
     [Fact]
+    public void APushTokenTheDeviceHandsOverIsSavedForThePlayer()
+    {
+        User user = EnterLobby();
+        Core.Presenter.Get<PluginManager>().iOS_OnReceivePushToken("tok123");
+        GameServer.Web.WebUser account = BootTests.Web.FindUser(user.USN);
+        BootTests.RunUntil(() => account.PushToken == "tok123");
+    }
+
+    [Fact]
     public void SceneMusicIsMutedByTheSoundToggleAndReplacedOnSceneChange()
     {
         EnterLobby();

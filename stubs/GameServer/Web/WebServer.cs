@@ -433,6 +433,12 @@ namespace GameServer.Web
                     return _EquipInfo(user);
                 case 18: // PROTOCOL_SAVE_EQUIP: usn, slot, ...
                     return _SaveEquip(user, args);
+                case 55: // PROTOCOL_SAVE_GCM_TOKEN: usn, "A", push token, phone number
+                    user.PushToken = args[3];
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
+                case 60: // PROTOCOL_SAVE_ADID: usn, advertising id, login type
+                    user.Adid = args[2];
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
             }
             // No case: the stand-in says so, and the client sees a server error.
             Console.WriteLine("web stand-in: no case for protocol " + protocol);
