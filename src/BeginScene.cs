@@ -152,6 +152,9 @@ public class BeginScene : ScenePresenter
         {
             // The store's prices and offers, which the market and the buy popups read.
             yield return StartCoroutine(sfManager.GetStoreList(0, bSuccess => success = bSuccess));
+            // The hot times running, which the PvP card shows; with none running there is no list.
+            if (success)
+                yield return StartCoroutine(sfManager.Read_Hot_Time(bSuccess => { }));
         }
         if (success)
         {

@@ -33,6 +33,7 @@ public class MatchFlowTests : IDisposable
         BootTests.Web.NewUserTutorialIndex = 0;
         InGameScene.IsServerDisconnected = false;
         LobbyScene.IsLobbyServerConnected = false;
+        BootTests.Web.HotTimes.Clear();
         System.IO.File.Delete(GuestFile);
     }
 
@@ -242,6 +243,20 @@ public class MatchFlowTests : IDisposable
         Assert.False(Core.Process.Enable);
         GameUI.instance.ExitBtnClick();
         BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene && Core.Process.Enable);
+    }
+
+    [Fact]
+    public void AHotTimeRunningAtLobbyEntryIsThereAndRaisesTheMatchRewardByItsRates()
+    {
+        BootTests.Web.HotTimes.Add(new GameServer.Web.WebHotTime(0, 200, 200, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1)));
+        EnterPvpPage(jalvoLiaMode.Normal_Team_Demolition_Mode);
+        Assert.True(Registry.isHotTimeList[EHotTimeType.PVPMode]);
+        MultiPvP.instance.OnGameStart();
+        SFManager sf = Core.Presenter.Get<SFManager>();
+        BootTests.RunUntil(() => sf.InGameRewardData != null && sf.InGameRewardData.exp > 0, 60);
+        // A won demolition's 100 exp and its 50 aid points in gold, doubled.
+        Assert.Equal(200, sf.InGameRewardData.exp);
+        Assert.Equal(100, sf.InGameRewardData.gold);
     }
 
     [Fact]

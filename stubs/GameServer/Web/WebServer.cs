@@ -445,12 +445,14 @@ namespace GameServer.Web
             return _Error(ErrWebServer);
         }
 
-        // A match's reward: the gold the match added and its aid points, 100 exp for a win (1), 50 else.
+        // A match's reward: the gold the match added and its aid points, 100 exp for a win (1), 50 else; a hot time
+        // running for every mode (stage 0) raises them by the rates protocol 139 announces.
         object _GameResult(WebUser user, List<string> args)
         {
             int Arg(int i) => args.Count > i && int.TryParse(args[i], out int v) ? v : 0;
-            int gold = Arg(15) + Arg(16);
-            int exp = Arg(12) == 1 ? 100 : 50;
+            WebHotTime hot = HotTimes.FirstOrDefault(h => h.StageId == 0 && h.Start <= DateTime.Now && DateTime.Now < h.End);
+            int gold = (Arg(15) + Arg(16)) * (hot != null ? hot.UpGold : 100) / 100;
+            int exp = (Arg(12) == 1 ? 100 : 50) * (hot != null ? hot.UpExp : 100) / 100;
             user.Gold += gold;
             user.Exp += exp;
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "give_gold", gold }, { "give_exp", exp } });
