@@ -245,6 +245,46 @@ public class MatchFlowTests : IDisposable
         BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene && Core.Process.Enable);
     }
 
+    // The match's result saved and its reward in, the exit leads back to the lobby.
+    private static void BackToTheLobbyOnceSaved(GameServer.Web.WebUser account, int saved)
+    {
+        BootTests.RunUntil(() => account.SavedGames.Count == saved && Core.Presenter.Get<SFManager>().InGameRewardData.exp > 0, 60);
+        GameUI.instance.ExitBtnClick();
+        BootTests.RunUntil(() => Core.ScenePresenter is LobbyScene && LobbyUI.instance != null && LobbyUI.instance.isInitLobby && Core.Process.Enable, 40);
+    }
+
+    [Fact]
+    public void AWonAndALostMatchChangeOnlyTheirOwnModesPvpRecord()
+    {
+        // Alone in an online deathmatch nobody kills, which the clock's end saves as a loss.
+        BootTests.Lobby.GamePlayTime = 2;
+        try
+        {
+            StartServerMatch(jalvoLiaMode.Normal_Individual_DeathMatch_Mode);
+        }
+        finally
+        {
+            BootTests.Lobby.GamePlayTime = 300;
+        }
+        GameServer.Web.WebUser account = BootTests.Web.FindUser(Registry.User.USN);
+        BackToTheLobbyOnceSaved(account, 1);
+        // Alone in demolition, team A wins the rounds.
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Team_Demolition_Mode);
+        MultiPvP.instance.OnGameStart();
+        BackToTheLobbyOnceSaved(account, 2);
+
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Team_Demolition_Mode);
+        PvPInfomationTab record = MultiPvP.instance.PvpInfo;
+        BootTests.RunUntil(() => record.uiWin.text == "1");
+        Assert.Equal(new[] { "1020", "0", "1" }, new[] { record.uiEloPoint.text, record.uiLose.text, record.uiWinStill.text });
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Individual_DeathMatch_Mode);
+        BootTests.RunUntil(() => record.uiLose.text == "1");
+        Assert.Equal(new[] { "980", "0", "0" }, new[] { record.uiEloPoint.text, record.uiWin.text, record.uiWinStill.text });
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Team_DeathMatch_Mode);
+        BootTests.RunUntil(() => record.uiEloPoint.text == "1000");
+        Assert.Equal(new[] { "0", "0" }, new[] { record.uiWin.text, record.uiLose.text });
+    }
+
     [Fact]
     public void AHotTimeRunningAtLobbyEntryIsThereAndRaisesTheMatchRewardByItsRates()
     {

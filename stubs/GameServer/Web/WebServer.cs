@@ -320,12 +320,8 @@ namespace GameServer.Web
                     return _SetNick(user, args);
                 case 29: // PROTOCOL_STARCOUNTINFO
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "game_type", 1 }, { "clear_rate", user.StarCount } });
-                case 47: // PROTOCOL_GET_PVP_INFO
-                    return _Ok(new Dictionary<string, object>
-                    {
-                        { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", user.Elo }, { "star_point_pvp", 0 },
-                        { "win", 0 }, { "lose", 0 }, { "win_still", 0 }, { "up_pvp_level", 0 },
-                    });
+                case 47: // PROTOCOL_GET_PVP_INFO: usn, game type
+                    return _PvpInfo(user, args[2]);
                 case 49: // PROTOCOL_SAVE_TUTORIALINDEX: usn, index
                     user.TutorialIndex = int.Parse(args[2]);
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
@@ -456,6 +452,26 @@ namespace GameServer.Web
             user.Gold += gold;
             user.Exp += exp;
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "give_gold", gold }, { "give_exp", exp } });
+        }
+
+        // The player's record in one game type, from the matches saved for it (10: the game type and clear rate 13th
+        // and 14th after the usn), in their order. The client holds no rating rule, so a plain one: a win (1) adds 20
+        // ELO points and one to the streak, a loss (0) takes 20 (not below 0) and ends the streak, a draw (2) ends it.
+        object _PvpInfo(WebUser user, string gameType)
+        {
+            int elo = user.Elo, win = 0, lose = 0, streak = 0;
+            foreach (string clearRate in user.SavedGames.Where(g => g[12] == gameType).Select(g => g[13]))
+            {
+                win += clearRate == "1" ? 1 : 0;
+                lose += clearRate == "0" ? 1 : 0;
+                elo = Math.Max(0, elo + (clearRate == "1" ? 20 : clearRate == "0" ? -20 : 0));
+                streak = clearRate == "1" ? streak + 1 : 0;
+            }
+            return _Ok(new Dictionary<string, object>
+            {
+                { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", elo }, { "star_point_pvp", 0 },
+                { "win", win }, { "lose", lose }, { "win_still", streak }, { "up_pvp_level", 0 },
+            });
         }
 
         const int ErrDuplicateNickname = -61;
