@@ -320,12 +320,8 @@ namespace GameServer.Web
                     return _SetNick(user, args);
                 case 29: // PROTOCOL_STARCOUNTINFO
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "game_type", 1 }, { "clear_rate", user.StarCount } });
-                case 47: // PROTOCOL_GET_PVP_INFO
-                    return _Ok(new Dictionary<string, object>
-                    {
-                        { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", user.Elo }, { "star_point_pvp", 0 },
-                        { "win", 0 }, { "lose", 0 }, { "win_still", 0 }, { "up_pvp_level", 0 },
-                    });
+                case 47: // PROTOCOL_GET_PVP_INFO: usn, game type
+                    return _PvpInfo(user, args[2]);
                 case 49: // PROTOCOL_SAVE_TUTORIALINDEX: usn, index
                     user.TutorialIndex = int.Parse(args[2]);
                     return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "tutorial_idx", user.TutorialIndex } });
@@ -433,21 +429,49 @@ namespace GameServer.Web
                     return _EquipInfo(user);
                 case 18: // PROTOCOL_SAVE_EQUIP: usn, slot, ...
                     return _SaveEquip(user, args);
+                case 55: // PROTOCOL_SAVE_GCM_TOKEN: usn, "A", push token, phone number
+                    user.PushToken = args[3];
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
+                case 60: // PROTOCOL_SAVE_ADID: usn, advertising id, login type
+                    user.Adid = args[2];
+                    return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
             }
             // No case: the stand-in says so, and the client sees a server error.
             Console.WriteLine("web stand-in: no case for protocol " + protocol);
             return _Error(ErrWebServer);
         }
 
-        // A match's reward: the gold the match added and its aid points, 100 exp for a win (1), 50 else.
+        // A match's reward: the gold the match added and its aid points, 100 exp for a win (1), 50 else; a hot time
+        // running for every mode (stage 0) raises them by the rates protocol 139 announces.
         object _GameResult(WebUser user, List<string> args)
         {
             int Arg(int i) => args.Count > i && int.TryParse(args[i], out int v) ? v : 0;
-            int gold = Arg(15) + Arg(16);
-            int exp = Arg(12) == 1 ? 100 : 50;
+            WebHotTime hot = HotTimes.FirstOrDefault(h => h.StageId == 0 && h.Start <= DateTime.Now && DateTime.Now < h.End);
+            int gold = (Arg(15) + Arg(16)) * (hot != null ? hot.UpGold : 100) / 100;
+            int exp = (Arg(12) == 1 ? 100 : 50) * (hot != null ? hot.UpExp : 100) / 100;
             user.Gold += gold;
             user.Exp += exp;
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "give_gold", gold }, { "give_exp", exp } });
+        }
+
+        // The player's record in one game type, from the matches saved for it (10: the game type and clear rate 13th
+        // and 14th after the usn), in their order. The client holds no rating rule, so a plain one: a win (1) adds 20
+        // ELO points and one to the streak, a loss (0) takes 20 (not below 0) and ends the streak, a draw (2) ends it.
+        object _PvpInfo(WebUser user, string gameType)
+        {
+            int elo = user.Elo, win = 0, lose = 0, streak = 0;
+            foreach (string clearRate in user.SavedGames.Where(g => g[12] == gameType).Select(g => g[13]))
+            {
+                win += clearRate == "1" ? 1 : 0;
+                lose += clearRate == "0" ? 1 : 0;
+                elo = Math.Max(0, elo + (clearRate == "1" ? 20 : clearRate == "0" ? -20 : 0));
+                streak = clearRate == "1" ? streak + 1 : 0;
+            }
+            return _Ok(new Dictionary<string, object>
+            {
+                { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", elo }, { "star_point_pvp", 0 },
+                { "win", win }, { "lose", lose }, { "win_still", streak }, { "up_pvp_level", 0 },
+            });
         }
 
         const int ErrDuplicateNickname = -61;
