@@ -99,6 +99,8 @@ public static class Pages
         {
             GameObject tab = Child("Tab" + i, go.transform);
             page.uiMarketToggle[i] = tab.AddComponent<UIToggle>();
+            int index = i;
+            EventDelegate.Add(page.uiMarketToggle[i].onChange, () => UIToggle.current.GetComponentInParent<MainMarket>().TabBtnClick(UIToggle.current, index));
             tab.AddComponent<UIToggledObjects>();
             page.objMarketLock[i] = Child("Lock", tab.transform);
             page.objMarketTabNew[i] = Child("New", tab.transform);
@@ -110,6 +112,8 @@ public static class Pages
         for (int i = 0; i < page.uiWeaponToggle.Length; i++)
         {
             page.uiWeaponToggle[i] = Child("WeaponTab" + i, go.transform).AddComponent<UIToggle>();
+            int index = i;
+            EventDelegate.Add(page.uiWeaponToggle[i].onChange, () => UIToggle.current.GetComponentInParent<MainMarket>().ClickSubTab(UIToggle.current, index));
             page.uiWeaponToggle[i].gameObject.AddComponent<UIToggledObjects>();
         }
         page.objWeaponGrid = new[] { page.objMarketGrid[1] };
