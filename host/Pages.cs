@@ -99,6 +99,8 @@ public static class Pages
         {
             GameObject tab = Child("Tab" + i, go.transform);
             page.uiMarketToggle[i] = tab.AddComponent<UIToggle>();
+            // As the prefab's toggles, each calls the page with itself and its number; the page is found
+            // through the toggle, since the lobby prefab is copied.
             int index = i;
             EventDelegate.Add(page.uiMarketToggle[i].onChange, () => UIToggle.current.GetComponentInParent<MainMarket>().TabBtnClick(UIToggle.current, index));
             tab.AddComponent<UIToggledObjects>();

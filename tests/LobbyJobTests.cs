@@ -74,10 +74,10 @@ public class LobbyJobTests : IDisposable
     {
         WebUser server;
         User user = EnterLobby(out server);
-        ShopItem row = new GameObject("ShopItem").AddComponent<ShopItem>();
-        GlobalUI.AddBlankWidgets(row);
-        row.SetItem(FindShop("FP05501"));
-        row.ItemBtnClick();
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.Market, 2);
+        Frames(1);
+        // The tab's list draws its rows from the shop table; the first is the Gold Box.
+        MainMarket.instance.uiScrollView[2].GetItem<ShopItem>(0).ItemBtnClick();
         GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
         Assert.Equal(500, (int)user.GOLD);
