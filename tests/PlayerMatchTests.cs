@@ -216,7 +216,8 @@ public class PlayerMatchTests : IDisposable
         CharacterHuman bot = (CharacterHuman)bots[0].GameCharacter;
         me.RotateViewLookAt(bot.position, true, false);
 
-        // Pressed, the button starts the throw; the fire button lets the grenade go.
+        // Pressed, the button (the match's own HUD's, not its prefab's) starts the throw; the fire button lets the grenade go.
+        Assert.Same(GameUI.instance, GameUI.instance.uiSkillSlot[0].uiSkillBtn.GetComponentInParent<GameUI>());
         Press(GameUI.instance.uiSkillSlot[0].uiSkillBtn, true);
         BootTests.RunUntil(() => me.grenadeObj != null);
         Press(GameUI.instance.uiSkillSlot[0].uiSkillBtn, false);
