@@ -59,6 +59,20 @@ public class MatchFlowTests : IDisposable
     }
 
     // Starts a match of the mode through the game server, with the rival's client searching just after this one.
+    // An online deathmatch whose clock runs two seconds.
+    private static void StartShortDeathmatch()
+    {
+        BootTests.Lobby.GamePlayTime = 2;
+        try
+        {
+            StartServerMatch(jalvoLiaMode.Normal_Individual_DeathMatch_Mode);
+        }
+        finally
+        {
+            BootTests.Lobby.GamePlayTime = 300;
+        }
+    }
+
     private static void StartServerMatch(jalvoLiaMode mode, Rival rival = null)
     {
         EnterPvpPage(mode);
@@ -215,15 +229,7 @@ public class MatchFlowTests : IDisposable
     [Fact]
     public void FinishedServerMatchShowsTheRewardAndScoresInTheResultWindowThenTheLobbyRuns()
     {
-        BootTests.Lobby.GamePlayTime = 2;
-        try
-        {
-            StartServerMatch(jalvoLiaMode.Normal_Individual_DeathMatch_Mode);
-        }
-        finally
-        {
-            BootTests.Lobby.GamePlayTime = 300;
-        }
+        StartShortDeathmatch();
         CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
         UIWnd_HpBar hp = (UIWnd_HpBar)GameUI.instance.GetUIWnd(eUIWndType.HpBar);
         BootTests.RunUntil(() => hp.uiHpText.text == ((int)me.fHealth_s).ToString());
@@ -257,15 +263,7 @@ public class MatchFlowTests : IDisposable
     public void AWonAndALostMatchChangeOnlyTheirOwnModesPvpRecord()
     {
         // Alone in an online deathmatch nobody kills, which the clock's end saves as a loss.
-        BootTests.Lobby.GamePlayTime = 2;
-        try
-        {
-            StartServerMatch(jalvoLiaMode.Normal_Individual_DeathMatch_Mode);
-        }
-        finally
-        {
-            BootTests.Lobby.GamePlayTime = 300;
-        }
+        StartShortDeathmatch();
         GameServer.Web.WebUser account = BootTests.Web.FindUser(Registry.User.USN);
         BackToTheLobbyOnceSaved(account, 1);
         // Alone in demolition, team A wins the rounds.
