@@ -1,9 +1,9 @@
 public enum EWeaponType
 {
+	None = -1,
 	Assault,
+	Machinegun,
 	Sniper,
 	Rocket,
-	Shotgun,
-	Machinegun,
-	None
+	Shotgun
 }

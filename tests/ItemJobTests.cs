@@ -59,6 +59,21 @@ public class ItemJobTests : IDisposable
     }
 
     [Fact]
+    public void TheWarehouseTypeFilterListsTheWeaponsOfThatType()
+    {
+        LobbyJobTests.EnterLobby(out _);
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.Warehouse, 0);
+        MainWarehouse.instance.uiWeaponToggle[0].value = true;
+        foreach ((int text, string name) in new[] { (286, null), (287, "Marksman Rifle") })
+        {
+            MainWarehouse.instance.uiWeaponTypePopup.value = Assets.Scripts.Utility.Util.GetStringLanguageTable(text);
+            MainWarehouse.instance.ToggleWeaponTab();
+            WH_WeaponItem row = Array.Find(MainWarehouse.instance.weaponGrid.GetComponentsInChildren<WH_WeaponItem>(), r => !string.IsNullOrEmpty(r.uiWeaponName.text));
+            Assert.Equal(name, row?.uiWeaponName.text);
+        }
+    }
+
+    [Fact]
     public void AWeaponGoesIntoSlotAButNotBesideOneOfItsType()
     {
         WebUser server;
