@@ -29,6 +29,7 @@ public static class Popups
         BuildPackageItemBuy(globalUI);
         BuildMoney(globalUI);
         BuildWeaponDetail(globalUI);
+        BuildCharacterDetail(globalUI);
         BuildTicketWeaponSelect(globalUI);
     }
 
@@ -43,18 +44,48 @@ public static class Popups
         {
             PopWeaponChange.WeaponSlotData slot = detail.WeaponSlot[i] = Panel<PopWeaponChange.WeaponSlotData>("Slot" + i, detail.transform);
             slot.objGrade = new GameObject[0];
-            slot.uiOption = new UILabel[8];
-            slot.objArrow = new GameObject[8];
-            for (int j = 0; j < 8; j++)
-            {
-                slot.uiOption[j] = Child("Option" + j, slot.uiName.transform.parent).AddComponent<UILabel>();
-                slot.objArrow[j] = Child("Arrow" + j, slot.uiOption[j].transform);
-            }
+            StatLines(slot.uiOption = new UILabel[8], slot.objArrow = new GameObject[8], slot.uiName.transform.parent);
         }
         GlobalUI.AddBlankWidgets(detail);
         PopWeaponDirectChange direct = Popup<PopWeaponDirectChange>(EPopUpMenu.POP_WeaponDirectChange, globalUI);
         direct.EquipWeaponSlot = new[] { Panel<PopWeaponDirectChange.WeaponSlotData>("SlotA", direct.transform), Panel<PopWeaponDirectChange.WeaponSlotData>("SlotB", direct.transform) };
         GlobalUI.AddBlankWidgets(direct);
+    }
+
+    // A panel's stat lines, each with its arrow.
+    private static void StatLines(UILabel[] options, GameObject[] arrows, Transform parent)
+    {
+        for (int j = 0; j < options.Length; j++)
+        {
+            options[j] = Child("Option" + j, parent).AddComponent<UILabel>();
+            arrows[j] = Child("Arrow" + j, options[j].transform);
+        }
+    }
+
+    // The character detail: its two stat lines, the remaining time in its own group, the shop
+    // layout's money icons (gold, jewel, cash, points) and level toggles (1, max); the compare:
+    // two character panels with their eight stat lines and arrows, and each side's current and
+    // max toggles.
+    private static void BuildCharacterDetail(Transform globalUI)
+    {
+        PopCharacterDetailView detail = Popup<PopCharacterDetailView>(EPopUpMenu.POP_CharacterDetailView, globalUI);
+        detail.uiOptionValue = new[] { Child("Option0", detail.transform).AddComponent<UILabel>(), Child("Option1", detail.transform).AddComponent<UILabel>() };
+        detail.uiRemainTime = Child("RemainTime", Child("Remain", detail.transform).transform).AddComponent<UILabel>();
+        detail.objMoneyIcon = new GameObject[4];
+        for (int i = 0; i < detail.objMoneyIcon.Length; i++)
+            detail.objMoneyIcon[i] = Child("Money" + i, detail.transform);
+        detail.uiLevelToggle = Tabs(2, detail.transform);
+        GlobalUI.AddBlankWidgets(detail);
+        PopCharacterChange change = Popup<PopCharacterChange>(EPopUpMenu.POP_CharacterChange, globalUI);
+        change.CharacterSlot = new PopCharacterChange.CharacterSlotData[2];
+        for (int i = 0; i < change.CharacterSlot.Length; i++)
+        {
+            PopCharacterChange.CharacterSlotData slot = change.CharacterSlot[i] = Panel<PopCharacterChange.CharacterSlotData>("Slot" + i, change.transform);
+            StatLines(slot.uiOption = new UILabel[8], slot.objArrow = new GameObject[8], slot.uiName.transform.parent);
+        }
+        change.uiLeftToggle = Tabs(2, Child("Left", change.transform).transform);
+        change.uiRightToggle = Tabs(2, Child("Right", change.transform).transform);
+        GlobalUI.AddBlankWidgets(change);
     }
 
     // The selection ticket's weapon choice: the grid of weapon rows in its scroll view.

@@ -74,6 +74,25 @@ public class ItemJobTests : IDisposable
     }
 
     [Fact]
+    public void TheCharacterDetailAndTheCompareShowTheMainCharacterAndTheMercenary()
+    {
+        LobbyJobTests.EnterLobby(out WebUser server);
+        long isn = server.Grant("CY00003", 1).Isn;
+        Assert.True(LobbyJobTests.Await(done => Sf.GetCharacterInfo(b => done(b))));
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainCharacterInven, 2);
+        MainCharacterInven.instance.DetailViewBtnClick();
+        Assert.Equal("Rookie", ((PopCharacterDetailView)GlobalUI.instance.FindPopup(EPopUpMenu.POP_CharacterDetailView)).uiName.text);
+        MercenaryItem row = new GameObject("MercenaryItem").AddComponent<MercenaryItem>();
+        GlobalUI.AddBlankWidgets(row);
+        row.SetItem(isn);
+        row.SelectMercenaryBtnClick();
+        PopCharacterChange change = (PopCharacterChange)GlobalUI.instance.FindPopup(EPopUpMenu.POP_CharacterChange);
+        Assert.Equal(("Rookie", "Hired Gun"), (change.CharacterSlot[0].uiName.text, change.CharacterSlot[1].uiName.text));
+        // The arrow marks the side with more health.
+        Assert.True(change.CharacterSlot[0].objArrow[1].activeSelf);
+    }
+
+    [Fact]
     public void AWeaponGoesIntoSlotAButNotBesideOneOfItsType()
     {
         WebUser server;
