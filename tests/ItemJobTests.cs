@@ -218,4 +218,21 @@ public class ItemJobTests : IDisposable
         Assert.Equal(500, server.Characters[0].Exp);
         Assert.Equal(800, (int)user.GOLD);
     }
+
+    [Fact]
+    public void KitsStopAtTheWeaponLevelCap()
+    {
+        User user = LobbyJobTests.EnterLobby(out WebUser server);
+        server.Grant("TK00031", 3);
+        Assert.True(LobbyJobTests.Await(done => Sf.GetInvenInfo(b => done(b))));
+        GlobalUI.instance.AllClosePopup();
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainWeaponInven, 1);
+        WeaponLevelUpTab tab = MainWeaponInven.instance.WeaponLevelUp;
+        tab.AutoLevelUpBtn();
+        tab.RegistLevelUpItem(0);
+        tab.UpgradeWeaponBtnClick();
+        BootTests.RunUntil(() => !GlobalUI.instance.IsShow(EPopUpMenu.POP_AlphaStop));
+        Assert.Equal((1000, 800L), (server.Weapons[0].Exp, (long)user.GOLD));
+        Assert.True(Sf.GetWeaponSpec(server.Weapons[0].Isn).maxLevel);
+    }
 }
