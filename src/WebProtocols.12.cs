@@ -290,7 +290,16 @@ public partial class WebProtocols : Presenter, IInitializer
                 isSuccess = bSuccess;
                 if (isSuccess)
                 {
+                    ClanUtil.myClan.week_AidPoint = _processor.RecvInfo.result.GetValue<uint>("clan_aid_point_weekly", 0);
+                    ClanUtil.myClan.season_AidPoint = _processor.RecvInfo.result.GetValue<uint>("clan_aid_point_season", 0);
 
+                    ClanUtil.myClanSubInfo.daily_AidPoint = _processor.RecvInfo.result.GetValue<uint>("aid_point_daily", 0);
+                    ClanUtil.myClanSubInfo.week_AidPoint = _processor.RecvInfo.result.GetValue<uint>("aid_point_weekly", 0);
+                    ClanUtil.myClanSubInfo.season_AidPoint = _processor.RecvInfo.result.GetValue<uint>("aid_point_season", 0);
+                    ClanUtil.myClanSubInfo.clanCoin = _processor.RecvInfo.result.GetValue<long>("clan_coin", 0);
+
+                    if (MainClan.instance != null)
+                        MainClan.instance.RefreshUI_Simple();
                 }
             }));
         onComplete(isSuccess);

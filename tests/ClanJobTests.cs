@@ -229,7 +229,7 @@ public class ClanJobTests : IDisposable
         MainClan.instance.clanPage.OnClick_Donation();
         PopClan_Donation.instance.OnClick_Donation(0);
         Core.Presenter.Get<UI_BeforeLoadBundle>().ClickButton(0);
-        BootTests.RunUntil(() => server.AidDaily == 110 && server.Gold == 900);
+        BootTests.RunUntil(() => ClanUtil.myClanSubInfo.daily_AidPoint == 110 && server.Gold == 900);
 
         GlobalUI.instance.PopUpClick(EPopUpMenu.PopClan_PopupReward);
         GlobalUI.instance.FindPopup(EPopUpMenu.PopClan_PopupReward).GetComponent<PopClan_PopupReward>().OnClick_Reward(0);
