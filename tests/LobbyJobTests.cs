@@ -135,6 +135,8 @@ public class LobbyJobTests : IDisposable
         Assert.True(Await(done => events.Refresh(false, done)));
         MissionCore.instance.UpdateQuestInfo(new Quest_CountData(ENewCondition.IngamePlay, 5, eMissionLayer.ALL));
         BootTests.RunUntil(() => server.EventMissions.ContainsKey(101) && server.EventMissions[101] == 5);
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_EventMission);
+        Assert.Equal("Event: play 5 matches 5/5", GlobalUI.instance.FindPopup(EPopUpMenu.POP_EventMission).GetComponentInChildren<UILabel>().text);
         Assert.True(Await(done => events.Reward(101, done)));
         Assert.False(Await(done => events.Reward(101, done)));
         Assert.Single(server.Mails, m => m.ItemCode == "FP05501" && m.Count == 1);
