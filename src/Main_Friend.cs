@@ -174,7 +174,7 @@ public class Main_Friend : LobbyPage
 	public override void UpdatePage()
 	{
 		List<stFriendInfo> list;
-		if (nowTab == FriendTab.None || !Core.Singleton.Get<GameRegistry>().User.friendData.TryGetValue(nowTab, out list))
+		if (nowTab == FriendTab.None || !Core.Singleton.Get<GameRegistry>().User.friendData.TryGetValue(nowTab == FriendTab.Normal ? FriendTab.AllFriendList : nowTab, out list))
 		{
 			list = new List<stFriendInfo>();
 		}

@@ -107,6 +107,7 @@ public class LobbyNetTests : IDisposable
         BootTests.RunUntil(() => chat.objGrid[(int)EChatType.All].GetComponentInChildren<ChatItem>() != null);
         Assert.Equal("hello all", chat.objGrid[(int)EChatType.All].GetComponentInChildren<ChatItem>().uiText.text);
         Assert.Equal(string.Empty, chat.uiInput.value);
+        Assert.Equal("hello all", UnityEngine.Object.FindObjectOfType<MiniChatting>().uiChat[0].uiText.text);
     }
 
     [Fact]
@@ -356,6 +357,21 @@ public class LobbyNetTests : IDisposable
     }
 
     [Fact]
+    public void AnOnlinePlayersRequestAcceptedStaysOnTheFriendsTab()
+    {
+        User user = EnterLobby();
+        using Peer friend = new Peer();
+        Assert.Equal(1, ClanJobTests.Send(76, friend.Usn, user.USN, "N"));
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainFriend, 0);
+        Main_Friend.Instance.OnClick_AcceptList();
+        BootTests.RunUntil(() => Main_Friend.Instance.nowTab == FriendTab.AnswerList && Main_Friend.Instance.uiFriendCount.text == "1");
+        Main_Friend.Instance.AddFriend(friend.Usn, friend.Nickname);
+        BootTests.RunUntil(() => Core.Presenter.Get<SFManager>().isOnlineFriend(friend.Usn));
+        Frames(30);
+        Assert.Equal("1", Main_Friend.Instance.uiFriendCount.text);
+    }
+
+    [Fact]
     public void RemovingAFriendTakesThemOffTheFriendPage()
     {
         EnterLobby();
@@ -365,6 +381,15 @@ public class LobbyNetTests : IDisposable
         BootTests.RunUntil(() => Main_Friend.Instance.uiFriendCount.text == "0");
         Assert.Empty(Core.Singleton.Get<GameRegistry>().User.friendData[FriendTab.AllFriendList]);
         Assert.False(Core.Presenter.Get<SFManager>().isOnlineFriend(friend.Usn));
+    }
+
+    [Fact]
+    public void ARestartClosesThePlayersLobbyConnection()
+    {
+        EnterLobby();
+        TCP session = Net().TCP;
+        Core.Presenter.Get<PluginManager>().RestartGame();
+        Assert.False(session.IsConnected());
     }
 
     private static Assets.Scripts.GameNetwork.GameNet Net()

@@ -29,11 +29,12 @@ namespace Assets.Scripts.Cores
         }
 
         /// <summary>
-        /// Forgets every presenter, singleton and pending command and removes the processor, so
-        /// that a reloaded Begin scene starts from nothing.
+        /// Closes the server session, as quitting the app would, and forgets every presenter, singleton
+        /// and pending command and removes the processor, so that a reloaded Begin scene starts from nothing.
         /// </summary>
         public static void Destroy()
         {
+            Singleton.Get<GameNetwork.GameNet>().TCP.Destroy();
             _commands.Clear();
             Presenter.Clear();
             Singleton.Clear();

@@ -275,8 +275,8 @@ using Apps = Assets.Scripts.Cores.Apps;
 
         #region 채팅 메시지
         /// <summary>
-        /// Chat of type 0 is dropped when the chatting option is off. Type 1 is also passed to the
-        /// clan window while it exists.
+        /// Chat of type 0 is dropped when the chatting option is off. Each line also goes to the lobby's
+        /// mini chat, and type 1 to the clan window while it exists.
         /// </summary>
         public void SetChattingMsg(int type, string id, string text, int level, long profileid)
         {
@@ -296,6 +296,7 @@ using Apps = Assets.Scripts.Cores.Apps;
                 PopChat.instance.ClosePopUp();
             }
             PopChat.instance.SetChattingMsg(type, id, text, level, profileid);
+            FindObjectOfType<MiniChatting>().AddSimpleChatData((EChatType)type, id, text);
             if (MainClan.instance != null && type == 1)
             {
                 MainClan.instance.OnRecv_Chat(id, text);
