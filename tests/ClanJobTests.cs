@@ -250,6 +250,7 @@ public class ClanJobTests : IDisposable
     {
         User user = LobbyJobTests.EnterLobby(out WebUser server);
         WebUser other = SecondPlayer("Rook");
+        other.Exp = 100;
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.MainFriend, 0);
         BootTests.RunUntil(() => Main_Friend.Instance != null && Main_Friend.Instance.nowTab == FriendTab.Normal);
         Main_Friend page = Main_Friend.Instance;
@@ -263,6 +264,9 @@ public class ClanJobTests : IDisposable
         Assert.Equal(1, Send(76, other.Usn, user.USN, "N"));
         page.SelectTab(FriendTab.Normal);
         BootTests.RunUntil(() => page.uiFriendCount.text == "1");
+        Assert.Contains(other.Nick + " Lv.2", Rows(page.friendGrid));
+        page.AddFriend(424242, "Nobody");
+        Assert.Equal(Util.GetStringLanguageTable(79), Message());
 
         page.SendMedal(other.Usn, other.Nick);
         BootTests.RunUntil(() => BootTests.Web.Medals.ContainsKey(other.Usn));

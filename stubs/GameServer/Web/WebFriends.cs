@@ -8,7 +8,9 @@
 // An empty answer is ERR_NO_DATA, as the clans' are; refusals answer the friend errors UIUtil.CheckFriendErrorCode knows.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace GameServer.Web
 {
@@ -36,11 +38,16 @@ namespace GameServer.Web
         readonly Dictionary<(long, long), DateTime> _medalSent = new Dictionary<(long, long), DateTime>();
         readonly Dictionary<(long, long), DateTime> _hired = new Dictionary<(long, long), DateTime>();
 
+        // The total exp of each user level, from the game's exp table (Resources/Factory beside the program, row 1).
+        static readonly int[] UserLevelExp = JArray.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Factory", "dfExpTableInfo.json")))
+            .First(r => (int)r["iFactoryIndex"] == 1)["Table"].Select(t => (int)t["exp"]).ToArray();
+
         Dictionary<string, object> _FriendRow(long owner, long usn)
         {
+            int exp = _users.TryGetValue(usn, out WebUser u) ? u.Exp : 0;
             return new Dictionary<string, object>
             {
-                { "usn", usn }, { "nick", _Nick(usn) }, { "level", 1 }, { "exp", _users.TryGetValue(usn, out WebUser u) ? u.Exp : 0 },
+                { "usn", usn }, { "nick", _Nick(usn) }, { "level", UserLevelExp.Count(e => exp >= e) }, { "exp", exp },
                 { "vip_level", 0 }, { "fire_point", 0 }, { "defence_point", 0 }, { "kakao_f", "N" },
                 { "last_login_date", DateTime.Now.ToString("yyyyMMddHHmmss") },
                 { "hire_datetime", _hired.TryGetValue((owner, usn), out DateTime hired) ? hired.AddHours(8).ToString("yyyyMMddHHmmss") : string.Empty },

@@ -706,8 +706,7 @@ namespace Assets.Scripts.Utility
             }
 
             string colornick = UIUtil.BBColor(nickname, "e3a51a");
-            // This literal is shown as-is for any error that is not listed below.
-            string message = "79";
+            string message = Util.GetStringLanguageTable(79);
             switch (err)
             {
                 case eErrorCode.ERR_NOT_SEND_MEDAL: message = Util.GetStringLanguageTable(68); break;
