@@ -713,6 +713,7 @@ public class LobbyScene : BaseScene {
         packet.Read(ref nLevel);
 
         player.CharInven = new CharacterInven();
+        player.CharInven.isn = nISN;
         player.CharInven.itemcode = strCode;
         player.CharInven.exp = (int)nExp;
         player.CharInven.hp = nHP;

@@ -266,10 +266,14 @@ public class MatchFlowTests : IDisposable
         StartShortDeathmatch();
         GameServer.Web.WebUser account = BootTests.Web.FindUser(Registry.User.USN);
         BackToTheLobbyOnceSaved(account, 1);
-        // Alone in demolition, team A wins the rounds.
+        // Alone in demolition, team A wins the rounds, on a team map; the result names the lobby character and weapon.
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Team_Demolition_Mode);
         MultiPvP.instance.OnGameStart();
+        BootTests.RunUntil(() => Scene != null, 40);
+        Assert.InRange(Registry.BattleRoom.DFBattleInfo.iFactoryIndex, 3011, 3013);
         BackToTheLobbyOnceSaved(account, 2);
+        LobbyPlayer lobby = Registry.GetLobbyPlayer(UserSlotType.Master);
+        Assert.Equal(new[] { lobby.CharacterInvenData.isn.ToString(), lobby.EquipData.a_itemcode, ((long)lobby.EquipData.a_isn).ToString() }, account.SavedGames[1].Skip(1).Take(3));
 
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Team_Demolition_Mode);
         PvPInfomationTab record = MultiPvP.instance.PvpInfo;
@@ -281,6 +285,17 @@ public class MatchFlowTests : IDisposable
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.MultiPVP, (int)jalvoLiaMode.Normal_Team_DeathMatch_Mode);
         BootTests.RunUntil(() => record.uiEloPoint.text == "1000");
         Assert.Equal(new[] { "0", "0" }, new[] { record.uiWin.text, record.uiLose.text });
+    }
+
+    [Fact]
+    public void AnotherPlayersWonMatchRanksThemAboveANewPlayer()
+    {
+        GameServer.Web.WebUser rival = ClanJobTests.Account();
+        ClanJobTests.Send(10, rival.Usn, "CZ00001", 1, "AR00501", 2, 24, 0, 0, 0, 0, 0, 0, 0, 6005, 1);
+        PopPvPUserInfo.PvP_MyInfo.EloRankingPVP = 0;
+        EnterPvpPage(jalvoLiaMode.Normal_Team_Demolition_Mode);
+        BootTests.RunUntil(() => PopPvPUserInfo.PvP_MyInfo.EloRankingPVP > 0);
+        Assert.True(PopPvPUserInfo.PvP_MyInfo.EloRankingPVP > 1);
     }
 
     [Fact]

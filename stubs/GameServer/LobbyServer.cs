@@ -55,9 +55,10 @@ namespace GameServer
         public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
 
         /// <summary>
-        /// The dfBattleInfo row a matched game is played on.
+        /// The dfBattleInfo row a matched game is played on; when not set, one of the mode's group as the
+        /// client's map list groups them (individual 3002-3005, team 3011-3013), by the play type the search sends.
         /// </summary>
-        public ushort BattleInfoIndex { get; set; } = 3002;
+        public ushort? BattleInfoIndex { get; set; }
 
         public ushort GamePlayTime { get; set; } = 300;
 
@@ -543,21 +544,22 @@ namespace GameServer
                         continue;
                     }
                     taken.ForEach(t => _tickets.Remove(t));
-                    _StartRoom(taken.SelectMany(t => t.Members).ToList());
+                    _StartRoom(taken.SelectMany(t => t.Members).ToList(), group.Key);
                 }
             }
         }
 
-        void _StartRoom(List<Client> players)
+        void _StartRoom(List<Client> players, string key)
         {
             var room = new Room { Id = _nextRoomId++, Password = (uint)Environment.TickCount };
+            ushort map = BattleInfoIndex ?? (ushort)(key.Split('/')[1] == "2" ? Random.Shared.Next(3011, 3014) : Random.Shared.Next(3002, 3006));
             uint ip = BitConverter.ToUInt32(IPAddress.Loopback.GetAddressBytes(), 0);
             for (int i = 0; i < players.Count; i++)
             {
                 var p = players[i];
                 var seat = new Seat { Usn = p.Usn, NetId = p.NetId, Nickname = p.Nickname, Team = (byte)(i % 2), Index = (byte)i };
                 room.Seats.Add(seat);
-                _Send(p, new Message(SearchGameAck).Byte(0).UShort(BattleInfoIndex).UInt(room.Id).UInt(room.Password)
+                _Send(p, new Message(SearchGameAck).Byte(0).UShort(map).UInt(room.Id).UInt(room.Password)
                     .UInt(ip).UShort((ushort)Port).UShort(GamePlayTime).UInt(p.NetId));
             }
             room.HostId = room.Seats[0].NetId;

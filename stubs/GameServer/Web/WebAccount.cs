@@ -29,10 +29,10 @@ namespace GameServer.Web
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "vresult", 1 } });
         }
 
-        // The player's place among every account by ELO point, 1 for the best.
+        // The player's place among every account by the ELO points all its saved matches move, 1 for the best.
         object _EloRanking(WebUser user)
         {
-            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "elo_ranking", 1 + _users.Values.Count(u => u.Elo > user.Elo) } });
+            return _Ok(new Dictionary<string, object> { { "usn", user.Usn }, { "elo_ranking", 1 + _users.Values.Count(u => _Elo(u, null) > _Elo(user, null)) } });
         }
     
         // args: usn, night (SMS) alarm, push alarm (1 on, 0 off), Kakao flags. Kept as the login's

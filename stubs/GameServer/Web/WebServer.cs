@@ -459,19 +459,29 @@ namespace GameServer.Web
         // ELO points and one to the streak, a loss (0) takes 20 (not below 0) and ends the streak, a draw (2) ends it.
         object _PvpInfo(WebUser user, string gameType)
         {
-            int elo = user.Elo, win = 0, lose = 0, streak = 0;
+            int win = 0, lose = 0, streak = 0;
             foreach (string clearRate in user.SavedGames.Where(g => g[12] == gameType).Select(g => g[13]))
             {
                 win += clearRate == "1" ? 1 : 0;
                 lose += clearRate == "0" ? 1 : 0;
-                elo = Math.Max(0, elo + (clearRate == "1" ? 20 : clearRate == "0" ? -20 : 0));
                 streak = clearRate == "1" ? streak + 1 : 0;
             }
             return _Ok(new Dictionary<string, object>
             {
-                { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", elo }, { "star_point_pvp", 0 },
+                { "usn", user.Usn }, { "season_no", SeasonNo }, { "elo_point", _Elo(user, gameType) }, { "star_point_pvp", 0 },
                 { "win", win }, { "lose", lose }, { "win_still", streak }, { "up_pvp_level", 0 },
             });
+        }
+
+        // The ELO points the saved matches of a game type (null: of every type) move from the account's start.
+        static int _Elo(WebUser user, string gameType)
+        {
+            int elo = user.Elo;
+            foreach (string clearRate in user.SavedGames.Where(g => gameType == null || g[12] == gameType).Select(g => g[13]))
+            {
+                elo = Math.Max(0, elo + (clearRate == "1" ? 20 : clearRate == "0" ? -20 : 0));
+            }
+            return elo;
         }
 
         const int ErrDuplicateNickname = -61;

@@ -34,9 +34,11 @@ namespace Assets.Scripts.Cores
 
 		public Player CreatePlayerMulti(uint netID, string nickName, bool bHost, byte teamID, byte seatIndex, byte level, int averageRank, int averageLevel, string guildName, string guildMark, int totalRank)
 		{
-			Player player = _CreatePlayer(new EquipData(), netID, nickName, teamID, seatIndex, level, guildName, guildMark);
+			// The local player plays with the lobby character's equipment, which its saved result names.
+			bool local = Core.Singleton.Get<GameRegistry>().IsLocal(netID);
+			Player player = _CreatePlayer(local ? _LobbyPlayer().EquipData : new EquipData(), netID, nickName, teamID, seatIndex, level, guildName, guildMark);
 			player.IsAI = false;
-			player.SlotType = Core.Singleton.Get<GameRegistry>().IsLocal(netID) ? UserSlotType.Master : UserSlotType.AI_Player;
+			player.SlotType = local ? UserSlotType.Master : UserSlotType.AI_Player;
 			player.EloRanking = totalRank;
 			if (bHost)
 				SetHost(netID);
@@ -45,9 +47,8 @@ namespace Assets.Scripts.Cores
 
 		public Player CreateDummyPlayerSingle(uint netID, string nickName, bool bAI, byte teamID, byte seatIndex, byte level, int averageRank, int averageLevel, string guildName, string guildMark)
 		{
-			GameRegistry registry = Core.Singleton.Get<GameRegistry>();
-			User user = registry.User;
-			LobbyPlayer lobbyPlayer = registry.GetLobbyPlayer(user.lSelectedCharacterISN) ?? registry.GetLobbyPlayer(UserSlotType.Master);
+			User user = Core.Singleton.Get<GameRegistry>().User;
+			LobbyPlayer lobbyPlayer = _LobbyPlayer();
 			// The lobby character's equipment itself: a skill equipped after the room was made (the
 			// tutorial's) goes into the match.
 			Player player = _CreatePlayer(lobbyPlayer.EquipData, netID, nickName, teamID, seatIndex, level, guildName, guildMark);
@@ -63,6 +64,12 @@ namespace Assets.Scripts.Cores
 			if (!bAI)
 				SetHost(netID);
 			return player;
+		}
+
+		private static LobbyPlayer _LobbyPlayer()
+		{
+			GameRegistry registry = Core.Singleton.Get<GameRegistry>();
+			return registry.GetLobbyPlayer(registry.User.lSelectedCharacterISN) ?? registry.GetLobbyPlayer(UserSlotType.Master);
 		}
 
 		private Player _CreatePlayer(EquipData equipData, uint netID, string nickName, byte teamID, byte seatIndex, byte level, string guildName, string guildMark)
