@@ -334,7 +334,7 @@ public class PluginManager : Presenter, Assets.Scripts.Cores.Interfaces.IInitial
 		{
 			timeZoneOffset = "+";
 		}
-		timeZoneOffset += string.Format("{0:D2}:{1:D2}", timeZoneOffsetTimeSpan.Hours, timeZoneOffsetTimeSpan.Minutes);
+		timeZoneOffset += string.Format("{0:D2}:{1:D2}", Math.Abs(timeZoneOffsetTimeSpan.Hours), Math.Abs(timeZoneOffsetTimeSpan.Minutes));
 	}
 
 	/// <summary>
