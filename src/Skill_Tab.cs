@@ -128,12 +128,12 @@ public class Skill_Tab : ControlHelper
 		return master != null ? master.EquipData.GetItemSkillData(0) : null;
 	}
 
-	// Skill items are the F/Z items and the thrown K/Z ones (the grenades the tutorial equips); 6201 of
-	// the F/Z group is weapon fragments, not a skill.
+	// Skill items are the two grenades and the buff items (F/Z above 20000); the other F/Z items are
+	// no skills (the dispatch slot, weapon fragments).
 	private static List<dfItemInfo> GetSkillItems()
 	{
 		List<dfItemInfo> items = new List<dfItemInfo>();
 		Core.Presenter.Get<GameFactory>().GetFactoryItems(ref items);
-		return items.FindAll(item => (item.itemtype == "F" || item.itemtype == "K") && item.part_type == "Z" && item.iFactoryIndex != 6201);
+		return items.FindAll(item => item.itemcode == GLOBAL.ITEMCODE_GRENADE || item.itemcode == GLOBAL.ITEMCODE_GRENADE_S || Util.IsBuffItem(item.itemcode));
 	}
 }

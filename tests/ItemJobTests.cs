@@ -148,19 +148,20 @@ public class ItemJobTests : IDisposable
         LobbyJobTests.EnterLobby(out server);
         GlobalUI.instance.AllClosePopup();
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_SkillSetting);
-        // The rows in the order of the item table: the medkit, the reload buff, then the grenades.
-        SkillItem grenade = GlobalUI.instance.FindPopup(EPopUpMenu.POP_SkillSetting).GetComponentsInChildren<SkillItem>()[2];
-        grenade.SkillItemBtnClik();
-        BootTests.RunUntil(() => server.SkillEquips.ContainsKey(0) && (string)server.SkillEquips[0]["skill_01"] == GLOBAL.ITEMCODE_GRENADE);
+        // The rows in the order of the item table: the reload buff, then the grenades; the dispatch slot is no skill.
+        SkillItem[] rows = GlobalUI.instance.FindPopup(EPopUpMenu.POP_SkillSetting).GetComponentsInChildren<SkillItem>();
+        Assert.Equal(3, rows.Length);
+        rows[2].SkillItemBtnClik();
+        BootTests.RunUntil(() => server.SkillEquips.ContainsKey(0) && (string)server.SkillEquips[0]["skill_01"] == GLOBAL.ITEMCODE_GRENADE_S);
         PlayerLoop.Reset();
         Core.Destroy();
         BootTests.StartGame();
         BootTests.RunUntil(() => LobbyUI.instance != null && LobbyUI.instance.isInitLobby);
         EquipItemSkill skills = Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(UserSlotType.Master).EquipData.GetItemSkillData(0);
-        Assert.Equal(GLOBAL.ITEMCODE_GRENADE, skills.skill_01);
+        Assert.Equal(GLOBAL.ITEMCODE_GRENADE_S, skills.skill_01);
         Assert.Equal(string.Empty, skills.skill_02);
-        // Counted from the items held (a new player holds five), so the match takes them.
-        Assert.Equal(5, skills.GetSkillCount(0));
+        // The practice grenade is the client's own entry, which never runs out.
+        Assert.Equal(1000000, skills.GetSkillCount(0));
     }
 
     [Fact]

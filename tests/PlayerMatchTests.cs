@@ -231,6 +231,34 @@ public class PlayerMatchTests : IDisposable
     }
 
     [Fact]
+    public void ABoughtReloadBuffFromItsSkillButtonHalvesTheReload()
+    {
+        // Bought and put into the first slot in the skill popup, whose first row is the buff.
+        ToLobby();
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_SkillSetting);
+        GlobalUI.instance.FindPopup(EPopUpMenu.POP_SkillSetting).GetComponentInChildren<SkillItem>().SkillBuyItemBtnClik();
+        GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy_Count).GetComponent<PopBuyCount>().OnClick_BuyItem();
+        BootTests.RunUntil(() => Registry.User.GetItemFromItemcode("FZ020001") != null);
+        GlobalUI.instance.FindPopup(EPopUpMenu.POP_SkillSetting).GetComponentInChildren<SkillItem>().SkillItemBtnClik();
+        BootTests.RunUntil(() => BootTests.Web.FindUser(Registry.User.USN).SkillEquips.ContainsKey(0));
+        GlobalUI.instance.AllClosePopup();
+        StartBotMatchFromLobby();
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        float reload = me.currentWeapon.reloadSpeed;
+
+        Press(GameUI.instance.uiSkillSlot[0].uiSkillBtn, true);
+        PlayerLoop.RunFrame(Frame);
+        Press(GameUI.instance.uiSkillSlot[0].uiSkillBtn, false);
+        Assert.Equal(reload / 2f, me.currentWeapon.reloadSpeed);
+        me.currentWeapon.iRemainAmmun = 3;
+        Press(GameUI.instance.controller.objReload.transform, true);
+        BootTests.RunUntil(() => me.eActionState == EActionState.Reload);
+        Press(GameUI.instance.controller.objReload.transform, false);
+        BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
+        Assert.Equal(me.currentWeapon.iAmmunRound, me.currentWeapon.iRemainAmmun);
+    }
+
+    [Fact]
     public void WeaponWhoseRowNamesAProjectileFiresRoundsThatFlyToTheBot()
     {
         CharacterHuman bot = StartBotMatch();

@@ -28,7 +28,8 @@ namespace GameServer.Web
             return _Ok(user.SkillEquips.OrderBy(e => e.Key).Select(e => e.Value).ToArray());
         }
 
-        // args: usn, play type, then three skill codes each with its isn (0 for a skill not owned).
+        // args: usn, play type, then three skill codes each with its isn (0 for a skill not owned; the
+        // practice grenade's is the client's own, long.MaxValue).
         object _SaveSkillEquip(WebUser user, List<string> args)
         {
             var row = new Dictionary<string, object> { { "usn", user.Usn }, { "playtype", int.Parse(args[2]) } };
@@ -36,7 +37,7 @@ namespace GameServer.Web
             {
                 string code = args[3 + 2 * i];
                 long isn = long.Parse(args[4 + 2 * i]);
-                if (isn != 0 && !user.Items.Any(o => o.Isn == isn && o.ItemCode == code))
+                if (isn != 0 && !(isn == long.MaxValue && code == "KZ200002") && !user.Items.Any(o => o.Isn == isn && o.ItemCode == code))
                 {
                     return _Error(ErrNoData);
                 }

@@ -21,9 +21,8 @@ namespace GameServer.Web
             Weapons.Add(new Owned(++_nextIsn, "AR00501", 1));
             Weapons.Add(new Owned(++_nextIsn, "AS01101", 1));
             Items.Add(new Owned(++_nextIsn, "FP05501", 3));
-            // The grenades the client equips for a new character and in the tutorial.
+            // The grenade the tutorial equips; the practice grenade KZ200002 is the client's own entry.
             Items.Add(new Owned(++_nextIsn, "KZ200001", 5));
-            Items.Add(new Owned(++_nextIsn, "KZ200002", 5));
             // A welcome mail with two Gold Boxes.
             AddMail("FP05501", 2);
         }
@@ -66,7 +65,7 @@ namespace GameServer.Web
         public WebCalendar Attendance { get; } = new WebCalendar();
         public WebCalendar AttendanceContinue { get; } = new WebCalendar();
         public List<WebMail> Mails { get; } = new List<WebMail>();
-        // Dispatch slots (protocols 301-303), by slot number 0-2.
+        // Dispatch slots (protocols 301-303), numbered 1-3 from index 0-2.
         public WebTroop[] Troops { get; } = { new WebTroop(), new WebTroop(), new WebTroop() };
         // Items bought per shop item id (protocol 123).
         public Dictionary<int, int> Bought { get; } = new Dictionary<int, int>();
