@@ -301,11 +301,19 @@ public static class Popups
         return columns;
     }
 
-    // The dispatch's character choice: a list of the character rows.
+    // The dispatch's character choice: a list of the character rows, each one toggle button whose
+    // click (`call SkinItem(Clone)/Button#N OnClick`) shows the row's select mark, then picks it.
     private static void BuildCharacterSelect(Transform globalUI)
     {
         POP_CharacterSelect select = Popup<POP_CharacterSelect>(EPopUpMenu.POP_SelectCharacter, globalUI);
-        select.uiScrollView = Pages.ScrollList<SkinItem>("CharacterList", select.transform);
+        select.uiScrollView = Pages.ScrollList<SkinItem>("CharacterList", select.transform, row =>
+        {
+            row.uiToggle = Child("Button", row.transform).AddComponent<UIToggle>();
+            row.uiBtn = row.uiToggle.gameObject.AddComponent<UIButton>();
+            row.objSelect = Child("Select", row.transform);
+            row.uiToggle.gameObject.AddComponent<UIToggledObjects>().activate.Add(row.objSelect);
+            EventDelegate.Add(row.uiBtn.onClick, () => UIButton.current.GetComponentInParent<SkinItem>().SelectSkinBtnClick());
+        });
         GlobalUI.AddBlankWidgets(select);
     }
 

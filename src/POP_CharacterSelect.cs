@@ -1,6 +1,10 @@
+using System.Collections.Generic;
+using Assets.Scripts.Cores;
+
 /// <summary>
-/// Picks a character for a dispatch slot: the skin rows (SkinItem, click type 1) mark the selected
-/// one and hand a click to Select_Character; OK sends it to the dispatch popup.
+/// Picks a character for a dispatch slot: the skin rows (SkinItem, click type 1), one for each of
+/// the player's characters, mark the selected one and hand a click to Select_Character; OK sends it
+/// to the dispatch popup.
 /// </summary>
 public class POP_CharacterSelect : PopUpPage
 {
@@ -12,6 +16,8 @@ public class POP_CharacterSelect : PopUpPage
     {
         iSelectedSkinIsn = 0;
         base.EnterPopUp();
+        List<long> isns = new List<long>(Core.Singleton.Get<GameRegistry>().GetAllLobbyPlayers().Keys);
+        uiScrollView.Init(isns.Count, new stCharSelectList(1, isns));
     }
 
     /// <summary>

@@ -282,17 +282,32 @@ public class LobbyJobTests : IDisposable
         WebUser server;
         User user = EnterLobby(out server);
         long spare = server.Grant("AR00501", 1).Isn;
-        Assert.True(Await(done => Sf.GetWeaponInfo(b => done(b))));
+        long mercenary = server.Grant("CY00003", 1).Isn;
+        server.Jewel = 60;
+        Assert.True(Await(done => Sf.GetWeaponInfo(b => done(b))) && Await(done => Sf.GetCharacterInfo(b => done(b))) && Await(done => Sf.GetUserInfo(b => done(b))));
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_SendTroopsMain);
         BootTests.RunUntil(() => user.sendTroopData.Count == 3);
         POP_SendTroopsMain troops = POP_SendTroopsMain.instance;
-        // The slots beyond the player's one are offered for jewels.
-        Assert.True(troops.mainScrollview.GetComponentsInChildren<SendTroopItem>()[1].btBuySlot.money[1].activeSelf);
+        // The slots beyond the player's one are offered for jewels; one bought for what its row shows opens one.
+        SendTroopItem slot = troops.mainScrollview.GetComponentsInChildren<SendTroopItem>()[1];
+        Assert.True(slot.btBuySlot.money[1].activeSelf);
+        Assert.Equal("50", slot.btBuySlot.uiPrice.text);
+        slot.Click_buy();
+        GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
+        Assert.Equal(2, (int)user.troopsNum);
+        GlobalUI.instance.PopUpClose();
         troops.Click_slot(0);
         Assert.True(troops.SelectMap(0, 1));
         troops.Click_SelectCharacter();
+        Frames(1);
+        // A row each for the player's characters; the main character's row can't be picked.
         POP_CharacterSelect characters = (POP_CharacterSelect)GlobalUI.instance.FindPopup(EPopUpMenu.POP_SelectCharacter);
-        characters.Select_Character(server.Characters[0].Isn);
+        SkinItem[] rows = characters.uiScrollView.GetComponentsInChildren<SkinItem>();
+        rows[0].uiBtn.SendMessage("OnClick");
+        Assert.Equal(0, characters.iSelectedSkinIsn);
+        rows[1].uiBtn.SendMessage("OnClick");
+        Assert.Equal(mercenary, characters.iSelectedSkinIsn);
         characters.OnClick_OK();
         troops.Click_SelectWeapon();
         WH_WeaponItem weapon = new GameObject("WeaponItem").AddComponent<WH_WeaponItem>();
@@ -302,6 +317,9 @@ public class LobbyJobTests : IDisposable
         troops.Click_SendTroop();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
         Assert.Equal(1, server.Troops[0].Map);
+        // Numbered from 1, the first slot's weapon is marked as dispatched.
+        weapon.SetItem(spare, 4);
+        Assert.True(weapon.objDispatch.activeSelf);
         GlobalUI.instance.PopUpClose();
         troops.Click_Reward(0, true);
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_RewardSendTroop) && !troops.isProcess);

@@ -250,7 +250,6 @@ namespace GameServer.Web
             new StoreRow("FP05507", 1, "C", 1200, "pack_starter"),
             new StoreRow("FP05508", 1, "C", 3300, "pack_weapon"),
             new StoreRow("RR05552", 1, "C", 1100, "jewel_pouch"),
-            new StoreRow("FZ010001", 5, "G", 200, ""),
             new StoreRow("FZ010001", 1, "J", 50, ""),
             new StoreRow("FP05503", 1, "G", 4500, ""),
             new StoreRow("FP05504", 1, "J", 900, ""),
@@ -258,6 +257,7 @@ namespace GameServer.Web
             new StoreRow("FT05509", 1, "J", 50, ""),
             new StoreRow("FR06121", 1, "J", 100, ""),
             new StoreRow("FR06122", 1, "J", 100, ""),
+            new StoreRow("FZ020001", 1, "G", 400, ""),
         };
 
         // The client's code of the Android store (GLOBAL.MARKET.MARKET_CODE_ANDROID).
@@ -364,7 +364,7 @@ namespace GameServer.Web
         {
             return _Ok(user.Troops.Select((t, slot) => new Dictionary<string, object>
             {
-                { "usn", user.Usn }, { "slot_no", slot }, { "map_no", t.Map }, { "c_isn", t.CharacterIsn }, { "g_isn", t.WeaponIsn },
+                { "usn", user.Usn }, { "slot_no", slot + 1 }, { "map_no", t.Map }, { "c_isn", t.CharacterIsn }, { "g_isn", t.WeaponIsn },
                 { "end_date", t.Map > 0 ? t.End.ToString("yyyyMMddHHmmss") : string.Empty },
             }).ToArray());
         }
@@ -372,7 +372,7 @@ namespace GameServer.Web
         // args: usn, slot, map, character isn, weapon isn; the slot must be empty.
         object _SendTroop(WebUser user, List<string> args)
         {
-            int slot = int.Parse(args[2]), map = int.Parse(args[3]);
+            int slot = int.Parse(args[2]) - 1, map = int.Parse(args[3]);
             int minutes;
             if (slot < 0 || slot >= user.Troops.Length || user.Troops[slot].Map > 0 || !TroopMapMinutes.TryGetValue(map, out minutes))
             {
@@ -390,7 +390,7 @@ namespace GameServer.Web
         // dispatch (or one passed with "Y", paid in jewels) gives one reward item and empties the slot.
         object _RewardTroop(WebUser user, List<string> args)
         {
-            int slot = int.Parse(args[2]), itemId = int.Parse(args[6]);
+            int slot = int.Parse(args[2]) - 1, itemId = int.Parse(args[6]);
             WebTroop troop = slot >= 0 && slot < user.Troops.Length ? user.Troops[slot] : null;
             string itemCode = StoreTable.Select(r => r.ItemCode).FirstOrDefault(code => ItemId(code) == itemId);
             if (troop == null || troop.Map == 0 || itemCode == null || (troop.End > DateTime.Now && args[7] != "Y"))

@@ -43,6 +43,15 @@ public class UIToggle : UIWidgetContainer
         list.Remove(this);
     }
 
+    // Sent by the UI camera (or the host) when the toggle is clicked.
+    private void OnClick()
+    {
+        if (enabled)
+        {
+            value = !value;
+        }
+    }
+
     private void Start()
     {
         if (_started)
