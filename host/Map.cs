@@ -113,6 +113,8 @@ public static class Map
             CharacterHuman human = prefab.AddComponent<CharacterHuman>();
             human.skinRenderer = new[] { Widget<SkinnedMeshRenderer>("Body", prefab) };
             human.eActionState = EActionState.Idle;
+            // The view turns at most the constraint's angles (RotatorConstraint's) from the body.
+            human.bLimitViewRotation = true;
             HitBox(prefab, "Bip01 Head", new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
             HitBox(prefab, "Bip01 Spine", new Vector3(0f, 1.1f, 0f), new Vector3(0.5f, 0.7f, 0.3f));
             HitBox(prefab, "Bip01 L Thigh", new Vector3(0f, 0.45f, 0f), new Vector3(0.4f, 0.9f, 0.3f));
@@ -171,6 +173,12 @@ public static class Map
             Widget<UISprite>("Skill_Gage", gunSkill);
             ui.uiGunSkillSlot = new GameUI.UI_GunSkillSlot { mainGO = gunSkill };
             ui.uiWeaponSlot = new[] { Widget<InGameWeaponSlot>("WeaponSlot0", prefab), Widget<InGameWeaponSlot>("WeaponSlot1", prefab) };
+            // A slot's ammo counts, the rounds left and the reserve, in digit sprites (units first).
+            foreach (InGameWeaponSlot slot in ui.uiWeaponSlot)
+            {
+                slot.SlotInfo.uiBulletRemain = Digits("Remain", slot.gameObject);
+                slot.SlotInfo.uiBulletFull = Digits("Full", slot.gameObject);
+            }
             DynamicUI dynamic = Widget<DynamicUI>("DynamicUI", prefab);
             dynamic.objAim = new GameObject[System.Enum.GetValues(typeof(EAimType)).Length];
             for (int i = 0; i < dynamic.objAim.Length; i++)
@@ -253,6 +261,11 @@ public static class Map
         for (int i = 0; i < rows.Length; i++)
             rows[i] = Widget<ScoreInfoItem>("Row" + i, window);
         return rows;
+    }
+
+    private static UISprite[] Digits(string name, GameObject parent)
+    {
+        return new[] { Widget<UISprite>(name + "0", parent), Widget<UISprite>(name + "1", parent), Widget<UISprite>(name + "2", parent) };
     }
 
     private static GameCamera.CameraSetting CamSet(string tag, float distance, float fov, float height)

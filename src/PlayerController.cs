@@ -107,7 +107,8 @@ public class PlayerController : Controller
 		}
 	}
 
-	// A finger that is not on a button turns the character by how far it moved this frame.
+	// A finger that is not on a button turns the character by how far it moved this frame: a drag
+	// across the whole screen's width turns it by the sensitivity, in degrees.
 	private void ReadDrag(GameInput input)
 	{
 		for (int i = 0; i < Input.touchCount; ++i)
@@ -122,7 +123,7 @@ public class PlayerController : Controller
 			{
 				InputValue axis = input.Inputs[(int)EInputCommand.AxisRotation];
 				axis.bOn = true;
-				axis.vAxis = delta * input.fInputSensitivity;
+				axis.vAxis = delta / Screen.width * input.fInputSensitivity;
 			}
 			return;
 		}

@@ -86,6 +86,22 @@ public class PlayerMatchTests : IDisposable
     }
 
     [Fact]
+    public void AFingerDraggedATenthOfTheScreenTurnsTheViewATenthOfTheSensitivityAndTheAmmoCountShows()
+    {
+        StartBotMatch();
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        float before = me.rViewRotation.Yaw;
+        Input.SetTouches(new Touch { position = new Vector2(640f, 360f), phase = TouchPhase.Began });
+        PlayerLoop.RunFrame(Frame);
+        Input.SetTouches(new Touch { position = new Vector2(768f, 360f), deltaPosition = new Vector2(128f, 0f), phase = TouchPhase.Moved });
+        PlayerLoop.RunFrame(Frame);
+        Input.SetTouches();
+
+        Assert.Equal(4.5f, Mathf.DeltaAngle(before, me.rViewRotation.Yaw), 1);
+        Assert.Equal(new[] { "28_0", "28_3", "" }, Array.ConvertAll(GameUI.instance.uiWeaponSlot[0].SlotInfo.uiBulletRemain, digit => digit.spriteName));
+    }
+
+    [Fact]
     public void HeldFireButtonSpendsSeveralRoundsASecond()
     {
         StartBotMatch();
