@@ -69,6 +69,50 @@ public static class Map
         // The bomb sites of the demolition mode, 2 m before the first and the last cover point of
         // team 0, on the layer the planting ray looks for.
         level.demolitionBombList = new[] { BombSite("BombSite_A", ring[0]), BombSite("BombSite_B", ring[StartsPerTeam - 1]) };
+        if (scene == "TrainingCamp")
+            Training(ring);
+    }
+
+    /// <summary>
+    /// The training map's range: three target spawners at team 1's first starts (a target takes the
+    /// cover before its start, as bots do, and stays there: team 1's cover points lead nowhere), an
+    /// item box spawner on team 0's second cover point and the trigger over team 0's cover points
+    /// that activates them all when the player has taken its cover.
+    /// </summary>
+    private static void Training(WayPoint[] ring)
+    {
+        for (int i = StartsPerTeam; i < ring.Length; i++)
+        {
+            ring[i].LinkForward = new WayPoint[0];
+            ring[i].LinkBackWard = null;
+        }
+        WayPoint boxCover = ring[1];
+        GameObject level = new GameObject("TrainingRange");
+        GameFactory factory = Core.Presenter.Get<GameFactory>();
+        List<GameTrigger.Receiver> receivers = new List<GameTrigger.Receiver>();
+        for (int i = 0; i < 3; i++)
+            receivers.Add(Spawner("TargetSpawner" + i, level, factory.GetFactoryItem<dfMonsterInfo>(1001), new Vector3(i * 4f - 18f, 0f, 20f), 1));
+        receivers.Add(Spawner("ItemBoxSpawner", level, factory.GetFactoryItem<dfGameItemBoxInfo>(1), boxCover.position, -1));
+        GameObject volume = Child("TargetTrigger", level);
+        volume.transform.position = new Vector3(0f, 1f, boxCover.position.z);
+        BoxCollider box = volume.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(40f, 2f, 1f);
+        volume.AddComponent<TriggerConditionTouch>().bDetectPlayer = true;
+        GameTrigger trigger = volume.AddComponent<GameTrigger>();
+        trigger.bActiveOnStart = true;
+        trigger.bInActiveTriggered = true;
+        trigger.eventTriggerOn.eEventID = EActorEvent.Activate;
+        trigger.receivers = receivers.ToArray();
+    }
+
+    private static GameTrigger.Receiver Spawner(string name, GameObject level, dfFactoryItemBase row, Vector3 position, int team)
+    {
+        ActorSpawner spawner = Widget<ActorSpawner>(name, level);
+        spawner.transform.position = position;
+        spawner.transform.rotation = Quaternion.LookRotation(Vector3.back);
+        spawner.spawninfos = new[] { new ActorSpawnInfo { factoryItem = row, iTeamID = team } };
+        return new GameTrigger.Receiver { eReceiverType = GameTrigger.ETriggerEventReceiverType.specific, receiverActor = spawner };
     }
 
     private static DemolitionBomb BombSite(string name, WayPoint cover)
@@ -115,6 +159,14 @@ public static class Map
             human.eActionState = EActionState.Idle;
             // The view turns at most the constraint's angles (RotatorConstraint's) from the body.
             human.bLimitViewRotation = true;
+            // A monster is driven by the AI its prefab carries; the players' characters are tagged
+            // as such (an AI's tag is its own).
+            prefab.tag = "Player";
+            if (path.Contains("/Monsters/"))
+            {
+                prefab.tag = "Monster";
+                prefab.AddComponent<MercenaryAIController>();
+            }
             HitBox(prefab, "Bip01 Head", new Vector3(0f, 1.65f, 0f), new Vector3(0.3f, 0.3f, 0.3f));
             HitBox(prefab, "Bip01 Spine", new Vector3(0f, 1.1f, 0f), new Vector3(0.5f, 0.7f, 0.3f));
             HitBox(prefab, "Bip01 L Thigh", new Vector3(0f, 0.45f, 0f), new Vector3(0.4f, 0.9f, 0.3f));
@@ -150,6 +202,12 @@ public static class Map
             grenade.fRange = 5f;
             grenade.splashDamageCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
             Unfill(prefab);
+        }
+        else if (path.StartsWith("Loads/Effects/Items/"))
+        {
+            // An item box opens to a player walking into it and restores health.
+            prefab.AddComponent<BoxCollider>().isTrigger = true;
+            prefab.AddComponent<GameItemBox>().itemTexts = new[] { "Health restored" };
         }
         else if (path.Contains("/Projectiles/"))
         {

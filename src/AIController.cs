@@ -49,6 +49,14 @@ public class AIController : Controller
 			character.bAIControlled = true;
 	}
 
+	// A controller the character's prefab carries takes the character over once it is spawned
+	// (GameActor.PostSpawned's message).
+	private void SpawnCompleted()
+	{
+		if (controlledCharacter == null)
+			Possess(GetComponent<GameCharacter>());
+	}
+
 	public override GameActor GetTargetEnemy()
 	{
 		return targetEnemy;

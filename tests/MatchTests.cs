@@ -77,6 +77,30 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
+    public void ATrainingTargetDestroyedCountsInTheClearPopupAndTheItemBoxOnTheWayOpens()
+    {
+        StartMatch(page => page.TrainingBtn());
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        // Once the player has taken its cover the range's spawners bring their targets and the box.
+        CharacterHuman target = null;
+        BootTests.RunUntil(() => (target = (CharacterHuman)Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterHuman>(), c => c != me)) != null);
+        GameItemBox box = UnityEngine.Object.FindObjectOfType<GameItemBox>();
+        BootTests.RunUntil(() => target.eMovingState == EMovingState.CoverMove);
+
+        GameUI.instance.StartTrainingMode();
+        Vector3 head = Bone(target, "Bip01 Head");
+        while (!target.IsDead())
+            me.currentWeapon.InstantFire(head + target.forward, head);
+        GameUI.instance.controller.btnMove[0].SendMessage("OnPress", true);
+        PlayerLoop.RunFrame(Frame);
+        GameUI.instance.controller.btnMove[0].SendMessage("OnPress", false);
+        BootTests.RunUntil(() => box.IsOpened);
+        GameUI.instance.StartTrainingMode();
+
+        Assert.Contains("with 1 targets destroyed", Core.Presenter.Get<UI_BeforeLoadBundle>().Popups[0].Message);
+    }
+
+    [Fact]
     public void BotMatchSpawnsNineBotsThatGoToTheirCover()
     {
         StartMatch(page => page.Individual_AIBtn());

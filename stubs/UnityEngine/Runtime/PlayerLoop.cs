@@ -389,6 +389,7 @@ namespace UnityEngine
                 try
                 {
                     CallOnBehaviours("FixedUpdate");
+                    Physics.SendTriggerMessages();
                 }
                 finally
                 {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics (Unity engine): queries against the world bounds of the scene's enabled colliders; no simulation.
+// Stand-in for UnityEngine.Physics (Unity engine): queries against the world bounds of the scene's enabled colliders and the trigger messages of each step; no simulation.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -156,6 +156,47 @@ namespace UnityEngine
             Vector3 point = ray.GetPoint(distance);
             hitInfo = new RaycastHit(collider, point, FaceNormal(bounds, point), distance);
             return true;
+        }
+
+        private static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
+
+        // A trigger and a collider of another object whose bounds start (stop) overlapping get
+        // OnTriggerEnter (OnTriggerExit) with each other.
+        internal static void SendTriggerMessages()
+        {
+            List<Collider> colliders = Colliders(AllLayers);
+            HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+            foreach (Collider trigger in colliders.FindAll(collider => collider.isTrigger))
+            {
+                foreach (Collider other in colliders)
+                {
+                    if (other.gameObject != trigger.gameObject && trigger.bounds.Intersects(other.bounds))
+                    {
+                        touching.Add((trigger, other));
+                    }
+                }
+            }
+            foreach ((Collider trigger, Collider other) in touching)
+            {
+                if (!_touching.Contains((trigger, other)))
+                {
+                    SendTrigger("OnTriggerEnter", trigger, other);
+                }
+            }
+            foreach ((Collider trigger, Collider other) in _touching)
+            {
+                if (!touching.Contains((trigger, other)) && trigger != null && other != null)
+                {
+                    SendTrigger("OnTriggerExit", trigger, other);
+                }
+            }
+            _touching = touching;
+        }
+
+        private static void SendTrigger(string message, Collider trigger, Collider other)
+        {
+            trigger.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            other.gameObject.SendMessage(message, trigger, SendMessageOptions.DontRequireReceiver);
         }
 
         private static (int, int) PairKey(Collider a, Collider b)
