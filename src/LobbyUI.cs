@@ -98,7 +98,7 @@ public partial class LobbyUI : MonoBehaviour
         if (_hasQueuedPage)
         {
             _hasQueuedPage = false;
-            ChangeTargetPage(_queuedPage, _queuedGateWay);
+            ChangeTargetPage(_queuedPage, _queuedGateWay, true);
             if (_lockPrev)
             {
                 _prevPage = _queuedPrevPage;
@@ -113,8 +113,9 @@ public partial class LobbyUI : MonoBehaviour
 
     /// <summary>
     /// Leaves the current page and enters the target at once; the page left becomes the previous page.
+    /// A page queued for gateway 0 is entered by its own default entry.
     /// </summary>
-    public void ChangeTargetPage(ELobbyPage page, int gateWay)
+    public void ChangeTargetPage(ELobbyPage page, int gateWay, bool queued = false)
     {
         LobbyPage target = GetPage(page);
         LobbyPage current = _currentPage != ELobbyPage.None ? GetPage(_currentPage) : null;
@@ -128,7 +129,11 @@ public partial class LobbyUI : MonoBehaviour
         }
         _currentPage = page;
         OnPageChanged(page);
-        if (target != null)
+        if (target != null && queued && gateWay == 0)
+        {
+            target.EnterPage();
+        }
+        else if (target != null)
         {
             target.EnterPage(gateWay);
         }

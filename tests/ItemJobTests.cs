@@ -99,6 +99,9 @@ public class ItemJobTests : IDisposable
         LobbyJobTests.EnterLobby(out server);
         long isn = server.Grant("AR00502", 1).Isn;
         Assert.True(LobbyJobTests.Await(done => Sf.GetWeaponInfo(b => done(b))));
+        // The weapon page opened from a slot lists the weapon no slot holds.
+        OpenWeaponSlot(0);
+        Assert.Equal(1, MainWeaponInven.instance.objWeaponInvenScrollView.DataSize);
         LobbyUI.instance.iViewWeaponIsn = isn;
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_WeaponDirectChange);
         PopWeaponDirectChange popup = (PopWeaponDirectChange)GlobalUI.instance.FindPopup(EPopUpMenu.POP_WeaponDirectChange);

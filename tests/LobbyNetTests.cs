@@ -279,7 +279,13 @@ public class LobbyNetTests : IDisposable
         BootTests.RunUntil(() => party.GetPartyMember(friend.Usn).IsReady());
         MultiPvP_Party.instance.OnClick_GameStart();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_MatchMaking));
-        friend.Expect((ushort)eLobbyProtocol.PVP_START_ACK);
+        Packet ack = friend.Expect((ushort)eLobbyProtocol.PVP_START_ACK);
+        byte result = 1;
+        ushort map = 0;
+        ack.Read(ref result);
+        ack.Read(ref map);
+        // The team deathmatch party plays one of the team maps.
+        Assert.InRange(map, 3011, 3013);
     }
 
     // Lobby ids the second player's client sends and reads that no enum of the game names publicly.

@@ -299,6 +299,16 @@ public class MatchFlowTests : IDisposable
     }
 
     [Fact]
+    public void TheUserInfoAnswersTheEloTheSavedMatchesMoved()
+    {
+        GameServer.Web.WebUser account;
+        User user = LobbyJobTests.EnterLobby(out account);
+        ClanJobTests.Send(10, account.Usn, "CZ00001", 1, "AR00501", 2, 24, 0, 0, 0, 0, 0, 0, 0, 6005, 1);
+        Assert.True(LobbyJobTests.Await(done => Core.Presenter.Get<SFManager>().GetUserInfo(b => done(b))));
+        Assert.Equal(1020, (int)user.EloPointPVP);
+    }
+
+    [Fact]
     public void AHotTimeRunningAtLobbyEntryIsThereAndRaisesTheMatchRewardByItsRates()
     {
         BootTests.Web.HotTimes.Add(new GameServer.Web.WebHotTime(0, 200, 200, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1)));

@@ -139,7 +139,7 @@ public class ShopJobTests : IDisposable
         GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
         Assert.Equal(10, (int)user.JEWEL);
-        Assert.Equal(3, user.ItemInvenData.Find(i => i.itemCode == "FZ010001").use_cnt);
+        Assert.Equal(3, user.ItemInvenData.Find(i => i.itemCode == "FZ020001").use_cnt);
         Assert.Equal(2, user.ItemInvenData.Find(i => i.itemCode == "TK00031").use_cnt);
     }
 
@@ -200,7 +200,7 @@ public class ShopJobTests : IDisposable
         row.OnClick_GetItem();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_SingleGetWnd) && !PopMail.instance.isdispatch);
         Assert.DoesNotContain(mail, server.Mails);
-        Assert.Equal(3, user.ItemInvenData.Find(i => i.itemCode == "FZ010001").use_cnt);
+        Assert.Equal(3, user.ItemInvenData.Find(i => i.itemCode == "FZ020001").use_cnt);
         Assert.Equal(2, user.ItemInvenData.Find(i => i.itemCode == "TK00031").use_cnt);
         // The welcome mail's two Gold Boxes are left.
         Assert.Equal(2, user.mailcount);

@@ -44,6 +44,8 @@ namespace GameServer
         readonly List<Room> _rooms = new List<Room>();
         Timer _matchTimer;
         uint _nextNetId = 1000, _nextPartyId = 1, _nextRoomId = 1;
+        // The modes a party plays in teams, as the mode table's rows (dfModeInfo) give their play type.
+        static readonly byte[] TeamModes = { 2, 4, 5, 6, 9 };
 
         public LobbyServer(int port = 0)
         {
@@ -56,7 +58,8 @@ namespace GameServer
 
         /// <summary>
         /// The dfBattleInfo row a matched game is played on; when not set, one of the mode's group as the
-        /// client's map list groups them (individual 3002-3005, team 3011-3013), by the play type the search sends.
+        /// client's map list groups them (individual 3002-3005, team 3011-3013), by the play type the search sends or
+        /// the party's mode has.
         /// </summary>
         public ushort? BattleInfoIndex { get; set; }
 
@@ -480,6 +483,7 @@ namespace GameServer
             {
                 Members = party.Members.Select(x => x.Client).ToList(),
                 Key = "party" + party.Mode + "/" + party.ModeInfo,
+                PlayType = TeamModes.Contains(party.Mode) ? 2 : 1,
                 MaxUser = party.MaxUser,
                 Since = DateTime.UtcNow,
             });
@@ -517,9 +521,10 @@ namespace GameServer
             byte maxUser = m.ReadByte();
             m.ReadUShort();
             m.ReadByte();
-            string key = m.ReadByte() + "/" + m.ReadByte() + "/" + m.ReadByte();
+            byte match = m.ReadByte(), playType = m.ReadByte();
+            string key = match + "/" + playType + "/" + m.ReadByte();
             _tickets.RemoveAll(t => t.Members.Contains(c));
-            _tickets.Add(new Ticket { Members = new List<Client> { c }, Key = key, MaxUser = Math.Max((byte)1, maxUser), Since = DateTime.UtcNow });
+            _tickets.Add(new Ticket { Members = new List<Client> { c }, Key = key, PlayType = playType, MaxUser = Math.Max((byte)1, maxUser), Since = DateTime.UtcNow });
         }
 
         void _Match()
@@ -544,15 +549,15 @@ namespace GameServer
                         continue;
                     }
                     taken.ForEach(t => _tickets.Remove(t));
-                    _StartRoom(taken.SelectMany(t => t.Members).ToList(), group.Key);
+                    _StartRoom(taken.SelectMany(t => t.Members).ToList(), taken[0].PlayType);
                 }
             }
         }
 
-        void _StartRoom(List<Client> players, string key)
+        void _StartRoom(List<Client> players, int playType)
         {
             var room = new Room { Id = _nextRoomId++, Password = (uint)Environment.TickCount };
-            ushort map = BattleInfoIndex ?? (ushort)(key.Split('/')[1] == "2" ? Random.Shared.Next(3011, 3014) : Random.Shared.Next(3002, 3006));
+            ushort map = BattleInfoIndex ?? (ushort)(playType == 2 ? Random.Shared.Next(3011, 3014) : Random.Shared.Next(3002, 3006));
             uint ip = BitConverter.ToUInt32(IPAddress.Loopback.GetAddressBytes(), 0);
             for (int i = 0; i < players.Count; i++)
             {
@@ -753,7 +758,7 @@ namespace GameServer
         {
             public List<Client> Members;
             public string Key;
-            public int MaxUser;
+            public int MaxUser, PlayType;
             public DateTime Since;
         }
 

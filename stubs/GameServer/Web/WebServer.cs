@@ -474,7 +474,7 @@ namespace GameServer.Web
         }
 
         // The ELO points the saved matches of a game type (null: of every type) move from the account's start.
-        static int _Elo(WebUser user, string gameType)
+        internal static int _Elo(WebUser user, string gameType)
         {
             int elo = user.Elo;
             foreach (string clearRate in user.SavedGames.Where(g => gameType == null || g[12] == gameType).Select(g => g[13]))

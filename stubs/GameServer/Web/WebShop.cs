@@ -20,8 +20,8 @@ namespace GameServer.Web
         public static readonly Dictionary<string, (string ItemCode, int Count)[]> PackageTable = new Dictionary<string, (string, int)[]>
         {
             { "FP05507", new[] { ("CZ00002", 1), ("RR05551", 3) } },
-            { "FP05508", new[] { ("AR00502", 1), ("FZ010001", 5) } },
-            { "FT05509", new[] { ("FZ010001", 3), ("TK00031", 2) } },
+            { "FP05508", new[] { ("AR00502", 1), ("KZ200001", 5) } },
+            { "FT05509", new[] { ("FZ020001", 3), ("TK00031", 2) } },
         };
 
         // The monthly jewel package: its days and the jewels it gives once a day; and the free

@@ -110,7 +110,7 @@ namespace GameServer.Web
             {
                 { "usn", Usn }, { "nick", Nick }, { "gold", Gold }, { "cash", Cash }, { "jewel", Jewel },
                 { "exp", Exp }, { "level", 1 }, { "popup_count", PopupCount }, { "tutorial_idx", TutorialIndex }, { "c_isn", CharacterIsn != 0 ? CharacterIsn : Characters[0].Isn },
-                { "star_point_pvp", 0 }, { "elo_point", Elo }, { "gun_star", 0 }, { "current_stage_id", 0 },
+                { "star_point_pvp", 0 }, { "elo_point", WebServer._Elo(this, null) }, { "gun_star", 0 }, { "current_stage_id", 0 },
                 { "db_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") },
                 { "free_give_date", FreeGiveDate.ToString("yyyy-MM-dd HH:mm:ss") }, { "vip_level", VipLevel },
                 { "kakao_invite", KakaoInvites.Count }, { "kakao_invite_reward", KakaoInviteReward },
