@@ -286,8 +286,11 @@ public class PlayerMatchTests : IDisposable
         Assert.Equal(1101, me.currentWeapon.iFactoryIndex);
         me.RotateViewLookAt(bot.transform.Find("Bip01 Spine").GetComponent<Collider>().bounds.center, true, false);
 
-        // Its rounds fly before they hit.
+        // A sniper rifle fires on the button's release, not while it is held; its rounds fly before they hit.
         Press(GameUI.instance.controller.btnFire, true);
+        PlayerLoop.RunFrames(30, Frame);
+        Assert.Equal(me.currentWeapon.iAmmunRound, me.currentWeapon.iRemainAmmun);
+        Press(GameUI.instance.controller.btnFire, false);
         BootTests.RunUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<Projectile>(), p => p.OwnerActor == me));
         Assert.Equal(160f, (float)bot.fHealth_s);
         BootTests.RunUntil(() => bot.fHealth_s < 160f);
