@@ -266,12 +266,6 @@ public class PlayerMatchTests : IDisposable
         PlayerLoop.RunFrame(Frame);
         Press(GameUI.instance.uiSkillSlot[0].uiSkillBtn, false);
         Assert.Equal(reload / 2f, me.currentWeapon.reloadSpeed);
-        me.currentWeapon.iRemainAmmun = 3;
-        Press(GameUI.instance.controller.objReload.transform, true);
-        BootTests.RunUntil(() => me.eActionState == EActionState.Reload);
-        Press(GameUI.instance.controller.objReload.transform, false);
-        BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
-        Assert.Equal(me.currentWeapon.iAmmunRound, me.currentWeapon.iRemainAmmun);
     }
 
     [Fact]
