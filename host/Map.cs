@@ -75,9 +75,9 @@ public static class Map
 
     /// <summary>
     /// The training map's range: three target spawners at team 1's first starts (a target takes the
-    /// cover before its start, as bots do, and stays there: team 1's cover points lead nowhere), an
-    /// item box spawner on team 0's second cover point and the trigger over team 0's cover points
-    /// that activates them all when the player has taken its cover.
+    /// cover before its start, as bots do, and stays there: team 1's cover points lead nowhere) and
+    /// the trigger over team 0's cover points that activates them when the player has taken its
+    /// cover.
     /// </summary>
     private static void Training(WayPoint[] ring)
     {
@@ -86,15 +86,13 @@ public static class Map
             ring[i].LinkForward = new WayPoint[0];
             ring[i].LinkBackWard = null;
         }
-        WayPoint boxCover = ring[1];
         GameObject level = new GameObject("TrainingRange");
         GameFactory factory = Core.Presenter.Get<GameFactory>();
         List<GameTrigger.Receiver> receivers = new List<GameTrigger.Receiver>();
         for (int i = 0; i < 3; i++)
             receivers.Add(Spawner("TargetSpawner" + i, level, factory.GetFactoryItem<dfMonsterInfo>(1001), new Vector3(i * 4f - 18f, 0f, 20f), 1));
-        receivers.Add(Spawner("ItemBoxSpawner", level, factory.GetFactoryItem<dfGameItemBoxInfo>(1), boxCover.position, -1));
         GameObject volume = Child("TargetTrigger", level);
-        volume.transform.position = new Vector3(0f, 1f, boxCover.position.z);
+        volume.transform.position = new Vector3(0f, 1f, ring[1].position.z);
         BoxCollider box = volume.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = new Vector3(40f, 2f, 1f);
@@ -109,6 +107,9 @@ public static class Map
     private static GameTrigger.Receiver Spawner(string name, GameObject level, dfFactoryItemBase row, Vector3 position, int team)
     {
         ActorSpawner spawner = Widget<ActorSpawner>(name, level);
+        // The range's own net id, which its targets take: in individual play an equal one is the same
+        // side, so neither a player's (the server's start at 1000) nor the unset one of the rounds.
+        spawner.uNetId = 0;
         spawner.transform.position = position;
         spawner.transform.rotation = Quaternion.LookRotation(Vector3.back);
         spawner.spawninfos = new[] { new ActorSpawnInfo { factoryItem = row, iTeamID = team } };
@@ -202,12 +203,6 @@ public static class Map
             grenade.fRange = 5f;
             grenade.splashDamageCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
             Unfill(prefab);
-        }
-        else if (path.StartsWith("Loads/Effects/Items/"))
-        {
-            // An item box opens to a player walking into it and restores health.
-            prefab.AddComponent<BoxCollider>().isTrigger = true;
-            prefab.AddComponent<GameItemBox>().itemTexts = new[] { "Health restored" };
         }
         else if (path.Contains("/Projectiles/"))
         {

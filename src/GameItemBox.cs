@@ -1,7 +1,5 @@
 using Assets.Scripts.Cores;
 using Assets.Scripts.User;
-using Assets.Scripts.Utility;
-using UnityEngine;
 
 /// <summary>
 /// A supply box a level spawns. The server picks which of its items the player who opened it
@@ -32,14 +30,5 @@ public class GameItemBox : GameActor
 				GameUI.instance.SetShowGameItemBoxEffectText(itemTexts[itemIndex]);
 		}
 		gameObject.SetActive(false);
-	}
-
-	// The training range has no game server to pick the item: the local player walking into the
-	// box opens it with one of its items at random.
-	private void OnTriggerEnter(Collider other)
-	{
-		GameActor actor = toActor(other.gameObject);
-		if (Util.IsTrainingModePlay() && actor != null && actor.IsMyPlayerActor())
-			OpenGameItemBox(actor.uNetId, Random.Range(0, itemTexts.Length));
 	}
 }

@@ -77,24 +77,28 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
-    public void ATrainingTargetDestroyedCountsInTheClearPopupAndTheItemBoxOnTheWayOpens()
+    public void ATrainingTargetHurtByTheRiflesRoundAndDestroyedCountsInTheClearPopup()
     {
         StartMatch(page => page.TrainingBtn());
         CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
-        // Once the player has taken its cover the range's spawners bring their targets and the box.
+        // Once the player has taken its cover the range's spawners bring their targets.
         CharacterHuman target = null;
         BootTests.RunUntil(() => (target = (CharacterHuman)Array.Find(UnityEngine.Object.FindObjectsOfType<CharacterHuman>(), c => c != me)) != null);
-        GameItemBox box = UnityEngine.Object.FindObjectOfType<GameItemBox>();
         BootTests.RunUntil(() => target.eMovingState == EMovingState.CoverMove);
 
         GameUI.instance.StartTrainingMode();
+        GameUI.instance.uiChangeWeapon.SendMessage("OnPress", true);
+        BootTests.RunUntil(() => me.eActionState == EActionState.ChangeWeapon);
+        GameUI.instance.uiChangeWeapon.SendMessage("OnPress", false);
+        BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
         Vector3 head = Bone(target, "Bip01 Head");
+        me.RotateViewLookAt(head, true, false);
+        GameUI.instance.controller.btnFire.SendMessage("OnPress", true);
+        PlayerLoop.RunFrames(10, Frame);
+        GameUI.instance.controller.btnFire.SendMessage("OnPress", false);
+        BootTests.RunUntil(() => target.fHealth_s < 500f);
         while (!target.IsDead())
             me.currentWeapon.InstantFire(head + target.forward, head);
-        GameUI.instance.controller.btnMove[0].SendMessage("OnPress", true);
-        PlayerLoop.RunFrame(Frame);
-        GameUI.instance.controller.btnMove[0].SendMessage("OnPress", false);
-        BootTests.RunUntil(() => box.IsOpened);
         GameUI.instance.StartTrainingMode();
 
         Assert.Contains("with 1 targets destroyed", Core.Presenter.Get<UI_BeforeLoadBundle>().Popups[0].Message);
