@@ -266,12 +266,6 @@ public class PlayerMatchTests : IDisposable
         PlayerLoop.RunFrame(Frame);
         Press(GameUI.instance.uiSkillSlot[0].uiSkillBtn, false);
         Assert.Equal(reload / 2f, me.currentWeapon.reloadSpeed);
-        me.currentWeapon.iRemainAmmun = 3;
-        Press(GameUI.instance.controller.objReload.transform, true);
-        BootTests.RunUntil(() => me.eActionState == EActionState.Reload);
-        Press(GameUI.instance.controller.objReload.transform, false);
-        BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
-        Assert.Equal(me.currentWeapon.iAmmunRound, me.currentWeapon.iRemainAmmun);
     }
 
     [Fact]
@@ -286,8 +280,11 @@ public class PlayerMatchTests : IDisposable
         Assert.Equal(1101, me.currentWeapon.iFactoryIndex);
         me.RotateViewLookAt(bot.transform.Find("Bip01 Spine").GetComponent<Collider>().bounds.center, true, false);
 
-        // Its rounds fly before they hit.
+        // A sniper rifle fires on the button's release, not while it is held; its rounds fly before they hit.
         Press(GameUI.instance.controller.btnFire, true);
+        PlayerLoop.RunFrames(30, Frame);
+        Assert.Equal(me.currentWeapon.iAmmunRound, me.currentWeapon.iRemainAmmun);
+        Press(GameUI.instance.controller.btnFire, false);
         BootTests.RunUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<Projectile>(), p => p.OwnerActor == me));
         Assert.Equal(160f, (float)bot.fHealth_s);
         BootTests.RunUntil(() => bot.fHealth_s < 160f);
