@@ -131,8 +131,9 @@ public static class Map
 
     /// <summary>
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
-    /// controller, animator with its clips' events, agent, body, hands, view points and hit boxes for
-    /// head, body and leg; weapons and projectiles their actor, the grenade its burst; a stage's
+    /// controller, animator with its layers and clips' events, agent, body, hands, view points and
+    /// hit boxes for head, body and leg; weapons and projectiles their actor, the grenade its burst; a
+    /// stage's
     /// ambience its script; the match UI its skill, gun skill and weapon slots, the press of its fire,
     /// move, reload, weapon change, skill and bomb buttons, aims, damage text, combo, kill mark and HUD
     /// windows; the hit effect and hit sound sets their lists.
@@ -145,10 +146,15 @@ public static class Map
             body.height = 1.8f;
             body.center = new Vector3(0f, 0.9f, 0f);
             Animator animator = prefab.AddComponent<Animator>();
-            // The clips' events: taking cover ends by clearing its flag; the reload refills and the
-            // weapon change swaps halfway through; the upper body's throw makes the grenade in the
-            // hand, then lets it go.
+            // The layers over the base layer: the upper body (layer 1 to the code) and the damage
+            // layer, whose hit pose does not take the base layer from the action.
+            animator.AddLayer("UpperBody");
+            animator.AddLayer("Damage", "Damage", "AfterDamage");
+            // The clips' events: taking cover and the hit pose end by clearing their flag; the
+            // reload refills and the weapon change swaps halfway through; the upper body's throw
+            // makes the grenade in the hand, then lets it go.
             animator.AddClipEvent("Base Layer.Cover", 1f, "OnAnimEvent", "CoverFlagReset");
+            animator.AddClipEvent("Damage.Damage", 1f, "OnAnimEvent", "AfterDamage");
             animator.AddClipEvent("Base Layer.Reload", 0.5f, "OnAnimEvent", "Reload");
             animator.AddClipEvent("Base Layer.ChangeWeapon", 0.5f, "OnAnimEvent", "ChangeWeapon");
             animator.AddClipEvent("Throw", 0.2f, "OnAnimEvent", "CreateGrenade");
@@ -157,6 +163,7 @@ public static class Map
             CharacterHuman human = prefab.AddComponent<CharacterHuman>();
             human.skinRenderer = new[] { Widget<SkinnedMeshRenderer>("Body", prefab) };
             human.eActionState = EActionState.Idle;
+            human.strDamageAnimLayerName = "Damage";
             // The view turns at most the constraint's angles (RotatorConstraint's) from the body.
             human.bLimitViewRotation = true;
             // A monster is driven by the AI its prefab carries; the players' characters are tagged

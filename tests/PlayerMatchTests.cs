@@ -101,13 +101,22 @@ public class PlayerMatchTests : IDisposable
         Assert.Equal(new[] { "28_0", "28_3", "" }, Array.ConvertAll(GameUI.instance.uiWeaponSlot[0].SlotInfo.uiBulletRemain, digit => digit.spriteName));
     }
 
-    [Fact]
-    public void HeldFireButtonSpendsSeveralRoundsASecond()
+    // A bot's round hits the player's body.
+    private static void HitMe(CharacterHuman bot)
     {
-        StartBotMatch();
+        Vector3 body = Registry.MyCharacter.transform.Find("Bip01 Spine").GetComponent<Collider>().bounds.center;
+        bot.currentWeapon.InstantFire(body + Registry.MyCharacter.forward, body);
+    }
+
+    [Fact]
+    public void HeldFireButtonSpendsSeveralRoundsASecondThoughAHitLandsJustAfterThePress()
+    {
+        CharacterHuman bot = StartBotMatch();
         Weapon rifle = Registry.MyCharacter.currentWeapon;
 
         Press(GameUI.instance.controller.btnFire, true);
+        PlayerLoop.RunFrame(Frame);
+        HitMe(bot);
         PlayerLoop.RunFrames(30, Frame);
         Press(GameUI.instance.controller.btnFire, false);
 
@@ -117,10 +126,7 @@ public class PlayerMatchTests : IDisposable
     [Fact]
     public void LeavingThroughThePauseMenuAfterABotsHitLogsNoException()
     {
-        CharacterHuman bot = StartBotMatch();
-        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
-        Vector3 body = me.transform.Find("Bip01 Spine").GetComponent<Collider>().bounds.center;
-        bot.currentWeapon.InstantFire(body + me.forward, body);
+        HitMe(StartBotMatch());
         Assert.True(GameUI.instance.uiAttackerDirMark.mainGO.activeSelf);
         List<string> exceptions = new List<string>();
         Application.RegisterLogCallback((text, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(text); });
@@ -176,21 +182,23 @@ public class PlayerMatchTests : IDisposable
     }
 
     [Fact]
-    public void ReloadButtonRefillsTheMagazineAndTheWeaponButtonSwapsWeapons()
+    public void ReloadButtonRefillsTheMagazineAndTheWeaponButtonSwapsWeaponsThoughHitsLandJustAfterThePresses()
     {
-        StartBotMatch();
+        CharacterHuman bot = StartBotMatch();
         CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
         Weapon first = me.currentWeapon;
         first.iRemainAmmun = 3;
 
         Press(GameUI.instance.controller.objReload.transform, true);
         BootTests.RunUntil(() => me.eActionState == EActionState.Reload);
+        HitMe(bot);
         Press(GameUI.instance.controller.objReload.transform, false);
         BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
         Assert.Equal(first.iAmmunRound, first.iRemainAmmun);
 
         Press(GameUI.instance.uiChangeWeapon, true);
         BootTests.RunUntil(() => me.eActionState == EActionState.ChangeWeapon);
+        HitMe(bot);
         Press(GameUI.instance.uiChangeWeapon, false);
         BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
         Assert.NotSame(first, me.currentWeapon);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animator (Unity engine): keeps parameters and layer weights; each state lasts one second and never blends; a bool switched on leads the base layer to the state of its name until it is switched off; a state's clip events (set by AddClipEvent, as the clip asset holds them) are sent once each time the state plays past them.
+// Stand-in for UnityEngine.Animator (Unity engine): keeps parameters and layer weights; each state lasts one second and never blends; the controller's layers after the base layer are as the prefab names them (AddLayer), each with the bools whose states play on it; a bool switched on leads its layer (the base layer if none names it) to the state of its name until it is switched off, and restarts that layer's clock only (layers without bools of their own keep the base layer's); a state's clip events (set by AddClipEvent, as the clip asset holds them) are sent once each time the state plays past them.
 using System;
 using System.Collections.Generic;
 
@@ -23,12 +23,19 @@ namespace UnityEngine
         [NonSerialized]
         private List<string> _boolStates = new List<string>();
         [NonSerialized]
-        private float _stateStartTime;
+        private Dictionary<int, float> _stateStartTimes = new Dictionary<int, float>();
+        private List<Layer> _layers = new List<Layer>();
         private List<ClipEvent> _clipEvents = new List<ClipEvent>();
         [NonSerialized]
         private Dictionary<int, int> _eventStates = new Dictionary<int, int>();
         [NonSerialized]
         private HashSet<ClipEvent> _eventsSent = new HashSet<ClipEvent>();
+
+        private sealed class Layer
+        {
+            public string Name;
+            public string[] Bools;
+        }
 
         private sealed class ClipEvent
         {
@@ -46,7 +53,7 @@ namespace UnityEngine
 
         public int layerCount
         {
-            get { return 0; }
+            get { return _layers.Count + 1; }
         }
 
         // Unity hashes state and parameter names with CRC-32.
@@ -85,7 +92,7 @@ namespace UnityEngine
             bool old;
             if (!_bools.TryGetValue(name, out old) || old != value)
             {
-                StateChanged();
+                StateChanged(LayerOf(name));
             }
             _bools[name] = value;
             _boolStates.Remove(name);
@@ -109,7 +116,7 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             _triggers.Add(name);
-            StateChanged();
+            StateChanged(0);
         }
 
         public void ResetTrigger(string name)
@@ -119,7 +126,7 @@ namespace UnityEngine
 
         public string GetLayerName(int layerIndex)
         {
-            return layerIndex == 0 ? "Base Layer" : "";
+            return layerIndex == 0 ? "Base Layer" : layerIndex < layerCount ? _layers[layerIndex - 1].Name : "";
         }
 
         public float GetLayerWeight(int layerIndex)
@@ -141,11 +148,17 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             int hash;
-            if (!_layerStates.TryGetValue(layerIndex, out hash) && layerIndex == 0 && _boolStates.Count > 0)
+            string state = _boolStates.FindLast(name => LayerOf(name) == layerIndex);
+            if (!_layerStates.TryGetValue(layerIndex, out hash) && state != null)
             {
-                hash = StringToHash("Base Layer." + _boolStates[_boolStates.Count - 1]);
+                hash = StringToHash(GetLayerName(layerIndex) + "." + state);
             }
-            float elapsed = (Time.time - _stateStartTime) * speed;
+            float start;
+            if (!_stateStartTimes.TryGetValue(layerIndex, out start))
+            {
+                _stateStartTimes.TryGetValue(0, out start);
+            }
+            float elapsed = (Time.time - start) * speed;
             return new AnimatorStateInfo(hash, elapsed / StateLength);
         }
 
@@ -158,14 +171,14 @@ namespace UnityEngine
         {
             _layerStates[layer < 0 ? 0 : layer] = stateNameHash;
             _eventsSent.RemoveWhere(e => e.StateHash == stateNameHash);
-            StateChanged();
+            StateChanged(0);
         }
 
         public void Rebind()
         {
             _layerStates.Clear();
             _triggers.Clear();
-            StateChanged();
+            StateChanged(0);
         }
 
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition)
@@ -184,6 +197,13 @@ namespace UnityEngine
         {
         }
 
+        // Stand-in only: a layer of the controller, after the base layer and those named before it, and
+        // the bools whose states play on it ("Damage" on a layer "Hit" plays "Hit.Damage").
+        public void AddLayer(string name, params string[] bools)
+        {
+            _layers.Add(new Layer { Name = name, Bools = bools });
+        }
+
         // Stand-in only: an event of the clip a state plays, the state named as the code reaches it: a
         // bool's state by its full path ("Base Layer.Reload"), a cross-faded one by the name played.
         public void AddClipEvent(string statePath, float normalizedTime, string function, string parameter)
@@ -198,10 +218,13 @@ namespace UnityEngine
             {
                 if (animator.enabled && animator._clipEvents.Count > 0)
                 {
-                    animator.SendClipEvents(0);
+                    for (int layer = 0; layer < animator.layerCount; layer++)
+                    {
+                        animator.SendClipEvents(layer);
+                    }
                     foreach (int layer in new List<int>(animator._layerStates.Keys))
                     {
-                        if (layer != 0)
+                        if (layer >= animator.layerCount)
                         {
                             animator.SendClipEvents(layer);
                         }
@@ -228,9 +251,15 @@ namespace UnityEngine
             }
         }
 
-        private void StateChanged()
+        // The index of the layer that names the bool, 0 (the base layer) if none does.
+        private int LayerOf(string name)
         {
-            _stateStartTime = Time.time;
+            return _layers.FindIndex(layer => Array.IndexOf(layer.Bools, name) >= 0) + 1;
+        }
+
+        private void StateChanged(int layer)
+        {
+            _stateStartTimes[layer] = Time.time;
         }
     }
 
