@@ -132,8 +132,8 @@ public static class Map
     /// <summary>
     /// The scripts a match prefab carries: characters (the rows' prefabs under Characters) their
     /// controller, animator with its layers and clips' events, agent, body, hands, view points and
-    /// hit boxes for head, body and leg; weapons and projectiles their actor, the grenade its burst; a
-    /// stage's
+    /// hit boxes for head, body and leg; weapons their actor, hand bones and muzzle, projectiles their
+    /// actor, the grenade its burst; a stage's
     /// ambience its script; the match UI its skill, gun skill and weapon slots, the press of its fire,
     /// move, reload, weapon change, skill and bomb buttons, aims, damage text, combo, kill mark and HUD
     /// windows; the hit effect and hit sound sets their lists.
@@ -192,6 +192,10 @@ public static class Map
         {
             prefab.AddComponent<MeshRenderer>();
             Weapon weapon = prefab.AddComponent<Weapon>();
+            // Held in the character's hand (the left when it flips hands), fired from its muzzle.
+            weapon.strBoneName_OnArm = "Bip01 R Hand";
+            weapon.strBoneName_OnArmFlip = "Bip01 L Hand";
+            Child("bullet Spawn Pos", prefab).transform.localPosition = new Vector3(0f, 0.1f, 0.6f);
             // The weapons whose row names a projectile fire it.
             List<dfWeaponInfo> rows = new List<dfWeaponInfo>();
             Core.Presenter.Get<GameFactory>().GetFactoryItems(ref rows);

@@ -219,6 +219,8 @@ public class PlayerMatchTests : IDisposable
         BootTests.RunUntil(() => me.eMovingState == EMovingState.CoverMove);
         Assert.NotSame(start, me.waypointCurrent);
         Assert.Equal(me.waypointCurrent.position, me.position);
+        // The weapon in its hand, and the muzzle it fires from, went along.
+        Assert.True(Vector3.Distance(me.currentWeapon.GetBulletSpawnPosition(), me.position) < 2f);
     }
 
     [Fact]
