@@ -81,6 +81,8 @@ public static class Pages
         skin.uiToggle.gameObject.SetActive(false);
         page.objSkinGrid.AddComponent<LobbyGrid>().itemPrefab = row;
         GlobalUI.AddBlankWidgets(page);
+        // The page's one order drop-down is its weapon-type list.
+        page.orderInfo = new[] { new stOrderInfo { uiPopupList = page.uiWeaponTypePopup } };
     }
 
     // The market: its eight tabs (each with a lock and a new mark, and a list of shop rows), the

@@ -50,7 +50,8 @@ public class PopGacha : PopUpPage
 		this.objSingle.SetActive(false);
 		this.objMulti.SetActive(false);
 		this.bMultiItem = false;
-		// Ids 5501/5502 and 5505/5506 show the single layout. 5503/5504 show the ten-item layout.
+		// Ids 5501/5502 and 5505/5506 show the single layout. The ten-boxes 5503/5504/5508 show the
+		// ten-item layout.
 		// Any other id leaves both layouts hidden and falls to the single-item branch.
 		switch (buyItemId)
 		{
@@ -67,6 +68,7 @@ public class PopGacha : PopUpPage
 			this.bMultiItem = true;
 			break;
 		case 5504:
+		case 5508:
 			this.objMulti.SetActive(true);
 			this.bMultiItem = true;
 			break;

@@ -10,8 +10,8 @@ using UnityEngine;
 public class dfItemInfo : dfFactoryItemBase
 {
 	/// <summary>
-	/// Currency an item is sold for: gold, jewel or cash; numbered as UIUtil.SellTypeToInt numbers
-	/// the letters.
+	/// Currency an item is sold for: gold, jewel, cash or friend points; numbered as
+	/// UIUtil.SellTypeToInt numbers the letters.
 	/// </summary>
 	public enum ESellType
 	{
@@ -19,6 +19,7 @@ public class dfItemInfo : dfFactoryItemBase
 		G = 1,
 		J = 2,
 		C = 3,
+		F = 4,
 	}
 
 	/// <summary>

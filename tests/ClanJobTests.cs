@@ -269,10 +269,11 @@ public class ClanJobTests : IDisposable
         Assert.Equal(Util.GetStringLanguageTable(79), Message());
 
         page.SendMedal(other.Usn, other.Nick);
-        BootTests.RunUntil(() => BootTests.Web.Medals.ContainsKey(other.Usn));
+        // The medal reaches the friend as a friend-point mail.
+        BootTests.RunUntil(() => other.Mails.Exists(m => m.ItemCode == WebServer.FriendPointCode));
         page.SendMedal(other.Usn, other.Nick);
         Assert.Equal(Util.GetStringLanguageTable(68), Message());
-        Assert.Equal(1, BootTests.Web.Medals[other.Usn]);
+        Assert.Single(other.Mails, m => m.ItemCode == WebServer.FriendPointCode);
 
         WebUser third = SecondPlayer("Bishop");
         page.OnClick_Recommend();

@@ -63,6 +63,8 @@ public class ItemJobTests : IDisposable
     {
         LobbyJobTests.EnterLobby(out _);
         LobbyUI.instance.ChangeTargetPage(ELobbyPage.Warehouse, 0);
+        // The page's order drop-down is the type list: All and the four types.
+        Assert.Equal(Array.ConvertAll(new[] { 8005, 285, 286, 287, 288 }, Assets.Scripts.Utility.Util.GetStringLanguageTable), MainWarehouse.instance.uiWeaponTypePopup.items);
         MainWarehouse.instance.uiWeaponToggle[0].value = true;
         foreach ((int text, string name) in new[] { (286, null), (287, "Marksman Rifle") })
         {

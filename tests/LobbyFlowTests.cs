@@ -71,7 +71,7 @@ public class LobbyFlowTests : IDisposable
         EnterLobby(out server);
         List<dfShopInfo> shop = new List<dfShopInfo>();
         Core.Presenter.Get<GameFactory>().GetFactoryItems<dfShopInfo>(ref shop);
-        dfShopInfo package = shop.Find(s => s.strItemCode == "FP05508");
+        dfShopInfo package = shop.Find(s => s.strItemCode == "FT05511");
         Core.Presenter.Get<SFManager>().SetBuyItemId(package, package.iFactoryIndex, package.iItemCount);
         LobbyUI.instance.PopupBtnClick(EPopUpMenu.POP_PackageItemBuy);
         PopPackageItemBuy popup = (PopPackageItemBuy)GlobalUI.instance.FindPopup(EPopUpMenu.POP_PackageItemBuy);

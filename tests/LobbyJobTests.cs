@@ -372,12 +372,12 @@ public class LobbyJobTests : IDisposable
         User user = EnterLobby(out server);
         ShopItem row = new GameObject("ShopItem").AddComponent<ShopItem>();
         GlobalUI.AddBlankWidgets(row);
-        row.SetItem(FindShop("FP05507"));
+        row.SetItem(FindShop("FT05510"));
         row.ItemBtnClick();
         GlobalUI.instance.FindPopup(EPopUpMenu.POP_Buy).GetComponent<PopBuy>().BuyBtnClick();
         BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_Message));
-        Assert.Null(server.Items.Find(i => i.ItemCode == "FP05507"));
-        Assert.Null(user.ItemInvenData.Find(i => i.itemCode == "FP05507"));
+        Assert.Null(server.Items.Find(i => i.ItemCode == "FT05510"));
+        Assert.Null(user.ItemInvenData.Find(i => i.itemCode == "FT05510"));
     }
 
     [Fact]

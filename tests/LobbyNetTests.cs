@@ -284,8 +284,27 @@ public class LobbyNetTests : IDisposable
         ushort map = 0;
         ack.Read(ref result);
         ack.Read(ref map);
-        // The team deathmatch party plays one of the team maps.
+        // The team deathmatch party plays one of the team maps, its members on one team.
         Assert.InRange(map, 3011, 3013);
+        uint roomId = 0, password = 0, ip = 0, netId = 0;
+        ushort port = 0, time = 0;
+        ack.Read(ref roomId);
+        ack.Read(ref password);
+        ack.Read(ref ip);
+        ack.Read(ref port);
+        ack.Read(ref time);
+        ack.Read(ref netId);
+        friend.Send((ushort)1, p => { p.Write(netId); p.Write(roomId); p.Write(password); p.Write(friend.Usn); p.Write("key"); p.Write(""); p.Write(""); });
+        Packet entered = friend.Expect(2);
+        byte team = 9;
+        entered.Read(ref result);
+        entered.Read(ref netId);
+        entered.Read(ref port);
+        entered.Read(ref team);
+        GameRegistry registry = Core.Singleton.Get<GameRegistry>();
+        // The master's own entry answer sets the room's average level (1) with its team.
+        BootTests.RunUntil(() => registry.BattleRoom != null && registry.BattleRoom.AverageLevel == 1);
+        Assert.Equal(registry.TeamID, team);
     }
 
     // Lobby ids the second player's client sends and reads that no enum of the game names publicly.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Cores;
 using Assets.Scripts.User;
+using Assets.Scripts.Utility;
 using GameServer.Web;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,44 @@ public class ShopJobTests : IDisposable
         Assert.Equal(10, server.Jewel);
     }
 
+    [Fact]
+    public void MailedFriendPointsBuyThePointBoxAndItsTenBoxUntilTooFewAreLeft()
+    {
+        WebUser server;
+        User user = LobbyJobTests.EnterLobby(out server);
+        for (int i = 0; i < 10; i++)
+        {
+            server.AddMail(WebServer.FriendPointCode, 1);
+        }
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Mail);
+        BootTests.RunUntil(() => user.MailDatas.Count == 11);
+        // The friend-point mails are in the Stamina tab, claimed five at a time.
+        PopMail.instance.EMailTypeSetStamina();
+        PopMail.instance.AllGetLists();
+        BootTests.RunUntil(() => !PopMail.instance.isdispatch);
+        PopMail.instance.AllGetLists();
+        BootTests.RunUntil(() => !PopMail.instance.isdispatch && server.Mails.Count == 1);
+        Assert.Equal(200, (int)user.friend_point);
+
+        GlobalUI.instance.AllClosePopup();
+        LobbyUI.instance.ChangeTargetPage(ELobbyPage.Market, 0);
+        MainMarket.instance.BuyMaterialPointBtnClick();
+        ((PopGachaBuy)GlobalUI.instance.FindPopup(EPopUpMenu.POP_GachaBuy)).BuyBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_GachaResultOne));
+        Assert.Equal(180, (int)user.friend_point);
+        GlobalUI.instance.AllClosePopup();
+        MainMarket.instance.BuyMaterialPointMultiBtnClick();
+        ((PopGachaBuy)GlobalUI.instance.FindPopup(EPopUpMenu.POP_GachaBuy)).BuyBtnClick();
+        BootTests.RunUntil(() => GlobalUI.instance.IsShow(EPopUpMenu.POP_GachaResultTen));
+        Assert.Equal(0, (int)user.friend_point);
+        Assert.Equal("Weapon Exp Kit", ((PopGacha)GlobalUI.instance.FindPopup(EPopUpMenu.POP_GachaResultTen)).MultiData[9].uiName.text);
+        Assert.Equal(11, user.ItemInvenData.Find(i => i.itemCode == "TK00031").use_cnt);
+        GlobalUI.instance.AllClosePopup();
+        MainMarket.instance.BuyMaterialPointBtnClick();
+        ((PopGachaBuy)GlobalUI.instance.FindPopup(EPopUpMenu.POP_GachaBuy)).BuyBtnClick();
+        Assert.Equal(Util.GetStringLanguageTable(131), ((PopMessage)GlobalUI.instance.FindPopup(EPopUpMenu.POP_Message)).uiMsg.text);
+    }
+
     // A Google purchase of the product as IABv3 hands it to the receipt check.
     private static stPurchaseData Purchase(int itemId, string product, string order)
     {
@@ -70,7 +109,7 @@ public class ShopJobTests : IDisposable
         Assert.Null(server.Items.Find(i => i.ItemCode == "RR05552"));
         // The store's record of a paid order, which only a test makes.
         BootTests.Web.PaidOrders["GPA.7"] = "jewel_pouch";
-        Assert.False(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(5507, "pack_starter", "GPA.7"), done)));
+        Assert.False(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(5510, "pack_starter", "GPA.7"), done)));
         Assert.True(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(5552, "jewel_pouch", "GPA.7"), done)));
         Assert.True(LobbyJobTests.Await(done => Sf.VerifyGoogleRecipt(Purchase(5552, "jewel_pouch", "GPA.7"), done)));
         Assert.Equal(1, server.Items.Find(i => i.ItemCode == "RR05552").Count);

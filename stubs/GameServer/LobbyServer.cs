@@ -549,23 +549,26 @@ namespace GameServer
                         continue;
                     }
                     taken.ForEach(t => _tickets.Remove(t));
-                    _StartRoom(taken.SelectMany(t => t.Members).ToList(), taken[0].PlayType);
+                    _StartRoom(taken, taken[0].PlayType);
                 }
             }
         }
 
-        void _StartRoom(List<Client> players, int playType)
+        // The members of one ticket take one team, each ticket the team with fewer seats so far.
+        void _StartRoom(List<Ticket> tickets, int playType)
         {
             var room = new Room { Id = _nextRoomId++, Password = (uint)Environment.TickCount };
             ushort map = BattleInfoIndex ?? (ushort)(playType == 2 ? Random.Shared.Next(3011, 3014) : Random.Shared.Next(3002, 3006));
             uint ip = BitConverter.ToUInt32(IPAddress.Loopback.GetAddressBytes(), 0);
-            for (int i = 0; i < players.Count; i++)
+            foreach (var ticket in tickets)
             {
-                var p = players[i];
-                var seat = new Seat { Usn = p.Usn, NetId = p.NetId, Nickname = p.Nickname, Team = (byte)(i % 2), Index = (byte)i };
-                room.Seats.Add(seat);
-                _Send(p, new Message(SearchGameAck).Byte(0).UShort(map).UInt(room.Id).UInt(room.Password)
-                    .UInt(ip).UShort((ushort)Port).UShort(GamePlayTime).UInt(p.NetId));
+                byte team = (byte)(room.Seats.Count(s => s.Team == 0) <= room.Seats.Count(s => s.Team == 1) ? 0 : 1);
+                foreach (var p in ticket.Members)
+                {
+                    room.Seats.Add(new Seat { Usn = p.Usn, NetId = p.NetId, Nickname = p.Nickname, Team = team, Index = (byte)room.Seats.Count });
+                    _Send(p, new Message(SearchGameAck).Byte(0).UShort(map).UInt(room.Id).UInt(room.Password)
+                        .UInt(ip).UShort((ushort)Port).UShort(GamePlayTime).UInt(p.NetId));
+                }
             }
             room.HostId = room.Seats[0].NetId;
             _rooms.Add(room);

@@ -3,7 +3,7 @@
 // (76) sends a request to an existing player, or, to one who asked first, makes friends of both; PROTOCOL_FRIEND_STATE_CHANGE
 // (77) with a "D" state takes the pair off each other's lists, any other state changes nothing. PROTOCOL_SEARCH_FRIEND (95)
 // finds players by nickname, PROTOCOL_GET_RECOMMANDLIST (96) offers the newest players not linked yet, PROTOCOL_RETAIN_FRIEND (82)
-// hires a friend for 8 hours and PROTOCOL_SEND_FRIEND_MEDAL (83) gives a friend a medal, once a day each.
+// hires a friend for 8 hours and PROTOCOL_SEND_FRIEND_MEDAL (83) gives a friend a medal, a friend-point mail, once a day each.
 // PROTOCOL_GET_LAST_CONNECT_DATE (140) and PROTOCOL_CLAN_SIMPLE_INFOS (225) answer a comma list of usns.
 // An empty answer is ERR_NO_DATA, as the clans' are; refusals answer the friend errors UIUtil.CheckFriendErrorCode knows.
 using System;
@@ -33,8 +33,7 @@ namespace GameServer.Web
         }
 
         const int ErrNotRetainFriend = -311, ErrNotSendMedal = -312, ErrExistFriend = -315, ErrExistRequest = -316;
-        // Medals received, by usn; the day each pair last gave a medal or hired.
-        public Dictionary<long, int> Medals { get; } = new Dictionary<long, int>();
+        // The day each pair last gave a medal or hired.
         readonly Dictionary<(long, long), DateTime> _medalSent = new Dictionary<(long, long), DateTime>();
         readonly Dictionary<(long, long), DateTime> _hired = new Dictionary<(long, long), DateTime>();
 
@@ -98,7 +97,7 @@ namespace GameServer.Web
             done[(user.Usn, funs)] = DateTime.Now;
             if (protocol == 83)
             {
-                Medals[funs] = Medals.TryGetValue(funs, out int medals) ? medals + 1 : 1;
+                _users[funs].AddMail(FriendPointCode, 1);
             }
             return _Ok(new Dictionary<string, object> { { "usn", user.Usn } });
         }

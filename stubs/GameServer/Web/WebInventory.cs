@@ -14,6 +14,7 @@ namespace GameServer.Web
             { "FP05501", ("TK00031", 2) },
             { "FP05502", ("AR00502", 1) },
             { "FP05505", ("TK00031", 1) },
+            { "FP05507", ("TK00031", 1) },
         };
 
         // The experience a level-up material gives, as the shipped dfItemInfo addexp.
@@ -85,17 +86,10 @@ namespace GameServer.Web
             {
                 return _Error(ErrNoData);
             }
-            if (row.SellType == "G" ? user.Gold < row.Price : user.Jewel < row.Price)
+            int error = _Pay(user, row);
+            if (error != 0)
             {
-                return _Error(row.SellType == "G" ? ErrLackGold : ErrLackJewel);
-            }
-            if (row.SellType == "G")
-            {
-                user.Gold -= row.Price;
-            }
-            else
-            {
-                user.Jewel -= row.Price;
+                return _Error(error);
             }
             return _Ok(_OpenBox(user, row.ItemCode));
         }

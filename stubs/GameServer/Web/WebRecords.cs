@@ -238,7 +238,7 @@ namespace GameServer.Web
         }
 
         // The store list, as the shipped dfShopInfo rows: item code, count (the row's effect), sell
-        // type (G gold, J jewels, C paid product) and price.
+        // type (G gold, J jewels, C paid product, F friend points) and price.
         public static readonly StoreRow[] StoreTable =
         {
             new StoreRow("AR00501", 1, "G", 1000, ""),
@@ -247,8 +247,8 @@ namespace GameServer.Web
             new StoreRow("CZ00002", 1, "J", 300, ""),
             new StoreRow("FP05501", 1, "G", 500, ""),
             new StoreRow("FP05502", 1, "J", 100, ""),
-            new StoreRow("FP05507", 1, "C", 1200, "pack_starter"),
-            new StoreRow("FP05508", 1, "C", 3300, "pack_weapon"),
+            new StoreRow("FP05507", 1, "F", 20, ""),
+            new StoreRow("FP05508", 1, "F", 180, ""),
             new StoreRow("RR05552", 1, "C", 1100, "jewel_pouch"),
             new StoreRow("FZ010001", 1, "J", 50, ""),
             new StoreRow("FP05503", 1, "G", 4500, ""),
@@ -258,12 +258,15 @@ namespace GameServer.Web
             new StoreRow("FR06121", 1, "J", 100, ""),
             new StoreRow("FR06122", 1, "J", 100, ""),
             new StoreRow("FZ020001", 1, "G", 400, ""),
+            new StoreRow("FT05510", 1, "C", 1200, "pack_starter"),
+            new StoreRow("FT05511", 1, "C", 3300, "pack_weapon"),
         };
 
         // The client's code of the Android store (GLOBAL.MARKET.MARKET_CODE_ANDROID).
         const int AndroidMarketCode = 12;
         const int ErrLackGold = -55;
         const int ErrLackJewel = -54;
+        const int ErrLackCash = -53;
 
         object _ReadMailList(WebUser user)
         {
@@ -295,7 +298,11 @@ namespace GameServer.Web
             return _Ok(new Dictionary<string, object> { { "usn", receiver.Usn } });
         }
 
-        // Takes a mail's item out into the player's records.
+        // The friend-point mail (a friend's medal): each one worth 20 points.
+        public const string FriendPointCode = "FM05851";
+        public const int FriendPointWorth = 20;
+
+        // Takes a mail's item out into the player's records; friend-point mails into the points.
         object _GetMailResult(WebUser user, long seq)
         {
             WebMail mail = user.Mails.Find(m => m.Seq == seq);
@@ -304,6 +311,11 @@ namespace GameServer.Web
                 return _Error(ErrNoData);
             }
             user.Mails.Remove(mail);
+            if (mail.ItemCode == FriendPointCode)
+            {
+                user.FriendPoint += FriendPointWorth * mail.Count;
+                return _Ok(_NewItemRow(new WebUser.Owned(mail.Seq, mail.ItemCode, mail.Count), mail.Count));
+            }
             return _Ok(_NewItemRow(user.Grant(mail.ItemCode, mail.Count), mail.Count));
         }
 
@@ -325,22 +337,10 @@ namespace GameServer.Web
             {
                 return _Error(ErrNoData);
             }
-            int price = row.Price * count;
-            if (row.SellType == "G")
+            int error = _Pay(user, row, count);
+            if (error != 0)
             {
-                if (user.Gold < price)
-                {
-                    return _Error(ErrLackGold);
-                }
-                user.Gold -= price;
-            }
-            else
-            {
-                if (user.Jewel < price)
-                {
-                    return _Error(ErrLackJewel);
-                }
-                user.Jewel -= price;
+                return _Error(error);
             }
             int bought;
             user.Bought.TryGetValue(itemId, out bought);

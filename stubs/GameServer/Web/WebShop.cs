@@ -14,13 +14,14 @@ namespace GameServer.Web
         {
             { "FP05503", "FP05501" },
             { "FP05504", "FP05502" },
+            { "FP05508", "FP05507" },
         };
 
         // What each package holds, as the shipped dfItemPackageInfo rows.
         public static readonly Dictionary<string, (string ItemCode, int Count)[]> PackageTable = new Dictionary<string, (string, int)[]>
         {
-            { "FP05507", new[] { ("CZ00002", 1), ("RR05551", 3) } },
-            { "FP05508", new[] { ("AR00502", 1), ("KZ200001", 5) } },
+            { "FT05510", new[] { ("CZ00002", 1), ("RR05551", 3) } },
+            { "FT05511", new[] { ("AR00502", 1), ("KZ200001", 5) } },
             { "FT05509", new[] { ("FZ020001", 3), ("TK00031", 2) } },
         };
 
@@ -39,17 +40,22 @@ namespace GameServer.Web
         public Dictionary<string, string> PaidOrders { get; } = new Dictionary<string, string>();
         readonly HashSet<string> _grantedOrders = new HashSet<string>();
 
-        // Takes the row's price in gold or jewels; returns the error of a shortage, or 0.
+        // Takes the row's price in gold, jewels or friend points (F, whose shortage answers the
+        // cash error, the client's nearest); returns the error of a shortage, or 0.
         static int _Pay(WebUser user, StoreRow row, int count = 1)
         {
             int price = row.Price * count;
-            if (row.SellType == "G" ? user.Gold < price : user.Jewel < price)
+            if (price > (row.SellType == "G" ? user.Gold : row.SellType == "F" ? user.FriendPoint : user.Jewel))
             {
-                return row.SellType == "G" ? ErrLackGold : ErrLackJewel;
+                return row.SellType == "G" ? ErrLackGold : row.SellType == "F" ? ErrLackCash : ErrLackJewel;
             }
             if (row.SellType == "G")
             {
                 user.Gold -= price;
+            }
+            else if (row.SellType == "F")
+            {
+                user.FriendPoint -= price;
             }
             else
             {

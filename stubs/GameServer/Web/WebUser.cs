@@ -39,6 +39,7 @@ namespace GameServer.Web
         public int Gold { get; set; } = 1000;
         public int Cash { get; set; }
         public int Jewel { get; set; } = 10;
+        public int FriendPoint { get; set; }
         public int Exp { get; set; }
         public int StarCount { get; set; }
         public int Elo { get; set; } = 1000;
@@ -108,7 +109,7 @@ namespace GameServer.Web
         {
             return new Dictionary<string, object>
             {
-                { "usn", Usn }, { "nick", Nick }, { "gold", Gold }, { "cash", Cash }, { "jewel", Jewel },
+                { "usn", Usn }, { "nick", Nick }, { "gold", Gold }, { "cash", Cash }, { "jewel", Jewel }, { "friend_point", FriendPoint },
                 { "exp", Exp }, { "level", 1 }, { "popup_count", PopupCount }, { "tutorial_idx", TutorialIndex }, { "c_isn", CharacterIsn != 0 ? CharacterIsn : Characters[0].Isn },
                 { "star_point_pvp", 0 }, { "elo_point", WebServer._Elo(this, null) }, { "gun_star", 0 }, { "current_stage_id", 0 },
                 { "db_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") },
