@@ -500,10 +500,9 @@ public class AmbienceSound : SoundPresenter
         if (fProgressTime < fTagetTime)
         {
             fProgressTime += Time.deltaTime;
-            // The change per second is the whole start-to-target gap, so it lands on the target
-            // after one second no matter what fTagetTime is; the final step sets the target
-            // exactly.
-            time = fStartPer - (fProgressTime * (fStartPer - fTargetPer));
+            // The start-to-target gap is spread over fTagetTime seconds; the final step sets the
+            // target exactly.
+            time = fStartPer - (Mathf.Min(fProgressTime / fTagetTime, 1f) * (fStartPer - fTargetPer));
         }
         else
         {
@@ -521,9 +520,9 @@ public class AmbienceSound : SoundPresenter
         if (fProgressTime < fTagetTime)
         {
             fProgressTime += Time.deltaTime;
-            // Goes up by (target - start) per second of elapsed time; for example from 0 to 1 it
-            // gives 0.5 at 0.5 s.
-            time = fStartPer + (fProgressTime * (fTargetPer - fStartPer));
+            // Goes up by (target - start) over fTagetTime seconds; for example from 0 to 1 over
+            // 1 s it gives 0.5 at 0.5 s.
+            time = fStartPer + (Mathf.Min(fProgressTime / fTagetTime, 1f) * (fTargetPer - fStartPer));
         }
         else
         {
