@@ -148,6 +148,27 @@ public class ClanJobTests : IDisposable
     }
 
     [Fact]
+    public void ANameChangedAfterTheCheckAsksForANewCheckAtTheCreation()
+    {
+        User user = LobbyJobTests.EnterLobby(out WebUser server);
+        FoundClan(SecondPlayer("Rook"), "Tigers");
+        server.Gold = 10000;
+        server.Exp = 100;
+        Assert.True(LobbyJobTests.Await(done => Web.GetUserInfo(user.USN, ok => done(ok))));
+        OpenClanPage(() => MainClan_ListPage.instance != null && MainClan_ListPage.instance.gameObject.activeInHierarchy);
+        MainClan_ListPage.instance.OnClick_CreateClan();
+        PopClan_ChangeMark mark = PopClan_ChangeMark.instance;
+
+        mark.uiBasicInfo.input.value = "Wolves";
+        mark.OnClick_CheckClanName();
+        Assert.Equal(Util.GetStringLanguageTable(9005), Message());
+        mark.uiBasicInfo.input.value = "Tigers";
+        mark.OnClick_CreateClan();
+        Assert.Equal(Util.GetStringLanguageTable(9006), Message());
+        Assert.Single(BootTests.Web.Clans);
+    }
+
+    [Fact]
     public void TheMasterChangesTheSettingsAndDisbandsOnlyOnceTheLastMemberLeft()
     {
         WebClan clan = EnterOwnClan(out User user, out WebUser server, out WebUser other);

@@ -165,6 +165,7 @@ namespace Assets.Scripts.Clan
         /// </summary>
         public static ClanMarkInfo clanMark_selected = new ClanMarkInfo();
         bool IsClanNameCheckOK = false;
+        string checkedClanName = null;
 
         //------------------------------------------------------------------------
         #region -- 기본 메서드.
@@ -283,7 +284,7 @@ namespace Assets.Scripts.Clan
             }
             else if (cc == eCreateConditions.ClanNameCheck)
             {
-                return this.IsClanNameCheckOK;
+                return this.IsClanNameCheckOK && this.uiBasicInfo.input.value == this.checkedClanName;
             }
             // Count or any other value is never met.
             return false;
@@ -485,11 +486,12 @@ namespace Assets.Scripts.Clan
                     string temp = Util.GetStringLanguageTable(9004);
                     GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, temp);
                 }
-                else
+                else if (bSuccess || Core.Presenter.Get<WebProcessor>().RecvInfo.logicErrorCode == eErrorCode.ERR_NO_DATA)
                 {
-                    // The name passes when it is not in the list and not banned, even if the
-                    // request failed.
+                    // The name passes when it is not in the list and not banned; an answer with no
+                    // data (no clan has the name) passes too, a failed request does not.
                     this.IsClanNameCheckOK = true;
+                    this.checkedClanName = clanName;
                     string temp = Util.GetStringLanguageTable(9005);
                     GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, temp);
                 }
