@@ -339,14 +339,15 @@ namespace Assets.Scripts.Clan
         }
 
         /// <summary>
-        /// Sends one request per changed field, in turn, each awaited before the next. Request
-        /// results are ignored, so the local record is overwritten even if a request fails.
+        /// Sends one request per changed field, in turn, each awaited before the next. If any
+        /// request fails, the local record is not overwritten and the pop-up stays open.
         /// </summary>
         private IEnumerator _OnSend_ChangeSetting()
         {
             ClanUtil.BlindUI(true);
 
             bool bChanged = false;
+            bool bFailed = false;
 
             // Marks are compared by their string form, so a change shows up only when the
             // serialised text differs.
@@ -355,33 +356,37 @@ namespace Assets.Scripts.Clan
             if (oldMark != newMark)
             {
                 bChanged = true;
-                yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().GetClanChangeSetting(1, newMark, delegate(bool bSuccess) { }));
-                // The mark is copied at once so the update broadcast below is sent after the local
-                // record already carries the new mark.
-                ClanUtil.myClan.clanMarkInfo.CopyFrom(settingClanInfo.clanMarkInfo);
+                yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().GetClanChangeSetting(1, newMark, delegate(bool bSuccess) { bFailed |= !bSuccess; }));
+                if (!bFailed)
+                {
+                    // The mark is copied at once so the update broadcast below is sent after the local
+                    // record already carries the new mark.
+                    ClanUtil.myClan.clanMarkInfo.CopyFrom(settingClanInfo.clanMarkInfo);
 
-                User.User user = Core.Singleton.Get<GameRegistry>().User;
-                NetUtil.OnSend_NG_CLAN_UPDATE_REQ(user.USN, user.NickName, CLAN_UPDATE_TYPE.CUT_CLANMARK_CHANGED, 0);
+                    User.User user = Core.Singleton.Get<GameRegistry>().User;
+                    NetUtil.OnSend_NG_CLAN_UPDATE_REQ(user.USN, user.NickName, CLAN_UPDATE_TYPE.CUT_CLANMARK_CHANGED, 0);
+                }
             }
             if (ClanUtil.myClan.joinRank != settingClanInfo.joinRank)
             {
                 bChanged = true;
-                yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().GetClanChangeSetting(2, settingClanInfo.joinRank.ToString(), delegate(bool bSuccess) { }));
+                yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().GetClanChangeSetting(2, settingClanInfo.joinRank.ToString(), delegate(bool bSuccess) { bFailed |= !bSuccess; }));
             }
             if (ClanUtil.myClan.introduction != settingClanInfo.introduction)
             {
                 bChanged = true;
-                yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().GetClanChangeSetting(4, settingClanInfo.introduction, delegate(bool bSuccess) { }));
+                yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().GetClanChangeSetting(4, settingClanInfo.introduction, delegate(bool bSuccess) { bFailed |= !bSuccess; }));
             }
             if (ClanUtil.myClan.joinType != settingClanInfo.joinType)
             {
                 bChanged = true;
-                yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().GetClanChangeSetting(5, settingClanInfo.joinType.ToString(), delegate(bool bSuccess) { }));
+                yield return StartCoroutine(Core.Presenter.Get<WebProtocols>().GetClanChangeSetting(5, settingClanInfo.joinType.ToString(), delegate(bool bSuccess) { bFailed |= !bSuccess; }));
             }
 
             // The blind must be lifted before closing; leaving it on would lock the lobby after
             // the pop-up is gone.
             ClanUtil.BlindUI(false);
+            if (bFailed) yield break;
 
             // Commits the whole working copy, including fields that were not sent, such as the
             // name.
