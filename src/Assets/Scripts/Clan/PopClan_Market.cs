@@ -158,7 +158,8 @@ namespace Assets.Scripts.Clan
         {
             // The flag is cleared before the request starts, so a failed refresh is not retried on
             // the next opening.
-            if (ClanUtil.myClanSubInfo.bNeedShopRefresh)
+            if (ClanUtil.myClanSubInfo.bNeedShopRefresh
+                && (long)ClanUtil.myClanSubInfo.clanCoin >= ClanUtil.GetShopRefreshCost((int)ClanUtil.myClanSubInfo.shopRefreshCount))
             {
                 ClanUtil.myClanSubInfo.bNeedShopRefresh = false;
                 StartCoroutine(_OnSend_ShopRefresh());
