@@ -105,7 +105,7 @@ namespace Assets.Scripts.Cores.Resources
 
         /// <summary>
         /// Creates a host object for the WWW loader that is never destroyed. An empty response is
-        /// still passed to ReadFile, unlike the stream path.
+        /// skipped, as in the stream path.
         /// </summary>
         public IEnumerator ReadWWW(string path)
         {
@@ -125,6 +125,11 @@ namespace Assets.Scripts.Cores.Resources
             {
                 
                 yield return StartCoroutine(importer.Load(path + file.GetFileName()));
+
+                // 사이즈가 0인 경우!
+                if (null == importer.Text || importer.Text.Length == 0)
+                    continue;
+
                 file.ReadFile(importer.Text);             
             }
         }        
