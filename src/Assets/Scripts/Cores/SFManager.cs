@@ -589,6 +589,7 @@ using Apps = Assets.Scripts.Cores.Apps;
             if (!isSuccess)
             {
                 onComplete(false);
+                yield break;
             }
             User.User user = Core.Singleton.Get<GameRegistry>().User;
             GameRegistry reg = Core.Singleton.Get<GameRegistry>();
@@ -712,7 +713,7 @@ using Apps = Assets.Scripts.Cores.Apps;
             {
                 if (!bSuccess)
                     Debug.LogError("RequestMercenaryByPost() - GetWeaponInfo() Error.");
-                isSuccess = bSuccess;
+                isSuccess = isSuccess && bSuccess;
             }));
 
             if (!isSuccess)
@@ -780,7 +781,7 @@ using Apps = Assets.Scripts.Cores.Apps;
             {
                 if (!bSuccess)
                     Debug.LogError("RequestBuyMercenary() - GetWeaponInfo() Error.");
-                isSuccess = bSuccess;
+                isSuccess = isSuccess && bSuccess;
             }));
 
             if (!isSuccess)
