@@ -57,12 +57,13 @@ namespace Assets.Scripts.Cores.Scenes
 
             ResourceManager rm = Core.Presenter.Get<ResourceManager>();
             
-			// This path does not end the coroutine: after one frame it goes on and dereferences
+			// This path unlocks the process and ends the coroutine without dereferencing
 			// rm.
 			if (null == rm)
 			{
 				StopCoroutine("_SafeTransition");
-				yield return null;
+				Core.Process.Unlock();
+				yield break;
 			}
 
 			yield return StartCoroutine (rm.CleanupUnused ());
