@@ -261,6 +261,29 @@ public class LobbyNetTests : IDisposable
     }
 
     [Fact]
+    public void AnInviteWhileInAPartyIsRefusedAndThePartyStaysAsItWas()
+    {
+        User user = EnterLobby();
+        using Peer friend = new Peer();
+        using Peer other = new Peer();
+        PartyInviteInfo party = FormParty(user, friend);
+        InviteOutcome();
+        BootTests.RunUntil(() => party.GetPartyMember(friend.Usn) != null);
+        GlobalUI.instance.AllClosePopup();
+        other.Send(LobbyIds.PartyInviteReq, p =>
+        {
+            p.Write((byte)4); p.Write((byte)5); p.Write((byte)0); p.Write((ushort)jalvoLiaMode.Normal_Team_DeathMatch_Mode); p.Write((long)user.USN); p.Write(user.NickName);
+            p.Write(other.Usn); p.Write(other.Nickname); p.Write("CZ00001"); p.Write(0u); p.Write(0u); p.Write(0u);
+            p.Write("AR00501"); p.Write((byte)1); p.Write((byte)1); p.Write((byte)0); p.Write(""); p.Write(""); p.Write(0u);
+        });
+        byte answer = 0;
+        other.Expect(LobbyIds.PartyInviteAck).Read(ref answer);
+        Assert.Equal((byte)NGUSER_PARTY_RESPONSE_CODE.PARTY_RESPONSE_FAILED_READY_TO_PLAY, answer);
+        Assert.Equal(2, party.partyMemberList.Count);
+        Assert.True(party.IsRoomMaster());
+    }
+
+    [Fact]
     public void PartyStartWaitsUntilEveryMemberIsReadyThenTheWholePartyIsMatched()
     {
         User user = EnterLobby();

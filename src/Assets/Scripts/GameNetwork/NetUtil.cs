@@ -932,17 +932,6 @@ namespace Assets.Scripts.GameNetwork
 
 
             var PartyInviteInfo = Core.Singleton.Get<GameRegistry>().PartyInviteInfo;
-            // The invite info is reset before the new invite is stored, so nothing carries over
-            // from an earlier invite.
-            PartyInviteInfo.Init();
-
-            PartyInviteInfo.PartyID = partyId;
-            PartyInviteInfo.from_usn = from_usn;
-            PartyInviteInfo.from_nickname = from_nickname;
-            PartyInviteInfo.gameModeIndex = gameModeIndex;
-            PartyInviteInfo.maxUserCount = maxUserCount;
-            PartyInviteInfo.GameLevel = gameLevel;
-            PartyInviteInfo.modeInfoIndex = modeInfoIndex;
 
             Log_Args(partyId, from_usn, from_nickname, gameModeIndex, maxUserCount, gameLevel, modeInfoIndex);
 
@@ -1008,10 +997,38 @@ namespace Assets.Scripts.GameNetwork
 
                 // This runs before Init, because OnSend_NG_PARTY_RESPONSE_REQ reads PartyID and
                 // from_usn from the invite info.
+                bool bInParty = Util.IsInParty_onClient();
+                var prevPartyID = PartyInviteInfo.PartyID;
+                var prevFromUsn = PartyInviteInfo.from_usn;
+                var prevFromNickname = PartyInviteInfo.from_nickname;
+                PartyInviteInfo.PartyID = partyId;
+                PartyInviteInfo.from_usn = from_usn;
+                PartyInviteInfo.from_nickname = from_nickname;
                 OnSend_NG_PARTY_RESPONSE_REQ( answer );
-                PartyInviteInfo.Init();
+                if (bInParty == true)
+                {
+                    PartyInviteInfo.PartyID = prevPartyID;
+                    PartyInviteInfo.from_usn = prevFromUsn;
+                    PartyInviteInfo.from_nickname = prevFromNickname;
+                }
+                else
+                {
+                    PartyInviteInfo.Init();
+                }
                 return;
             }
+
+            // The invite info is reset before the new invite is stored, so nothing carries over
+            // from an earlier invite.
+            PartyInviteInfo.Init();
+
+            PartyInviteInfo.PartyID = partyId;
+            PartyInviteInfo.from_usn = from_usn;
+            PartyInviteInfo.from_nickname = from_nickname;
+            PartyInviteInfo.gameModeIndex = gameModeIndex;
+            PartyInviteInfo.maxUserCount = maxUserCount;
+            PartyInviteInfo.GameLevel = gameLevel;
+            PartyInviteInfo.modeInfoIndex = modeInfoIndex;
 
             // SUCCESS RESPONSE 확인창
             var strNickname = UIUtil.BBColor(from_nickname, "e3a51a");
