@@ -316,6 +316,10 @@ namespace Assets.Scripts.InGame
 			{
 				pieces[k].health = _pieceHealths[k];
 			}
+			if (deActivateCoverNode != null)
+			{
+				deActivateCoverNode.Usable = true;
+			}
 			_isAlive = true;
 		}
 
@@ -377,12 +381,8 @@ namespace Assets.Scripts.InGame
 			if (component != null)
 			{
 				AudioSource audioSource = component.GetAudioSource("Explosion");
-				if (audioSource != null)
+				if (audioSource != null && audioSource.clip != null)
 				{
-					if (audioSource.clip == null)
-					{
-						return;
-					}
 					audioSource.transform.position = _explosionPrefab.transform.position;
 					if (audioSource.isActiveAndEnabled)
 					{
@@ -463,8 +463,8 @@ namespace Assets.Scripts.InGame
 			GameActor gameActor;
 			GameCharacter gameCharacter = attacker as GameCharacter;
 			// Single play applies damage directly and skips actors tagged SwissTeam. In other
-			// modes one client sends: the attacker's owner, or the host for AI and team-2
-			// attackers.
+			// modes one client sends: the attacker's owner, or the host for AI, non-character
+			// and team-2 attackers.
 			if (Util.IsSinglePlay())
 			{
 				for (int i = 0; i != array.Length; i++)
@@ -476,11 +476,11 @@ namespace Assets.Scripts.InGame
 					}
 				}
 			}
-			else if (gameCharacter.GamePlayerStatus == ePlayerStatus.Mine)
+			else if (gameCharacter != null && gameCharacter.GamePlayerStatus == ePlayerStatus.Mine)
 			{
 				_SendDamageInfos(attacker, array, _damageInfo);
 			}
-			else if (gameCharacter.GamePlayerStatus == ePlayerStatus.AI)
+			else if (gameCharacter == null || gameCharacter.GamePlayerStatus == ePlayerStatus.AI)
 			{
 				if (Core.Singleton.Get<GameRegistry>().IsHost())
 				{
@@ -498,7 +498,16 @@ namespace Assets.Scripts.InGame
 			GameNet gameNet = Core.Singleton.Get<GameNet>();
 			Packet packetForSend = gameNet.TCP.GetPacketForSend();
 			packetForSend.Write(attacker.uNetId);
-			packetForSend.Write((byte)colliders.Length);
+			int count = 0;
+			for (int c = 0; c < colliders.Length; c++)
+			{
+				GameActor target = GameActor.toActor(colliders[c].gameObject);
+				if (!(attacker == target) && attacker.GetTeamID() != target.GetTeamID())
+				{
+					count++;
+				}
+			}
+			packetForSend.Write((byte)count);
 			bool flag = false;
 			for (int i = 0; i < colliders.Length; i++)
 			{
@@ -646,6 +655,10 @@ namespace Assets.Scripts.InGame
 				StopCoroutine("HitEffectShaderExcuteInteractiveObject");
 				for (int i = 0; i < sHEShaderInfo.Length; i++)
 				{
+					if (!sHEShaderInfo[i].enable)
+					{
+						continue;
+					}
 					sHEShaderInfo[i].value = hitEffectWhiteValue;
 					sHEShaderInfo[i].mat.SetFloat("_RimPower", sHEShaderInfo[i].value);
 					sHEShaderInfo[i].mat.SetColor("_RimColor", new Color(1f, 1f, 1f, 1f));
@@ -665,6 +678,10 @@ namespace Assets.Scripts.InGame
 				bool bStop = false;
 				for (int i = 0; i < sHEShaderInfo.Length; i++)
 				{
+					if (!sHEShaderInfo[i].enable)
+					{
+						continue;
+					}
 					sHEShaderInfo[i].value += value;
 					// Once any renderer reaches its saved rim power, every renderer is restored to
 					// its original color and power.
@@ -679,6 +696,10 @@ namespace Assets.Scripts.InGame
 				{
 					for (int j = 0; j < sHEShaderInfo.Length; j++)
 					{
+						if (!sHEShaderInfo[j].enable)
+						{
+							continue;
+						}
 						sHEShaderInfo[j].mat.SetFloat("_RimPower", sHEShaderInfo[j].RimPower);
 						sHEShaderInfo[j].mat.SetColor("_RimColor", sHEShaderInfo[j].color);
 					}
