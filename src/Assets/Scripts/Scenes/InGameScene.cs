@@ -133,7 +133,7 @@ namespace Assets.Scripts.Scenes
                 }
                 if (player != null)
                 {
-                    if ((player.GameCharacter != null) && player.GameCharacter.IsEscaped)
+                    if ((player.GameCharacter == null) || player.GameCharacter.IsEscaped)
                     {
                         return;
                     }
