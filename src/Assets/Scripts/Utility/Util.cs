@@ -805,7 +805,7 @@ namespace Assets.Scripts.Utility
 
                 string strFilePath = "D:/Work/USF/USF/AssetBundles/android/";
 
-                string[] infos = System.IO.Directory.GetFiles(strFilePath, " *.*", System.IO.SearchOption.AllDirectories);
+                string[] infos = System.IO.Directory.GetFiles(strFilePath, "*.*", System.IO.SearchOption.AllDirectories);
 
                 for (int i = 0; i < infos.Length; i++)
                 {
@@ -1390,7 +1390,7 @@ namespace Assets.Scripts.Utility
         {
             GameRegistry gameRegistry = Core.Singleton.Get<GameRegistry>();
             LobbyPlayer lPlayer = gameRegistry.GetLobbyPlayer(UserSlotType.Master);
-            WeaponInven[] weaponSlot = lPlayer.GetEquippedWeapon(gameRegistry.User);
+            WeaponInven[] weaponSlot = lPlayer != null ? lPlayer.GetEquippedWeapon(gameRegistry.User) : null;
             return Check_EquipState(lPlayer, weaponSlot);
         }
 
