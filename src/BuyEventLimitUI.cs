@@ -179,9 +179,8 @@ public class BuyEventLimitUI : BuyEventBaseUI
         }
         else if (eLimitUIType == MarketBuyEventUI.eMarketLimitUIStyle.day)
         {
-            // The "dd" day of a DateTime counted from year 1 is the day count plus one, e.g. 3
-            // days 5 hours shows "4일".
-            objTime.uiEndBuyTime.text = Convert.ToInt32(endSaleDateTime.ToString("dd")) + "일";
+            // Whole days left, e.g. 3 days 5 hours shows "3일".
+            objTime.uiEndBuyTime.text = remainSaleTime.Days + "일";
         }
     }
 }
