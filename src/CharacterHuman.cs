@@ -2912,7 +2912,7 @@ public class CharacterHuman : GameCharacter
         }
 
         // Damage types above Normal muffle the sound for 3.6.
-        if (IsMyPlayerActor() && dmgInstance.eDamageType > DamageType.Normal &&
+        if (IsMyPlayerActor() && dmgInstance != null && dmgInstance.eDamageType > DamageType.Normal &&
                 null != currentCamera && currentCamera.gameObject.activeSelf)
             currentCamera.SetLowPassFilter(3.6f);
     }
