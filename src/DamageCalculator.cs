@@ -48,7 +48,7 @@ public class DamageCalculator
 					tmp.CriticalPercent = 100;
 
 				resultCritical = resultCritical * (tmp.CriticalPercent * 0.01f);
-				ResultAddCritical = tmp.Critical;
+				ResultAddCritical += tmp.Critical;
 				
 				if(tmp.AddDamage > 0)
                 {
@@ -246,7 +246,7 @@ public class DamageCalculator
 		{
 			// Non-projectile hits are scaled by fWeakDamageRatio, which defaults to 0, so callers
 			// must pass a ratio or the damage becomes zero. Drone attackers are exempt.
-			if (!(attacker_fromSkillManager.Controller is SummonDroneAIController))
+			if (attacker_fromSkillManager == null || !(attacker_fromSkillManager.Controller is SummonDroneAIController))
 				result.fDamageAmount *= fWeakDamageRatio;
 		}
 
@@ -266,6 +266,8 @@ public class DamageCalculator
 
 				//원래 들어갔어야 할 피해량은 0이 된다.
 				result.fDamageAmount = 0;
+				if (attacker_fromSkillManager == null)
+					return;
 
 				//공격자에게 타격한만큼 다시 데미지값을 보내야한다.
 				DamageInfoStruct cloneDamageInfo = takenDamageActor_fromSkillManager.currentWeapon.currentDamageInfo.Clone(); 
