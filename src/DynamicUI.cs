@@ -146,6 +146,9 @@ public class DynamicUI : MonoBehaviour
 
 	public void SetDroneAimType(EDroneAimType type)
 	{
+		if (eDroneAimType != EDroneAimType.NONE)
+			objDroneAim[(int)eDroneAimType].SetActive(false);
+
 		eDroneAimType = type;
 
 		if (eDroneAimType == EDroneAimType.NONE)
