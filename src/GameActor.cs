@@ -1389,13 +1389,14 @@ public class GameActor : MonoBehaviour, iActorEventHandleInterface
 				if (null == _loopshotsound)
 				{
 					_loopshotsound = _eventSound.GetAudioSource2D(tag);
+					// The set volume is read once, when the source is first fetched, so a stop
+					// that sets it to 0 does not change this stored value.
+					if (null != _loopshotsound)
+						_loopshotvolume = _loopshotsound.volume;
 				}
 
 				if (null != _loopshotsound)
 				{
-					// The volume is read again on every call. StopSoundSF sets it to 0, so after a
-					// stop this stored value is 0.
-					_loopshotvolume = _loopshotsound.volume;
 
 					float pitch = UnityEngine.Random.Range(0.95f, 1f);
 					// Volume is randomized up to 0.2 below the clip's set volume; for example, a
