@@ -520,9 +520,8 @@ public class GameCamera : MonoBehaviour
                     }
                     else {
                         // With autoZoom off, Fire falls back to camSets[0], so the order of the
-                        // inspector array matters. In the timed path this also sets currentCamSet
-                        // directly, and the blend then runs toward whatever target set was left
-                        // from before.
+                        // inspector array matters. The timed path blends toward camSets[0] in the
+                        // same case.
                         if (newCameraTag == "Fire")
                             currentCamSet.SetFrom(camSets[0]);
                         else
@@ -557,7 +556,7 @@ public class GameCamera : MonoBehaviour
                     else
                     {
                         if (newCameraTag == "Fire")
-                            currentCamSet.SetFrom(camSets[0]);
+                            transTargetCamSet.SetFrom(camSets[0]);
                         else
                             transTargetCamSet.SetFrom(camSets[ii]);
                     }
@@ -819,7 +818,10 @@ public class GameCamera : MonoBehaviour
         fLowPassFrequencyTime -= time;
 
         if (bDead)
+        {
+            fLowPassFrequencyTime = 0.0f;
             yield break;
+        }
 
         // The fade repeats every 0.4 s while at least 0.4 s of muffle remains, then restores the
         // full 7200 Hz cutoff and clears the timer.
