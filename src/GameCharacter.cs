@@ -4190,6 +4190,9 @@ public class GameCharacter : GameActor
 
         for (int i = 0; i < sHitEffectShaderInfo.Length; i++)
         {
+            if (!sHitEffectShaderInfo[i].enable)
+                continue;
+
             sHitEffectShaderInfo[i].value = hitShaderWhiteValue;
             sHitEffectShaderInfo[i].mat.SetFloat("_RimPower", sHitEffectShaderInfo[i].value);
             sHitEffectShaderInfo[i].mat.SetColor("_RimColor", new Color(1f, 1f, 1f, 1f));
@@ -4208,6 +4211,9 @@ public class GameCharacter : GameActor
 
             for (int i = 0; i < sHitEffectShaderInfo.Length; i++)
             {
+                if (!sHitEffectShaderInfo[i].enable)
+                    continue;
+
                 sHitEffectShaderInfo[i].value += value;
 
                 // The flash ends when any renderer reaches its stored rim power. All are then
@@ -4225,6 +4231,9 @@ public class GameCharacter : GameActor
             {
                 for (int i = 0; i < sHitEffectShaderInfo.Length; i++)
                 {
+                    if (!sHitEffectShaderInfo[i].enable)
+                        continue;
+
                     sHitEffectShaderInfo[i].mat.SetFloat("_RimPower", sHitEffectShaderInfo[i].RimPower);
                     sHitEffectShaderInfo[i].mat.SetColor("_RimColor", sHitEffectShaderInfo[i].color);
                 }
