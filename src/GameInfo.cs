@@ -273,7 +273,7 @@ public class GameInfo : GameActor
 		
 		foreach(GameActor actor in _syncActors.Values)
 		{
-			if(actor != null)
+			if(actor != null && actor != this)
 			{
 				Destroy(actor.gameObject);
 			}
