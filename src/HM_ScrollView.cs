@@ -649,7 +649,7 @@ public class HM_ScrollView : UIScrollView
 
         mCalculatedBounds = false;
         UpdateScrollbars();
-        bool sizeChanged = dataSize != sortList.Count;
+        bool sizeChanged = dataSize != _datasize;
         dataSize = _datasize;
 
         if ( sizeChanged )
@@ -929,14 +929,16 @@ public class HM_ScrollViewController : MonoBehaviour
         if ( scrollview == null )
             return;
 
-        scrollview.Init( size );
-
+        dfunc = drawFunc;
         if ( scrollview.objgrid == null )
         {
             HM_ScrollView.CreateUIFunc newcreatefunc = ( createFunc == null ) ? CreateItems : createFunc;
-            dfunc = drawFunc;
             scrollview.RegisterValues( grid, newcreatefunc, new HM_ScrollView.DrawItemFunc( DrawItems ) );
         }
+        else
+            scrollview.draw_func = new HM_ScrollView.DrawItemFunc( DrawItems );
+
+        scrollview.Init( size );
     }
 
     public void CreateItems( HM_ScrollGrid grid, int create_cnt )
