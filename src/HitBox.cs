@@ -141,7 +141,7 @@ public class HitBox : MonoBehaviour
 				// 0.5 sends 20 back.
 				damageInfo.fAbsoluteDamage_s = damage.fDamageAmount * specialEvent.value;
 
-				var character = (GameCharacter) target;
+				var character = target as GameCharacter;
 				if (character != null)
 				{
 					// The attacker is both the target and the source, hit at its own position.
