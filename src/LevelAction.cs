@@ -230,8 +230,9 @@ public class LevelAction : GameActor {
             switch (skillcmds[i].command)
             {
                 case ESkillCommand.Use:
-                    // tempSkillParam is shared and filled with the skill's target, but the skill
-                    // calls below are passed null rather than this parameter.
+                    // tempSkillParam is shared and filled with the skill's target, and the skill
+                    // calls below are passed this parameter; with no target they are passed null,
+                    // so the skill picks its own.
                     tempSkillParam.Clear();
                     if (skillcmds[i].targetActor != null)
                     {
@@ -240,11 +241,11 @@ public class LevelAction : GameActor {
                     
                     if (targetC.bAIControlled)
                     {
-                        targetC.skillManager.StartAISkill(skillcmds[i].skillName, true, null);
+                        targetC.skillManager.StartAISkill(skillcmds[i].skillName, true, skillcmds[i].targetActor != null ? tempSkillParam : null);
                     }
                     else
                     {
-                        targetC.skillManager.CheckAndStartSkill(skillcmds[i].skillName, true, null);
+                        targetC.skillManager.CheckAndStartSkill(skillcmds[i].skillName, true, skillcmds[i].targetActor != null ? tempSkillParam : null);
                     }
                     break;
                 case ESkillCommand.Enable:
