@@ -155,11 +155,11 @@ public class LoadingInGame : Presenter, IInitializer
                     }
                 }
 
-                // A spawn entry that is neither an item box nor a monster ends this coroutine. The
-                // remaining spawners are skipped, and _UpdateProgress is not started from here.
+                // A spawn entry that is neither an item box nor a monster is skipped, and the
+                // remaining entries are still collected.
                 if (actorInfo == null)
                 {
-                    yield break;
+                    continue;
                 }
 
                 actorInfo.CollectBundleInfos(ref _bundleInfos);
@@ -177,7 +177,7 @@ public class LoadingInGame : Presenter, IInitializer
                             invenInfos[j].SetupFactoryItem();
                         }
 
-                        if(invenInfos[j].factoryItemBase != null)
+                        if(invenInfos[j].factoryItemBase is dfWeaponInfo)
                         {
                             dfWeaponInfo weaponInfo = invenInfos[j].factoryItemBase as dfWeaponInfo;
                             // The weapon's bundles come from its net package item, not from the
@@ -419,6 +419,10 @@ public class LoadingInGame : Presenter, IInitializer
 
         // The cast assumes every player character is a CharacterHuman.
         CharacterHuman characterHuman = player.GameCharacter as CharacterHuman;
+        if (characterHuman == null)
+        {
+            return;
+        }
         characterHuman.userSlotType = player.SlotType;
         characterHuman.playerSeatIndex = player.SeatIndex;
 
