@@ -438,6 +438,7 @@ public class LobbyScene : BaseScene {
 
         bool res = _ConnectGameServer_Req(gameServerIPStr, gameServerPort, gameRoomID, gameRoomPW);
         if (!res) {
+            IsLobbyServerConnected = false;
             string msg = Util.GetStringLanguageTable(171);
             OnError_SearchGameAck(msg);
         }
@@ -1111,7 +1112,7 @@ public class LobbyScene : BaseScene {
                 } else {
                     _info.SetData(idx, dtStart, dtEnd, msg);
                 }
-            } else {//리스트에 정보가 없을경우 추가
+            } else if (bDel != 1) {//리스트에 정보가 없을경우 추가
                   _info = new NoticeInfo();
                  _info.SetData(idx, dtStart, dtEnd, msg);
                 _noticeList.Add(_info);
