@@ -329,9 +329,9 @@ public class MainMarket : LobbyPage
 				while (k < num2)
 				{
 					int num3 = this.MatchingToggleIndex(shopinfo.iSellPlace[k]);
-					// Counts sell places that map to toggle 3. The total is passed to LockTab,
+					// Counts sell places that map to toggle 2. The total is passed to LockTab,
 					// which locks toggle 2.
-					if (num3 == 3)
+					if (num3 == 2)
 					{
 						num++;
 					}
