@@ -617,9 +617,12 @@ public class MainWeaponInven : LobbyPage
 			// With no drag or touch the model turns 5 degrees per second, e.g. about 0.083 degrees
 			// per frame at 60 fps.
 			f3DWeaponRotateAccumTime = Time.deltaTime * 5f;
-			// This runs every frame and assumes a model exists; before the coroutine creates one
-			// the reference is null.
-			obj_3D_Weapon.transform.RotateAround(objWeaponPosition.transform.position, Vector3.up, 0f - f3DWeaponRotateAccumTime);
+			// This runs every frame and skips the turn while no model exists, before the
+			// coroutine creates one or after it is destroyed.
+			if (obj_3D_Weapon != null)
+			{
+				obj_3D_Weapon.transform.RotateAround(objWeaponPosition.transform.position, Vector3.up, 0f - f3DWeaponRotateAccumTime);
+			}
 		}
 	}
 }
