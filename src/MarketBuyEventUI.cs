@@ -435,7 +435,9 @@ public class MarketBuyEventUI : MonoBehaviour
             objButtons[btIndex].uiPrice.text = string.Format("{0:n0}", price);
 
         //할인 후 가격
-        int discountPrice = (int)(price - (price * (discount * 0.01f)));
+        float discountPrice = price - (price * (discount * 0.01f));
+        if (storeinfo.market_code != 11)
+            discountPrice = (int)discountPrice;
         if (discountPrice <= 0)
             uinewPrice.text = Util.GetStringLanguageTable(7119);
         else if (storeinfo.market_code == 11)   //스팀전용
