@@ -129,11 +129,6 @@ public class MissionProc_GunMission : Mission_BaseManager
             yield break;
         }
 
-        yield return StartCoroutine(UpdateQuestInfo_Coroutine(
-            new Quest_Data[1] {
-                new Quest_AccrueCountMissionData(procType, ENewCondition.DailyClear, mission_key, 1, eMissionLayer.ALL) 
-            }));
-
         // Read after _Reward reloaded user info, so a level gained from the reward shows here.
         int newLevel = user.Level;
 
