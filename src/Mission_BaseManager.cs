@@ -133,7 +133,11 @@ public class Mission_BaseManager : UnityEngine.MonoBehaviour
 
 	protected virtual int AddTempMissionData(MissionData data)
 	{
-		nowList.Add(data.mission_Key);
+		// The subclass has just added data at the end of its list; nowList keeps that data index.
+		int dataIndex = -1;
+		foreach (var item in this)
+			dataIndex++;
+		nowList.Add(dataIndex);
 
 		return nowList.Count - 1;
 	}
@@ -481,8 +485,10 @@ public class Mission_BaseManager : UnityEngine.MonoBehaviour
 		}
 		catch (Exception ex) 
 		{
-			// If an exception escapes, isProcessingUpdate stays true and dataProc is not cleared,
-			// so later calls only queue work.
+			// If an exception escapes, the queued work is dropped and isProcessingUpdate is reset
+			// before the exception is rethrown.
+			isProcessingUpdate = false;
+			dataProc.Clear ();
 			throw;
 		}
 	}
@@ -630,7 +636,7 @@ public class Mission_BaseManager : UnityEngine.MonoBehaviour
 					break;
 				}
 
-				MissionData _prev_nowmission = GetMissionData( _nowPos );
+				MissionData _prev_nowmission = GetMissionData( nowList[_nowPos] );
 
 				if(!_prev_nowmission.end_f)
 				{
@@ -659,7 +665,7 @@ public class Mission_BaseManager : UnityEngine.MonoBehaviour
 				MissionData _new_data = new MissionData( nowinfo.iFactoryIndex, 0, false, false, false );
 				_dataIndex = AddTempMissionData( _new_data );
 
-				AddNowDataMapItem( nowinfo.ClearCondition, _dataIndex );
+				AddNowDataMapItem( nowinfo.ClearCondition, nowList[_dataIndex] );
 			}		
 
 			bool cond_val = questProc[condition].IsPossibleValue( nowinfo, nowData  );
@@ -668,6 +674,7 @@ public class Mission_BaseManager : UnityEngine.MonoBehaviour
 			nowmission = GetMissionData (nowList [_dataIndex]);
 			if (nowmission == null) 
 			{
+				break;
 			}
 			// 이미 얻었거나 끝난 경우 다음 임무 목표로 변경
 			else if( nowmission.clear_f || nowmission.end_f || !cond_val )
@@ -730,7 +737,7 @@ public class Mission_BaseManager : UnityEngine.MonoBehaviour
 
 				if (nowinfo != null && nowinfo.ClearCondition != condition) 
 				{
-					continue;
+					break;
 				}
 			}
 		}
