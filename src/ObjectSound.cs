@@ -29,7 +29,7 @@ public class ObjectSound : Assets.Scripts.Cores.Sounds.SoundPresenter
 
         Fetch(eSoundCategory.SND_Object);
 
-        // Subscribes to the static SoundOff event with no matching unsubscribe shown.
+        // Subscribes to the static SoundOff event; the handler is removed in OnDestroy.
         if (mSoundManager != null)
             Assets.Scripts.Cores.Sounds.SoundManager.SoundOff += new Assets.Scripts.Cores.Sounds.SoundManager.OnSoundOff(_SoundOff);
 
@@ -74,8 +74,8 @@ public class ObjectSound : Assets.Scripts.Cores.Sounds.SoundPresenter
         if (_ObjSoundMgr != null && PlayTag.Length > 0)
         {
             float volume = 0f;
-            // A null result subscribes _LostPlay to retry later. Every failed attempt adds another
-            // subscription.
+            // A null result subscribes _LostPlay to retry later. Only one subscription is kept at a
+            // time.
             _sound = _ObjSoundMgr.Play(PlayTag, transform.position, out volume);
             if (_sound != null)
             {
@@ -84,6 +84,7 @@ public class ObjectSound : Assets.Scripts.Cores.Sounds.SoundPresenter
             }
             else
             {
+                ObjectSoundMgr.Lostplay -= new ObjectSoundMgr.LostSoundPlay(_LostPlay);
                 ObjectSoundMgr.Lostplay += new ObjectSoundMgr.LostSoundPlay(_LostPlay);
             }
         }
@@ -119,6 +120,8 @@ public class ObjectSound : Assets.Scripts.Cores.Sounds.SoundPresenter
     protected override void OnDestroy()
     {
         _Stop();
+        Assets.Scripts.Cores.Sounds.SoundManager.SoundOff -= new Assets.Scripts.Cores.Sounds.SoundManager.OnSoundOff(_SoundOff);
+        ObjectSoundMgr.Lostplay -= new ObjectSoundMgr.LostSoundPlay(_LostPlay);
         _ObjSoundMgr = null;
     }
 
