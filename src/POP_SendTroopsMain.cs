@@ -240,9 +240,9 @@ public class POP_SendTroopsMain : PopUpPage
 
         if (pass_f)
         {
-            // Only when pass_f is set is the mission's notification cancelled; it uses slot_index
-            // as the offset, unlike AddLocalPush which uses the map's factory index.
-            DeleteLocalPush( (int)slot_index );
+            // Only when pass_f is set is the mission's notification cancelled; it uses the map's
+            // factory index as the offset, as AddLocalPush does.
+            DeleteLocalPush( (int)(mapInfo.iFactoryIndex - 1) );
         }
         yield break;
     }
