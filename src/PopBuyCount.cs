@@ -161,6 +161,10 @@ public class PopBuyCount : PopUpPage
         {
             uiBasicInfo.have_Count.text = item.use_cnt.ToString();
         }
+        else
+        {
+            uiBasicInfo.have_Count.text = "0";
+        }
     }
     void RefreshUI_BuyInfo()
     {
