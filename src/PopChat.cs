@@ -145,7 +145,7 @@ public class PopChat : PopUpPage
 
         LobbyScene scene = Core.ScenePresenter as LobbyScene;
 
-        string str = uiInput.label.text;
+        string str = uiInput.value;
 
         // Messages are cut to 30 characters; a 45-character entry sends only its first 30.
         if (str.Length > 30)

@@ -111,6 +111,18 @@ public class LobbyNetTests : IDisposable
     }
 
     [Fact]
+    public void AnEmptyChatEntrySendsNotItsPlaceholder()
+    {
+        EnterLobby();
+        GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Chat);
+        PopChat chat = PopChat.instance;
+        chat.uiInput.defaultText = "Enter a message";
+        chat.SendBtnClick();
+        Frames(60);
+        Assert.Null(chat.objGrid[(int)EChatType.All].GetComponentInChildren<ChatItem>());
+    }
+
+    [Fact]
     public void WhisperReachesAnOnlinePlayerAndOneToAnOfflinePlayerIsReported()
     {
         EnterLobby();
