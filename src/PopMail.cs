@@ -533,10 +533,9 @@ public class PopMail : PopUpPage
 			{
 				success = Sucess;
 			}));
-			// -10 means the friend point cap would be exceeded; the mail stays, so the index moves
-			// past it. A plain failure (-1) does not advance and the same index is tried on the
-			// next step.
-			if (success == -10)
+			// -10 means the friend point cap would be exceeded and -1 means the server refused the
+			// mail; either way the mail stays, so the index moves past it.
+			if (success < 0)
 			{
 				possible_idx++;
 			}
@@ -594,9 +593,9 @@ public class PopMail : PopUpPage
 			yield return StartCoroutine(sfManager.ReadMail(view_f, delegate
 			{
 			}));
-			// -1 when every mail from possible_idx onward failed, -2 when only some failed;
-			// ProcessError shows a different message for each.
-			if (failList.Count == now.datas.Count - possible_idx)
+			// -1 when every mail that was tried failed, -2 when only some failed; ProcessError
+			// shows a different message for each.
+			if (failList.Count == _count - isPossibleAllGetItem)
 			{
 				success = -1;
 			}
