@@ -84,10 +84,9 @@ public class PopModeOpen : PopUpPage
 
     void Update()
     {
-        if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
+        if ((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetMouseButtonDown(0))
         {
-            // Every touch frame with a finger down advances, so a held touch may step through
-            // several notices.
+            // Only the frame a touch begins advances, so each tap steps through one notice.
             if (LobbyUI.instance.ModeOpenQueue.Count > 0)
             {
                 Init();
