@@ -37,6 +37,7 @@ public class PopSkinDetailView : PopUpPage
     dfShopInfo info;
     int factoryindex;
     int count;
+    long prevSelectedIsn;
 
     void Awake()
     {
@@ -247,7 +248,8 @@ public class PopSkinDetailView : PopUpPage
         User userInfo = Core.Singleton.Get<GameRegistry>().User;
         {
             // The local selection is set before the server calls, so EquipCheck in the callback
-            // sees the new character.
+            // sees the new character. The previous one is kept so a failed save can restore it.
+            prevSelectedIsn = userInfo.lSelectedCharacterISN;
             userInfo.lSelectedCharacterISN = isn;
             StartCoroutine(SaveAndGetUserInfo(isn,
                 (bool bSuccess) =>
@@ -292,6 +294,7 @@ public class PopSkinDetailView : PopUpPage
         if (lPlayer == null)
         {
             GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Assets.Scripts.Utility.Util.GetStringLanguageTable(7162));
+            Core.Singleton.Get<GameRegistry>().User.lSelectedCharacterISN = prevSelectedIsn;
             yield break;
         }
 
@@ -313,6 +316,7 @@ public class PopSkinDetailView : PopUpPage
         if (!isSuccess)
         {
             GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Assets.Scripts.Utility.Util.GetStringLanguageTable(133));
+            Core.Singleton.Get<GameRegistry>().User.lSelectedCharacterISN = prevSelectedIsn;
             yield break;
         }
 
@@ -329,6 +333,7 @@ public class PopSkinDetailView : PopUpPage
         if (!isSuccess)
         {
             GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Assets.Scripts.Utility.Util.GetStringLanguageTable(133));
+            Core.Singleton.Get<GameRegistry>().User.lSelectedCharacterISN = prevSelectedIsn;
             yield break;
         }
 
