@@ -45,6 +45,8 @@ public class PopWeaponBatchSale : PopUpPage {
         // The blocking pop-up stays open until the final callback closes it.
         GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Stop);
 
+        bool bFailed = false;
+
         // WeaponListSize is read again on every pass, so the selection must not change while the
         // sales run.
         for (int i = 0; i < PopWeaponBatchProcess.instance.WeaponListSize; ++i)
@@ -55,13 +57,17 @@ public class PopWeaponBatchSale : PopUpPage {
                 if (bSuccess == false)
                 {
                     Debug.Log("BatchSale() 실패");
+                    bFailed = true;
 
-                    // A failed sale closes all pop-ups, but the loop and the final user refresh
-                    // still run.
+                    // A failed sale closes all pop-ups and stops the loop; the final user refresh
+                    // still runs.
                     GlobalUI.instance.AllClosePopup();
                     GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(147));
                 }
             }));
+
+            if (bFailed)
+                break;
         }
         // The user refresh callback runs whether or not the refresh succeeded.
         yield return StartCoroutine(Core.Presenter.Get<SFManager>().UpdateUserBatchProcess((bSuccess) =>
@@ -69,6 +75,9 @@ public class PopWeaponBatchSale : PopUpPage {
             LobbyUI.instance.MatchingUserInfo();
             LobbyUI.instance.UpdatePage();
             PopWeaponBatchProcess.instance.UpdateBatchProcess();
+
+            if (bFailed)
+                return;
 
             // The two closes are meant for the blocking pop-up and this sale pop-up, in that
             // order.
