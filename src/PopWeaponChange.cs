@@ -185,9 +185,8 @@ public class PopWeaponChange : PopUpPage {
     void CompareWeapon()
     {
         CompareOption(weaponLeft.weaponDamage, weaponRight.weaponDamage, 0);
-        // The two sides format weight with different patterns; "#.##" prints an empty string for a
-        // weight of 0, which float.Parse would reject.
-        CompareOption(weaponLeft.weaponInfo.weightRatio.ToString(), weaponRight.weaponInfo.weightRatio.ToString("#.##"), 1);
+        // Both sides format weight with the same pattern as the displayed value.
+        CompareOption(weaponLeft.weaponInfo.weightRatio.ToString("0.##"), weaponRight.weaponInfo.weightRatio.ToString("0.##"), 1);
         CompareOption(weaponLeft.weaponAccuracy, weaponRight.weaponAccuracy, 2);
         CompareOption(weaponLeft.weaponCritical, weaponRight.weaponCritical, 3);
         CompareOption(weaponLeft.weaponReloadSpeed, weaponRight.weaponReloadSpeed, 4);
