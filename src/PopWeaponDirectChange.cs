@@ -152,16 +152,25 @@ public class PopWeaponDirectChange : PopUpPage
 		}
 		GlobalUI.instance.PopUpClick(EPopUpMenu.POP_AlphaStop);
 		LobbyPlayer lobbyPlayer = Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(UserSlotType.Master);
+		var prevItemcodeA = lobbyPlayer.EquipData.a_itemcode;
+		var prevIsnA = lobbyPlayer.EquipData.a_isn;
 		// Equip data changes locally before the save starts, so the lobby model already shows the
 		// new weapon while the request is running.
 		lobbyPlayer.EquipData.a_itemcode = this.weaponCode;
 		lobbyPlayer.EquipData.a_isn = this.weaponIsn;
-		// The callback runs whatever bSuccess is. It closes two pop-ups, the blocking overlay and
-		// this page, and then shows the result message.
+		// The callback closes two pop-ups, the blocking overlay and this page. On success it shows
+		// the result message; otherwise it restores the previous slot A equip data.
 		base.StartCoroutine(LobbyUI.instance.SaveEquipInfo(UserSlotType.Master, delegate(bool bSuccess)
 		{
 			GlobalUI.instance.PopUpClose();
 			GlobalUI.instance.PopUpClose();
+			if (!bSuccess)
+			{
+				lobbyPlayer.EquipData.a_itemcode = prevItemcodeA;
+				lobbyPlayer.EquipData.a_isn = prevIsnA;
+				LobbyUI.instance.GetLobbyCharacter.AttachWeapon(lobbyPlayer.EquipData.a_itemcode);
+				return;
+			}
 			GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(151));
 		}));
 		// The lobby model is re-armed straight away, without waiting for the save. Only slot A
@@ -178,12 +187,20 @@ public class PopWeaponDirectChange : PopUpPage
 		}
 		GlobalUI.instance.PopUpClick(EPopUpMenu.POP_AlphaStop);
 		LobbyPlayer lobbyPlayer = Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(UserSlotType.Master);
+		var prevItemcodeB = lobbyPlayer.EquipData.b_itemcode;
+		var prevIsnB = lobbyPlayer.EquipData.b_isn;
 		lobbyPlayer.EquipData.b_itemcode = this.weaponCode;
 		lobbyPlayer.EquipData.b_isn = this.weaponIsn;
 		base.StartCoroutine(LobbyUI.instance.SaveEquipInfo(UserSlotType.Master, delegate(bool bSuccess)
 		{
 			GlobalUI.instance.PopUpClose();
 			GlobalUI.instance.PopUpClose();
+			if (!bSuccess)
+			{
+				lobbyPlayer.EquipData.b_itemcode = prevItemcodeB;
+				lobbyPlayer.EquipData.b_isn = prevIsnB;
+				return;
+			}
 			GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(151));
 		}));
 	}
