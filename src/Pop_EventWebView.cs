@@ -71,21 +71,29 @@ public class Pop_EventWebView : MonoBehaviour
     }
 
     /// <summary>
-    /// Callback from the native view; messages other than a load-complete are ignored, so the popup
-    /// stays locked.
+    /// Callback from the native view; any other message ends the wait for the current page, so the
+    /// popup can still close or move on.
     /// </summary>
     private void LoadedURL(string _strmsg)
     {
         if (_strmsg.Contains("Loading complete") == false)
         {
+            if (locked)
+            {
+                ++count;
+                locked = false;
+            }
             return;
         }
         gameObject.SetActive(true);
         activeobj.SetActive(true);
         webview.WebViewVisible(true);
         // Counts only after a page has loaded, so ClosePopUp advances to the next URL.
-        ++count;
-        locked = false;
+        if (locked)
+        {
+            ++count;
+            locked = false;
+        }
     }
 
     public void ClickPage()
