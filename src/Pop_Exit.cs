@@ -71,7 +71,10 @@ public class Pop_Exit : MonoBehaviour
         WWW www = new WWW(imageurl);
         yield return www;
         // A failed download leaves no banner, but the dialog is still shown below.
-        mTex = www.texture;
+        if (string.IsNullOrEmpty(www.error))
+        {
+            mTex = www.texture;
+        }
         if (mTex != null)
         {
             var tex = targettexture;
