@@ -331,6 +331,11 @@ public class Projectile : WeaponBase
 		{
 			arcSimul.ClearArcSimul();
 		}
+
+		if (useMissileType.pathTween != null)
+		{
+			Destroy(useMissileType.pathTween);
+		}
 	}
 	#endregion
 
@@ -508,7 +513,7 @@ public class Projectile : WeaponBase
 						// set; the fire area is spawned only when that hit lands on the ground
 						// layer.
 						CharacterHuman hero = Core.Singleton.Get<GameRegistry>().MyCharacter as CharacterHuman;
-						if (hero != null && hero.gunSkillManager != null && hero.gunSkillManager.bFlameBullet)
+						if (hero != null && GetTopAttacker() == hero && hero.gunSkillManager != null && hero.gunSkillManager.bFlameBullet)
 						{
 							if (raycastHit.collider.gameObject.layer == GameRayCheckLayer.GroundLayer)
 							{
@@ -943,7 +948,7 @@ public class Projectile : WeaponBase
 			case EProjectileType.Bot_Missile:
 				vDirection = parentTr.forward;
 				GameObject missileObject = gameObject;
-				// A new MoveByMakePath is added on every launch; it is not removed when the
+				// A new MoveByMakePath is added on every launch; it is destroyed when the
 				// projectile is cleared.
 				useMissileType.pathTween = missileObject.AddComponent<MoveByMakePath>();
 
@@ -2195,6 +2200,10 @@ public class Projectile : WeaponBase
 		for (int i = 0; i < OwnerActor.teamInfo.enemies.Count; i++)
 		{
 			target = OwnerActor.teamInfo.enemies[i] as GameCharacter;
+			if (target == null)
+			{
+				continue;
+			}
 			if (target.IsDead())
 			{
 				continue;
