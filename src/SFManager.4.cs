@@ -1048,7 +1048,7 @@ public partial class SFManager : Presenter, IInitializer
 		else if (ptype == EPointType.Cartridge)
 			iReturnValue = GetCartridgeAttPoint( player.EquipData.a_cartridge_isn ) + GetCartridgeAttPoint( player.EquipData.b_cartridge_isn );
 		else if (ptype == EPointType.All)
-			iReturnValue = GetWeaponAttPoint( player.EquipData.a_isn ) + GetWeaponAttPoint( player.EquipData.b_isn ) + GetCharacterDefPoint( player, player.GetCharacterItemCode().GetFactoryIndexFromItemCode(), utype ) + GetCharacterDefPoint( player, player.GetCharacterItemCode().GetFactoryIndexFromItemCode(), utype );
+			iReturnValue = GetWeaponAttPoint( player.EquipData.a_isn ) + GetWeaponAttPoint( player.EquipData.b_isn ) + GetCharacterDefPoint( player, player.GetCharacterItemCode().GetFactoryIndexFromItemCode(), utype ) + GetCartridgeAttPoint( player.EquipData.a_cartridge_isn ) + GetCartridgeAttPoint( player.EquipData.b_cartridge_isn );
 
 		return (int)iReturnValue;
 	}

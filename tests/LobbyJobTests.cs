@@ -85,6 +85,18 @@ public class LobbyJobTests : IDisposable
     }
 
     [Fact]
+    public void TheTotalPointAddsTheWeaponCharacterAndCartridgePointsOnceEach()
+    {
+        WebUser server;
+        EnterLobby(out server);
+        int weapon = Sf.GetUserTotalPoint(UserSlotType.Master, EPointType.Weapon);
+        int character = Sf.GetUserTotalPoint(UserSlotType.Master, EPointType.Character);
+        int cartridge = Sf.GetUserTotalPoint(UserSlotType.Master, EPointType.Cartridge);
+        Assert.True(character > 0);
+        Assert.Equal(weapon + character + cartridge, Sf.GetUserTotalPoint(UserSlotType.Master, EPointType.All));
+    }
+
+    [Fact]
     public void TheLobbyClaimsTodaysAttendanceWhichCountsTheDailyMissionToItsGoal()
     {
         WebUser server;
