@@ -136,10 +136,10 @@ public partial class SFManager : Presenter,IInitializer
         weaponSpec.isLimitedTime = info.usetype == dfItemInfo.EDurationType.P;
 
         // Find returns null when the inventory holds no entry with this isn, and reading enddate
-        // then throws. This lookup always reads the player's own inventory, even on a friend's
-        // page.
+        // then throws. This lookup reads the same user's inventory as the rest of the sheet, so a
+        // friend's page reads the friend's inventory.
         if (weaponSpec.isLimitedTime)
-            weaponSpec.endUseTime = Core.Singleton.Get<GameRegistry>().User.WeaponInvenData.Find(_weapon => _weapon.isn == isn).enddate;
+            weaponSpec.endUseTime = user.WeaponInvenData.Find(_weapon => _weapon.isn == isn).enddate;
 
         weaponSpec.weaponGrade = info.buy_limit;
 
