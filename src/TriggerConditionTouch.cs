@@ -58,7 +58,7 @@ public class TriggerConditionTouch : TriggerCondition {
 
 		if (GetComponent<Collider>() != null)
 		{
-			GetComponent<Collider>().enabled = true;
+			GetComponent<Collider>().enabled = false;
 		}
 
 		return true;
@@ -77,22 +77,19 @@ public class TriggerConditionTouch : TriggerCondition {
 
 	void OnTriggerEnter(Collider other)
 	{
-		TriggerCheck(other);	
+		if(eVolumeCheck == EVolumeCheck.Enter)
+			TriggerCheck(other);	
 	}
 
 	void OnTriggerExit(Collider other)
 	{
-		TriggerCheck(other);	
+		if(eVolumeCheck == EVolumeCheck.Exit)
+			TriggerCheck(other);	
 	}
 
 	void TriggerCheck(Collider other)
 	{
-		// Enter and exit callbacks both route here, and anything but Enter returns at once.
-		if(eVolumeCheck != EVolumeCheck.Enter)
-		{
-			return;	
-		}
-	
+		// Enter and exit callbacks both route here, each only for its own check mode.
 		// When set, boss and layer checks are never reached, even for colliders that are not
 		// players.
 		if(bDetectPlayer)
@@ -133,7 +130,7 @@ public class TriggerConditionTouch : TriggerCondition {
 			if(actor.teamInfo == null)
 				return;
 			
-			if(actor.teamInfo.iTeamID != CheckTeamID)
+			if(CheckTeamID != -1 && actor.teamInfo.iTeamID != CheckTeamID)
 				return;
 			
 			OnTrigger(GameActor.toActor(other.gameObject));
