@@ -161,7 +161,7 @@ public class UIWebView : MonoBehaviour
     {
         Vector2 pos = new Vector2(_x, _y);
         ConvertToPos(ref pos);
-        WebViewPlugin.instance.SetPosition(currentkey, _x, _y);
+        WebViewPlugin.instance.SetPosition(currentkey, pos.x, pos.y);
     }
 
     public void SetSize(float _w, float _h)
