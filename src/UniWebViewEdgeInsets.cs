@@ -58,8 +58,10 @@ public class UniWebViewEdgeInsets {
 	/// Inset2.
 	/// </param>
 	public static bool operator ==(UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
-		// The left operand must not be null, because Equals is called on it. A null right operand
-		// gives false.
+		// Two null operands are equal; a single null operand gives false.
+		if (object.ReferenceEquals(inset1, null)) {
+			return object.ReferenceEquals(inset2, null);
+		}
 		return inset1.Equals(inset2);
 	}
 	
@@ -73,7 +75,7 @@ public class UniWebViewEdgeInsets {
 	/// Inset2.
 	/// </param>
 	public static bool operator !=(UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
-		return !inset1.Equals(inset2);
+		return !(inset1 == inset2);
 	}
 	
 	/// <summary>
