@@ -49,9 +49,10 @@ public struct UniWebViewMessage {
 				other += parts[i];
 			}
 			string[] otherParts = other.Split ("?"[0]);
-			// path keeps everything before the first '?', host segment included, for example
-			// "Obj/touch/button". Text after a second '?' is dropped.
-			path = otherParts[0];
+			// path keeps everything before the first '?', host segment excluded, for example
+			// "touch/button". Text after a second '?' is dropped.
+			int hostEnd = otherParts[0].IndexOf('/');
+			path = hostEnd >= 0 ? otherParts[0].Substring(hostEnd + 1) : string.Empty;
 			args = new Dictionary<string, string>();
 			if (otherParts.Length > 1) {
 				string[] pairs = otherParts[1].Split("&"[0]);
