@@ -83,8 +83,8 @@ public class VoiceSound : SoundPresenter
         Entity entity = new Entity();
         entity.Tag = tag;
         entity.trigger = trigger;
-        // A component's own gameObject is never null, so Prefab is always assigned. Generate loads
-        // by voiceSoundPrefabName and does not use Prefab.
+        // A component's own gameObject is never null, so Prefab is always assigned. Generate uses
+        // Prefab when it is set and otherwise loads by voiceSoundPrefabName.
         if (base.gameObject != null)
         {
             entity.Prefab = voiceObject;
@@ -110,7 +110,7 @@ public class VoiceSound : SoundPresenter
             Entity entity = this._entites[i];
             try
             {
-                UnityEngine.Object prefab = this.mResourceManager.Get(eSoundCategory.SND_Voice.ToString(), entity.voiceSoundPrefabName, ResourceManager.ResourceCategory.Sounds, typeof(GameObject));
+                UnityEngine.Object prefab = (entity.Prefab != null) ? entity.Prefab : this.mResourceManager.Get(eSoundCategory.SND_Voice.ToString(), entity.voiceSoundPrefabName, ResourceManager.ResourceCategory.Sounds, typeof(GameObject));
                 if (prefab != null)
                 {
                     Transform parent = this.mSoundManager.transform.Find(eSoundCategory.SND_Voice.ToString());
