@@ -367,7 +367,7 @@ public class Weapon : InventoryActor
 		if(OwnerActor == null)
 			return;
 
-		if(bHideNotUse) {
+		if(bHideNotUse || (int)Core.Singleton.Get<Option>().GraphicQuality <= (int)EQuality.Middle) {
             for (int i = 0; i < cachedRenderers.Length; i++) {
                 cachedRenderers[i].enabled = true;
             }
@@ -404,7 +404,7 @@ public class Weapon : InventoryActor
 
             if ( bHideNotUse || (int)Core.Singleton.Get<Option>().GraphicQuality <= (int)EQuality.Middle ) {
                 for (int i = 0; i < cachedRenderers.Length; i++) {
-                    cachedRenderers[i].enabled = true;
+                    cachedRenderers[i].enabled = false;
                 }
             }
         cartridges = null;
@@ -932,9 +932,9 @@ public class Weapon : InventoryActor
 
     #region< 재장전 처리 코드 >
     public virtual void Reload() {
-        // Tops the magazine up to full and takes exactly that many rounds from the reserve.
-        // Nothing here limits the amount to what the reserve actually holds.
-        int iReload = iAmmunRound - iRemainAmmun;
+        // Tops the magazine up as far as the reserve allows and takes exactly that many rounds
+        // from the reserve.
+        int iReload = Mathf.Min(iAmmunRound - iRemainAmmun, (int)iAmmunReserv);
         iRemainAmmun = iRemainAmmun+iReload;
         iAmmunReserv = iAmmunReserv - iReload;
     }
@@ -1214,8 +1214,8 @@ public class Weapon : InventoryActor
     }
 
 	public float GetMaxSpreadAngle() {
-		// Reads maxIncrease from the Side recoil entry.
-		return recoilList[(int)RecoilType.Side].recoilInfo.maxIncrease;
+		// Reads maxIncrease from the Spread recoil entry.
+		return recoilList[(int)RecoilType.Spread].recoilInfo.maxIncrease;
 	}
     #endregion
 

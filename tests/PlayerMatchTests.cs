@@ -205,6 +205,22 @@ public class PlayerMatchTests : IDisposable
     }
 
     [Fact]
+    public void ReloadButtonTakesNoMoreRoundsThanTheReserveHolds()
+    {
+        StartBotMatch();
+        CharacterHuman me = (CharacterHuman)Registry.MyCharacter;
+        Weapon rifle = me.currentWeapon;
+        rifle.iRemainAmmun = 3;
+        rifle.iAmmunReserv = 2;
+
+        Press(GameUI.instance.controller.objReload.transform, true);
+        BootTests.RunUntil(() => me.eActionState == EActionState.Reload);
+        Press(GameUI.instance.controller.objReload.transform, false);
+        BootTests.RunUntil(() => me.eActionState == EActionState.Idle);
+        Assert.Equal((5, 0), ((int)rifle.iRemainAmmun, (int)rifle.iAmmunReserv));
+    }
+
+    [Fact]
     public void MoveButtonTakesThePlayerToTheNextCover()
     {
         StartBotMatch();
