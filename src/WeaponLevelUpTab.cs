@@ -186,8 +186,8 @@ public class WeaponLevelUpTab : MonoBehaviour
 			Option[0].uiGage.gameObject.SetActive(value: true);
 		}
 		// Compares level plus gauge fraction with the target. Going from level 3 at 0.40 to level
-		// 5 at 0.20 ends once the value passes 5.2.
-		if (iPrevLevel + iLevelStep + fGage > fTarget)
+		// 5 at 0.20 ends once the value reaches 5.2.
+		if (iPrevLevel + iLevelStep + fGage >= fTarget)
 		{
 			// This is true only when at least one level was crossed during the animation.
 			if (iPrevLevel != iPrevLevel + iLevelStep)
@@ -830,6 +830,7 @@ public class WeaponLevelUpTab : MonoBehaviour
 			}));
 			if (!isSuccess)
 			{
+				bUpgrading = false;
 				onComplete(obj: false);
 				yield break;
 			}
