@@ -1062,15 +1062,14 @@ public class WebProcessor : Presenter
 
             Debug.LogError(sb.ToString());
         }
-        // 응답 데이터에 result와 row 키가 없을 경우. 
+        // 응답 데이터에 result 키가 없을 경우. 
         else
         {
             object resultValue;
             jsonResult.TryGetValue("result", out resultValue);
 
             Debug.Log("url: " + url + " \nresult: " + resultValue + " \nrows: " + recv_data);
-            if (!jsonResult.ContainsKey("result")
-                && !jsonResult.ContainsKey("rows"))
+            if (!jsonResult.ContainsKey("result"))
             {
                 _status.logicErrorCode = eErrorCode.ERR_UNKNOWN_DATA;
                 _status.code = eReturnCode.NR_Error;
@@ -1090,6 +1089,9 @@ public class WebProcessor : Presenter
                 // 로직에 대한  에러코드인지 체크
                 _CheckingError(jsonResult["result"].ToString());
 
+                object rowsValue;
+                jsonResult.TryGetValue("rows", out rowsValue);
+
                 // 로직이 성공이면,         
                 if (_status.logicErrorCode == eErrorCode.SUCCESS)
                 {
@@ -1097,12 +1099,12 @@ public class WebProcessor : Presenter
                     _status.code = eReturnCode.NR_Success;
 
                     // 데이터 파싱.
-                    _SetResultData(jsonResult["rows"] as Dictionary<string, object>[]);
+                    _SetResultData(rowsValue as Dictionary<string, object>[] ?? new Dictionary<string, object>[0]);
                 }
                 else if (_status.logicErrorCode == eErrorCode.ERR_BAN_NICKNAME)
                 {
                     _status.code = eReturnCode.NR_Error;
-                    _SetResultData(jsonResult["rows"] as Dictionary<string, object>[]);
+                    _SetResultData(rowsValue as Dictionary<string, object>[] ?? new Dictionary<string, object>[0]);
                 }
                 // 로직에서 실패.
                 else
