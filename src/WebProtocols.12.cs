@@ -596,8 +596,8 @@ public partial class WebProtocols : Presenter, IInitializer
         paramList.Clear();
         paramList.Add(132.ToString());
 
-        // The login type is read from the registered user, not from the type parameter.
-        paramList.Add(_processor.GetLoginType(Core.Singleton.Get<GameRegistry>().User.LoginType));
+        // The login type is taken from the type parameter.
+        paramList.Add(_processor.GetLoginType(type));
         paramList.Add(id);
 
         yield return StartCoroutine(OnSend_Packet(eProtocol.PROTOCOL_CHECK_PLATFORM_USN, paramList, false,
