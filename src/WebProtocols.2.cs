@@ -124,13 +124,20 @@ public partial class WebProtocols : Presenter, IInitializer
                 eqCode[1] = master2.itemcode;
 
                 // The master is saved to slot 0 with helper flag 'N', both master weapons and no
-                // cartridges. The result sets isSuccess, but it is not checked before the skin
+                // cartridges. The result sets isSuccess, and a failure stops setup before the skin
                 // save runs.
                 yield return StartCoroutine(SaveEquipInfo((long)Core.Singleton.Get<GameRegistry>().User.USN, 0, eqCode[0], eqIsn[0], eqCode[1], eqIsn[1], 0, 0, String.Empty, String.Empty, 0, 0, eqIsn[2], helper,
                     (bSuccess) =>
                     {
                         isSuccess = bSuccess;
                     }));
+
+                if (!isSuccess)
+                {
+                    Debug.LogError("MakeEquipInfo() Failed. - SaveEquipInfo() Check Error Code");
+                    onComplete(false);
+                    yield break;
+                }
 
                 bool equipflag = false;
 
@@ -148,8 +155,8 @@ public partial class WebProtocols : Presenter, IInitializer
                 }
 
                 // Skill slots 1 to 9 each get the same two skill codes and an empty third code.
-                // equipflag holds the result of each save in turn, so only the last one is checked
-                // after the loop.
+                // equipflag holds the result of each save in turn, and the loop stops at the first
+                // failed save, which is then checked after the loop.
                 for (int i = 1; i < 10; ++i)
                 {
 
@@ -157,6 +164,9 @@ public partial class WebProtocols : Presenter, IInitializer
                         equipflag = bSuccess;
 
                     }));
+
+                    if (equipflag == false)
+                        break;
 
                 }
                 if (equipflag == false)
