@@ -518,7 +518,7 @@ public partial class WebProtocols : Presenter, IInitializer {
 		bool isSuccess = false;
 
 		yield return StartCoroutine(_ReadMailList(usn, false, delegate(bool bSuccess) { isSuccess = bSuccess; }) );
-		yield return StartCoroutine(ReadMailCount(usn, delegate(bool bSuccess) { isSuccess = bSuccess; }) );
+		yield return StartCoroutine(ReadMailCount(usn, delegate(bool bSuccess) { isSuccess = isSuccess && bSuccess; }) );
 
 		onComplete(isSuccess);
 	}
