@@ -95,9 +95,8 @@ public partial class WebProtocols : Assets.Scripts.Cores.Presenter,Assets.Script
         paramList.Add(Convert.ToString(usn));
         paramList.Add(Convert.ToString(weapon_isn));
         paramList.Add(weapon_itemcode);
-        // The type parameter is not sent; the last field is always the fixed "G", whatever the
-        // caller passes.
-        paramList.Add("G");
+        // The last field is the extraction type passed by the caller.
+        paramList.Add(type);
 
         yield return StartCoroutine(_processor.ReadyRequest(eProtocol.PROTOCOL_WEAPON_EXTRACTION, paramList,
             (bool bSuccess) => { isSuccess = bSuccess; }));
