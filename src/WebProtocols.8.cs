@@ -273,10 +273,10 @@ public partial class WebProtocols : Presenter, IInitializer
                         }
 
                         //2019.07.23 친구 도우미 무기 고용 한방에 코드 추가
-                        Core.Singleton.Get<GameRegistry>().EmployFriendEquipWeaponISN[0] = recvClass.GetValue<long>("a_isn", 0);
-                        // Both weapon ISNs are always read from row 0, not row n, so they stay
-                        // correct only while the master row is the first row.
-                        Core.Singleton.Get<GameRegistry>().EmployFriendEquipWeaponISN[1] = recvClass.GetValue<long>("b_isn", 0);
+                        Core.Singleton.Get<GameRegistry>().EmployFriendEquipWeaponISN[0] = recvClass.GetValue<long>("a_isn", n);
+                        // Both weapon ISNs are read from the master row n, wherever it appears
+                        // in the result.
+                        Core.Singleton.Get<GameRegistry>().EmployFriendEquipWeaponISN[1] = recvClass.GetValue<long>("b_isn", n);
                         // EmployFriend_isn holds the selected character ISN set just above, not
                         // the c_isn that came with the row.
                         Core.Singleton.Get<GameRegistry>().EmployFriend_isn = iIsn;
