@@ -193,7 +193,7 @@ public partial class WebProtocols : Presenter, IInitializer
         _processor.EndRequest();
 
 
-        onComplete(true, msg);
+        onComplete(isSuccess, msg);
     }
 
     public IEnumerator Load_Popup_ShopItems(OnProtocolComplete onComplete)
