@@ -875,6 +875,7 @@ public class dfSkillRange : dfSkillInfo, ILoadProjectileInterface
 
     for (var i = 0; i < fireEvent.BulletCountPerShot; i++)
     {
+      firetransform = fireEvent.CurrentBulletStartTransform();
       beginTrans = fireEvent.GetBulletStart();
 
       // A zero start means no muzzle bone was resolved, so the bullet is skipped. It is not
@@ -882,10 +883,8 @@ public class dfSkillRange : dfSkillInfo, ILoadProjectileInterface
       if ( beginTrans == Vector3.zero )
         continue;
 
-      // Read after GetBulletStart, so with several muzzle bones this transform is the next bone in
-      // the cycle. The spawn position and the transform used for forward and tracking can
-      // therefore belong to different bones.
-      firetransform = fireEvent.CurrentBulletStartTransform();
+      // firetransform was read before GetBulletStart advanced the cycle, so with several muzzle
+      // bones it is the same bone the spawn position came from.
       // The return value is discarded: firedirection is overwritten with the bone's forward on the
       // next line. This call is kept for its side effect of updating SkillTargetPosition,
       // depending on the target type.
@@ -1007,8 +1006,8 @@ public class dfSkillRange : dfSkillInfo, ILoadProjectileInterface
 
       //최대 대미지 제한이지 처리함
       bool checkFlag = false;
-      // checker is never filled, so checkFlag stays false and every hit box collider in the sweep
-      // applies damage. One actor with several hit boxes can be hit more than once per tick.
+      // checker holds the root of each actor already damaged, so an actor with several hit boxes
+      // is hit at most once per tick.
       for (int j = 0; j < checker.Count; j++) //dictionary 성능이 낮을거 같아서 자체 int Buffer + dictionary 조합으로
       {
         if (checker[j] == hitbuffer[i].collider.transform.root)
@@ -1020,6 +1019,7 @@ public class dfSkillRange : dfSkillInfo, ILoadProjectileInterface
 
       if (!checkFlag) //히트 배열안에  collidedTarget 촏색기능이 느린거같은데..
       {
+        checker.Add(hitbuffer[i].collider.transform.root);
         DamageBuffer.eDamageType = EDamageType.Radiant;
         ownerCharacter.ExecuteAttackGameCharacter(gameActor, DamageBuffer, hitbuffer[i].point, hitbuffer[i].normal,
           hitbox.eHitBoxType, hitbox, hitbox.linkbonename);
@@ -1078,18 +1078,21 @@ public class dfSkillRange : dfSkillInfo, ILoadProjectileInterface
     if (fireEvent.bulletPrefab == null)  //slash Muzzle Effect
       return false;
 
+    if (fireEvent.bulletStartTr == null)
+      return false;
+
     GameObject obj = GameObject.Instantiate(fireEvent.bulletPrefab) as GameObject;
     if (obj == null)
       return false;
 
     //object의 진행방향
-    var targetPos = SkillTargetActor.position;
+    var targetPos = SkillTargetActor != null ? SkillTargetActor.position : SkillTargetPosition;
     var firedir = (targetPos - fireEvent.bulletStartTr.position).normalized;
 
     switch (fireEvent.projectileHGT)
     {
       case ProjectileHitGroupType.OnePoint :
-        targetPos = SkillTargetActor.position;
+        targetPos = SkillTargetActor != null ? SkillTargetActor.position : SkillTargetPosition;
         break;
       case ProjectileHitGroupType.SpreadSideLine :
         // SpreadSideLine offsets sideways, perpendicular to the direction and world up, by
