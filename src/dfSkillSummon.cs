@@ -250,11 +250,13 @@ public class dfSkillSummon : dfSkillInfo, ILoadProjectileInterface
         AIWayPointGroup group = go.GetComponent<AIWayPointGroup>() as AIWayPointGroup;
         if(group != null)
         {     
-            Vector3 posOffset = spawnInfo.relativePos + ownerCharacter.forward * spawnInfo.aheadDistance;
+            Vector3 right = Vector3.Normalize(Vector3.Cross(Vector3.up, spawnInfo.bUseSpawnDir ? ownerCharacter.Controller.fowardDirOrigin : ownerCharacter.forward));
+            Vector3 relOffset = right * spawnInfo.relativePos.x + Vector3.up * spawnInfo.relativePos.y + ownerCharacter.forward * spawnInfo.relativePos.z;
+            Vector3 posOffset = relOffset + ownerCharacter.forward * spawnInfo.aheadDistance;
             // Index 0 is the forward point, index 1 the rear; the group needs at least two
             // waypoints.
             group.WayPointTransforms[0].position = ownerCharacter.position + posOffset;
-            posOffset = spawnInfo.relativePos - ownerCharacter.forward * spawnInfo.aheadDistance;
+            posOffset = relOffset - ownerCharacter.forward * spawnInfo.aheadDistance;
             group.WayPointTransforms[1].position = ownerCharacter.position + posOffset;
         }
         moveroot.parent = null;
