@@ -232,6 +232,10 @@ public class dfSkillThrow : dfSkillInfo, ILoadProjectileInterface
 
             // 오브젝트 활성.
             SpawnGrenade();
+            if (instancedProj == null && (bPlayerSkill || bSyncThrowSkill))
+            {
+                ownerCharacter.Animator.enabled = true;
+            }
 
             // 사라지는 여부를 체크.
             ownerCharacter.bCheckOwnerActiveOnThrow = true;
