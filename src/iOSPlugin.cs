@@ -31,7 +31,7 @@ public class iOSPlugin : Presenter, IInitializer
 
     public string GetTimeZoneName()
     {
-        return "Asia/Soeul";
+        return "Asia/Seoul";
     }
 
     public string GetIDFA()
