@@ -322,7 +322,7 @@ public class MarketBuyEventUI : MonoBehaviour
         }
         else if (eLimitUIType == eMarketLimitUIStyle.day)
         {
-            uiEndBuyTime.text = Convert.ToInt32(d.ToString("dd")) + "일";
+            uiEndBuyTime.text = remainTime.Days + "일";
         }
     }
 
