@@ -15,7 +15,7 @@ public class UI_BuyEventDiscountButton : UI_BuyEventButton
 	{
 		base.Setbutton(storeinfo);
 		float newPrice = storeinfo.price - storeinfo.price * storeinfo.discount_rate * 0.01f;
-		uiNewPrice.text = PriceText(storeinfo, (int)newPrice);
+		uiNewPrice.text = PriceText(storeinfo, storeinfo.market_code == 11 ? newPrice : (int)newPrice);
 		uiDiscountRate.text = storeinfo.discount_rate + "%";
 	}
 }
