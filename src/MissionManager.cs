@@ -676,10 +676,9 @@ public partial class MissionManager : MonoBehaviour
                 {
                     previnfo = nowinfo;
                     nowinfo = GetNextQuestLink(nowinfo);
-                    // Goes on looping even when the next link's condition differs; it is then
-                    // skipped through the clear_f, end_f or IsPossibleValue branch.
+                    // Stops when the chain moves to a different condition.
                     if (nowinfo != null && nowinfo.ClearCondition != condition)
-                        continue;
+                        break;
                 }
             }
         }
