@@ -172,9 +172,9 @@ public class CharacterLevelUpTab : MonoBehaviour
         if ( Option[0].uiGage.gameObject.activeSelf == false )
 				  Option[0].uiGage.gameObject.SetActive(true);
 		
-        // The animation ends once the level plus the gauge fraction passes fTarget. Example: prev
+        // The animation ends once the level plus the gauge fraction reaches fTarget. Example: prev
         // 3, two steps taken, gauge 0.5 gives 5.5, which is past a target of 5.4.
-        if( iPrevLevel + iLevelStep + fGage > fTarget )
+        if( iPrevLevel + iLevelStep + fGage >= fTarget )
         {
             // A level was gained only when at least one step was taken. Only then is the previous
             // level stored locally. Otherwise event-mission completion is checked instead.
