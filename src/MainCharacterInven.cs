@@ -32,6 +32,7 @@ public class MainCharacterInven : LobbyPage
 
     [HideInInspector] public long iSelectedSkinIsn = 0;
     [HideInInspector] public long iSelectedMercenaryIsn = 0;
+    long prevSelectedIsn;
 
 
     /// New 마크
@@ -383,6 +384,7 @@ public class MainCharacterInven : LobbyPage
         var user = Core.Singleton.Get<GameRegistry>().User;
         
         // 선택되자마자는 보여지는 이미지만 교체하고, 버튼을 눌러야 적용이 되게..
+        prevSelectedIsn = user.lSelectedCharacterISN;
         user.lSelectedCharacterISN = this.iSelectedSkinIsn;
         StartCoroutine(SaveAndGetUserInfo(iSelectedSkinIsn, (bool bSuccess) =>
         {
@@ -583,6 +585,7 @@ public class MainCharacterInven : LobbyPage
         if(lPlayer == null)
         {
             GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(7162));
+            Core.Singleton.Get<GameRegistry>().User.lSelectedCharacterISN = prevSelectedIsn;
             yield break;
         }
 
@@ -602,6 +605,7 @@ public class MainCharacterInven : LobbyPage
         if (!isSuccess)
         {
             GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(133));
+            Core.Singleton.Get<GameRegistry>().User.lSelectedCharacterISN = prevSelectedIsn;
             yield break;
         }
         
@@ -618,6 +622,7 @@ public class MainCharacterInven : LobbyPage
         if (!isSuccess)
         {
             GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(133));
+            Core.Singleton.Get<GameRegistry>().User.lSelectedCharacterISN = prevSelectedIsn;
             yield break;
         }
 
