@@ -51,12 +51,12 @@ public class PopNickname : PopUpPage
         warningBG.SetActive(iswarning);
     }
     /// <summary>
-    /// Toggles OK on the label's current length, touching state only when it actually changes; the
+    /// Toggles OK on the input's current length, touching state only when it actually changes; the
     /// collider is toggled too so a disabled button also ignores clicks.
     /// </summary>
     public void ChangeName()
     {
-        if (uiinput.label.text.Length >= 2)
+        if (uiinput.value.Length >= 2)
         {
             if (bt_ok.state == UIButtonColor.State.Disabled)
             {
@@ -79,7 +79,7 @@ public class PopNickname : PopUpPage
     {
 
         ChangeDescription(false);
-        this.nick = uiinput.label.text;
+        this.nick = uiinput.value;
         // Accepted length is 2 to 8 characters inclusive; "a" and a nine-character name both show
         // the warning.
         if (nick.Length <= 1 || nick.Length > 8)
