@@ -171,7 +171,7 @@ public partial class LobbyUI : MonoBehaviour
         }
     }
 
-    // The lobby's session side (LobbyUI.2.cs) keeps the lobby server alive and records the page.
+    // The lobby's session side (LobbyUI.Session.cs) keeps the lobby server alive and records the page.
     partial void UpdateChatHeartbeat();
 
     partial void OnPageChanged(ELobbyPage page);
