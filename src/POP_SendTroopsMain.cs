@@ -14,10 +14,10 @@ public class POP_SendTroopsMain : PopUpPage
     /// ACTIVE/DEACTIVE index the two-object state arrays, MAIN/ENTRY index the page array; each
     /// array must hold at least two entries.
     /// </summary>
-    const int ACTIVE = (int)0;
-    const int DEACTIVE = (int)1;
-    const int MAIN = (int)0;
-    const int ENTRY = (int)1;
+    const int ACTIVE = 0;
+    const int DEACTIVE = 1;
+    const int MAIN = 0;
+    const int ENTRY = 1;
 
     public static POP_SendTroopsMain instance = null;
     public bool isProcess { private set; get; }

@@ -44,7 +44,7 @@ public class POP_WeaponSelect : PopUpPage
              DrawWeaponInvenItems);
 
         WeaponLevelOrderType = -1;
-        Util.InitRadioBtnControl(uiWeaponInventoryToggle, (int)0);
+        Util.InitRadioBtnControl(uiWeaponInventoryToggle, 0);
         SetWeaponInventory();
     }
 
@@ -82,7 +82,7 @@ public class POP_WeaponSelect : PopUpPage
 
             EWeaponType type = SFManager.ParseWeaponType(SFManager.GetItemtypeFromItemCode(user.WeaponInvenData[i].itemcode));
             int typeIdx = (int)type + 1;
-            listWeaponIdx[(int)0].Add(i);
+            listWeaponIdx[0].Add(i);
             listWeaponIdx[typeIdx].Add(i);
         }
         ToggleWeaponInven();
@@ -226,7 +226,7 @@ public class POP_WeaponSelect : PopUpPage
             {
                 WH_WeaponItem item = drawInfo[i].uiObj.GetComponent<WH_WeaponItem>();
                 int t = listWeaponIdx[iWeaponInven][drawInfo[i].dataIndex];
-                item.SetItem(user.WeaponInvenData[t].isn, (int)4);
+                item.SetItem(user.WeaponInvenData[t].isn, 4);
             }
         }
         catch

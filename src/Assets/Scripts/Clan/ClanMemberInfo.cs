@@ -385,7 +385,7 @@ namespace Assets.Scripts.Clan
 			for (int i = 0; i<values.Length; i++) {
 				// Each part is picked in [0, max) for its mark type; this relies on the array
 				// index matching the eClanMarkType value.
-				values[i] = (byte)UnityEngine.Random.Range((int)0, (int)ClanUtil.GetMaxSampleCount((eClanMarkType)i));
+				values[i] = (byte)UnityEngine.Random.Range(0, ClanUtil.GetMaxSampleCount((eClanMarkType)i));
 			}
 		}
 
