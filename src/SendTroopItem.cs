@@ -90,8 +90,8 @@ public class SendTroopItem : HM_ScrollObject
         if (cInfo == null)
             return;
 
-        // Find returns null when nothing matches, so this throws if the weapon is not in the
-        // inventory.
+        // WeaponInven is a struct: Find answers an empty one (isn 0) when nothing matches, so a
+        // weapon missing from the inventory ends here.
         if (gInfo.isn != info.g_isn)
             return;
 
