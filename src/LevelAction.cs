@@ -254,7 +254,9 @@ public class LevelAction : GameActor {
                 case ESkillCommand.Disable:
                     targetC.skillManager.SkillEnable(skillcmds[i].skillName, false);
                     break;
-                // ClearCoolTime has no case, so those entries are skipped.
+                case ESkillCommand.ClearCoolTime:
+                    targetC.skillManager.SetCoolTime(skillcmds[i].skillName, 0.0f);
+                    break;
                 case ESkillCommand.StartCoolTime:
                     targetC.skillManager.SetCoolTime(skillcmds[i].skillName, skillcmds[i].coolTime);
                     break;
