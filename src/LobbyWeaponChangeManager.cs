@@ -380,7 +380,6 @@ public struct UserData
         attendance_event_no = result.GetValue<int>("attendance_event_no");
 
         escape_datetime = UIUtil.StringToDateTime(result.GetValue("escape_date"));
-        escape_datetime = System.DateTime.MinValue;
     }
 
     /// <summary>
