@@ -124,9 +124,8 @@ public class GunRecordInfo
 				title_info = result.GetValue("title_info", _index);
 				win = result.GetValue<int>("win", _index);
 				lose = result.GetValue<int>("lose", _index);
-				// death is not read from the row and keeps its previous value, zero on a fresh
-				// object.
 				kill = result.GetValue<int>("kill", _index);
+				death = result.GetValue<int>("death", _index);
 				assist = result.GetValue<int>("assist", _index);
 				headshot = result.GetValue<int>("headshot", _index);
 		}
