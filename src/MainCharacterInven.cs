@@ -535,10 +535,11 @@ public class MainCharacterInven : LobbyPage
             return;
         }));
 
-        // A failed save shows message 133 and stops without reloading or calling onComplete.
+        // A failed save shows message 133 and stops without reloading, handing false to onComplete.
         if (!isSuccess)
         {
             GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(133));
+            onComplete(false);
             yield break;
         }
 

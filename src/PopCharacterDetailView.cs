@@ -179,11 +179,11 @@ public class PopCharacterDetailView : PopUpPage
         uiGage.value = Core.Presenter.Get<SFManager>().GetExpPercentFromExp(info.eExpType, iExp) * 0.01f;
 
 
-        // The level and stats come from the Master slot character, while iExp still comes from the
-        // skin or selected character read above.
+        // The level and stats come from the Master slot character of the user shown, while iExp
+        // still comes from the skin or selected character read above.
         if (GetWeaponSlotMaster() == UserSlotType.Master) //슬롯 1번은 항상 메인캐릭터이므로...
         {
-            lobbyPlayer = Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(UserSlotType.Master);
+            lobbyPlayer = usertype == eUserType.FriendUser ? Core.Singleton.Get<GameRegistry>().GetFriendLobbyPlayer(UserSlotType.Master) : Core.Singleton.Get<GameRegistry>().GetLobbyPlayer(UserSlotType.Master);
             factoryIndex = SFManager.GetFactoryIndexFromItemCode(lobbyPlayer.GetCharacterItemCode());
             info = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfCharacterInfo>(factoryIndex);
         }
@@ -220,7 +220,7 @@ public class PopCharacterDetailView : PopUpPage
 
         int iExp = lobbyPlayer.PlayerEXP;
 
-        int skillFactoryIndex = info.SkillIndices[0];
+        int skillFactoryIndex = info.SkillIndices.Length > 0 ? info.SkillIndices[0] : 0;
         dfSkillInfo skillInfo = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfSkillInfo>(skillFactoryIndex);
 
         uiName.text = info.strCharacterName;
@@ -311,7 +311,7 @@ public class PopCharacterDetailView : PopUpPage
         uiImage.spriteName = UIUtil.GetCharIcon(factoryindex, "Inven");
 
 
-        int skillFactoryIndex = info.SkillIndices[0];
+        int skillFactoryIndex = info.SkillIndices.Length > 0 ? info.SkillIndices[0] : 0;
         dfSkillInfo skillInfo = Core.Presenter.Get<GameFactory>().GetFactoryItem<dfSkillInfo>(skillFactoryIndex);
 
         objSkill.SetActive(true);
@@ -520,8 +520,8 @@ public class PopCharacterDetailView : PopUpPage
     }
 
     /// <summary>
-    /// Saves the slot and reloads equip info. A save failure shows message 133 and stops without
-    /// calling onComplete, which leaves the blocking pop-up open.
+    /// Saves the slot and reloads equip info. A save failure shows message 133 and stops, handing
+    /// false to onComplete.
     /// </summary>
     IEnumerator SaveAndGetEquipInfo(UserSlotType type, Action<bool> onComplete)
     {
@@ -535,6 +535,7 @@ public class PopCharacterDetailView : PopUpPage
         if (bIsSuccess == false)
         {
             GlobalUI.instance.PopUpClick(EPopUpMenu.POP_Message, Util.GetStringLanguageTable(133));
+            onComplete(false);
             yield break;
         }
 
