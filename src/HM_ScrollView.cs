@@ -87,8 +87,7 @@ public class HM_ScrollView : UIScrollView
         get { return dataSize; }
         set
         {
-            dataSize = value;
-            Refresh( true, null );
+            Refresh( value, true, null );
         }
     }
 
