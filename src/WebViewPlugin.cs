@@ -166,16 +166,18 @@ public class WebViewPlugin
     public void SetPosition(string key, float x, float y)
     {
         if (webviewmng == null) return;
-        // displaypct is only filled by SetRect. Before the first SetRect it is zero, so positions
-        // and sizes here are sent as 0.
-        webviewmng.Call("SetPosition", key, (int)(x * displaypct.x), (int)(y * displaypct.y));
+        Rect _rc = new Rect(x, y, 0, 0);
+        ConvertDisplayToAndroid(ref _rc);
+        webviewmng.Call("SetPosition", key, (int)_rc.x, (int)_rc.y);
     }
 
     // 웹뷰의 사이즈 설정
     public void SetSize(string key,float w, float h)
     {
         if (webviewmng == null) return;
-        webviewmng.Call("SetSize", key, (int)(w * displaypct.x), (int)(h * displaypct.y));
+        Rect _rc = new Rect(0, 0, w, h);
+        ConvertDisplayToAndroid(ref _rc);
+        webviewmng.Call("SetSize", key, (int)_rc.width, (int)_rc.height);
     }
 
     // Back Key를 눌렀을때
