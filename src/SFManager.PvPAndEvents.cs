@@ -238,8 +238,7 @@ public partial class SFManager : Presenter, IInitializer
 		}
 
 		// Both inventories are emptied before reloading, so the fetches below fill them fresh
-		// instead of adding onto stale entries. If GetInvenInfo fails, the item inventory stays
-		// empty, because only the weapon fetch result is checked.
+		// instead of adding onto stale entries. Either fetch failing reports failure.
 		Assets.Scripts.Cores.Core.Singleton.Get<GameRegistry>().User.Clear(InvenDataClearType.Clear_ItemInven);
 		Assets.Scripts.Cores.Core.Singleton.Get<GameRegistry>().User.Clear(InvenDataClearType.Clear_WeaponInven);
 
@@ -249,6 +248,7 @@ public partial class SFManager : Presenter, IInitializer
 			{
 				Debug.LogError("_ItemSaleCount() - _ItemSaleCount() Error.");
 			}
+			isSuccess = bSuccess;
 		}
 		));
 
@@ -258,7 +258,7 @@ public partial class SFManager : Presenter, IInitializer
 			{
 				Debug.LogError("_ItemSaleCount() - _ItemSaleCount() Error.");
 			}
-			isSuccess = bSuccess;
+			isSuccess = isSuccess && bSuccess;
 		}
 		));
 		if (false == isSuccess)
@@ -338,7 +338,8 @@ public partial class SFManager : Presenter, IInitializer
 
 	/// <summary>
 	/// Variant without a UI target, sized by width and height. Requests are de-duplicated by url,
-	/// not by id, and a duplicate returns without calling onComplete.
+	/// not by id, and a duplicate returns without calling onComplete. A cached id with another url
+	/// is evicted and downloaded again.
 	/// </summary>
 	public void RequestTexture2D(string id, int width, int height, string url, System.Action<string, Texture2D> onComplete = null)
 	{
@@ -367,14 +368,12 @@ public partial class SFManager : Presenter, IInitializer
 				{
 					onComplete(id, registry.TextureStore[id].texture);
 				}
+				return;
 			}
 			else
 			{
-				// After evicting a stale cache entry the method still returns without starting a
-				// download. The caller has to call again to fetch the new url.
 				registry.TextureStore.Remove(id);
 			}
-			return;
 		}
 		
 		// 최초 콜백을 바꾸지 않는 이상 _RequestTexture2D(...) 함수 내에서 호출되는 콜백은 없다.
@@ -400,8 +399,8 @@ public partial class SFManager : Presenter, IInitializer
 	}
 
 	/// <summary>
-	/// Applies a finished texture to the UI registered for the id and removes that entry. If the id
-	/// is unknown, or its UI is gone, the entry is left in place.
+	/// Applies a finished texture to the UI registered for the id and removes that entry. An unknown
+	/// id is ignored; an entry whose UI is gone is removed without applying.
 	/// </summary>
 	private void _CompleteRequestTexture2D(string id, Texture2D texture)
 	{
@@ -412,6 +411,7 @@ public partial class SFManager : Presenter, IInitializer
 
 		if (null == rq_ApplyList[id].ui)
 		{
+			rq_ApplyList.Remove(id);
 			return;
 		}
 
@@ -530,9 +530,8 @@ public partial class SFManager : Presenter, IInitializer
 
 	/// <summary>
 	/// Id ranges: 0 is ALL, 100 is PVEMode, below 2000 is ActPlayEvent, below 3000 is COOPMode,
-	/// below 4000 is PVPMode, and anything else is None. For example 2500 gives COOPMode and 4500
-	/// gives None. Negative ids also fall into ActPlayEvent. The SpecialMode branch can never
-	/// match, since no number is both below 5000 and above 6000.
+	/// below 4000 is PVPMode, 5000 up to below 6000 is SpecialMode, and anything else is None. For
+	/// example 2500 gives COOPMode and 4500 gives None. Negative ids also fall into ActPlayEvent.
 	/// </summary>
 	public EHotTimeType GetHotTimeType(int hotTimeId)
 	{
@@ -556,7 +555,7 @@ public partial class SFManager : Presenter, IInitializer
 		{
 			return EHotTimeType.PVPMode;
 		}
-		else if (hotTimeId < 5000 && hotTimeId > 6000)
+		else if (hotTimeId >= 5000 && hotTimeId < 6000)
 		{
 			return EHotTimeType.SpecialMode;
 		}

@@ -121,6 +121,12 @@ public class LobbyFlowTests : IDisposable
         sf.StartCoroutine(sf.Read_Hot_Time(ok => read = ok));
         BootTests.RunUntil(() => read != null);
         Assert.Null(sf.GetProcessingHotTime(EHotTimeType.ALL));
+        // A special mode's hot time is read as one.
+        BootTests.Web.HotTimes.Add(new WebHotTime(5001, 200, 200, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1)));
+        read = null;
+        sf.StartCoroutine(sf.Read_Hot_Time(ok => read = ok));
+        BootTests.RunUntil(() => read != null);
+        Assert.True(Core.Singleton.Get<GameRegistry>().isHotTimeList[EHotTimeType.SpecialMode]);
         BootTests.Web.HotTimes.Add(new WebHotTime(0, 200, 200, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1)));
         read = null;
         sf.StartCoroutine(sf.Read_Hot_Time(ok => read = ok));

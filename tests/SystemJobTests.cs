@@ -122,6 +122,20 @@ public class SystemJobTests : IDisposable
         UITexture again = new GameObject("Again").AddComponent<UITexture>();
         sf.RequestTexture2D("event", again, "http://image.example/event.png");
         Assert.Same(loaded, again.mainTexture);
+
+        // A cached id asked for with another url downloads that url.
+        Texture2D other = null;
+        sf.RequestTexture2D("event", 64, 64, "http://image.example/other.png", (id, texture) => other = texture);
+        BootTests.RunUntil(() => other != null);
+
+        // A texture gone before its image arrived leaves its id free for the next request.
+        UITexture gone = new GameObject("Gone").AddComponent<UITexture>();
+        sf.RequestTexture2D("notice", gone, "http://image.example/notice.png");
+        UnityEngine.Object.Destroy(gone.gameObject);
+        BootTests.RunUntil(() => !sf.IsProgressRequestTexture2D("http://image.example/notice.png"));
+        UITexture shown = new GameObject("Shown").AddComponent<UITexture>();
+        sf.RequestTexture2D("notice", shown, "http://image.example/notice.png");
+        BootTests.RunUntil(() => shown.mainTexture != null);
     }
 
     [Fact]
